@@ -1,0 +1,36 @@
+using System;
+using NullGuard;
+using AlviVel.Common.Domain;
+using AlviVel.Common.Interfaces.Timestamp;
+using AlviVel.Common.Serialisation;
+using AlviVel.Common.UpdateTracking;
+
+namespace AlviVel.Common.DistanceCalculation
+{
+    /// <summary>
+    /// Per-dog record of distance adjustments over time.
+    /// </summary>
+    [TypeQualifierAlias("DogDistanceAdjustments")]
+    public class DogDistanceAdjustments : DomainObject
+    {
+        /// <summary>
+        /// Nothing in the shown code sets this field, so DistanceAdjustments can return null
+        /// despite [NotNull].
+        /// </summary>
+        [AllowNull] private readonly DistanceAdjustmentSeries distanceAdjustments;
+
+        [NotNull]
+        public DistanceAdjustmentSeries DistanceAdjustments => distanceAdjustments;
+
+        [NotNull]
+        public Update<DogDistanceAdjustments> Add(DistanceAdjustment distanceAdjustment,
+            TrackingUpdater trackingUpdater)
+        {
+            if (distanceAdjustment == null) throw new ArgumentNullException(nameof(distanceAdjustment));
+            if (trackingUpdater == null) throw new ArgumentNullException(nameof(trackingUpdater));
+            // The adjustment goes through the tracking updater, so this object is not changed in
+            // place.
+            return trackingUpdater.Update(this, d => d.DistanceAdjustments, distanceAdjustment);
+        }
+    }
+}

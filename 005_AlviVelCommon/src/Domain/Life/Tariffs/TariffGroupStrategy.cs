@@ -1,0 +1,20 @@
+namespace AlviVel.Common.Domain.Life.Tariffs
+{
+    /// <summary>
+    /// Names the strategy used to group tariff line items. Members are stored by ordinal, so append
+    /// new values rather than reordering.
+    /// </summary>
+    public enum TariffGroupStrategy
+    {
+        FetchDataStrategy,
+        ActivityDailyGoal,
+        ActivityGoalStreak,
+        WeightMeasurement,
+        IdealWeightChangeStrategy,
+        AddPhotoStrategy,
+        RefurFriendStrategy,
+        DogBirthDayStrategy,
+        AnniversaryStrategy,
+        LocationMonitorActiveStrategy
+    }
+}

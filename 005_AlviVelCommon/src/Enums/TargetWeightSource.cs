@@ -1,0 +1,11 @@
+namespace AlviVel.Common.Enums
+{
+    /// <summary>
+    /// Whether a target weight comes from the current weight or the ideal weight.
+    /// </summary>
+    public enum TargetWeightSource
+    {
+        CurrentWeight,
+        IdealWeight
+    }
+}

@@ -1,0 +1,10 @@
+namespace AlviVel.Common.Image
+{
+    /// <summary>
+    /// Categories of image.
+    /// </summary>
+    public enum ImageCategory
+    {
+        PartnerLogo
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Microsoft.CodeAnalysis
+{
+    /// <summary>
+    /// Marks types embedded within this assembly.
+    /// </summary>
+    internal sealed class EmbeddedAttribute : Attribute { }
+}

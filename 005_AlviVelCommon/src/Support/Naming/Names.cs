@@ -1,0 +1,30 @@
+using System;
+using Newtonsoft.Json;
+
+namespace AlviVel.Common.Support.Naming
+{
+    /// <summary>
+    ///     A two word name.
+    /// </summary>
+    public class Names : NonEmptyString
+    {
+        /// <summary>
+        /// No constructor is shown here, so both fields keep their default of null and the
+        /// accessors throw.
+        /// </summary>
+        private readonly string _first;
+        private readonly string _last;
+
+        /// <summary>
+        ///     First name.
+        /// </summary>
+        public string First => _first ?? throw new InvalidOperationException(
+                                   "[NullGuard] Return value of property 'System.String AlviVel.Common.Support.Naming.Names::First()' is null.");
+        
+        /// <summary>
+        ///     Second name.
+        /// </summary>
+        public string Last => _last ?? throw new InvalidOperationException(
+                                  "[NullGuard] Return value of property 'System.String AlviVel.Common.Support.Naming.Names::Last()' is null.");
+    }
+}

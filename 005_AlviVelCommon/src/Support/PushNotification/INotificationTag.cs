@@ -1,0 +1,10 @@
+namespace AlviVel.Common.Support.PushNotification
+{
+    public interface INotificationTag
+    {
+        /// <summary>
+        /// The tag that notifications are routed by.
+        /// </summary>
+        string Tag { get; }
+    }
+}

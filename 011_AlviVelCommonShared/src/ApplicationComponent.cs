@@ -1,0 +1,13 @@
+namespace AlviVel.Common.Shared
+{
+    /// <summary>
+    /// Parts of the system an application can belong to.
+    /// </summary>
+    public enum ApplicationComponent
+    {
+        Service,
+        App,
+        Portal,
+        CustomerSupport
+    }
+}

@@ -1,0 +1,11 @@
+namespace AlviVel.Location.DataTransfer.Dtos
+{
+    public enum UpdateCadenceReason
+    {
+        MapOpened,
+        MapClosed,
+        AppStarted,
+        AppResumed,
+        AppStopped
+    }
+}

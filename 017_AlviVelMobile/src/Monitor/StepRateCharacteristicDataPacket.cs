@@ -1,0 +1,72 @@
+using AlviVel.Mobile.Models;
+using AlviVel.Mobile.Utilities;
+using System;
+using System.Collections.Generic;
+
+namespace AlviVel.Mobile.Monitor
+{
+    /// <summary>
+    /// Decodes a step-rate packet: two bytes of start stamp, then one compressed step count per
+    /// measurement.
+    /// </summary>
+    public class StepRateCharacteristicDataPacket
+    {
+        /// <summary>
+        /// Not used by the shown code; the literal 6 below has the same value.
+        /// </summary>
+        public const int StampsPerMeasurement = 6;
+
+        private readonly List<StepPoint> _stepData;
+
+        private readonly ushort _startStamp;
+
+        public StepRateCharacteristicDataPacket(byte[] stepRateCharacteristicValue, Guid monitorId)
+        {
+            if (stepRateCharacteristicValue.Length < 2)
+            {
+                throw new ArgumentOutOfRangeException("stepRateCharacteristicValue");
+            }
+
+            _startStamp = BitConverter.ToUInt16(stepRateCharacteristicValue, 0);
+
+            int i;
+            ushort stamp = _startStamp;
+            _stepData = new List<StepPoint>();
+            for (i = 2; i < stepRateCharacteristicValue.Length; i++)
+            {
+                // Added before the point is stored, so start stamp 100 gives stamps 106, 112, …
+                stamp += 6;
+                ushort steps = MiniFloat8.ToUInt16(stepRateCharacteristicValue[i]);
+
+                _stepData.Add(new StepPoint(stamp, steps, monitorId));
+            }
+        }
+
+        public List<StepPoint> StepData
+        {
+            get { return _stepData; }
+        }
+
+        public ushort StartStamp
+        {
+            get { return _startStamp; }
+        }
+
+        /// <summary>
+        /// This counts from the start stamp, while the stored points start 6 later, so EndStamp is
+        /// 6 below the last stored stamp.
+        /// </summary>
+        public ushort EndStamp
+        {
+            get { return (ushort)(_startStamp + (_stepData.Count - 1) * 6); }
+        }
+
+        public override string ToString()
+        {
+            string description = "";
+            description += "Time: " + StartStamp + " - " + EndStamp + ".\n";
+            description += "Steps: " + _stepData.Count + "points.\n";
+            return description;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.PageModels.Auth
+{
+    /// <summary>
+    /// Navigation page model with no state of its own.
+    /// </summary>
+    public class PasswordCheckNavigationPageModel : BasePageModel
+    {
+        public PasswordCheckNavigationPageModel()
+        {
+        }
+    }
+}

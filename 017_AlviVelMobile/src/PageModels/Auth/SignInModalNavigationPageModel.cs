@@ -1,0 +1,9 @@
+namespace AlviVel.Mobile.PageModels.Auth
+{
+    public class SignInModalNavigationPageModel : SignInModalPageModel
+    {
+		public SignInModalNavigationPageModel()
+		{
+		}
+}
+}

@@ -1,0 +1,14 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.PageModels.Dogs.Header
+{
+    /// <summary>
+    /// Has no state or behaviour of its own.
+    /// </summary>
+    public class CreateProfileNavigationPageModel : BasePageModel
+    {
+        public CreateProfileNavigationPageModel()
+        {
+        }
+    }
+}

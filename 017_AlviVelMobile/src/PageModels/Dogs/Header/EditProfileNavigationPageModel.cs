@@ -1,0 +1,14 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.PageModels.Dogs.Header
+{
+    /// <summary>
+    /// Navigation wrapper page model with no state of its own.
+    /// </summary>
+    public class EditProfileNavigationPageModel : BasePageModel
+    {
+        public EditProfileNavigationPageModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
+{
+    /// <summary>
+    /// Holds no state and acts as the navigation container for the ideal weight pages.
+    /// </summary>
+    public class IdealWeightNavigationPageModel : BasePageModel
+    {
+        public IdealWeightNavigationPageModel()
+        {
+        }
+    }
+}

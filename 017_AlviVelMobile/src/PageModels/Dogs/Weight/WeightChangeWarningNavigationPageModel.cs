@@ -1,0 +1,11 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.PageModels.Dogs.Weight
+{
+    /// <summary>
+    /// Modal navigation host for the weight change warning.
+    /// </summary>
+    public class WeightChangeWarningNavigationPageModel : BasePageModel
+    {
+    }
+}

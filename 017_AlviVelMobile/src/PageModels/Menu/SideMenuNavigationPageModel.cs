@@ -1,0 +1,12 @@
+namespace AlviVel.Mobile.PageModels.Menu
+{
+    /// <summary>
+    /// Side menu navigation model with no state of its own.
+    /// </summary>
+    public class SideMenuNavigationPageModel : Xamvvm.BasePageModel
+    {
+        public SideMenuNavigationPageModel() : base()
+        {
+        }
+    }
+}

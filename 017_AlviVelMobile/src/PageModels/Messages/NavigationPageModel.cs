@@ -1,0 +1,16 @@
+namespace AlviVel.Mobile.PageModels.Messages
+{
+    public class NavigationPageModel : Xamvvm.BasePageModel, INavigationPageModel
+    {
+        /// <summary>
+        /// Fixed English title, unlike the resource-based tab title.
+        /// </summary>
+        public string Title { get; set; } = "Messages";
+
+        public string Icon { get; set; } = "tabTreats.png";
+
+        public NavigationPageModel() : base()
+        {
+        }
+    }
+}

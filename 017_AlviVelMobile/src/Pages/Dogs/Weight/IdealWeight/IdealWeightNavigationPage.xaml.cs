@@ -1,0 +1,30 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamvvm;
+using AlviVel.Common;
+using AlviVel.Common.Legacy;
+
+using AlviVel.Mobile.PageModels.Dogs.Weight;
+using AlviVel.Mobile.Selectors.HamburgerMenu;
+using AlviVel.Common.Legacy.Services;
+using Ninject;
+using AlviVel.Mobile.PageModels.HamburgerMenu;
+using AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight;
+
+namespace AlviVel.Mobile.Pages.Dogs.Weight.IdealWeight
+{
+    /// <summary>
+    /// IBasePage ties this container to IdealWeightNavigationPageModel, so changing the type
+    /// argument changes which view model it pairs with.
+    /// </summary>
+    public class IdealWeightNavigationPage : NavigationPage, IBasePage<IdealWeightNavigationPageModel>
+    {
+        /// <summary>
+        /// The given page becomes the root of this navigation stack.
+        /// </summary>
+        public IdealWeightNavigationPage(Page p) : base(p)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamvvm;
+using AlviVel.Common;
+using AlviVel.Common.Legacy;
+
+using AlviVel.Mobile.PageModels.Dogs.Weight;
+using AlviVel.Mobile.Selectors.HamburgerMenu;
+using AlviVel.Common.Legacy.Services;
+using Ninject;
+using AlviVel.Mobile.PageModels.HamburgerMenu;
+
+namespace AlviVel.Mobile.Pages.Dogs.Weight.IdealWeight
+{
+    /// <summary>
+    /// The type argument pairs this container with WeightChangeWarningNavigationPageModel rather
+    /// than the ideal weight model.
+    /// </summary>
+    public class WeightChangeWarningNavigationPage : NavigationPage, IBasePage<WeightChangeWarningNavigationPageModel>
+    {
+        /// <summary>
+        /// The passed page becomes the first page on the stack.
+        /// </summary>
+        public WeightChangeWarningNavigationPage(Page p) : base(p)
+        {
+            
+        }
+    }
+}

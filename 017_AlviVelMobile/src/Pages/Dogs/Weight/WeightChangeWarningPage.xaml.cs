@@ -1,0 +1,18 @@
+using AlviVel.Mobile.PageModels.Dogs.Weight;
+using Xamarin.Forms.Xaml;
+
+namespace AlviVel.Mobile.Pages.Dogs.Weight
+{
+    [XamlFilePath("Pages\\Dogs\\Weight\\WeightChangeWarningPage.xaml")]
+    public partial class WeightChangeWarningPage : AlviVelBasePage<WeightChangeWarningPageModel>
+    {
+        /// <summary>
+        /// The generic base type argument must match the XAML x:TypeArguments, or the partial class
+        /// declarations conflict.
+        /// </summary>
+        public WeightChangeWarningPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using AlviVel.Mobile.Models.Domain.Dog;
+
+
+namespace AlviVel.Mobile.Services.Messaging
+{
+	/// <summary>
+	/// The appearance state of the badge album page, as passed in messages.
+	/// </summary>
+	public enum BadgeAlbumPageAppearState
+	{
+    Appearing,
+    Disappearing
+	}
+}

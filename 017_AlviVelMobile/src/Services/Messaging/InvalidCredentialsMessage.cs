@@ -1,0 +1,9 @@
+namespace AlviVel.Mobile.Services.Messaging
+{
+    /// <summary>
+    /// Has no payload; receiving it is the signal.
+    /// </summary>
+    public class InvalidCredentialsMessage : IMessage
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using AlviVel.Mobile.Services.Messaging;
+
+namespace AlviVel.Mobile.Services.Messaging
+{
+    /// <summary>
+    /// Has no payload; it asks for the badge detail page to be popped.
+    /// </summary>
+    public class PopDogBadgeDetailPageMessage : IMessage
+    {
+        public PopDogBadgeDetailPageMessage()
+        {
+        }
+    }
+}

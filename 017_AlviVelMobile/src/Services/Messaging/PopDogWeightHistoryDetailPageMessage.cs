@@ -1,0 +1,11 @@
+using AlviVel.Mobile.Services.Messaging;
+
+namespace AlviVel.Mobile.Services.Messaging
+{
+    /// <summary>
+    /// Has no payload; it asks for the weight history detail page to be popped.
+    /// </summary>
+    public class PopDogWeightHistoryDetailPageMessage : IMessage
+    {
+    }
+}

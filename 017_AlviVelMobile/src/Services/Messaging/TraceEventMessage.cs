@@ -1,0 +1,13 @@
+using AlviVel.Mobile.Models;
+using AlviVel.Mobile.Services.Messaging;
+
+namespace AlviVel.Mobile.Services.Messaging
+{
+    /// <summary>
+    /// Carries a user trace event to whoever records it.
+    /// </summary>
+    public class TraceEventMessage : IMessage
+    {
+        public UserTraceEvent TraceEvent {get; set;}
+    }
+}

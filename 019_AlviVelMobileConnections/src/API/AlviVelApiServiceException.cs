@@ -1,0 +1,24 @@
+using AlviVel.Mobile.Utilities.Exceptions;
+
+namespace AlviVel.Mobile.Connections.API;
+/// <summary>
+/// Exception raised when a AlviVel API response maps to a failure, carrying the external code
+/// chosen by the caller.
+/// </summary>
+public class AlviVelApiServiceException : AlviVelException
+{
+    public AlviVelApiServiceException(
+        string? message,
+        ExternalCode code) : base(message, code)
+    {
+
+    }
+
+    public AlviVelApiServiceException(
+        string? message,
+        ExternalCode code,
+        Exception? ex) : base(message, code, ex)
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+using AlviVel.Mobile.Utilities.Exceptions;
+
+namespace AlviVel.Mobile.DataAccess.Database
+{
+    public class AlviVelDatabaseException : AlviVelException
+    {
+        public AlviVelDatabaseException(string message, ExternalCode code) : base(message, code)
+        {
+        }
+
+        public AlviVelDatabaseException(string message, ExternalCode code, System.Exception ex) : base(message, code, ex)
+        {
+        }
+    }
+}

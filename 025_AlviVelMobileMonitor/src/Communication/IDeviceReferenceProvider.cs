@@ -1,0 +1,13 @@
+using AlviVel.Common.Domain;
+using AlviVel.Common.Identification;
+
+namespace AlviVel.Mobile.Monitor.Communication
+{
+    /// <summary>
+    /// Turns a monitor identifier into the raw bytes stored on the tracker.
+    /// </summary>
+    internal interface IDeviceReferenceProvider
+    {
+        byte[] CreateDeviceReference(Id<Domain.Monitor> monitorId);
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.UI.Effects
+{
+	public class CustomStatusBarColorEffect : RoutingEffect
+	{
+		/// <summary>
+		/// The resolved id must match the name the platform effect is exported under.
+		/// </summary>
+		public CustomStatusBarColorEffect() : base($"{EffectsResolutionGroup.GetFullEffectId(nameof(CustomStatusBarColorEffect))}") { }
+	}
+}

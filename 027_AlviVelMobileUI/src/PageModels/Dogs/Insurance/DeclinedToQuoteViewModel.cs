@@ -1,0 +1,26 @@
+using AlviVel.Common.Domain;
+using AlviVel.Common.Events.Concrete.TrackEvents.Insurance;
+using AlviVel.Mobile.UI.Resources;
+using Xamvvm;
+
+namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
+{
+    public interface IDeclinedToQuoteViewModel
+    {
+        void Init(Dog dog);
+    }
+
+    /// <summary>
+    /// Builds the message shown when a quote was declined for the named dog.
+    /// </summary>
+    public class DeclinedToQuoteViewModel : IDeclinedToQuoteViewModel
+    {
+        public void Init(Dog dog)
+        {
+            Text = 
+                string.Format(InsuranceResources.DeclinedToQuoteText, dog.Name);
+        }
+
+        public string Text { get; set; }
+    }
+}

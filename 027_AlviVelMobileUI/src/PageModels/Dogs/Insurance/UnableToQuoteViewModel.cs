@@ -1,0 +1,26 @@
+using AlviVel.Common.Domain;
+using AlviVel.Common.Events.Concrete.TrackEvents.Insurance;
+using AlviVel.Mobile.UI.Resources;
+using Xamvvm;
+
+namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
+{
+    public interface IUnableToQuoteViewModel
+    {
+        void Init(Dog dog);
+    }
+
+    /// <summary>
+    /// Builds the message shown when no quote could be produced for the named dog.
+    /// </summary>
+    public class UnableToQuoteViewModel : IUnableToQuoteViewModel
+    {
+        public void Init(Dog dog)
+        {
+            Text =
+                string.Format(InsuranceResources.UnableToQuoteText, dog.Name);
+        }
+
+        public string Text { get; set; }
+    }
+}

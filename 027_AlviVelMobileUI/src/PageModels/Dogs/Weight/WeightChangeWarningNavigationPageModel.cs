@@ -1,0 +1,15 @@
+using AlviVel.Mobile.UI.PageModels.Core;
+using AlviVel.Xamvvm.Core;
+
+namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
+{
+    /// <summary>
+    /// Empty host page model for the weight change warning flow.
+    /// </summary>
+    public class WeightChangeWarningNavigationPageModel : BasePageModel
+    {
+        public WeightChangeWarningNavigationPageModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamvvm;
+
+namespace AlviVel.Mobile.UI.PageModels.Menu
+{
+    /// <summary>
+    /// Adds no members to SideMenuMasterDetailPageModel.
+    /// </summary>
+    public class SideMenuDogLoadingMasterDetailPageModel : SideMenuMasterDetailPageModel
+    {
+    }
+}

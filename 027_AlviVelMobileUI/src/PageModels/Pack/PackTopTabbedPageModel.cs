@@ -1,0 +1,11 @@
+using AlviVel.Xamvvm.Core;
+
+namespace AlviVel.Mobile.UI.PageModels.Pack
+{
+    /// <summary>
+    /// Bindable model with no members of its own.
+    /// </summary>
+    public class PackTopTabbedPageModel : BasePageModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using AlviVel.Mobile.UI.Resources;
+using AlviVel.Xamvvm.Core;
+
+namespace AlviVel.Mobile.UI.PageModels.UserAccount.NavigationPageModels
+{
+    /// <summary>
+    /// Root type for the password check flow.
+    /// </summary>
+    public class PasswordCheckNavigationPageModel : BasePageModel
+    {
+    }
+}

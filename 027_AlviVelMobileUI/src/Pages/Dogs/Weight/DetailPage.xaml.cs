@@ -1,0 +1,67 @@
+using AlviVel.Mobile.DependencyInjection;
+using AlviVel.Mobile.State;
+using AlviVel.Mobile.UI.PageModels.Dogs;
+using AlviVel.Mobile.UI.PageModels.Dogs.Weight;
+using AlviVel.Mobile.UI.Theme;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace AlviVel.Mobile.UI.Pages.Dogs.Weight
+{
+    [XamlFilePath("Pages/Dogs/Weight/DetailPage.xaml")]
+    public partial class DetailPage : AlviVelBasePage<DetailPageModel>, INavigationPopped, INavigationPushed
+    {
+        private readonly IApplicationState _state;
+
+        /// <summary>
+        /// The parameterless constructor resolves the state from the static service provider, for
+        /// callers that cannot pass dependencies.
+        /// </summary>
+        public DetailPage() : this(StaticServiceProvider.GetRequiredService<IApplicationState>())
+        {
+        }
+
+        public DetailPage(IApplicationState state)
+        {
+            this.InitializeComponent();
+
+            _state = state;
+        }
+
+        public void NavigationPushed()
+        {
+            // The back button lives on the cached top-section page model, not on this page.
+            Application.Current.GetPageFromCache<DogsTopSectionPageModel>().GetPageModel()
+                .IsBackButtonVisible = true;
+            _state.WeightDetailViewIsVisible = true;
+        }
+
+        public void NavigationPopped()
+        {
+            base.NavigationPopped();
+            // Clearing the flag here and on hardware back covers both ways of leaving.
+            HandleNavigateBack();
+        }
+
+        /// <summary>
+        /// Hardware back hides the shared top-section back button here, while a popped navigation
+        /// only clears the visibility flag, so the two exits leave the shell in different states.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            Application.Current.GetPageFromCache<DogsTopSectionPageModel>().GetPageModel()
+                .IsBackButtonVisible = false;
+
+
+            HandleNavigateBack();
+            return base.OnBackButtonPressed();
+        }
+
+        private void HandleNavigateBack()
+        {
+            _state.WeightDetailViewIsVisible = false;
+        }
+    }
+}

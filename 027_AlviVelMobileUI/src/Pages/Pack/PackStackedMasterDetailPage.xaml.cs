@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using AlviVel.Mobile.UI.PageModels.Home;
+using AlviVel.Mobile.UI.PageModels.Pack;
+
+namespace AlviVel.Mobile.UI.Pages.Pack
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PackStackedMasterDetailPage : StackedMasterDetailPage, Xamvvm.IBasePage<PackStackedMasterDetailPageModel>
+    {
+        public PackStackedMasterDetailPage()
+        {
+            InitializeComponent();
+
+            // Takes effect only when a NavigationPage hosts this page; it hides that host's bar.
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+    }
+}

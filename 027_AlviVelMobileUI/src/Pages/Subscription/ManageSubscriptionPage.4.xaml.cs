@@ -1,0 +1,33 @@
+using AlviVel.Mobile.Models.Constants;
+using AlviVel.Mobile.UI.Extensions;
+using AlviVel.Mobile.UI.PageModels.Subscription;
+using AlviVel.Mobile.Utilities.Constants;
+using AlviVel.Xamvvm;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace AlviVel.Mobile.UI.Pages.Subscription
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ManageSubscriptionPage : AlviVelBasePage<ManageSubscriptionPageModel>
+	{
+        #region constructors
+
+        public ManageSubscriptionPage()                
+        {}
+
+        #endregion
+        #region protected
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            
+            // Reload the page data every time the page is shown, so returning to it after a
+            // purchase shows current options instead of stale ones.
+            this.InvalidateData();
+        }
+
+        #endregion
+    }
+}

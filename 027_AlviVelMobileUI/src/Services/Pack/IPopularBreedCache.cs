@@ -1,0 +1,15 @@
+using System.Threading.Tasks;
+using AlviVel.Common.Shared.Monad;
+using AlviVel.Mobile.Caching;
+using AlviVel.PackArea.DataTransfer.Dtos;
+
+namespace AlviVel.Mobile.UI.Services.Pack
+{
+    public interface IPopularBreedCache : IBasePackCache<MostPopularDogBreedsResponseDto>, IInvalidatableCache
+    {
+        /// <summary>
+        /// Redeclares the inherited Get with the same signature.
+        /// </summary>
+        Task<Result<MostPopularDogBreedsResponseDto>> Get();
+    }
+}

@@ -1,0 +1,9 @@
+namespace AlviVel.Mobile.UI.Services.State
+{
+    public enum LoadingState
+    {
+        Loading,
+        Complete,
+        Failed
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using AlviVel.Common.Domain;
+using AlviVel.Common.Shared.Monad;
+using AlviVel.Mobile.Models;
+using Dog = AlviVel.Common.Domain.Dog;
+
+namespace AlviVel.Mobile.UI.Services.Summary.Interfaces
+{
+    public interface IBestDayService : ISummaryPanelDataService<ActivityDay>
+    {
+        /// <summary>
+        /// Builds the blocks for the graph from a single day.
+        /// </summary>
+        Task<Result<IEnumerable<ActivityBlock>>> GetActivityBlocksForGraph(ActivityDay day, Dog dog);
+    }
+}

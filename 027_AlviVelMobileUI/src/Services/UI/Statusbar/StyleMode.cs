@@ -1,0 +1,8 @@
+namespace AlviVel.Mobile.UI.Services.UI.Statusbar
+{
+    public enum StyleMode
+    {
+        Dark,
+        Light
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using AlviVel.Common.Legacy.Enums;
+using AlviVel.Common.Time;
+using AlviVel.Mobile.UI.Resources;
+
+namespace AlviVel.Mobile.UI.Services.Validators
+{
+    public class DogValidator : BaseValidator
+    {
+        public DogValidator()
+        {
+        }
+
+        public DogValidator(int initialErrors) : base(initialErrors)
+        {
+        }
+
+        public DogValidator(bool valid)
+        {
+            if (!valid) TotalErrors = 1;
+        }
+
+        /// <summary>
+        /// Each Validate method adds to TotalErrors when it fails, so calling one twice counts its
+        /// failure twice.
+        /// </summary>
+        public ValidationResult ValidateName(string name)
+        {
+            var result = ValidationResult.Valid;
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogNameError};
+                TotalErrors++;
+            }
+            else if (name.Length > 50)
+            {
+                result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogNameTooLongError };
+                TotalErrors++;
+            }
+
+            return result;
+        }
+
+        public ValidationResult ValidateGender(bool? gender)
+        {
+            var result = ValidationResult.Valid;
+            if (gender == null)
+            {
+                result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogGenderError};
+                TotalErrors++;
+            }
+
+            return result;
+        }
+
+        public ValidationResult ValidateNeutered(bool? neutered)
+        {
+            var result = ValidationResult.Valid;
+            if (neutered == null)
+            {
+                result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogNeuteredError};    
+                TotalErrors++;
+            }
+
+            return result;
+        }
+
+        public ValidationResult ValidateBirthdate(int birthDay, int birthMonth, int birthYear, Date dateToday)
+        {
+            var result = ValidationResult.Valid;
+            // Zero in any part means the date was not filled in.
+            if (birthDay == 0 || birthMonth == 0 || birthYear == 0)
+            {
+                result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogBirthDateErrorEmpty};
+                TotalErrors++;
+            }
+
+            else if (birthYear > dateToday.Year ||
+                     birthYear == dateToday.Year && birthMonth > dateToday.Month ||
+                     birthYear == dateToday.Year && birthMonth == dateToday.Month && birthDay > 1 && birthDay - 1 > dateToday.Day)
+            {
+                result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogBirthDateErrorFuture };
+                TotalErrors++;
+            }
+
+            return result;
+        }
+
+        public ValidationResult ValidateWeight(double weight, WeightUnit weightUnit)
+        {
+            var result = ValidationResult.Valid;
+            // Anything below 0.1 counts as empty, whatever the unit.
+            if (weight < 0.1)
+            {
+                result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogWeightErrorEmpty};
+                TotalErrors++;
+            }
+            else if (weight < 1 && weightUnit == WeightUnit.Kilograms || weight < 2.2 && weightUnit == WeightUnit.Pounds)
+            {
+                result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogWeightErrorLight };
+                TotalErrors++;
+            }
+            else if (weight > 150 && weightUnit == WeightUnit.Kilograms || weight > 330 && weightUnit == WeightUnit.Pounds)
+            {
+                result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogWeightErrorHeavy };
+                TotalErrors++;
+            }
+
+            return result;
+        }
+
+        public ValidationResult ValidateIdealWeight(
+            string rawWeightValueString,
+            double weight,
+            string weeklyWeightChange)
+        {
+            var result = ValidationResult.Valid;
+            // This failure has no message, so the caller must not rely on Message being set.
+            if (string.IsNullOrWhiteSpace(weeklyWeightChange))
+            {
+                result = new ValidationResult { IsValid = false };
+                TotalErrors++;
+            }
+
+            else if (!String.IsNullOrWhiteSpace(rawWeightValueString) && weight < 0.1)
+            {
+                result = new ValidationResult { IsValid = false, Message = ValidatorResources.IdealWeightErrorTooLow };
+                TotalErrors++;
+            }
+
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace AlviVel.Mobile.UI.Services.Validators
+{
+    public class ValidationResult
+    {
+        public bool IsValid { get; set; }
+        public string Message { get; set; }
+
+        /// <summary>
+        /// One instance is shared by every passing check, so callers must not change its
+        /// properties.
+        /// </summary>
+        public static readonly ValidationResult Valid = new ValidationResult {IsValid = true};
+    }
+}

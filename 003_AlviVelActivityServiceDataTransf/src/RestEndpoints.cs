@@ -1,7 +1,7 @@
 using System;
 using AlviVel.Common.Time;
 
-namespace AlviVel.ActivityService.DataTransfer
+namespace AlviVel.Activity.AppService.DataTransfer
 {
     /// <summary>
     /// Route builders shared by the service and its clients, so a path changed here changes what

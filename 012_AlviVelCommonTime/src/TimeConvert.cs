@@ -34,7 +34,7 @@ namespace AlviVel.Common.Time
             return utcTime >= PlatformTimes.SqlUtcTimeMin ? ToDateTime(utcTime) : ToDateTime(PlatformTimes.SqlUtcTimeMin);
         }
 
-        public static DateTime ToDateTime(UtcTime utcTime)
+        public static DateTime ToDateTime(this UtcTime utcTime)
         {
             if (utcTime == null)
             {
@@ -44,7 +44,7 @@ namespace AlviVel.Common.Time
             return utcTime.UtcDateTime;
         }
 
-        public static DateTimeOffset ToDateTimeOffset(UtcTime utcTime)
+        public static DateTimeOffset ToDateTimeOffset(this UtcTime utcTime)
         {
             if (utcTime == null)
             {
@@ -56,7 +56,7 @@ namespace AlviVel.Common.Time
             return new DateTimeOffset(utcTime.Year, utcTime.Month, utcTime.Day, utcTime.Hour, utcTime.Minute, utcTime.Second, utcTime.Millisecond, new TimeSpan());
         }
 
-        public static DateTime ToDateTime(Date date)
+        public static DateTime ToDateTime(this Date date)
         {
             if (date == null)
             {
@@ -91,14 +91,14 @@ namespace AlviVel.Common.Time
                 : ToDateTime(PlatformTimes.TableStorageUtcTimeMinDate);
         }
 
-        public static UtcTime ToUtcTime(DateTime dateTime)
+        public static UtcTime ToUtcTime(this DateTime dateTime)
         {
             // SpecifyKind relabels without converting, so a Local 09:00 stays 09:00 and is then
             // read as 09:00 UTC.
             return new UtcTime(DateTime.SpecifyKind(dateTime, DateTimeKind.Utc));
         }
 
-        public static Date ToDate(DateTime dateTime)
+        public static Date ToDate(this DateTime dateTime)
         {
             return Date.LossyConvertFromDateTime(dateTime);
         }

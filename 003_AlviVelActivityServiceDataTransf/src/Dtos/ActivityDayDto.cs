@@ -1,6 +1,6 @@
 using AlviVel.Common.Time;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     public class ActivityDayDto
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using AlviVel.Common.Legacy.DTO;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     public class ActivityDayPageDto
     {

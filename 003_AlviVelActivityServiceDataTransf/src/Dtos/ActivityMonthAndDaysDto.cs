@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using AlviVel.Common.Legacy.DTO;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// Kept for the obsolete months-and-days route.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using AlviVel.Common.Time;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// ActivityMonth and ActivityDay DTO are both through this single DTO.

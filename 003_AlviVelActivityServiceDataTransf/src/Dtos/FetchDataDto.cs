@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NullGuard;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     public class FetchDataDto
     {

@@ -5,7 +5,7 @@ using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// One monitor upload as raw byte blocks, decoded by the server.

@@ -1,4 +1,4 @@
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// Names a dog whose monitor battery is reported low.

@@ -3,7 +3,7 @@ using NullGuard;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.Time;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// What a client needs before uploading from a monitor.

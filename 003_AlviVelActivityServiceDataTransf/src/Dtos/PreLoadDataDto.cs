@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using NullGuard;
 using AlviVel.Common.Time;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     public class PreLoadDataDto
     {

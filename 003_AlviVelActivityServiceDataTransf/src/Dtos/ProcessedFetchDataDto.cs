@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using NullGuard;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// Server reply to an upload: decoded blocks per dog and any low battery warnings.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using NullGuard;
 using AlviVel.Common.Legacy.DTO;
 
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     /// <summary>
     /// Blocks decoded from one dog's uploads; either list may be null.

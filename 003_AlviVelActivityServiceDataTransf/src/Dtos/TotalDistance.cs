@@ -1,4 +1,4 @@
-namespace AlviVel.ActivityService.DataTransfer.Dtos
+namespace AlviVel.Activity.AppService.DataTransfer.Dtos
 {
     public class TotalDistance
     {

@@ -5,7 +5,7 @@ using AlviVel.Common.Support;
 using AlviVel.Common.Time;
 using AlviVel.Maybe;
 
-namespace AlviVel.ActivityService.DataTransfer.StepBlocks
+namespace AlviVel.Activity.AppService.DataTransfer.StepBlocks
 {
     /// <summary>
     /// Totals steps over a time window from cumulative counter readings, allowing for the collar's

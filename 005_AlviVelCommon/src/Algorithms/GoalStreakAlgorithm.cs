@@ -4,9 +4,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using AlviVel.Common.Awards;
-using AlviVel.Common.Checks;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 

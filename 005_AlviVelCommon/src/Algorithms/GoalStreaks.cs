@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using AlviVel.Common.Checks;
 using AlviVel.Maybe;
 
 namespace AlviVel.Common.Algorithms

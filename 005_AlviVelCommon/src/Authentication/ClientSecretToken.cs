@@ -5,7 +5,6 @@ using System.Text;
 using JetBrains.Annotations;
 using Microsoft.IdentityModel.Logging;
 using Microsoft.IdentityModel.Tokens;
-using AlviVel.Common.Checks;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Time;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using AlviVel.Common.Checks;
 using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Time;
 

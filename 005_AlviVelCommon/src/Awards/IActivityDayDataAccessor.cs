@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 
 namespace AlviVel.Common.Awards
 {

@@ -6,6 +6,7 @@ using AlviVel.Common.Shared;
 using AlviVel.Common.Shared.Extensions;
 using AlviVel.Common.Support;
 using AlviVel.Maybe;
+using Address = AlviVel.Common.Domain.Address;
 
 namespace AlviVel.Common.Basic
 {

@@ -15,7 +15,7 @@ namespace AlviVel.Common.Basic
     /// so renaming the class does not break stored data.
     /// </summary>
     [Serializable]
-    [TypeQualifierAlias(key: "MembershipBasic")]
+    [TypeQualifierAlias("MembershipBasic")]
     public class MembershipBasic : BasicObject
     {
         /// <summary>

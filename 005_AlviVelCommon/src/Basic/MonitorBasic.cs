@@ -3,14 +3,11 @@ using System.Runtime.Serialization;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared.DataTransfer;
 using AlviVel.Common.Shared.Extensions;
-using AlviVel.Common.Shared.Objects;
 using AlviVel.Common.Support;
-using AlviVel.Common.Support.Firmware;
 using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
 using AlviVel.NullGuard;
-using VersionNumber = AlviVel.Common.Support.VersionNumber;
 
 namespace AlviVel.Common.Basic
 {

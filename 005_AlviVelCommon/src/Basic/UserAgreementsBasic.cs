@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared.Extensions;
-using AlviVel.Common.Shared.Objects;
 using AlviVel.Common.Support;
 using AlviVel.Common.Time;
 using AlviVel.NullGuard;

@@ -13,7 +13,7 @@ namespace AlviVel.Common.CommandQuery
             Guard.NotNull(() => command);
             Guard.NotNull(() => executor);
 
-            return executor.Execute(command).NotNull();
+            return executor.ExecuteAsync(command).GetAwaiter().GetResult().NotNull();
         }
 
         /// <summary>

@@ -3,13 +3,6 @@ namespace AlviVel.Common.CommandQuery
     using System;
     using System.Threading.Tasks;
 
-    public interface IExecutor
-    {
-        Task<CommandResult> ExecuteAsync(IResultCommand resultCommand);
-
-        Task<QueryResult<T>> ExecuteAsync<T>(IResultQuery<T> resultQuery) where T : class;
-    }
-
     /// <summary>
     /// Carries the command that was running when the executor hit an exception, with the executor
     /// and the inner exception.

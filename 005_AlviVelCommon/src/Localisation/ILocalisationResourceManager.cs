@@ -1,5 +1,4 @@
 using System.Globalization;
-using AlviVel.Common.Localisation.Providers;
 using AlviVel.Maybe;
 
 namespace AlviVel.Common.Localisation

@@ -6,7 +6,6 @@ using AlviVel.Common.Logging;
 using AlviVel.Common.Shared;
 using AlviVel.Common.Shared.DataTransfer;
 using AlviVel.Common.Support;
-using AlviVel.Common.Support.Exceptions;
 using AlviVel.Common.Support.Life;
 using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Support.Ranges;
@@ -15,6 +14,7 @@ using AlviVel.Common.Timestamp;
 using AlviVel.Common.Timezone;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
+using Address = AlviVel.Common.Domain.Address;
 
 namespace AlviVel.Common.Mapping
 {

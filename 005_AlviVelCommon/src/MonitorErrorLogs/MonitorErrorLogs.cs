@@ -2,7 +2,6 @@ using System;
 using AutoMapper;
 using NullGuard;
 using AlviVel.Common.Collections;
-using AlviVel.Common.Disambiguation;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
 using AlviVel.Common.Mapping;

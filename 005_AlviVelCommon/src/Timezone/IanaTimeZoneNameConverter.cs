@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using AlviVel.Common.Legacy.TimeZones;
+using AlviVel.Common.Legacy.Timezones;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Maybe;
 

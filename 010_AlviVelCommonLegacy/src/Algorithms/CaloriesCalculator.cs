@@ -64,7 +64,7 @@ namespace AlviVel.Common.Legacy.Algorithms
         {
             ExerciseGuidelineResult guideline = ExerciseGuidelines.GetGuideline(dog, date);
 
-            double weight = dog.WeightUnit == Enums.WeightUnit.KG
+            double weight = dog.WeightUnit == Enums.WeightUnit.Kilogram
                 ? dog.Weight
                 : Helpers.WeightConvert.PoundsToKilograms(dog.Weight);
             int months = date.NumberOfCompleteAverageMonthsFrom(dog.BirthDate);

@@ -141,7 +141,7 @@ namespace AlviVel.Common.Legacy.Client
             }
 
             _api = Refit.RestService.For<IAlviVelBaseApi>(_apiHttpClient,
-                new Refit.RefitSettings {UrlParameterFormatter = new SpecialistUrlParameterFormatter()});
+                new Refit.RefitSettings {UrlParameterFormatter = new SpecialistUrlParameterFormatter(), ContentSerializer = new Refit.NewtonsoftJsonContentSerializer()});
             API = new AlviVelApi(_api, _logger, _timeNow);
         }
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Maybe;
 
 namespace AlviVel.Common.Awards.Strategies

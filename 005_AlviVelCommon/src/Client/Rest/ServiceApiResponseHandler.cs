@@ -1,7 +1,6 @@
 using System;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Client.Results;
-using AlviVel.Common.Client.Rest.Extensions;
 using AlviVel.Common.Error.Errors;
 using AlviVel.Common.Shared.Error;
 using RestSharp;

@@ -1,6 +1,5 @@
 using System;
 using NullGuard;
-using AlviVel.Common.Domain.Affiliations.Exceptions;
 using AlviVel.Common.Interfaces.Timestamp;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared;

@@ -3,7 +3,6 @@ using AlviVel.Common.Collections;
 using AlviVel.Common.Interfaces.Timestamp;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Support;
-using AlviVel.Common.Support.Hashing;
 using AlviVel.Common.Typing;
 
 namespace AlviVel.Common.Domain.Badges

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using NullGuard;
-using AlviVel.Common.Disambiguation;
 using AlviVel.Common.Identification;
 using AlviVel.Common.Serialisation;
 

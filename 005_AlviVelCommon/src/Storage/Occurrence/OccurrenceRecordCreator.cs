@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AlviVel.Common.DataSync;
-using AlviVel.Common.DataSync.Extensions;
 using AlviVel.Common.DataSync.Records;
 using AlviVel.Common.Extensions;
 using AlviVel.Common.Identification;

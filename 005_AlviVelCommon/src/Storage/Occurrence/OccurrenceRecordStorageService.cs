@@ -7,7 +7,6 @@ using AlviVel.Common.Interfaces.Storage.Async;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Storage.Table;
 using AlviVel.Common.Support;
-using AlviVel.Common.Support.Identifiers;
 using AlviVel.Common.Support.Naming;
 
 namespace AlviVel.Common.Storage.Occurrence

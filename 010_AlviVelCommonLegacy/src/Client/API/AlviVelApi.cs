@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AlviVel.Common.Legacy.DTO;
-using AlviVel.Common.Legacy.Exceptions;
 using AlviVel.Common.Legacy.Logging;
 using AlviVel.Common.Time;
 using System.IO;
@@ -213,9 +212,15 @@ namespace AlviVel.Common.Legacy.Client.API
             return await _requestHandler.CallBaseApi<List<string>>(() => _baseApi.GetCoOwners(userId, dogId));
         }
 
-        public virtual async Task<AlviVelApiResponse<Dog>> ShareDog(Guid userId, Guid dogId, string email)
+        public virtual async Task<AlviVelApiResponse<Dog>> ShareDog(Guid userId, Guid dogId, LegacyEmail email)
         {
             return await _requestHandler.CallBaseApi(() => _baseApi.ShareDog(userId, dogId, email));
+        }
+
+        [Obsolete("Old endpoint for old apps only")]
+        public virtual async Task<AlviVelApiResponse<Dog>> ShareDogObsolete(Guid userId, Guid dogId, string email)
+        {
+            return await _requestHandler.CallBaseApi(() => _baseApi.ShareDogObsolete(userId, dogId, email));
         }
 
         public virtual async Task<AlviVelApiResponse<Dog>> AttachMonitor(Guid userId, Guid dogId, Guid monitorId)
@@ -318,6 +323,11 @@ namespace AlviVel.Common.Legacy.Client.API
             return await _requestHandler.CallBaseApi(() => _baseApi.CreateMonitor(monitor));
         }
 
+        public virtual async Task<AlviVelApiResponse<Monitor>> UpdateMonitor(Monitor monitor)
+        {
+            return await _requestHandler.CallBaseApi(() => _baseApi.UpdateMonitor(monitor));
+        }
+
         #endregion
 
         #region Activity API
@@ -389,6 +399,13 @@ namespace AlviVel.Common.Legacy.Client.API
         {
             return await _requestHandler
                 .CallBaseApi(() => _baseApi.GetActivityBlocks(userId, dogId, startTime, endTime));
+        }
+
+        public virtual async Task<AlviVelApiResponse<List<ActivityBlock>>> GetAverageActivityBlocks(Guid userId,
+            Guid dogId, UtcTime startTime, UtcTime endTime)
+        {
+            return await _requestHandler
+                .CallBaseApi(() => _baseApi.GetAverageActivityBlocks(userId, dogId, startTime, endTime));
         }
 
         /// <summary>

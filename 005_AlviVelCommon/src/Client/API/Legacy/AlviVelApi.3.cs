@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AlviVel.Common.Legacy.Client.API;
-using AlviVel.Common.Legacy.Client.API.Auth0;
-using AlviVel.Common.Legacy.Client.API.RequestHandling;
 using AlviVel.Common.Legacy.DTO;
 
 namespace AlviVel.Common.Client.API.Legacy

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Configuration;
-using AlviVel.Common.Client.API.Security;
 using AlviVel.Common.Legacy.DTO;
 using System;
 using System.Collections.Generic;
@@ -7,24 +6,13 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using AlviVel.Maybe;
 using AlviVel.Common.Legacy.Client.API;
-using AlviVel.Common.Client.API.Interfaces;
 using AlviVel.Common.Legacy.Enums;
-using AlviVel.Common.Shared.DTO.Record;
 using AlviVel.Common.Time;
 
 namespace AlviVel.Common.Client.API.Legacy
 {
     public partial class AlviVelApi : AlviVel.Common.Legacy.Client.API.IAlviVelApi
     {
-
-        public async Task<AlviVelApiResponse<User>> CreateUser(User user)
-        {
-            // Every call goes through the shared request handler rather than straight to _baseApi;
-            // the lambda defers the remote call so the handler decides when and whether to invoke
-            // it.
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.CreateUser(user));
-            return result;
-        }
 
         public async Task<AlviVelApiResponse<UserTraceEvent>> CreateUserEvent(UserTraceEvent userEvent)
         {
@@ -73,14 +61,6 @@ namespace AlviVel.Common.Client.API.Legacy
         public async Task<AlviVelApiResponse<List<ActivityDay>>> GetActivityDays(Guid userId, Guid dogId, Date startDate, Date endDate)
         {
             var result = await _requestHandler.CallBaseApi(() => _baseApi.GetActivityDays(userId, dogId, startDate, endDate));
-            return result;
-        }
-
-        public async Task<AlviVelApiResponse<IEnumerable<ActivityDay>>> GetActivityMonth(Guid userId, Guid dogId, Date month)
-        {
-            // The month is passed as both bounds; the remote endpoint works out which days of that
-            // month to return.
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.GetActivityMonth(userId, dogId, month, month));
             return result;
         }
     }

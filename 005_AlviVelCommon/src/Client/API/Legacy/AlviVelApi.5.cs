@@ -26,11 +26,11 @@ public partial class AlviVelApi : IAlviVelApi
         return await _requestHandler.CallBaseApi(() => _baseApi.GetActivityMonths(userId, dogId));
     }
 
-    public async Task<AlviVelApiResponse<IEnumerable<DogBreed>>> GetAllBreeds()
+    public async Task<AlviVelApiResponse<IEnumerable<DogBreed>>> GetAllDogBreeds()
     {
         // The method group is passed directly because GetAllBreeds takes no arguments; the others
         // need a lambda to capture their parameters.
-        return await _requestHandler.CallBaseApi(_baseApi.GetAllBreeds);
+        return await _requestHandler.CallBaseApi(_baseApi.GetAllDogBreeds);
     }
 
     public async Task<AlviVelApiResponse<IEnumerable<Dog>>> GetAllDogs(Guid UserId)

@@ -4,16 +4,6 @@ using System.Threading.Tasks;
 using AlviVel.Common.Legacy;
 using AlviVel.Common.Legacy.Client.API;
 using AlviVel.Common.Legacy.DTO;
-using AlviVel.Common.Shared.DTO;
-using AlviVel.Common.Shared.DTO.Attach;
-using AlviVel.Common.Shared.DTO.Data;
-using AlviVel.Common.Shared.DTO.Registration;
-using AlviVel.Common.Shared.DTO.Walk;
-using AlviVel.Common.Shared.DTO.Walk.Scheduled;
-using AlviVel.Common.Shared.DTO.Walk.WalkLog;
-using AlviVel.Common.Shared.DTO.WalkStatistics;
-using AlviVel.Common.Shared.Security;
-using AlviVel.Common.Shared.Security.Utils;
 using AlviVel.Common.Time;
 using Refit;
 
@@ -46,11 +36,6 @@ namespace AlviVel.Common.Client.API.Legacy
             return await _requestHandler.CallBaseApi(() => _baseApi.GetCoOwners(userId, dogId));
         }
 
-        public async Task<AlviVelApiResponse<Dictionary<string, string>>> GetConsistencyUser(Guid userId)
-        {
-            return await _requestHandler.CallBaseApi(() => _baseApi.GetConsistencyUser(userId));
-        }
-
         public async Task<AlviVelApiResponse<Contract>> GetContract(Guid contractId)
         {
             return await _requestHandler.CallBaseApi(() => _baseApi.GetContract(contractId));
@@ -59,29 +44,6 @@ namespace AlviVel.Common.Client.API.Legacy
         public async Task<AlviVelApiResponse<ContractClaim>> GetContractClaim(Guid contractId, Guid claimId)
         {
             return await _requestHandler.CallBaseApi(() => _baseApi.GetContractClaim(contractId, claimId));
-        }
-
-        /// <summary>
-        /// startPos and numContracts are optional paging values forwarded unchanged; null leaves
-        /// paging to the base API.
-        /// </summary>
-        public async Task<AlviVelApiResponse<IEnumerable<ContractKPIUser>>> GetContractKPIDetails(Guid contractId, int? startPos, int? numContracts)
-        {
-            return await _requestHandler.CallBaseApi(() => _baseApi.GetContractKPIDetails(contractId, startPos, numContracts));
-        }
-
-        /// <summary>
-        /// Returns one ContractWeeklyStats entry per item in the list the base API sends back for
-        /// the contract.
-        /// </summary>
-        public async Task<AlviVelApiResponse<List<ContractWeeklyStats>>> GetContractKPIs(Guid contractId)
-        {
-            return await _requestHandler.CallBaseApi(() => _baseApi.GetContractKPIs(contractId));
-        }
-
-        public async Task<AlviVelApiResponse<IEnumerable<Contract>>> GetContracts()
-        {
-            return await _requestHandler.CallBaseApi(() => _baseApi.GetContracts());
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
-using AlviVel.Common.Interfaces.DIHelpers;
 using AlviVel.Common.Legacy.Client;
 using AlviVel.Common.Legacy.Client.API;
 using AlviVel.Common.Legacy.DTO;

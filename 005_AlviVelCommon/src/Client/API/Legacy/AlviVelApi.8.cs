@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using AlviVel.Common.Legacy.Client.API;
 using AlviVel.Common.Legacy.DTO;
-using AlviVel.Common.Legacy.DTO.Conversion;
 using AlviVel.Common.Time;
 
 namespace AlviVel.Common.Client.API.Legacy

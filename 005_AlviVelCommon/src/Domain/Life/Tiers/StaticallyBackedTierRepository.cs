@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Interfaces.Storage.Async;
-using AlviVel.Common.Domain.Life.StaticData;
 using AlviVel.Maybe;
 
 namespace AlviVel.Common.Domain.Life.Tiers

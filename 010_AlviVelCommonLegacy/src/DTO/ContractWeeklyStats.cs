@@ -1,0 +1,6 @@
+namespace AlviVel.Common.Legacy.DTO
+{
+    public class ContractWeeklyStats
+    {
+    }
+}

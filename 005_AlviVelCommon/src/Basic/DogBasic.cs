@@ -246,6 +246,12 @@ namespace AlviVel.Common.Basic
         public virtual Support.Life.MembershipType MembershipType { get; set; }
 
         /// <summary>
+        /// Filled from the badge occurrences by AwardedBadgesMutator; not part of the serialised
+        /// record.
+        /// </summary>
+        public virtual Domain.ParameterSeries.BadgeSeries AwardedBadges { get; set; }
+
+        /// <summary>
         /// Sealed, so derived types cannot override this method to add their own entries. Every
         /// property getter used here throws if its value was never set, so an incompletely filled
         /// dog cannot be serialized.

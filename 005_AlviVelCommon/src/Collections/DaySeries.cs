@@ -243,7 +243,7 @@ namespace AlviVel.Common.Collections
 
         public IEnumerator<IEntry<Date, T>> GetEnumerator()
         {
-            var ienumerator = _seriesData.GetEnumerator();
+            IEnumerator<IEntry<Date, T>> ienumerator = _seriesData.GetEnumerator();
             if (ienumerator == null)
             {
                 throw new InvalidOperationException("[NullGuard] Return value of method 'System.Collections.Generic.IEnumerator`1<AlviVel.Common.Interfaces.Support.IEntry`2<AlviVel.Common.Time.Date,T>> AlviVel.Common.Collections.DaySeries`1::GetEnumerator()' is null.");
@@ -253,7 +253,7 @@ namespace AlviVel.Common.Collections
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            var ienumerable = _seriesData.GetEnumerator();
+            IEnumerator ienumerable = _seriesData.GetEnumerator();
             if (ienumerable == null)
             {
                 throw new InvalidOperationException("[NullGuard] Return value of method 'System.Collections.IEnumerator AlviVel.Common.Collections.DaySeries`1::System.Collections.IEnumerable.GetEnumerator()' is null.");

@@ -24,6 +24,11 @@ namespace AlviVel.Common.DataTransfer
             _dataPackageGroup = dataPackageGroup;
         }
 
+        public UploadPackage(Domain.User user, DataPackageGroup dataPackageGroup)
+            : this((user ?? throw new ArgumentNullException(nameof(user))).Id, dataPackageGroup ?? throw new ArgumentNullException(nameof(dataPackageGroup)))
+        {
+        }
+
         public Guid UserId { get; }
 
         public DataPackageGroup DataPackageGroup => _dataPackageGroup ?? throw new InvalidOperationException("[NullGuard] Return value of property 'AlviVel.Common.DataTransfer.DataPackageGroup AlviVel.Common.DataTransfer.UploadPackage::DataPackageGroup()' is null.");

@@ -19,6 +19,18 @@ namespace AlviVel.Common.DistanceCalculation
         /// </summary>
         [AllowNull] private readonly DistanceAdjustmentSeries distanceAdjustments;
 
+        /// <summary>
+        /// The dog's id is the id of this record.
+        /// </summary>
+        public DogDistanceAdjustments(Identification.Id<Dog> dogId, DistanceAdjustmentSeries distanceAdjustmentSeries,
+            ITraceableTimestamp createdTimestamp, ITraceableTimestamp updatedTimestamp)
+            : base((dogId ?? throw new ArgumentNullException(nameof(dogId))).AsGuid, createdTimestamp, updatedTimestamp)
+        {
+            if (createdTimestamp == null) throw new ArgumentNullException(nameof(createdTimestamp));
+            if (updatedTimestamp == null) throw new ArgumentNullException(nameof(updatedTimestamp));
+            distanceAdjustments = distanceAdjustmentSeries ?? throw new ArgumentNullException(nameof(distanceAdjustmentSeries));
+        }
+
         [NotNull]
         public DistanceAdjustmentSeries DistanceAdjustments => distanceAdjustments;
 

@@ -167,5 +167,25 @@ namespace AlviVel.Common.Domain
       // 365.25, an age of 365 days is not adult, but 366 days is.
       return DateOfBirth.AgeInDaysOn(date) >= Breed.MinimumAdultAgeInDays;
     }
+
+    /// <summary>
+    /// Stride length in metres on the given date: the adult length (the settings override when
+    /// above 0, otherwise the breed default) once adult, 0 before birth, and in between the adult
+    /// length scaled by 1 - x², x being the share of growth still to come.
+    /// </summary>
+    public double GetStrideLengthOn(Date date)
+    {
+      if (date == null) throw new ArgumentNullException(nameof(date), "[NullGuard] date is null.");
+
+      var adultStrideLength = Settings.OverriddenStrideLengthInMetres.HasValue && Settings.OverriddenStrideLengthInMetres.Value > 0
+        ? Settings.OverriddenStrideLengthInMetres.Value
+        : Breed.DefaultStrideLengthInMetres;
+
+      if (IsAdultOn(date)) return adultStrideLength;
+      if (date < DateOfBirth.Date) return 0.0;
+
+      var x = (Breed.MinimumAdultAgeInDays - DateOfBirth.AgeInDaysOn(date)) / (Breed.MinimumAdultAgeInDays + DaysOfGrowthBeforeBirth);
+      return adultStrideLength * (1 - (x * x));
+    }
   }
 }

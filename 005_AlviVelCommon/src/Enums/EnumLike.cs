@@ -66,9 +66,9 @@ namespace AlviVel.Common.Enums
         /// </summary>
         public string Name => typeof(T)
             .GetFields(BindingFlags.Static | BindingFlags.Public)
-            .Where(field => field.FieldType == typeof(T))
-            .OrderBy(field => field.MetadataToken)
-            .Select(field => field.Name)
+            .Where(@field => @field.FieldType == typeof(T))
+            .OrderBy(@field => @field.MetadataToken)
+            .Select(@field => @field.Name)
             .ElementAt(Index);
 
         public override string ToString() => typeof(T).Name + "." + Name;

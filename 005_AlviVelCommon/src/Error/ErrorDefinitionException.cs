@@ -16,6 +16,12 @@ namespace AlviVel.Common.Error
         /// </summary>
         private readonly ErrorDefinition _errorDefinition;
 
+        public ErrorDefinitionException(ErrorDefinition errorDefinition)
+            : base($"{BaseMessage} {errorDefinition}")
+        {
+            _errorDefinition = errorDefinition ?? throw new ArgumentNullException(nameof(errorDefinition));
+        }
+
         public ErrorDefinition ErrorDefinition
         {
             get => _errorDefinition;

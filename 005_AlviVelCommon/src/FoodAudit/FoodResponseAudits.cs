@@ -14,6 +14,11 @@ namespace AlviVel.Common.FoodAudit
         /// </summary>
         private FoodResponseAuditSeries _foodResponseAudits;
 
+        public FoodResponseAudits(Guid id, Interfaces.Timestamp.ITraceableTimestamp created, Interfaces.Timestamp.ITraceableTimestamp modified)
+            : base(id, created ?? throw new ArgumentNullException(nameof(created)), modified ?? throw new ArgumentNullException(nameof(modified)))
+        {
+        }
+
         public virtual FoodResponseAuditSeries FoodResponses
         {
             get => _foodResponseAudits;

@@ -7,6 +7,11 @@ namespace AlviVel.Common.Localisation
 {
     public class LocalisedString : NonEmptyString
     {
+        public LocalisedString([NotNull] ILocalisationProvider localisationProvider, [NotNull] ResourceIdentifier resourceIdentifier, params NonEmptyString[] parameters)
+            : base(Localise(localisationProvider, resourceIdentifier, parameters))
+        {
+        }
+
         /// <summary>
         /// The translation is a composite format string; a placeholder index beyond the parameters
         /// given makes string.Format throw FormatException.

@@ -91,6 +91,14 @@ namespace AlviVel.Common.Logging
             _outputWriter = output;
         }
 
+        /// <summary>
+        /// Writes to the console.
+        /// </summary>
+        public LogToConsoleAdapter(ITimeNow timeNow)
+            : this(new ConsoleWriter(), timeNow)
+        {
+        }
+
         public override void Send(LogEntry logEntry)
         {
             if (logEntry == null)

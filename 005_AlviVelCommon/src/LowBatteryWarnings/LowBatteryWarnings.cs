@@ -35,6 +35,11 @@ namespace AlviVel.Common.LowBatteryWarnings
         /// </summary>
         private LowBatteryWarningSeries batteryWarnings;
 
+        public LowBatteryWarnings(Guid id, Interfaces.Timestamp.ITraceableTimestamp created, Interfaces.Timestamp.ITraceableTimestamp modified)
+            : base(id, created ?? throw new ArgumentNullException(nameof(created)), modified ?? throw new ArgumentNullException(nameof(modified)))
+        {
+        }
+
         /// <summary>
         ///     Gets or sets the battery warnings.
         /// </summary>

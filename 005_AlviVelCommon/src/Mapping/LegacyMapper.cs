@@ -60,8 +60,8 @@ namespace AlviVel.Common.Mapping
             // Only a membership type above NotAMember that also carries a non-null id becomes a
             // membership; either condition failing yields Nothing, so a typed membership without
             // an id is dropped rather than failing on the Guid cast.
-            Maybe<DogMembershipId> membership = legacyDog.MembershipType > Legacy.Enums.MembershipType.NotAMember && legacyDog.MembershipId != null
-                ? new DogMembershipId(((Guid) legacyDog.MembershipId), legacyDog.MembershipType).ToMaybe()
+            Maybe<DogMembershipId> membership = legacyDog.MembershipType > Legacy.Enums.MembershipType.None && legacyDog.MembershipId != null
+                ? new DogMembershipId(((Guid) legacyDog.MembershipId), (Support.Life.MembershipType) legacyDog.MembershipType).ToMaybe()
                 : Maybe<DogMembershipId>.Nothing;
 
             return new Common.Domain.Dog(
@@ -101,7 +101,7 @@ namespace AlviVel.Common.Mapping
                 postalCode: legacyAddress.PostalCode,
                 countryAlpha2Code: legacyAddress.CountryAlpha2Code,
                 created: MakeAppTraceableTimestamp(legacyAddress.CreatedAt),
-                modified: MakeAppTraceableTimestamp(legacyAddress.LastModified));
+                lastModified: MakeAppTraceableTimestamp(legacyAddress.LastModified));
         }
         
         /// <summary>
@@ -124,7 +124,7 @@ namespace AlviVel.Common.Mapping
                 created: MakeAppTraceableTimestamp(legacyMonitor.CreatedAt),
                 modified: MakeAppTraceableTimestamp(legacyMonitor.LastModified),
                 connectionKey: ConnectionKey.From(legacyMonitor.ConnectionKey),
-                symmetricKey: ConnectionKey.From(legacyMonitor.IotHubSymmetricKey),
+                iotHubSymmetricKey: ConnectionKey.From(legacyMonitor.IotHubSymmetricKey),
                 epoch: legacyMonitor.Epoch,
                 ieeeAddress: new IeeeAddress(legacyMonitor.IeeeAddress),
                 version: MonitorVersion.Unknown,
@@ -140,11 +140,11 @@ namespace AlviVel.Common.Mapping
                 created: MakeAppTraceableTimestamp(legacyBreed.CreatedAt),
                 modified: MakeAppTraceableTimestamp(legacyBreed.LastModified),
                 name: new NonEmptyString(legacyBreed.Name),
-                dailyExerciseMinutes: legacyBreed.DailyExerciseMinutes,
-                weightRange: new Range<int>(legacyBreed.MinimumWeightKg, legacyBreed.MaximumWeightKg),
-                heightRange: new Range<int>(legacyBreed.MinimumSizeCm, legacyBreed.MaximumSizeCm), 
-                lifespanRange: new Range<int>(legacyBreed.MinimumLifespanYr, legacyBreed.MaximumLifespanYr), 
-                defaultStrideLengthMetres: legacyBreed.DefaultStrideLengthM, 
+                dailyExerciseGoalInMinutes: legacyBreed.DailyExerciseMinutes,
+                weightRangeInKg: new Range<int>(legacyBreed.MinimumWeightKg, legacyBreed.MaximumWeightKg),
+                heightRangeInCm: new Range<int>(legacyBreed.MinimumSizeCm, legacyBreed.MaximumSizeCm), 
+                lifespanRangeInYears: new Range<int>(legacyBreed.MinimumLifespanYr, legacyBreed.MaximumLifespanYr), 
+                defaultStrideLengthInMetres: legacyBreed.DefaultStrideLengthM, 
                 monitorSettings: legacyBreed.Settings, 
                 adultFromAgeInMonths: legacyBreed.AdultFromAgeInMonths,
                 seniorFromAgeInMonths: legacyBreed.SeniorFromAgeInMonths);
@@ -176,8 +176,8 @@ namespace AlviVel.Common.Mapping
                 created: appTimestamp,
                 modified: appTimestamp,
                 timeZoneName: timeZone,
-                overriddenStrideLengthM: overriddenStrideLengthInMetres,
-                overriddenActivityGoal: overriddenActiveGoal,
+                overriddenStrideLengthInMetres: overriddenStrideLengthInMetres,
+                overriddenActivityGoalInMinutes: overriddenActiveGoal,
                 weightUnit: weightUnit);
         }
 
@@ -206,7 +206,7 @@ namespace AlviVel.Common.Mapping
                             postalCode: legacyUser.Address.PostalCode,
                             countryAlpha2Code: legacyUser.Address.CountryAlpha2Code,
                             created: MakeAppTraceableTimestamp(legacyUser.Address.CreatedAt),
-                            modified: MakeAppTraceableTimestamp(legacyUser.Address.LastModified))
+                            lastModified: MakeAppTraceableTimestamp(legacyUser.Address.LastModified))
                             .ToMaybe()
                         : Maybe<Address>.Nothing),
                 MapToUserAgreements(legacyUser),
@@ -215,10 +215,10 @@ namespace AlviVel.Common.Mapping
                     created: MakeAppTraceableTimestamp(legacyUser.CreatedAt),
                     modified: MakeAppTraceableTimestamp(legacyUser.LastModified),
                     userId: legacyUser.Id,
-                    culture: legacyUser.Culture != null ? new System.Globalization.CultureInfo(legacyUser.Culture) : UserSettings.FallbackCulture,
-                    weightUnit: WeightUnit.Kilogram,
-                    distanceUnit: DistanceUnit.Kilometre,
-                    optOutOfPackNotifications: false));
+                    cultureInfo: legacyUser.Culture != null ? new System.Globalization.CultureInfo(legacyUser.Culture) : UserSettings.FallbackCulture,
+                    preferredWeightUnit: WeightUnit.Kilogram,
+                    preferredDistanceUnit: DistanceUnit.Kilometre,
+                    doNotNudge: false));
         }
 
         private UserAgreements MapToUserAgreements(Common.Legacy.DTO.User legacyUser)
@@ -283,7 +283,7 @@ namespace AlviVel.Common.Mapping
                 Id = domainDog.Id,
                 CreatedAt = domainDog.Created.At,
                 LastModified = domainDog.Modified.At,
-                MembershipType = domainDog.MembershipId.HasValue ? (Legacy.Enums.MembershipType) domainDog.MembershipId.Value.Type : Legacy.Enums.MembershipType.NotAMember,
+                MembershipType = domainDog.MembershipId.HasValue ? (Legacy.Enums.MembershipType) domainDog.MembershipId.Value.Type : Legacy.Enums.MembershipType.None,
                 MembershipId = domainDog.MembershipId.HasValue && domainDog.MembershipId.Value.Type.Equals(AlviVel.Common.Support.Life.MembershipType.WebMembership)
                     ? (Guid?) domainDog.MembershipId.Value.Id
                     : null,

@@ -51,6 +51,11 @@ namespace AlviVel.Common.MonitorErrorLogs
     {
         private MonitorErrorLogSeries _errorLogs;
 
+        public MonitorErrorLogs(Guid id, Interfaces.Timestamp.ITraceableTimestamp created, Interfaces.Timestamp.ITraceableTimestamp modified)
+            : base(id, created ?? throw new ArgumentNullException(nameof(created)), modified ?? throw new ArgumentNullException(nameof(modified)))
+        {
+        }
+
         public virtual MonitorErrorLogSeries ErrorLogs
         {
             // The setter rejects null, but a freshly constructed object has no series until one is

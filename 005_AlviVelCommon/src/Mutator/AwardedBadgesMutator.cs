@@ -6,6 +6,12 @@ using AlviVel.Common.Basic;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Domain.ParameterSeries;
 using AlviVel.Common.Extensions;
+using AlviVel.Common.DataSync;
+using AlviVel.Common.DataSync.Storage;
+using AlviVel.Common.Storage;
+using AlviVel.Common.Storage.Table;
+using AlviVel.Common.Support;
+using AlviVel.Common.Support.Naming;
 
 namespace AlviVel.Common.Mutator
 {
@@ -14,6 +20,14 @@ namespace AlviVel.Common.Mutator
     /// </summary>
     public sealed class AwardedBadgesMutator : OccurrencesMutator<DogBasic>
     {
+        public AwardedBadgesMutator(
+            NonEmptyString tableName,
+            ITabularReadableRepository<IOccurrenceEntity, IOccurrence<object>> occurrenceRepository,
+            Func<NonEmptyString, Guid, PropertyName, ITableQuery> queryCreator)
+            : base(tableName, DataSync.PropertyName.Create<DogBasic>(dog => dog.AwardedBadges), occurrenceRepository, queryCreator)
+        {
+        }
+
         /// <summary>
         ///     Sets a dog's <see cref="DogBasic.AwardedBadges" /> using a dog's valid <see cref="Badge" /> change occurrences.
         /// </summary>

@@ -61,7 +61,7 @@ namespace AlviVel.Common.Packaging
         /// Like UnpackToObjects, but the qualifier is converted once per package and returned with
         /// the object, so callers can dispatch on type without reflection.
         /// </summary>
-        public IEnumerable<(Type type, object item)> UnpackToTuples(DataPackageGroup convertee)
+        public IEnumerable<(Type Type, object Item)> UnpackToTuples(DataPackageGroup convertee)
         {
             if (convertee == null)
             {

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using AlviVel.Common.Localisation;
+using AlviVel.Common.Localisation.Resources;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared.Serialisation;
 using AlviVel.Common.Support.Naming;

@@ -18,6 +18,13 @@ namespace AlviVel.Common.Typing
             this.type = type;
         }
 
+        /// <summary>
+        /// The type is the value's own runtime type.
+        /// </summary>
+        public RuntimeTypedObject(object value) : this(value, (value ?? throw new ArgumentNullException(nameof(value))).GetType())
+        {
+        }
+
         public object Value => this.value;
         public Type Type => this.type;
 

@@ -14,6 +14,7 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Shared.Serialisation;
 using AlviVel.Common.Time;
 using static AlviVel.Maybe.MaybeConversions;
+using Errors = AlviVel.Common.Error.Errors;
 
 namespace AlviVel.Common.Client.API
 {
@@ -218,7 +219,7 @@ namespace AlviVel.Common.Client.API
             // The body takes ownership of the stream with dispose: true, so the caller must not
             // use or dispose the FileStream after this call; the content is always sent as
             // image/jpeg regardless of the file.
-            var dogResponse = await _httpClient.Post(Resource.ForHttpAuthCredentials(endpoint, credentials), ImageContentBody.From("image/jpeg", photoStream, dispose: true));
+            var dogResponse = await _httpClient.Post(Resource.ForHttpAuthCredentials(endpoint, credentials), ImageContentBody.From("image/jpeg", photoStream, multiPartData: false));
 
             return HandleResponse<Dog>(dogResponse);
         }

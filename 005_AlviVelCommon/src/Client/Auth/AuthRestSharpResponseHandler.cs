@@ -116,7 +116,7 @@ namespace AlviVel.Common.Client.Auth
                     new ExceptionErrorDefinition(response.ErrorException),
                     response.StatusCode,
                     response.ResponseUri,
-                    isSuccess: false
+                    errorInBody: false
                 );
             }
 

@@ -27,13 +27,13 @@ namespace AlviVel.Common.Client.Rest
             if (response == null) throw new ArgumentNullException(paramName: nameof(response), message: "[NullGuard] response is null.");
             // The response is ignored; every HEAD reports Modified with an undefined time, so
             // callers always refetch.
-            return HeadResult.Modified(UtcTime.Undefined) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HeadResult AlviVel.Common.Client.Rest.DataApiResponseHandler::HandleHead(RestSharp.IRestResponse)' is null.");
+            return HeadResult.Modified(UtcTime.Undefined, response.ResponseUri) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HeadResult AlviVel.Common.Client.Rest.DataApiResponseHandler::HandleHead(RestSharp.IRestResponse)' is null.");
         }
 
         public HttpResult Handle(IRestResponse response)
         {
             if (response == null) throw new ArgumentNullException(paramName: nameof(response), message: "[NullGuard] response is null.");
-            _logger.Log(LogEntry.Debug(sender: this, log: LogData.Create("Handle: ", response)));
+            _logger.Log(LogEntry.Debug(sender: this, logData: LogData.Create("Handle: ", response)));
 
             if (response.IsSuccessful)
             {
@@ -41,7 +41,7 @@ namespace AlviVel.Common.Client.Rest
                 _logger.Log(LogEntry.Debug(sender: this, log));
 
                 var headers = response.GetHeaders();
-                return HttpResult.Ok(response.Content, headers) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
+                return HttpResult.Success(response.Content, response.StatusCode, response.ResponseUri, headers) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
             }
             else if (!response.IsSuccessful)
             {
@@ -56,18 +56,18 @@ namespace AlviVel.Common.Client.Rest
                 if (response.StatusCode == 0)
                 {
                     // Something has gone terrible wrong...
-                    return HttpResult.FailedErrorException(new ExceptionErrorDefinition(response.ErrorException)) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
+                    return HttpResult.FailedErrorException(new ExceptionErrorDefinition(response.ErrorException), response.StatusCode, response.ResponseUri) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
                 }
                 else
                 {
-                    return HttpResult.Failure(ClientErrors.SuccessNotIndicated, response.StatusCode) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
+                    return HttpResult.Failure(ClientErrors.SuccessNotIndicated, response.StatusCode, response.ResponseUri) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.Client.Results.HttpResult AlviVel.Common.Client.Rest.DataApiResponseHandler::Handle(RestSharp.IRestResponse)' is null.");
                 }
             }
 
             // Reached only if IsSuccessful changed between the two checks, since the branches
             // above cover both values.
             var exception = response.ErrorException ?? new Exception("An unknown error occured in 'RestSharpHttpClient'.");
-            _logger.Log(LogEntry.Debug(sender: this, log: LogData.Create(exception, response)));
+            _logger.Log(LogEntry.Debug(sender: this, logData: LogData.Create(exception, response)));
             throw exception;
         }
     }

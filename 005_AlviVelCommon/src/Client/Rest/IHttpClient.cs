@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using AlviVel.Common.Client.Rest.Content;
 using AlviVel.Common.Client.Results;
 
 namespace AlviVel.Common.Client.Rest

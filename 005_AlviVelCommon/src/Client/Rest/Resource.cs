@@ -32,6 +32,10 @@ namespace AlviVel.Common.Client.Rest
             RequiresHttps = requiresHttps;
         }
 
+        public Resource(Uri uri) : this(uri ?? throw new ArgumentNullException(nameof(uri)), new Dictionary<string, string>())
+        {
+        }
+
         public static Resource ForHttpAuthCredentials(Uri uri, IHttpAuthCredentials credentials)
         {
             if (uri == null)

@@ -42,6 +42,19 @@ namespace AlviVel.Common.Client.Rest
             // Decided once from the base URL; a relative base URL counts as not HTTPS.
             _isHttps = _restClient.BaseUrl.IsAbsoluteUri && _restClient.BaseUrl.Scheme == "https";
         }
+
+        public RestSharpHttpClient(Uri baseUrl, ILogger logger, IResponseHandler<IRestResponse> responseHandler)
+            : this(logger, responseHandler, new RestClient(baseUrl ?? throw new ArgumentNullException(nameof(baseUrl))))
+        {
+        }
+
+        public RestSharpHttpClient(Uri baseUrl, ILogger logger, IResponseHandler<IRestResponse> responseHandler, HttpClientSettings httpSettings)
+            : this(logger, responseHandler, new RestClient(baseUrl ?? throw new ArgumentNullException(nameof(baseUrl)))
+            {
+                Timeout = (int)Time.TimeConvert.ToTimespan((httpSettings ?? throw new ArgumentNullException(nameof(httpSettings))).Timeout).TotalMilliseconds
+            })
+        {
+        }
         
         public async Task<HttpResult> Get(Resource resource)
         {

@@ -11,7 +11,6 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Shared.Serialisation;
 using AlviVel.Common.Support.Naming;
 using AlviVel.Maybe;
-using Method = AlviVel.Common.Client.Rest.Method;
 using Resource = AlviVel.Common.Client.Rest.Resource;
 
 namespace AlviVel.Common.Client.Service

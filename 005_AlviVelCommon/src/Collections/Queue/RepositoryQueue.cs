@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Time;
 using AlviVel.Maybe;
@@ -104,7 +105,38 @@ namespace AlviVel.Common.Collections.Queue
             return head.Equals(item);
         }
 
-        private void OnEnqueuedEvent(T item) => Enqueued?.Invoke(this, args: new QueueEventArgs<T>(item));
-        private void OnDequeuedEvent(T item) => Dequeued?.Invoke(this, args: new QueueEventArgs<T>(item));
+        Task<int> IQueue<T>.Count() => Task.FromResult(Count);
+
+        Task IQueue<T>.Enqueue(T item)
+        {
+            Enqueue(item);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Empty instead of throwing when the queue is empty.
+        /// </summary>
+        Task<Maybe<T>> IQueue<T>.Dequeue() => Task.FromResult(Peek().HasValue ? Dequeue().ToMaybe() : Maybe<T>.Nothing);
+
+        Task<Maybe<T>> IQueue<T>.Peek() => Task.FromResult(Peek());
+
+        Task<bool> IQueue<T>.IsFront(T item) => Task.FromResult(IsFront(item));
+
+        /// <summary>
+        /// Adds a copy of the front item at the back, then removes the front one.
+        /// </summary>
+        Task IQueue<T>.FrontToBack()
+        {
+            var front = Peek();
+            if (front.HasValue)
+            {
+                Enqueue(front.Value);
+                Dequeue();
+            }
+            return Task.CompletedTask;
+        }
+
+        private void OnEnqueuedEvent(T item) => Enqueued?.Invoke(this, new QueueEventArgs<T>(item));
+        private void OnDequeuedEvent(T item) => Dequeued?.Invoke(this, new QueueEventArgs<T>(item));
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using AlviVel.Common.DataTransfer;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Logging;
@@ -63,7 +64,7 @@ namespace AlviVel.Common.Collections.Queue
             // throws without logging.
             if (!maybe.HasValue)
             {
-                _logger.Log(LogEntry.Error(sender: this, log: LogData.Create("Queue was empty")));
+                _logger.Log(LogEntry.Error(sender: this, logData: LogData.Create("Queue was empty")));
                 throw new InvalidOperationException("Queue was empty");
             }
 
@@ -124,7 +125,38 @@ namespace AlviVel.Common.Collections.Queue
             return _serialiser.Deserialise<UploadPackage>(item.Data);
         }
 
-        private void OnEnqueuedEvent(UploadPackage item) => Enqueued?.Invoke(this, args: new QueueEventArgs<UploadPackage>(item));
-        private void OnDequeuedEvent(UploadPackage item) => Dequeued?.Invoke(this, args: new QueueEventArgs<UploadPackage>(item));
+        Task<int> IQueue<UploadPackage>.Count() => Task.FromResult(Count);
+
+        Task IQueue<UploadPackage>.Enqueue(UploadPackage item)
+        {
+            Enqueue(item);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Empty instead of throwing when the queue is empty.
+        /// </summary>
+        Task<Maybe<UploadPackage>> IQueue<UploadPackage>.Dequeue() => Task.FromResult(Peek().HasValue ? Dequeue().ToMaybe() : Maybe<UploadPackage>.Nothing);
+
+        Task<Maybe<UploadPackage>> IQueue<UploadPackage>.Peek() => Task.FromResult(Peek());
+
+        Task<bool> IQueue<UploadPackage>.IsFront(UploadPackage item) => Task.FromResult(IsFront(item));
+
+        /// <summary>
+        /// Adds a copy of the front item at the back, then removes the front one.
+        /// </summary>
+        Task IQueue<UploadPackage>.FrontToBack()
+        {
+            var front = Peek();
+            if (front.HasValue)
+            {
+                Enqueue(front.Value);
+                Dequeue();
+            }
+            return Task.CompletedTask;
+        }
+
+        private void OnEnqueuedEvent(UploadPackage item) => Enqueued?.Invoke(this, new QueueEventArgs<UploadPackage>(item));
+        private void OnDequeuedEvent(UploadPackage item) => Dequeued?.Invoke(this, new QueueEventArgs<UploadPackage>(item));
     }
 }

@@ -9,6 +9,7 @@ using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared.Serialisation;
+using AlviVel.Common.Storage;
 using AlviVel.Common.Storage.LiteDB;
 using AlviVel.Common.Storage.Table;
 using AlviVel.Common.Support;
@@ -197,7 +198,7 @@ namespace AlviVel.Common.DataSync.Storage
         /// Indexes are ensured on every open because table names come from the selector at run time
         /// and any table may be opened for the first time here.
         /// </summary>
-        private static LiteCollection<OccurrenceDocument> OpenCollection(LiteDatabase db, string tableName)
+        private static ILiteCollection<OccurrenceDocument> OpenCollection(LiteDatabase db, string tableName)
         {
             var col = db.GetCollection<OccurrenceDocument>(tableName);
             col.EnsureIndex(d => d.PartitionKey);

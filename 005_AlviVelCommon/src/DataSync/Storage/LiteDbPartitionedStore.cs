@@ -151,7 +151,7 @@ namespace AlviVel.Common.DataSync.Storage
         /// Indexes are ensured on every open so partition lookups stay indexed without a separate
         /// setup step.
         /// </summary>
-        private static LiteCollection<ValuePartitionDocument<T>> OpenCollection<T>(LiteDatabase db, string tableName)
+        private static ILiteCollection<ValuePartitionDocument<T>> OpenCollection<T>(LiteDatabase db, string tableName)
         {
             var collection = db.GetCollection<ValuePartitionDocument<T>>(tableName);
 

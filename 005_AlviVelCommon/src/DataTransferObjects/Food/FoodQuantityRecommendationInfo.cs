@@ -2,6 +2,7 @@ using NullGuard;
 
 using AlviVel.Common.Enums;
 using AlviVel.Common.Enums.Physiological;
+using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
 

@@ -16,7 +16,7 @@ namespace AlviVel.Common.Domain.Badges
                 throw new ArgumentNullException(nameof(localisationProvider));
         }
 
-        public override string Format((Dog dog, Badge badge, string dateRange) input)
+        public override string Format((Dog dog, Badge badge, string title) input)
         {
             var(dog, badge, dateRange) = input;
 

@@ -25,7 +25,7 @@ namespace AlviVel.Common.Domain.Badges
             mileResourceKey = new IdentifierString("MilePlural");
         }
 
-        public override string Format((Dog Dog, Badge Badge, string DogGender) input)
+        public override string Format((Dog dog, Badge badge, string title) input)
         {
             var (dog, badge, dogGender) = input;
 

@@ -67,15 +67,15 @@ namespace AlviVel.Common.Domain.Badges
             // Required sequence, released ahead of the optional distance sequence.
             return new BadgeSequence(
                 badgeSequenceId,
-                createdTimestamp: new TraceableTimestamp(
+                created: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                modifiedTimestamp: new TraceableTimestamp(
+                modified: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
                 badges: badges.ToList(),
-                required: true,
-                releaseDate: new UtcTime(new Date(2019, 2, 1), TimeOfDay.Midday),
+                progressVisible: true,
+                validFrom: new UtcTime(new Date(2019, 2, 1), TimeOfDay.Midday),
                 progressStrategyType: ProgressStrategyType.ActivityGoalStreakStrategy);
         }
         
@@ -87,14 +87,14 @@ namespace AlviVel.Common.Domain.Badges
         {
             return new Badge(
                 Guid.Parse(data.Id),
-                createdTimestamp: new TraceableTimestamp(
+                created: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                modifiedTimestamp: new TraceableTimestamp(
+                modified: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                badgeAnimation: new BadgeAnimation(new BadgeAnimationKeyFrames(20, 158, 297, 412, 637)),
-                badgeText: new BadgeText(
+                animation: new BadgeAnimation(new BadgeAnimationKeyFrames(20, 158, 297, 412, 637)),
+                text: new BadgeText(
                     new IdentifierString("ActivityGoalStreak"),
                     Maybe<IdentifierString>.Nothing,
                     BadgeDescriptionFormat.ActivityGoalStreak,
@@ -145,14 +145,14 @@ namespace AlviVel.Common.Domain.Badges
                 // streak badges.
                 badges.Add(new Badge(
                     id,
-                    createdTimestamp: new TraceableTimestamp(
+                    created: new TraceableTimestamp(
                         ApplicationComponent.Admin,
                         new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                    modifiedTimestamp: new TraceableTimestamp(
+                    modified: new TraceableTimestamp(
                         ApplicationComponent.Admin,
                         new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                    badgeAnimation: new BadgeAnimation(new BadgeAnimationKeyFrames(20, 158, 296, end, fileSize)),
-                    badgeText: new BadgeText(
+                    animation: new BadgeAnimation(new BadgeAnimationKeyFrames(20, 158, 296, end, fileSize)),
+                    text: new BadgeText(
                         new IdentifierString("Distance"),
                         new IdentifierString(sequenceResourceKey).ToMaybe(),
                         BadgeDescriptionFormat.Distance,
@@ -164,15 +164,15 @@ namespace AlviVel.Common.Domain.Badges
             // Optional sequence with its own progress strategy and later release date.
             return new BadgeSequence(
                 badgeSequenceId,
-                createdTimestamp: new TraceableTimestamp(
+                created: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
-                modifiedTimestamp: new TraceableTimestamp(
+                modified: new TraceableTimestamp(
                     ApplicationComponent.Admin,
                     new UtcTime(new Date(2019, 2, 1), TimeOfDay.StartOfDay)),
                 badges: badges,
-                required: false,
-                releaseDate: new UtcTime(new Date(2019, 5, 11), TimeOfDay.Midday),
+                progressVisible: false,
+                validFrom: new UtcTime(new Date(2019, 5, 11), TimeOfDay.Midday),
                 progressStrategyType: ProgressStrategyType.DistanceUkStrategy);
         }
     }

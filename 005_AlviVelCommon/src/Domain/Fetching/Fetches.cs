@@ -32,6 +32,14 @@ namespace AlviVel.Common.Domain.Fetching
             this.fetches = fetches;
         }
 
+        /// <summary>
+        /// Keyed by the dog, with the dog's own created and modified timestamps.
+        /// </summary>
+        public Fetches(Dog dog, FetchSeries fetches)
+            : this((dog ?? throw new ArgumentNullException(nameof(dog))).Id, dog.Created, dog.Modified, fetches)
+        {
+        }
+
         [AllowNull]
         public FetchSeries All => fetches;
 

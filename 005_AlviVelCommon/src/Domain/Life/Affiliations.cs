@@ -28,6 +28,14 @@ namespace AlviVel.Common.Domain.Life
             
             bag = affiliations;
         }
+
+        /// <summary>
+        /// Keyed by the dog, with the dog's own created and modified timestamps.
+        /// </summary>
+        public Affiliations(Dog dog, AffiliationSeries affiliations)
+            : this((dog ?? throw new ArgumentNullException(nameof(dog))).Id, dog.Created, dog.Modified, affiliations)
+        {
+        }
         
         /// <summary>
         /// Nothing when the owner has no insurer.

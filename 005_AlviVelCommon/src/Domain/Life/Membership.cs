@@ -101,7 +101,7 @@ namespace AlviVel.Common.Domain.Life
                 throw new InvalidOperationException("A next payment date is required if the product requires one.");
             }
 
-            var timestamp = new TraceableTimestamp((ApplicationComponent)Data.DataSyncApp.PapayaShopSync, timeNow.UtcNow);
+            var timestamp = new TraceableTimestamp(ApplicationComponent.Service, timeNow.UtcNow);
 
             Guid id = Guid.NewGuid();
             // The referral code is derived from this benefactor and this dog.

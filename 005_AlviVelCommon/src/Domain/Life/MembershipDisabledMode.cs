@@ -10,6 +10,10 @@ namespace AlviVel.Common.Domain.Life
     {
         Normal,
         Terminated,
-        EarlyCancellation
+        EarlyCancellation,
+        TerminatedProbation,
+        TerminatedFull,
+        CancelledInProbation,
+        CancelledOutOfProbation
     }
 }

@@ -20,13 +20,21 @@ namespace AlviVel.Common.Domain.Life
         private readonly Maybe<Regex> _associationKeyValidator;
         private readonly Maybe<Guid> _logoId;
 
-        private PartnerInfo(Maybe<Uri> termsAndConditions, [NotNull] StoreProductCategory storeProductCategory, Maybe<Regex> associationKeyValidator, Maybe<Guid> logoId, [NotNull]bool sponsorsNewSignUps)
+        public PartnerInfo(Maybe<Uri> termsAndConditions, [NotNull] StoreProductCategory storeProductCategory, Maybe<Regex> associationKeyValidator, Maybe<Guid> logoId, [NotNull]bool sponsorsNewSignUps)
         {
             _termsAndConditions = termsAndConditions;
             _storeProductCategory = storeProductCategory;
             _associationKeyValidator = associationKeyValidator;
             SponsorsNewSignUps = sponsorsNewSignUps;
             _logoId = logoId;
+        }
+
+        /// <summary>
+        /// A partner with no terms and conditions link and no association key check.
+        /// </summary>
+        public PartnerInfo([NotNull] StoreProductCategory storeProductCategory, Maybe<Guid> logoId, bool sponsorsNewSignUps)
+            : this(Maybe<Uri>.Nothing, storeProductCategory, Maybe<Regex>.Nothing, logoId, sponsorsNewSignUps)
+        {
         }
 
         [NotNull]

@@ -35,6 +35,25 @@ namespace AlviVel.Common.Domain.Life
             _updater = updater;
         }
 
+        public Points(Identification.Id<Dog> dogId, ITraceableTimestamp created, ITraceableTimestamp modified, PointsSeries pointsSeries, ITimeNow timeNow, TrackingUpdater updater)
+            : this((dogId ?? throw new System.ArgumentNullException(nameof(dogId))).AsGuid, created, modified, pointsSeries, timeNow, updater)
+        {
+        }
+
+        /// <summary>
+        /// Keyed by the dog, with the dog's own created and modified timestamps.
+        /// </summary>
+        public Points(Dog dog, PointsSeries series, ITimeNow timeNow, TrackingUpdater trackingUpdater)
+            : this(
+                (dog ?? throw new System.ArgumentNullException(nameof(dog))).Id,
+                dog.Created,
+                dog.Modified,
+                series ?? throw new System.ArgumentNullException(nameof(series)),
+                timeNow ?? throw new System.ArgumentNullException(nameof(timeNow)),
+                trackingUpdater ?? throw new System.ArgumentNullException(nameof(trackingUpdater)))
+        {
+        }
+
         /// <summary>
         /// Returns a copy with a new series, keeping Created and stamping Modified as server-side
         /// now. The original instance stays unchanged.

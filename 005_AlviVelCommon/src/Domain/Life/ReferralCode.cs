@@ -27,6 +27,19 @@ namespace AlviVel.Common.Domain.Life
         {
         }
 
+        /// <summary>
+        /// The code for this benefactor and this dog; the same pair always gives the same code.
+        /// </summary>
+        public ReferralCode([NotNull] User benefactor, [NotNull] Dog dog)
+            : base(GenerateCode(benefactor ?? throw new ArgumentNullException(nameof(benefactor)), dog ?? throw new ArgumentNullException(nameof(dog))))
+        {
+        }
+
+        public ReferralCode([NotNull] Identification.Id<User> benefactorId, [NotNull] Identification.Id<Dog> dogId)
+            : base(GenerateCode((benefactorId ?? throw new ArgumentNullException(nameof(benefactorId))).AsGuid, (dogId ?? throw new ArgumentNullException(nameof(dogId))).AsGuid))
+        {
+        }
+
         [NotNull]
         public static ReferralCode Parse([NotNull]NonEmptyString code)
         {

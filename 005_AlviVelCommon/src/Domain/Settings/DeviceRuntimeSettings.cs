@@ -7,6 +7,8 @@ using AlviVel.Maybe;
 
 namespace AlviVel.Common.Domain.Settings
 {
+    using Location = AlviVel.Common.Support.Location;
+
     /// <summary>
     /// Settings a device reports at runtime; the values are stored as given and never checked.
     /// </summary>

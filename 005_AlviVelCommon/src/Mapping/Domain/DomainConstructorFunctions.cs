@@ -26,7 +26,7 @@ namespace AlviVel.Common.Mapping.Domain
             // The membership stays Nothing unless the record has both a type other than None and
             // an identifier; either one alone is not enough to build a membership id.
             var membershipId = Maybe<Domain.Life.DogMembershipId>.Nothing;
-            if (basic.MembershipType != Domain.Life.DogMembershipType.None && basic.MembershipId.HasValue)
+            if (basic.MembershipType != Support.Life.MembershipType.None && basic.MembershipId.HasValue)
             {
                 membershipId = new Domain.Life.DogMembershipId(
                     basic.MembershipId.Value,
@@ -93,8 +93,7 @@ namespace AlviVel.Common.Mapping.Domain
                     basic.Version,
                     basic.BatteryVoltage == null
                         ? Maybe<UnitOfMeasure.Voltage>.Nothing
-                        : basic.BatteryVoltage.ToMaybe(),
-                    basic.BatteryPercentage);
+                        : basic.BatteryVoltage.ToMaybe());
         }
 
         /// <summary>

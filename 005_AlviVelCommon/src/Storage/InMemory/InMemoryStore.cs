@@ -44,7 +44,7 @@ namespace AlviVel.Common.Storage.InMemory
         {
             // Returns a failed Result with code ValueNotStored when the store is empty, rather
             // than throwing.
-            return Task.FromResult(HasStoredValue ? new Result<T>(_value) : new Result<T>(E.Define(code: "ValueNotStored", message:"Value is not stored")));
+            return Task.FromResult(HasStoredValue ? new Result<T>(_value) : new Result<T>(E.Define(shortName: "ValueNotStored", message:"Value is not stored")));
         }
     }
 }

@@ -12,6 +12,17 @@ namespace AlviVel.Common.Storage.LiteDB
 
         private readonly string _databaseName;
 
+        /// <summary>
+        /// The value is a LiteDB connection string for the file "databaseName.db", opened in shared
+        /// mode so several repositories in this process can use the same file.
+        /// </summary>
+        public LiteDbConnectionKey(string databaseName, TimeSpan lockTimeout)
+            : base($"Filename={databaseName ?? throw new ArgumentNullException(nameof(databaseName))}{FileExtension};Connection=shared")
+        {
+            _databaseName = databaseName;
+            LockTimeout = lockTimeout;
+        }
+
         public string DatabaseName
         {
             get { return _databaseName ?? throw new InvalidOperationException("[NullGuard] Return value of property 'System.String AlviVel.Common.Storage.LiteDB.LiteDbConnectionKey::DatabaseName()' is null."); }

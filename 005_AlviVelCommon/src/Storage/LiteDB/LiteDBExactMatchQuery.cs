@@ -54,7 +54,7 @@ namespace AlviVel.Common.Storage.LiteDB
             // The query matches documents whose _id equals the composed partition and row key.
             // This only finds a document if stored ids are built in the same
             // "{partition}_{property}_{time}" form.
-            get { return Query.EQ("_id", FullQuery) ?? throw new InvalidOperationException("[NullGuard] Return value of property 'LiteDB.Query AlviVel.Common.Storage.LiteDB.LiteDbExactMatchQuery::Query()' is null."); }
+            get { return new Query { Where = { Query.EQ("_id", FullQuery) } } ?? throw new InvalidOperationException("[NullGuard] Return value of property 'LiteDB.Query AlviVel.Common.Storage.LiteDB.LiteDbExactMatchQuery::Query()' is null."); }
         }
     }
 }

@@ -12,6 +12,18 @@ namespace AlviVel.Common.Storage.LiteDB
     {
         private readonly Query _query;
 
+        /// <summary>
+        /// Every occurrence of the property stored under the partition.
+        /// </summary>
+        public LiteDbPropertyQuery(NonEmptyString tableName, Guid partitionKey, PropertyName propertyName)
+            : base(tableName, partitionKey, propertyName ?? throw new ArgumentNullException(nameof(propertyName)), Time.UtcTime.Undefined)
+        {
+            _query = new Query
+            {
+                Where = { Query.And(Query.EQ("PartitionKey", partitionKey.ToString()), Query.EQ("PropertyName", propertyName.Value)) }
+            };
+        }
+
         /// <inheritdoc />
         public override sealed Query Query
         {

@@ -16,6 +16,17 @@ namespace AlviVel.Common.Support.Naming
         private readonly string _last;
 
         /// <summary>
+        ///     The full name is the first and last names joined by a space.
+        /// </summary>
+        [JsonConstructor]
+        public Names(string first, string last)
+            : base($"{first ?? throw new ArgumentNullException(nameof(first))} {last ?? throw new ArgumentNullException(nameof(last))}")
+        {
+            _first = first;
+            _last = last;
+        }
+
+        /// <summary>
         ///     First name.
         /// </summary>
         public string First => _first ?? throw new InvalidOperationException(

@@ -53,7 +53,7 @@ namespace AlviVel.Common.Client.Auth.Legacy {
 
                 // Success needs a JSON object whose "userid" value parses as a Guid; a missing key
                 // or malformed value throws here and isn't turned into an error result.
-                return AuthResponse.Success(new AuthCredentials(new Guid(values["userid"])));
+                return AuthResponse.Success(new AuthCredentials { AuthId = new Guid(values["userid"]) });
             } else {
                 _logger.Log(LogEntry.Debug(this,
                     LogData.Create("Register res didn't indicate success: ", res)));
@@ -85,7 +85,7 @@ namespace AlviVel.Common.Client.Auth.Legacy {
 
             var res = await DoRequest(() => _httpClient.GetAsync(uriBuilder.ToString()));
             if(res.IsSuccessStatusCode) {
-                return AuthResponse.Success(new AuthCredentials(authId));
+                return AuthResponse.Success(new AuthCredentials { AuthId = authId });
             } else {
                 _logger.Log(LogEntry.Debug(this,
                     LogData.Create("Verify res didn't indicate success: ", res)));
@@ -105,7 +105,7 @@ namespace AlviVel.Common.Client.Auth.Legacy {
 
             var res = await DoRequest(() => _httpClient.PostAsync(_reissueCodeEndpoint, content));
             if(res.IsSuccessStatusCode) {
-                return AuthResponse.Success(new AuthCredentials(authId));
+                return AuthResponse.Success(new AuthCredentials { AuthId = authId });
             } else {
                 _logger.Log(LogEntry.Debug(this,
                     LogData.Create("ReissueCode res didn't indicate success: ", res)));
@@ -146,7 +146,7 @@ namespace AlviVel.Common.Client.Auth.Legacy {
             var res = await DoRequest(() => _httpClient.SendAsync(new HttpRequestMessage(HttpMethod.Head, uriBuilder.ToString())));
 
             if(res.IsSuccessStatusCode) {
-                return AuthResponse.Success(new AuthCredentials(authId));
+                return AuthResponse.Success(new AuthCredentials { AuthId = authId });
             } else {
                 return AuthResponse.Error(new List<AuthError>());
             }

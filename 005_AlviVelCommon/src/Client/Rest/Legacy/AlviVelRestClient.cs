@@ -9,6 +9,8 @@ using AlviVel.Common.Legacy.Client.Auth;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using Refit;
+using AlviVelApi = AlviVel.Common.Client.API.Legacy.AlviVelApi;
+using AlviVelAuth = AlviVel.Common.Client.Auth.Legacy.AlviVelAuth;
 
 namespace AlviVel.Common.Client.Rest.Legacy
 {
@@ -63,16 +65,16 @@ namespace AlviVel.Common.Client.Rest.Legacy
             // in the wrong state, not the input.
             if (_authHttpClient == null) { throw new Exception("AuthHttpClient is null, Initialise method has not been called"); }
 
-            var passwordAuthenticator = new PasswordAuthenticator(_authHttpClient, _settings, _logger);
+            var passwordAuthenticator = new PasswordAuthenticator(_authHttpClient, _settings, new LegacyLoggerAdapter(_logger), _timeNow);
             var authCredentialsFromServer = await Task.Run(() => passwordAuthenticator.GetToken(username, password));
 
-            if (authCredentialsFromServer.HasValue)
+            if (authCredentialsFromServer != null)
             {
                 // Clearing the client forces SetUpAlviVelRefitApi to build a new one wired to the
                 // new bearer credentials; otherwise the old client would be reused.
                 _apiHttpClient = null;
-                SetUpAlviVelRefitApi(authCredentialsFromServer.Value);
-                return AuthResponse.Success(authCredentialsFromServer.Value);
+                SetUpAlviVelRefitApi(authCredentialsFromServer);
+                return AuthResponse.Success(authCredentialsFromServer);
             }
             return AuthResponse.Error(new [] { new AuthError { Code = AuthErrorCode.CouldNotLogin, Description = "Username and/or password is invalid" } });
         }
@@ -98,10 +100,10 @@ namespace AlviVel.Common.Client.Rest.Legacy
                 // otherwise API calls go out unauthenticated.
                 if (credentials is { RefreshToken: not null } && !string.IsNullOrEmpty(credentials.RefreshToken))
                 {
-                    _bearerAuthenticator = new BearerAuthenticator(_authHttpClient!, credentials, _settings, _logger, _timeNow);
+                    _bearerAuthenticator = new BearerAuthenticator(_authHttpClient!, credentials, _settings, new LegacyLoggerAdapter(_logger), _timeNow);
                     _bearerAuthenticator.AuthCredentialsUpdated += HandleAuthCredentialsUpdated;
 
-                    var bearerHttpClientHandler = new BearerHttpClientHandler(_bearerAuthenticator.GetToken, _logger);
+                    var bearerHttpClientHandler = new BearerHttpClientHandler(_bearerAuthenticator.GetToken, new LegacyLoggerAdapter(_logger));
                     _apiHttpClient = BuildHttpClient(_settings.ApiServerBaseUrl, bearerHttpClientHandler);
                 }
                 else
@@ -124,7 +126,7 @@ namespace AlviVel.Common.Client.Rest.Legacy
                 _authHttpClient = BuildHttpClient(_settings.IdentityServerBaseUrl);
                 // Starts with empty credentials so SignOut and credential events work before any
                 // sign-in.
-                _bearerAuthenticator = new BearerAuthenticator(_authHttpClient, new AuthCredentials(string.Empty, UtcTime.Undefined, string.Empty, Guid.Empty), _settings, _logger, _timeNow);
+                _bearerAuthenticator = new BearerAuthenticator(_authHttpClient, new AuthCredentials(string.Empty, UtcTime.Undefined, string.Empty, Guid.Empty), _settings, new LegacyLoggerAdapter(_logger), _timeNow);
                 _bearerAuthenticator.AuthCredentialsUpdated += HandleAuthCredentialsUpdated;
             }
 

@@ -39,7 +39,7 @@ namespace AlviVel.Common.Domain.Badges.Text
         {
             // Any gender other than Female falls back to the "Male" suffix, so a key base like
             // "Title" resolves to "TitleFemale" or "TitleMale".
-            var gender = dog.Gender == DogGender.Female ? "Female" : "Male";
+            var gender = dog.Gender == Enums.Gender.Female ? "Female" : "Male";
             return resourceKeyBase + gender;
         }
     }

@@ -8,6 +8,17 @@ namespace AlviVel.Common.Domain.Life.Tariffs
     /// </summary>
     public class TariffLineItem : LineItem, IAwardable
     {
+        /// <summary>
+        /// Takes the id, description and validity of the given line item.
+        /// </summary>
+        public TariffLineItem(LineItem lineItem, int points, RuntimeTypedObject targetValue, int displayOrder)
+            : base((lineItem ?? throw new System.ArgumentNullException(nameof(lineItem))).Id, lineItem.Description, lineItem.IsValid)
+        {
+            Points = points;
+            Target = targetValue ?? throw new System.ArgumentNullException(nameof(targetValue));
+            DisplayOrder = displayOrder;
+        }
+
         public int Points { get; }
         public RuntimeTypedObject Target { get; }
 

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.UI.Controls
+{
+    /// <summary>
+    /// A stack of buttons; its spacing comes from the implicit style in Block.xaml.
+    /// </summary>
+    public class ButtonStack : StackLayout
+    {
+    }
+}

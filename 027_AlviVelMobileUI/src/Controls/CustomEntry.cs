@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.UI.Controls
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

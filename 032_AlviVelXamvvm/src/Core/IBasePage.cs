@@ -1,0 +1,10 @@
+namespace AlviVel.Xamvvm.Core
+{
+    /// <summary>
+    /// Implemented by a page to pair it with its page model type; the factory finds pages by this
+    /// interface and sets the page model as their BindingContext.
+    /// </summary>
+    public interface IBasePage<out TPageModel> where TPageModel : class, IBasePageModel
+    {
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in for the Android head's MainActivity (021): starts Xamarin.Forms and the app without a device, then reads commands from standard input.
+using System;
+using System.Globalization;
+using System.Threading;
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.Headless
+{
+    public static class Program
+    {
+        // ==== LEAD: the app is wired in here ====================================================
+        // What 021's MainActivity.OnCreate does before LoadApplication, then the app itself, e.g.:
+        //     CreateApplication = () =>
+        //     {
+        //         NativeDependencies.Initialise(sc => sc.AddHeadlessDependencies());
+        //         return new AlviVel.Mobile.UI.AlviVelApplication();
+        //     };
+        // It runs on the main thread, after the platform stand-in is set up and HeadlessOptions are read.
+        // Pages whose Android renderer draws flyout and detail together (StackedFlyoutPageRenderer) go in
+        //     HeadlessScreen.ShowsFlyoutWithDetail = f => f.ShouldShowSplitMode || f is StackedFlyoutPage || f is StackedMasterDetailPage;
+        public static Func<Application> CreateApplication { get; set; }
+            = () => throw new InvalidOperationException("No app is wired in yet (Program.CreateApplication).");
+        // =========================================================================================
+
+        private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(150);
+        private static readonly TimeSpan MostSettle = TimeSpan.FromSeconds(3);
+
+        public static int Main(string[] args) => Run(args, CreateApplication);
+
+        public static int Run(string[] args, Func<Application> createApplication)
+        {
+            if (!HeadlessOptions.Parse(args))
+                return 2;
+
+            var main = new MainThreadDispatcher();
+            HeadlessPlatform.Init(main, () => Quit(main));
+            HeadlessScreen screen = null;
+            var started = main.Invoke(() =>
+            {
+                screen = new HeadlessScreen(main);
+                var app = createApplication();
+                Application.Current = app;
+                app.SendStart();
+                return true;
+            });
+            if (!started)
+                return 1;
+
+            var echo = Console.IsInputRedirected;
+            main.WaitUntilQuiet(Quiet, MostSettle);
+            Console.Out.WriteLine(main.Invoke(screen.Show));
+
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                if (echo)
+                    Console.Out.WriteLine("> " + line);
+
+                var space = line.IndexOf(' ');
+                var verb = space < 0 ? line : line.Substring(0, space);
+                var rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+                string note = null;
+                switch (verb)
+                {
+                    case "show":
+                        break;
+                    case "tap":
+                        note = main.Invoke(() => screen.Tap(rest));
+                        break;
+                    case "type":
+                        note = main.Invoke(() => screen.Type(rest));
+                        break;
+                    case "back":
+                        note = main.Invoke(screen.Back);
+                        break;
+                    case "wait":
+                        if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
+                            Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                        else
+                            note = "[wait] give the seconds, e.g. wait 2";
+                        break;
+                    case "quit":
+                        Quit(main);
+                        return 0;
+                    default:
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | wait <seconds> | quit");
+                        continue;
+                }
+
+                main.WaitUntilQuiet(Quiet, MostSettle);
+                if (note != null)
+                    Console.Out.WriteLine(note);
+                Console.Out.WriteLine(main.Invoke(screen.Show));
+            }
+
+            Quit(main);
+            return 0;
+        }
+
+        /// <summary>Leaving the app: it is sent to sleep, as when a device closes it, and the process ends.</summary>
+        private static void Quit(MainThreadDispatcher main)
+        {
+            main.Invoke(() => Application.Current?.SendSleep());
+            Console.Out.Flush();
+            Environment.Exit(0);
+        }
+    }
+}

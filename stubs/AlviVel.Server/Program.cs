@@ -1,0 +1,120 @@
+// Stand-in for the AlviVel backend services: one ASP.NET Core host serving every service the app calls, state in memory.
+//
+// Base URL per buildconfig.xml key (server started with --urls http://127.0.0.1:5080):
+//   pp-auth-base-url           http://127.0.0.1:5080/identity/     (must end with '/': the legacy auth client appends "accountapi/...")
+//   pp-api-base-url            http://127.0.0.1:5080/legacy        (no trailing '/': Refit prepends the base path to "/Users/...")
+//   pp-handler-base-url        http://127.0.0.1:5080/handler
+//   pp-activity-api-base-url   http://127.0.0.1:5080/activity
+//   pp-award-api-base-url      http://127.0.0.1:5080/award
+//   pp-insurance-api-base-url  http://127.0.0.1:5080/insurance
+//   pp-location-api-base-url   http://127.0.0.1:5080/location      (no trailing '/': the hub URL is this + "/AlviVelLocationHub")
+//   pp-pack-api-base-url       http://127.0.0.1:5080/pack
+//   pp-servicemessage-base-url http://127.0.0.1:5080/storage
+//   pp-iot-hub-host            127.0.0.1:5080                       (device client posts to /devices/{id}/messages/events)
+//   pp-secret                  the same value as this server's "pp-secret" setting (appsettings.json, --pp-secret=..., or env PP_SECRET)
+//
+// Settings: "pp-secret" (client-secret tokens), "UpgradeCheck:MinimumAppVersion" / "UpgradeCheck:MinimumAppBuildNumber"
+// (env UpgradeCheck__MinimumAppVersion, ...) for the forced-upgrade check, "AccessTokenLifetimeSeconds",
+// "ServiceMessage" (initial text of the service-status file). Codes the server would e-mail are written to the console
+// and kept at GET /stand-in/mail/{email}.
+using System;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace AlviVel.Server
+{
+    public static partial class Program
+    {
+        public static void Main(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder(args);
+            builder.Services.AddSignalR().AddNewtonsoftJsonProtocol();
+            builder.Services.Configure<Microsoft.AspNetCore.Routing.RouteOptions>(o => o.LowercaseUrls = false);
+            var app = builder.Build();
+
+            Settings.Load(app.Configuration);
+            Seed.Breeds();
+
+            app.MapGet("/", () => Results.Text("AlviVel backend stand-in"));
+            IdentityRoutes.Map(app.MapGroup("/identity"));
+            LegacyRoutes.Map(app.MapGroup("/legacy"));
+            HandlerRoutes.Map(app.MapGroup("/handler"));
+            ActivityRoutes.Map(app.MapGroup("/activity"), app);
+            AwardRoutes.Map(app.MapGroup("/award"));
+            PackRoutes.Map(app.MapGroup("/pack"));
+            StorageRoutes.Map(app.MapGroup("/storage"));
+            MapTypedServices(app);
+
+            app.Run();
+        }
+
+        /// <summary>
+        /// Routes whose shapes come from the DTO projects on top of AlviVel.Common (activity, insurance, location);
+        /// implemented in TypedServices.cs.
+        /// </summary>
+        static partial void MapTypedServices(WebApplication app);
+    }
+
+    /// <summary>
+    /// Server settings read once at start.
+    /// </summary>
+    public static class Settings
+    {
+        public static string ClientSecret { get; private set; }
+        public static string MinimumAppVersion { get; private set; }
+        public static int MinimumAppBuildNumber { get; private set; }
+        public static int AccessTokenLifetimeSeconds { get; private set; } = 3600;
+
+        public static void Load(IConfiguration config)
+        {
+            ClientSecret = config["pp-secret"] ?? config["PP_SECRET"];
+            MinimumAppVersion = config["UpgradeCheck:MinimumAppVersion"];
+            MinimumAppBuildNumber = int.TryParse(config["UpgradeCheck:MinimumAppBuildNumber"], out var build) ? build : 0;
+            if (int.TryParse(config["AccessTokenLifetimeSeconds"], out var lifetime) && lifetime > 0)
+                AccessTokenLifetimeSeconds = lifetime;
+            Db.ServiceMessage = config["ServiceMessage"] ?? "";
+            if (string.IsNullOrEmpty(ClientSecret))
+                Console.WriteLine("stand-in: no pp-secret configured; client-secret token requests will be refused");
+        }
+    }
+
+    /// <summary>
+    /// JSON in and out with Newtonsoft default settings, as the app's serialiser uses them.
+    /// </summary>
+    public static class Json
+    {
+        public static readonly JsonSerializerSettings Settings = new JsonSerializerSettings();
+
+        public static string Serialise(object value) => JsonConvert.SerializeObject(value, Settings);
+
+        public static IResult Ok(object value, int status = 200) =>
+            Results.Content(Serialise(value), "application/json", Encoding.UTF8, status);
+
+        public static async Task<string> Body(HttpRequest request)
+        {
+            using (var reader = new StreamReader(request.Body, Encoding.UTF8))
+                return await reader.ReadToEndAsync();
+        }
+
+        public static async Task<T> Read<T>(HttpRequest request)
+        {
+            var body = await Body(request);
+            return string.IsNullOrWhiteSpace(body) ? default : JsonConvert.DeserializeObject<T>(body, Settings);
+        }
+
+        public static async Task<JObject> ReadObject(HttpRequest request)
+        {
+            var body = await Body(request);
+            return string.IsNullOrWhiteSpace(body) ? new JObject() : JObject.Parse(body);
+        }
+
+        public static IResult Error(int status, string message) => Ok(new { Message = message }, status);
+    }
+}

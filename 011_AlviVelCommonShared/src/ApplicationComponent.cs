@@ -8,6 +8,19 @@ namespace AlviVel.Common.Shared
         Service,
         App,
         Portal,
-        CustomerSupport
+        CustomerSupport,
+        Admin,
+        Api,
+        Application,
+        Client,
+        Cp,
+        Life,
+        Mobile,
+        MobileClientState,
+        Pandos,
+        Server,
+        Timing,
+        Undefined,
+        Unspecified
     }
 }

@@ -32,6 +32,7 @@ namespace AlviVel.Mobile.Droid
     [IntentFilter(new[] { Intent.ActionView },
         Categories = new[] { Intent.ActionView, Intent.CategoryDefault , Intent.CategoryBrowsable },
         DataScheme = "pitpatpet")]
+    [Activity(Label = "AlviVel", Icon = "@mipmap/icon", Theme = "@style/Primary", MainLauncher = true, Exported = true, LaunchMode = LaunchMode.SingleTop, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize)]
     public class MainActivity : FormsAppCompatActivity
     {
         private const int RequestLocationId = 0;
@@ -66,7 +67,7 @@ namespace AlviVel.Mobile.Droid
             Forms.Init(this, bundle);
             AnimationViewRenderer.Init();
             CardsViewRenderer.Preserve();
-            Platform.Init();
+            ZXing.Net.Mobile.Forms.Android.Platform.Init();
             Xamarin.FormsMaps.Init(this, bundle);
             Xamarin.Essentials.Platform.Init(this, bundle);
 
@@ -76,7 +77,7 @@ namespace AlviVel.Mobile.Droid
             SetUpCustomRenderers();
             SetUpMrGestures();
 
-            LoadApplication(new AlviVelApplication());
+            LoadApplication(new AlviVel.Mobile.UI.AlviVelApplication());
 
             // This handles the intent that launched the activity; OnNewIntent covers intents
             // arriving later.
@@ -119,7 +120,7 @@ namespace AlviVel.Mobile.Droid
         }
 
         private void SetUpMrGestures()
-            => Settings.LicenseKey = new AndroidConfig().MrGesturesKey;
+            => MR.Gestures.Android.Settings.LicenseKey = new AndroidConfig().MrGesturesKey;
 
         protected override void OnDestroy()
         {

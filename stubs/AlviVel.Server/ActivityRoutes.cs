@@ -15,6 +15,12 @@ namespace AlviVel.Server
 {
     public static class ActivityRoutes
     {
+        /// <summary>
+        /// Device-to-cloud messages from devices other than Bluetooth monitors (the location service's GPS monitors,
+        /// by serial number); true when the device is known.
+        /// </summary>
+        public static Func<string, JObject, bool> OtherDevice;
+
         public static void Map(RouteGroupBuilder g, WebApplication app)
         {
             g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/Days", (HttpContext ctx, Guid u, Guid d) =>
@@ -59,10 +65,13 @@ namespace AlviVel.Server
             app.MapPost("/devices/{id}/messages/events", async (HttpContext ctx, string id) =>
             {
                 var body = await Json.ReadObject(ctx.Request);
+                bool known;
+                lock (Db.Sync) known = Guid.TryParse(id, out var parsedId) && Db.Monitors.ContainsKey(parsedId);
+                if (!known)
+                    return id == "AlviVelPhone" || OtherDevice?.Invoke(id, body) == true ? Results.NoContent() : Results.Unauthorized();
                 lock (Db.Sync)
                 {
-                    if (!Guid.TryParse(id, out var monitorId) || !Db.Monitors.ContainsKey(monitorId))
-                        return id == "AlviVelPhone" ? Results.NoContent() : Results.Unauthorized();
+                    var monitorId = Guid.Parse(id);
                     var attachedDog = Db.Dogs.Values.FirstOrDefault(dog => dog.Monitor?.Id == monitorId);
                     if (body["ActivityBlocks"] is JArray activity)
                     {

@@ -613,7 +613,7 @@ namespace AlviVel.Server
                 Settings = new[]
                 {
                     (byte) (strideM * 100), (byte) minKg, (byte) maxKg, (byte) minCm, (byte) maxCm,
-                    (byte) (exerciseMinutes & 0xFF), (byte) (exerciseMinutes >> 8), (byte) adultFromMonths, 0, 0, 0, 0, 0
+                    (byte) (exerciseMinutes & 0xFF), (byte) (exerciseMinutes >> 8), (byte) adultFromMonths, (byte) 0, (byte) 0, (byte) 0, (byte) 0, (byte) 0
                 },
                 AdultFromAgeInMonths = adultFromMonths,
                 SeniorFromAgeInMonths = minYears * 12 - 24

@@ -11,7 +11,8 @@
 //   pp-pack-api-base-url       http://127.0.0.1:5080/pack
 //   pp-servicemessage-base-url http://127.0.0.1:5080/storage
 //   pp-iot-hub-host            127.0.0.1:5080                       (device client posts to /devices/{id}/messages/events)
-//   pp-secret                  the same value as this server's "pp-secret" setting (appsettings.json, --pp-secret=..., or env PP_SECRET)
+//   pp-secret                  the same value as this server's "pp-secret" setting (appsettings.json, --pp-secret=..., or env PP_SECRET);
+//                              HS256 in IdentityModel 6.35 needs at least 32 ASCII characters
 //
 // Settings: "pp-secret" (client-secret tokens), "UpgradeCheck:MinimumAppVersion" / "UpgradeCheck:MinimumAppBuildNumber"
 // (env UpgradeCheck__MinimumAppVersion, ...) for the forced-upgrade check, "AccessTokenLifetimeSeconds",
@@ -19,6 +20,7 @@
 // and kept at GET /stand-in/mail/{email}.
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
@@ -43,6 +45,12 @@ namespace AlviVel.Server
             Seed.Breeds();
 
             app.MapGet("/", () => Results.Text("AlviVel backend stand-in"));
+            // What the server would have e-mailed (verification codes, shares, account closure), newest last.
+            app.MapGet("/stand-in/mail/{email}", (string email) =>
+            {
+                lock (Db.Sync)
+                    return Json.Ok(Db.Outbox.Where(m => string.Equals(m.To, email, StringComparison.OrdinalIgnoreCase)).ToList());
+            });
             IdentityRoutes.Map(app.MapGroup("/identity"));
             LegacyRoutes.Map(app.MapGroup("/legacy"));
             HandlerRoutes.Map(app.MapGroup("/handler"));

@@ -130,7 +130,7 @@ public class SqLiteDbMigrator : IDatabaseMigrator
     {
         for (var i = startIndex; i <= endIndex; i++)
         {
-            var sql = _migrationAssembly.ReadResource(_migrationFolderName, $@"{i}.sql");
+            var sql = ResourceReader.ReadResource(_migrationAssembly, _migrationFolderName, $@"{i}.sql");
             await _dbExecution.ExecuteSql(sql);
             // The version is bumped after each script, so a failure mid-run leaves user_version at
             // the last script that succeeded.
@@ -140,7 +140,7 @@ public class SqLiteDbMigrator : IDatabaseMigrator
 
     private int GetSchemaVersion()
     {
-        var scripts = _migrationAssembly.GetAllResourceNames()
+        var scripts = ResourceReader.GetAllResourceNames(_migrationAssembly)
             .Where(s => s.Contains(_migrationFolderName))
             .Where(r => r.EndsWith(".sql"))
             .ToList();

@@ -113,6 +113,20 @@ namespace AlviVel.Common.Client.SQLite
                 .ToList();
         }
 
+        /// <summary>
+        /// The predicate is written against T, so every live row is mapped first and filtered in memory.
+        /// </summary>
+        public async Task<IList<T>> Where(Expression<Func<T, bool>> predicate)
+        {
+            if (predicate == null)
+            {
+                throw new ArgumentNullException(nameof(predicate));
+            }
+
+            var all = await Where((Expression<Func<TStored, bool>>) (o => true));
+            return all.Where(predicate.Compile()).ToList();
+        }
+
         private async Task UpdateInner(TStored entity)
         {
             await (await _context.GetDbExecution()).PerformDbAction(c => c.UpdateAsync(SetStored(entity)), nameof(UpdateInner));

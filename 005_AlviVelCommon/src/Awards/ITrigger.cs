@@ -32,6 +32,16 @@ namespace AlviVel.Common.Awards
 		RefurFriend = 256,
 		OnLogIn = 512,
 		LocationMonitorActive = 1024,
+		AppDownload = 2048,
+		DailyActivityGoalAchieved = 4096,
+		DailyActivityGoalAchieved3YearsInARow = 8192,
+		DogBirthday = 16384,
+		MembershipAnniversary = 32768,
+		AttemptedMonitorEvent = 65536,
+		EndOfDay = DogDayChange,
+		ActivityCreated = MonitorFetch,
+		AppOpened = AppStart | AppResume,
+		NewActivityData = MonitorFetch | CloudDataSync,
 
 		// Helpful combinations of triggers
 		ActivityChange = MonitorFetch | CloudDataSync | AppStart | OnLogIn,

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json;
 using AlviVel.Common.Domain.Life;
+using AlviVel.Common.Domain.ParameterSeries;
 using AlviVel.Common.Enums;
 using AlviVel.Common.Interfaces.Timestamp;
 using AlviVel.Common.Serialisation;
@@ -39,6 +40,7 @@ namespace AlviVel.Common.Domain
     private readonly Steps steps;
     private readonly Maybe<DogMembershipId> membershipId;
     private readonly Maybe<Guid> addressId;
+    private readonly BadgeSeries awardedBadges;
 
     /// <summary>
     /// An immutable dog profile. Every optional part is a Maybe and may be empty, but no reference
@@ -65,7 +67,8 @@ namespace AlviVel.Common.Domain
       Activity activity,
       Steps steps,
       Maybe<DogMembershipId> membershipId,
-      bool isVisibleInPack
+      bool isVisibleInPack,
+      BadgeSeries awardedBadges = null
     ) : base(id, created, modified)
     {
       // Base construction has already run by this point, so an empty id fails first, with an
@@ -107,6 +110,7 @@ namespace AlviVel.Common.Domain
       this.steps = steps;
       this.membershipId = membershipId;
       IsVisibleInPack = isVisibleInPack;
+      this.awardedBadges = awardedBadges ?? new BadgeSeries();
     }
 
     public NonEmptyString Name => name ?? throw new InvalidOperationException("[NullGuard] Return value of property 'AlviVel.Common.Support.Naming.NonEmptyString AlviVel.Common.Domain.Dog::Name()' is null.");
@@ -134,6 +138,12 @@ namespace AlviVel.Common.Domain
 
     public Maybe<Guid> AddressId => addressId ?? throw new InvalidOperationException("[NullGuard] Return value of property 'AlviVel.Maybe.Maybe`1<System.Guid> AlviVel.Common.Domain.Dog::AddressId()' is null.");
     public bool IsVisibleInPack { get; }
+
+    /// <summary>
+    /// Filled from the badge occurrences like DogBasic.AwardedBadges; empty when none were given.
+    /// </summary>
+    [JsonIgnore]
+    public BadgeSeries AwardedBadges => awardedBadges;
 
     /// <summary>
     /// This is recomputed on every access from the breed, date of birth, weight and settings, so it

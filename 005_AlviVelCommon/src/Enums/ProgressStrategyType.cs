@@ -14,6 +14,9 @@ namespace AlviVel.Common.Enums
         DistanceNotUkStrategy,
         BirthdayStrategy,
         DoggyLotteryStrategy,
-        NoStrategy
+        NoStrategy,
+        DailyActivityGoal,
+        SpecificActivityGoalStreak = ActivityGoalStreakStrategy,
+        TotalDistanceTravelled = DistanceUkStrategy
     }
 }

@@ -23,7 +23,7 @@ namespace AlviVel.Common.Support
             if (email == null) { throw new ArgumentNullException(nameof(email)); }
 
             this.email = email;
-            this.EnsureValid();
+            FailFastValidator.EnsureValid(this);
         }
 
         /// <summary>

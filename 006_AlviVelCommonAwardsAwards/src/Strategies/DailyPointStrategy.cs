@@ -5,7 +5,6 @@ using AlviVel.Common.Shared.Extensions;
 using AlviVel.Common.Support.Ranges;
 using AlviVel.Common.Time;
 using AlviVel.Common.Timezone;
-using AlviVel.Common.TimeZone;
 using AlviVel.Common.Typing;
 using System.Collections.Generic;
 using System.Linq;

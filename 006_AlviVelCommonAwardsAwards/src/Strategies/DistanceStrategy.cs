@@ -1,6 +1,6 @@
 using AlviVel.Common.Awards.Awards.Services;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Common.Shared.Extensions;
 using AlviVel.Common.Time;
 using AlviVel.Common.Timezone;

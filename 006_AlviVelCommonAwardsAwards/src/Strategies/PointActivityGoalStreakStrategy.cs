@@ -1,9 +1,8 @@
 using AlviVel.Common.Domain;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Common.Life;
 using AlviVel.Common.Support.Ranges;
 using AlviVel.Common.Time;
-using AlviVel.Common.TimeZone;
 using AlviVel.Common.Timezone;
 using AlviVel.Common.Typing;
 using AlviVel.Maybe;

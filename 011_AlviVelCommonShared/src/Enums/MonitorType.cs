@@ -6,6 +6,11 @@ namespace AlviVel.Common.Shared.Enums
     public enum MonitorType
     {
         Bluetooth,
-        Cellular
+        Cellular,
+        WifiCellular,
+        Other,
+        Collar = Bluetooth,
+        TrackitCollar = Bluetooth,
+        AlviVelGps = Cellular
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using AlviVel.Common.TypeGuards;
 using Polly;
 using Polly.Wrap;
 

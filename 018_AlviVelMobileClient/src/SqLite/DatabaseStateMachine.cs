@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using AlviVel.Common.Interfaces.Databases;
 
 namespace AlviVel.Mobile.Client.SqLite
 {
@@ -20,7 +19,7 @@ namespace AlviVel.Mobile.Client.SqLite
         public DatabaseState GetState(ISqLiteConnectionFactory connectionFactory)
         {
             // Keyed by the exact path string, so two spellings of one file are tracked separately.
-            return DatabaseStates.TryGetValue(connectionFactory.DbFilePath, out var state) ? state : DatabaseState.Unknown;
+            return DatabaseStates.TryGetValue(connectionFactory.DbFilePath, out var state) ? state : DatabaseState.NotInitialised;
         }
 
         public void ChangeState(ISqLiteConnectionFactory connectionFactory, DatabaseState state)

@@ -8,9 +8,7 @@ using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Interfaces.Storage.Async;
 using AlviVel.Common.Logging;
-using AlviVel.Common.Shared.Interfaces.Storage;
 using AlviVel.Common.Time;
-using AlviVel.Common.TypeGuards;
 using AlviVel.Maybe;
 using Polly;
 
@@ -87,6 +85,9 @@ namespace AlviVel.Mobile.Client.SqLite
 			List<TStored> result = await (await _context.GetDbExecution()).PerformDbFunction(async c => await c.Table<TStored>().Where(predicate).Where(s => s.IsDeleted == false).ToListAsync(), nameof(Where));
 			return result.Select(e => _mapper.MapTo<T>(e)).ToList();
 		}
+
+		public async Task<IList<T>> Where(Expression<Func<T, bool>> predicate) =>
+			(await Where((Expression<Func<TStored, bool>>) (s => true))).Where(predicate.Compile()).ToList();
 
 		private async Task UpdateInner(TStored entity)
 		{

@@ -4,6 +4,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views;
 using OxyPlot;
+using OxyPlot.Xamarin.Android;
 using AlviVel.Mobile.UI.Views;
 using Xamarin.Forms.Platform.Android;
 using AndroidPlotView = OxyPlot.Xamarin.Android.PlotView;

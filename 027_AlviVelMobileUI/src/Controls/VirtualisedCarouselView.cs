@@ -78,6 +78,11 @@ namespace AlviVel.Mobile.UI.Controls
             var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
             var content = template.CreateContent();
             var view = content is ViewCell cell ? cell.View : (View)content;
+            if (content is ViewCell viewCell)
+            {
+                viewCell.BindingContext = item;
+            }
+
             view.BindingContext = item;
             Content = view;
         }

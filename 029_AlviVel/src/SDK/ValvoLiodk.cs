@@ -5,7 +5,6 @@ using AlviVel.Common.Basic;
 using AlviVel.Common.Client;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Common.Client.Interfaces;
-using AlviVel.Common.Domain.Badges.Provider;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Serialisation;
 using AlviVel.Common.Time;

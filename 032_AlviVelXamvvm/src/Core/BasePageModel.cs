@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using AlviVel.Xamvvm.Extensions;
 
 namespace AlviVel.Xamvvm.Core
@@ -58,6 +59,36 @@ namespace AlviVel.Xamvvm.Core
                 OnPropertyChanged(other.GetPropertyName());
             }
             return true;
+        }
+
+        protected static BaseCommand FromTask(Func<object, Task> execute, Func<bool> canExecute = null)
+        {
+            return BaseCommand.FromTask(execute, canExecute);
+        }
+
+        protected static BaseCommand FromAction(Action<object> execute, Func<bool> canExecute = null)
+        {
+            return BaseCommand.FromAction(execute, canExecute);
+        }
+
+        protected IBasePage<TPageModel> GetPageFromCache<TPageModel>(TPageModel pageModel = null, string cacheKey = null)
+            where TPageModel : class, IBasePageModel
+        {
+            return PageModelExtensions.GetPageFromCache(this, pageModel, cacheKey);
+        }
+
+        protected Task<IBasePage<TPageModel>> PushPageFromCacheAsync<TPageModel>(Action<TPageModel> executeOnPageModel = null,
+            string cacheKey = null, bool animated = true)
+            where TPageModel : class, IBasePageModel
+        {
+            return NavigationExtensions.PushPageFromCacheAsync(this, executeOnPageModel, cacheKey, animated);
+        }
+
+        protected Task<IBasePage<TPageModel>> PushModalPageFromCacheAsync<TPageModel>(Action<TPageModel> executeOnPageModel = null,
+            string cacheKey = null, bool animated = true)
+            where TPageModel : class, IBasePageModel
+        {
+            return NavigationExtensions.PushModalPageFromCacheAsync(this, executeOnPageModel, cacheKey, animated);
         }
 
         public virtual void NavigationPushed()

@@ -29,6 +29,11 @@ namespace AlviVel.Mobile.Utilities.Exceptions
         /// </summary>
         public enum ExternalCode
         {
+            /// <summary>
+            /// No code: the failure was not an AlviVelException. The error page shows no number for it.
+            /// </summary>
+            Undefined = 0,
+
             InitGeneralFailure = 1001,
             ResiliencyCancelled = 1002,
             InitDatabaseFailure = 1003,

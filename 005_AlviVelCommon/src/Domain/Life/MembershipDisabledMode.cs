@@ -14,6 +14,8 @@ namespace AlviVel.Common.Domain.Life
         TerminatedProbation,
         TerminatedFull,
         CancelledInProbation,
-        CancelledOutOfProbation
+        CancelledOutOfProbation,
+        None = Normal,
+        Enabled = Normal
     }
 }

@@ -361,7 +361,8 @@ namespace AlviVel.Common.Mapping.Domain
                 activity,
                 steps,
                 membership,
-                basic.IsVisibleInPack);
+                basic.IsVisibleInPack,
+                basic.AwardedBadges);
         }
     }
 }

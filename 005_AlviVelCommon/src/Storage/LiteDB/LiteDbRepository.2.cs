@@ -52,7 +52,7 @@ namespace AlviVel.Common.Storage.LiteDB
             {
                 // Matching uses Equals on the stored item against the given one, so a type without
                 // value equality may delete nothing.
-                repo.Delete<T>(item => item.Equals(data), CollectionName);
+                repo.Delete<T>(new BsonValue(data.Id), CollectionName);
             }
         }
 
@@ -71,7 +71,7 @@ namespace AlviVel.Common.Storage.LiteDB
             // runs over a snapshot rather than the store.
             using (LiteRepository repo = InitialiseRepository())
             {
-                return repo.Fetch<T>(Query.All(), CollectionName).AsQueryable();
+                return repo.Query<T>(CollectionName).ToList().AsQueryable();
             }
         }
 

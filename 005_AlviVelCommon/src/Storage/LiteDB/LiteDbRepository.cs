@@ -73,7 +73,7 @@ namespace AlviVel.Common.Storage.LiteDB {
             
             // Matches by the item's Equals, not by Id, so deletion depends on how T defines
             // equality.
-            await PerformSafeAction(() => _liteRepository.Delete<T>(item => item.Equals(data), GetCollectionName<T>()));
+            await PerformSafeAction(() => _liteRepository.Delete<T>(new BsonValue(data.Id), GetCollectionName<T>()));
         }
 
         public async Task<IEnumerable<T>> Where<T>(Expression<Func<T, bool>> predicate)

@@ -12,7 +12,7 @@ namespace AlviVel.Common.Support.Life
 		public static ApplicationPlatform Platform(this Guid subscriptionPlatformId)
 		{
 			if (subscriptionPlatformId == SubscriptionPlanPlatformTypeIds.Android) return ApplicationPlatform.Android;
-			if (subscriptionPlatformId == SubscriptionPlanPlatformTypeIds.Ios) return ApplicationPlatform.iOS;
+			if (subscriptionPlatformId == SubscriptionPlanPlatformTypeIds.Ios) return ApplicationPlatform.Ios;
 			if (subscriptionPlatformId == SubscriptionPlanPlatformTypeIds.Test) return ApplicationPlatform.Test;
 			return ApplicationPlatform.Unknown;	
 		} 
@@ -24,7 +24,7 @@ namespace AlviVel.Common.Support.Life
 		public static Guid PlatformTypeId(this ApplicationPlatform applicationPlatform)
 		{
 			if (applicationPlatform == ApplicationPlatform.Android) return SubscriptionPlanPlatformTypeIds.Android;
-			if (applicationPlatform == ApplicationPlatform.iOS) return SubscriptionPlanPlatformTypeIds.Ios;
+			if (applicationPlatform == ApplicationPlatform.Ios) return SubscriptionPlanPlatformTypeIds.Ios;
 			if (applicationPlatform == ApplicationPlatform.Test) return SubscriptionPlanPlatformTypeIds.Test;
 			return SubscriptionPlanPlatformTypeIds.Android;
 		} 

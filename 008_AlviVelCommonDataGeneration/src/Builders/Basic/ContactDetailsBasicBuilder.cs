@@ -10,6 +10,7 @@ using System;
 namespace AlviVel.Common.DataGeneration.Builders.Basic
 {
     using BasicType = ContactDetailsBasic;
+    using Address = AlviVel.Common.Domain.Address;
     
 	/// <summary>
 	/// Fluent builder for a ContactDetailsBasic test record. The email is required, while the

@@ -11,6 +11,7 @@ using System;
 namespace AlviVel.Common.DataGeneration.Builders.Basic
 {
     using BasicType = MonitorBasic;
+    using Time = AlviVel.Common.Time;
     
 	/// <summary>
 	/// Fluent builder for a MonitorBasic test record. Both keys use the ConnectionKey type, and

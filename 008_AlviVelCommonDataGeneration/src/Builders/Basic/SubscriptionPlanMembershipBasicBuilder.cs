@@ -3,6 +3,7 @@ namespace AlviVel.Common.DataGeneration.Builders.Basic
     using AlviVel.Common.Basic;
     using AlviVel.Common.Time;
     using AlviVel.Common.Evolution;
+    using Domain = AlviVel.Common.Domain;
 
     using System;
 

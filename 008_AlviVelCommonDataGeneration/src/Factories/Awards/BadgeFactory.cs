@@ -36,9 +36,9 @@ namespace AlviVel.Common.DataGeneration.Factories.Awards
 				new BadgeText(
 					sequenceResourceKeyBase: new IdentifierString("TestBadge"),
 					instanceResourceKeyBase: Maybe.Maybe<IdentifierString>.Nothing,
-					descriptionFormat: BadgeDescriptionFormat.OnlyOne,
-					titleFormat: BadgeTitleFormat.OnlyOne,
-					progressMessageFormat: ProgressMessageFormat.NoProgress))
+					descriptionFormat: BadgeDescriptionFormat.ActivityGoalStreak,
+					titleFormat: BadgeTitleFormat.DayCount,
+					progressMessageFormat: ProgressMessageFormat.None))
 			.WithTarget(new RuntimeTypedObject(3));
 	}
 }

@@ -38,7 +38,7 @@ namespace AlviVel.Common.DataGeneration.Factories.Awards
 						modified: TraceableTimestampFactory.ByAppAtNow,
 						badges: badges,
 						progressVisible: true,
-						startTime: UtcTimeFactory.Now,
+						validFrom: UtcTimeFactory.Now,
 						progressStrategyType: progressStrategyType));
 			}
 
@@ -69,7 +69,7 @@ namespace AlviVel.Common.DataGeneration.Factories.Awards
 						modified: TraceableTimestampFactory.ByAppAtNow,
 						badges: badges.ToList(),
 						progressVisible: progressVisible,
-						startTime: UtcTimeFactory.Now,
+						validFrom: UtcTimeFactory.Now,
 						progressStrategyType: progressStrategyType);
 		}
 	}

@@ -21,8 +21,8 @@ namespace AlviVel.Common.DataGeneration.Factories.Awards
 			{
 				occurrences.Add(
 					new Occurrence<Badge>(
-						at: startTime = startTime.AddMinutes(1),
-						item: badge));
+						time: startTime = startTime.AddMinutes(1),
+						value: badge));
 			}
 
 			return new BadgeSeries(occurrences);

@@ -15,8 +15,8 @@ namespace AlviVel.Common.DataGeneration.Factories.Awards
 			=> new BadgeTextBuilder()
 				.WithSequenceResourceKeyBase(new IdentifierString("TestBadge"))
 				.WithInstanceResourceKeyBase(Maybe<IdentifierString>.Nothing)
-				.WithDescriptionFormat(BadgeDescriptionFormat.OnlyOne)
-				.WithTitleFormat(BadgeTitleFormat.OnlyOne)
-				.WithProgressMessageFormat(ProgressMessageFormat.NoProgress);
+				.WithDescriptionFormat(BadgeDescriptionFormat.ActivityGoalStreak)
+				.WithTitleFormat(BadgeTitleFormat.DayCount)
+				.WithProgressMessageFormat(ProgressMessageFormat.None);
 	}
 }

@@ -8,6 +8,7 @@ using AlviVel.Common.DataGeneration.Factories.UnitOfMeasure;
 using AlviVel.Common.Support;
 using AlviVel.Common.Support.Life;
 using AlviVel.Common.Support.Naming;
+using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
 
@@ -38,13 +39,13 @@ namespace AlviVel.Common.DataGeneration.Factories.Basic
         public static DogBasic WithWebMembership =>
             DefaultBuilder
                 .WithMembershipId(Guid.NewGuid().ToMaybe())
-                .WithMembershipType(MembershipType.Web)
+                .WithMembershipType(MembershipType.WebMembership)
                 .Build();
 
         public static DogBasic WithSubscriptionPlanMembership =>
             DefaultBuilder
                 .WithMembershipId(Guid.NewGuid().ToMaybe())
-                .WithMembershipType(MembershipType.SubscriptionPlan)
+                .WithMembershipType(MembershipType.SubscriptionPlanMembership)
                 .Build();
 
         /// <summary>
@@ -66,7 +67,7 @@ namespace AlviVel.Common.DataGeneration.Factories.Basic
                 .WithIdealWeight(Maybe<IdealWeight>.Nothing)
                 .WithBaselineWeight(Maybe<BaselineWeight>.Nothing)
                 .WithMembershipId(Maybe<Guid>.Nothing)
-                .WithMembershipType(MembershipType.Web)
+                .WithMembershipType(MembershipType.WebMembership)
                 .WithIsNeutered(true)
                 .WithSettings(DogSettingsBasicFactory.UkBaseDog)
                 .WithLastSettingsChange(UtcTimeFactory.AnHourAgo)

@@ -1,9 +1,11 @@
+using System;
 using AlviVel.Common.DataGeneration.Factories.Domain;
 using AlviVel.Common.DataGeneration.Factories.Domain.Life;
 using AlviVel.Common.DataGeneration.Factories.Support;
 using AlviVel.Common.DataGeneration.Factories.Time;
 using AlviVel.Common.Domain.Fetching;
 using AlviVel.Common.Domain.Life;
+using AlviVel.Common.Domain.Life.PointsTransactions;
 using AlviVel.Common.DistanceCalculation;
 using AlviVel.Common.Support;
 using AlviVel.Common.Time;
@@ -76,6 +78,19 @@ namespace AlviVel.Common.DataGeneration.Factories.DataSync
         /// </summary>
         public static Occurrence<DistanceAdjustment> GetSingleDistanceAdjustment(UtcTime time)
             => new Occurrence<DistanceAdjustment>(time, DistanceAdjustment.Increase(10));
+        
+        #endregion
+        
+        #region PointsTransaction
+
+        public static Occurrence<PointsTransaction> PointsTransactionNow(Guid membershipId)
+            => PointsTransaction(membershipId, UtcTimeFactory.Now);
+
+        /// <summary>
+        /// The value is always PointsTransactionFactory.OneHundredPoints for the membership; only the time changes.
+        /// </summary>
+        public static Occurrence<PointsTransaction> PointsTransaction(Guid membershipId, UtcTime time)
+            => new Occurrence<PointsTransaction>(time, PointsTransactionFactory.OneHundredPoints(membershipId));
         
         #endregion
     }

@@ -8,7 +8,7 @@ namespace AlviVel.Common.DataGeneration.Factories.DataTransfer
         /// <summary>
         /// Each read gets a new request id, so two reads never refer to the same request.
         /// </summary>
-        public static RequestInfo New => new RequestInfo(Guid.NewGuid(), RequestState.New);
+        public static RequestInfo New => new RequestInfo(Guid.NewGuid(), RequestState.Created);
 
         public static RequestInfo Received => new RequestInfo(Guid.NewGuid(), RequestState.Received);
 

@@ -1,6 +1,4 @@
 using AlviVel.Common.Client.Auth;
-using AlviVel.Common.Client.Auth.Credentials;
-using AlviVel.Common.Client.Auth.Token;
 using AlviVel.Common.DataGeneration.Factories.Support;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Storage.InMemory;

@@ -19,17 +19,17 @@ namespace AlviVel.Common.DataGeneration.Factories.Domain
         /// </summary>
         public static Dog WithWebMembership => CreateBuilder()
             .WithMonitor(MonitorFactory.V2Monitor.ToMaybe())
-            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.Web).ToMaybe())
+            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.WebMembership).ToMaybe())
             .Build();
 
         public static Dog WithSubscriptionPlanMembership => CreateBuilder()
             .WithMonitor(MonitorFactory.V2Monitor.ToMaybe())
-            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.SubscriptionPlan).ToMaybe())
+            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.SubscriptionPlanMembership).ToMaybe())
             .Build();
 
         public static Dog WithInsuranceMembership => CreateBuilder()
             .WithMonitor(MonitorFactory.V2Monitor.ToMaybe())
-            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.Insurance).ToMaybe())
+            .WithMembershipId(new Common.Domain.Life.DogMembershipId(Guid.NewGuid(), Common.Support.Life.MembershipType.InsuranceMembership).ToMaybe())
             .Build();
 
         public static Dog DogWithV2Monitor => CreateBuilder()

@@ -72,7 +72,7 @@ namespace AlviVel.Common.DataGeneration.Factories.Monitors
 				.WithLastKnownPosition(Maybe<GeoPoint>.Nothing)
 				.WithContactTimings(Maybe<ContactTimings>.Nothing)
 				.WithLastActivityTime(Maybe<UtcTime>.Nothing)
-				.WithSignalStrength(SignalStrength.None)
+				.WithSignalStrength(SignalStrength.Zero)
 				.WithLostContactInfo(Maybe<LostContactInfo>.Nothing);
 		}
 	}

@@ -21,7 +21,32 @@ namespace AlviVel.Common.Legacy.Client.API
         NoContent = 1006,
         TaskCancelled = 1007,
         TransientHttpException = 1008,
-        Forbidden = 1009
+        Forbidden = 1009,
+        NotFoundHttp = 1010,
+        PairFailureNotRegistered = 1011,
+        GoalSegmentNoEntity = 1012,
+        TagNoEntity = 1013,
+        NotAcceptable = 1014,
+        ContextForbidden = 1015,
+        Conflict = AlreadyExists,
+        EmptyResponse = NoContent,
+        UnknownError = Unknown,
+        ExpiredAuthCredentials = AccessTokenExpired,
+        RequestTimeout = TaskCancelled,
+        NetworkError = TransientHttpException,
+        LookUpFailure = NotFound,
+        LookUpFailureNoRows = NoContent,
+        InsufficientCredentials = Unauthorised,
+        InvalidGrant = AccessTokenExpired,
+        RequestFailure = TransientHttpException,
+        ResourceExists = AlreadyExists,
+        Unauthorized = Unauthorised,
+        ClaimsForbidden = Forbidden,
+        Duplicate = AlreadyExists,
+        ObjectCannotCreate = AlreadyExists,
+        PhotoObjectNotFound = NotFoundHttp,
+        IdNotFound = NotFound,
+        UserNotAuthorised = Unauthorised
     }
 
     public interface IAlviVelApi

@@ -35,6 +35,14 @@ namespace AlviVel.Common.Legacy.Client.Auth
         CodeReset = 24,
         EmailUnconfirmed = 25,
         InvalidCredentials = 26,
-        ParseError = 27
+        ParseError = 27,
+        UserNotFound = 28,
+        UserLoginAttemptsExceeded = 29,
+        EmailError = 30,
+        UnexpectedServiceError = ParseError,
+        CouldNotLogin = InvalidCredentials,
+        InvalidResetToken = CodeReset,
+        EmailInUse = DuplicateEmail,
+        DuplicateUsernameError = DuplicateUserName
     }
 }

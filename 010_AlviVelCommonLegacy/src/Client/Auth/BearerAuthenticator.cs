@@ -39,6 +39,14 @@ namespace AlviVel.Common.Legacy.Client.Auth
         public IAuthCredentials Credentials { get; set; }
 
         /// <summary>
+        /// Drops the stored tokens; later requests carry no token until new credentials are set.
+        /// </summary>
+        public void ResetCredentials()
+        {
+            Credentials = new AuthCredentials();
+        }
+
+        /// <summary>
         /// Requests that find the token expired wait for one renewal and share its result. Throws
         /// AuthExpiredException when there is no refresh token or the server refuses it.
         /// </summary>

@@ -1,3 +1,4 @@
+using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
 using AlviVel.Common.Life;
 using AlviVel.Common.Monad;

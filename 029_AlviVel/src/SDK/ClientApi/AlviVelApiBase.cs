@@ -1,11 +1,9 @@
 using AlviVel.Common.Client.Auth;
-using AlviVel.Common.Client.Constants;
 using AlviVel.Common.Client.Results;
 using AlviVel.Common.Client.Rest;
 using AlviVel.Common.Client.Rest.Content;
 using AlviVel.Common.Error;
 using AlviVel.Common.Error.Errors;
-using AlviVel.Common.Exceptions;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Serialisation;

@@ -1,5 +1,4 @@
 using System.IO;
-using AlviVel.Common.Interfaces.Serialisation;
 using AlviVel.Common.Shared.Serialisation;
 using SemVersion;
 

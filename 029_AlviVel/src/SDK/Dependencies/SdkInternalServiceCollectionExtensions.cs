@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using AlviVel.Common.Client.API;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Common.Client.Rest;
-using AlviVel.Common.ClientSecretToken.Client.ApiClient;
 using AlviVel.Common.DataSync;
 using AlviVel.Common.DataSync.Records;
 using AlviVel.Common.DataSync.Storage;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using AlviVel.Common.Authentication;
 using AlviVel.Common.Support.AppVersioning;
-using AlviVel.Common.Support.Versioning;
 using AlviVel.Sdk.Configuration;
 using AlviVel.Common.DataSync;
 using NullGuard;

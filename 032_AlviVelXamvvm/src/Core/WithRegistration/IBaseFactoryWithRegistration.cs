@@ -29,7 +29,7 @@ namespace AlviVel.Xamvvm.Core.WithRegistration
             where TFlyoutPageModel : class, IBasePageModel;
 
         /// <summary>
-        /// As RegisterFlyout, for a MasterDetailPage.
+        /// As RegisterFlyout, for a MasterDetailPage (a FlyoutPage whose flyout is called master).
         /// </summary>
         void RegisterMasterDetail<TMasterDetailPageModel>(Func<IBasePage<IBasePageModel>> master, Func<IBasePage<IBasePageModel>> detail)
             where TMasterDetailPageModel : class, IBasePageModel;

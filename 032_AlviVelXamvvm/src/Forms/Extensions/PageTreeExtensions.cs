@@ -16,8 +16,6 @@ namespace AlviVel.Xamvvm.Forms.Extensions
             {
                 case FlyoutPage flyoutPage when flyoutPage.Detail != null:
                     return flyoutPage.Detail.GetVisiblePage();
-                case MasterDetailPage masterDetailPage when masterDetailPage.Detail != null:
-                    return masterDetailPage.Detail.GetVisiblePage();
                 case NavigationPage navigationPage when navigationPage.CurrentPage != null:
                     return navigationPage.CurrentPage.GetVisiblePage();
                 case TabbedPage tabbedPage when tabbedPage.CurrentPage != null:
@@ -45,9 +43,6 @@ namespace AlviVel.Xamvvm.Forms.Extensions
             {
                 case FlyoutPage flyoutPage:
                     children = new[] { flyoutPage.Flyout, flyoutPage.Detail };
-                    break;
-                case MasterDetailPage masterDetailPage:
-                    children = new[] { masterDetailPage.Master, masterDetailPage.Detail };
                     break;
                 case NavigationPage navigationPage:
                     children = navigationPage.Navigation.NavigationStack;

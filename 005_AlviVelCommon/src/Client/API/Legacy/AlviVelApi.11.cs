@@ -70,7 +70,7 @@ namespace AlviVel.Common.Client.API.Legacy
 			// StreamPart is made, but every one wraps the same caller stream. The upload name is
 			// "img." plus the GetImageExtension result, and the content type comes from
 			// GetMimeType.
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UpdateProfileImage(userId, dogId, new StreamPart(stream, $"img.{ GetImageExtension(stream) }", GetMimeType(stream), string.Empty)));
+			var response = await _requestHandler.CallBaseApi(() => _baseApi.UploadDogPhoto(userId, dogId, stream));
 
 			return response;
 		}

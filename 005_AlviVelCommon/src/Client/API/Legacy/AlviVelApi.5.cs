@@ -71,6 +71,6 @@ public partial class AlviVelApi : IAlviVelApi
     /// </summary>
     public async Task<AlviVelApiResponse<IEnumerable<ContractClaim>>> GetAllContractClaims(Guid contractId, bool hardMatchOnly)
     {
-        return await _requestHandler.CallBaseApi(() => _baseApi.GetAllContractClaims(contractId, hardMatchOnly));
+        return await _requestHandler.CallBaseApi(() => _baseApi.GetClaims(contractId, hardMatchOnly));
     }
 }

@@ -15,6 +15,16 @@ namespace AlviVel.Common.Domain.Life.Tariffs
         RefurFriendStrategy,
         DogBirthDayStrategy,
         AnniversaryStrategy,
-        LocationMonitorActiveStrategy
+        LocationMonitorActiveStrategy,
+        AppDownloaded,
+        AppLaunched,
+        WeeklyActivityGoal,
+        AnnualActivityGoal,
+        AnnualActivityGoalStreak,
+        NewActivityData = FetchDataStrategy,
+        DailyActivityGoal = ActivityDailyGoal,
+        SpecificActivityGoalStreak = ActivityGoalStreak,
+        DogBirthday = DogBirthDayStrategy,
+        MembershipAnniversary = AnniversaryStrategy
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AlviVel.Common.DataTransferObjects;
 using AlviVel.Common.DataTransferObjects.Food;
-using AlviVel.Common.Support.Nutrition;
 using AlviVel.Common.Time;
 using AlviVel.Maybe;
 

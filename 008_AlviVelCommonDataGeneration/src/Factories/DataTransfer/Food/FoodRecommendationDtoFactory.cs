@@ -2,6 +2,7 @@ using AlviVel.Common.DataTransferObjects.Food;
 using AlviVel.Common.Enums;
 using AlviVel.Common.Enums.Food;
 using AlviVel.Common.Enums.Physiological;
+using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
@@ -35,8 +36,8 @@ namespace AlviVel.Common.DataGeneration.Factories.DataTransfer.Food
                         Info = new FoodRecipeRecommendationInfo
                         {
                             LifeStage = LifeStage.Adult,
-                            WeightExplanation = WeightExplanation.Normal,
-                            WeightStatus = IdealWeightStatus.Normal,
+                            WeightExplanation = WeightExplanation.Ideal,
+                            WeightStatus = IdealWeightStatus.Ideal,
                             SeniorFromYears = 8,
                             AdultFromMonths = 12,
                             FallbackRecipeBinomialName = recipe.BinomialName.ToMaybe(),
@@ -56,12 +57,12 @@ namespace AlviVel.Common.DataGeneration.Factories.DataTransfer.Food
                             CurrentWeight = Weight.From(WeightUnit.Kilogram, 23.2),
                             IdealWeight = Maybe<Weight>.Nothing,
                             ActiveCaloriesPerDay = 239,
-                            ActivityDataSufficiency = ActivityDataSufficiency.Unknown,
+                            ActivityDataSufficiency = ActivityDataSufficiency.NoMonitor,
                             RestingCaloriesPerDay = 123,
                             AmountInGrams = 985,
                             TargetWeight = Weight.From(WeightUnit.Kilogram, 25.7),
-                            TargetWeightSource = TargetWeightSource.ActualWeight,
-                            IdealWeightStatus = IdealWeightStatus.TooLight,
+                            TargetWeightSource = TargetWeightSource.CurrentWeight,
+                            IdealWeightStatus = IdealWeightStatus.Underweight,
                             HasStaleWeightRecord = false,
                             DaysSinceLastWeightRecorded = 0,
                             AdultFromMonths = 18,
@@ -94,8 +95,8 @@ namespace AlviVel.Common.DataGeneration.Factories.DataTransfer.Food
                         Info = new FoodRecipeRecommendationInfo
                         {
                             LifeStage = LifeStage.Adult,
-                            WeightExplanation = WeightExplanation.Normal,
-                            WeightStatus = IdealWeightStatus.Normal,
+                            WeightExplanation = WeightExplanation.Ideal,
+                            WeightStatus = IdealWeightStatus.Ideal,
                             SeniorFromYears = 8,
                             AdultFromMonths = 12,
                             FallbackRecipeBinomialName = FoodRecipeDtoFactory.Default.BinomialName.ToMaybe(),
@@ -115,13 +116,13 @@ namespace AlviVel.Common.DataGeneration.Factories.DataTransfer.Food
                             CurrentWeight = Weight.From(WeightUnit.Kilogram, 23.2),
                             IdealWeight = Maybe<Weight>.Nothing,
                             ActiveCaloriesPerDay = 239,
-                            ActivityDataSufficiency = ActivityDataSufficiency.Unknown,
+                            ActivityDataSufficiency = ActivityDataSufficiency.NoMonitor,
                             RestingCaloriesPerDay = 123,
                             TotalCaloriesPerDay = 362,
                             AmountInGrams = 985,
                             TargetWeight = Weight.From(WeightUnit.Kilogram, 25.7),
-                            TargetWeightSource = TargetWeightSource.ActualWeight,
-                            IdealWeightStatus = IdealWeightStatus.TooLight,
+                            TargetWeightSource = TargetWeightSource.CurrentWeight,
+                            IdealWeightStatus = IdealWeightStatus.Underweight,
                             HasStaleWeightRecord = false,
                             DaysSinceLastWeightRecorded = 0,
                             AdultFromMonths = 18,

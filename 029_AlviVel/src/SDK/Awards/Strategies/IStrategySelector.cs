@@ -1,5 +1,3 @@
-using AlviVel.SDK.Awards.Progression;
-
 namespace AlviVel.SDK.Awards.Strategies
 {
     /// <summary>

@@ -16,9 +16,6 @@ namespace AlviVel.SDK.Awards.Strategies
     using AlviVel.Common.Timezone;
     using AlviVel.Common.Typing;
     using AlviVel.Sdk;
-    using AlviVel.SDK.Awards.Strategies.ActivityGoalStreak;
-    using AlviVel.SDK.Domain;
-    using AlviVel.SDK.Services.Time;
 
     /// <summary>
     /// Awards one point result for each goal streak that reaches the target length on or after the

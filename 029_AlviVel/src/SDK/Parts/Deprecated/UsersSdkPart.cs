@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AlviVel.Common.Collections;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Errors;
 using AlviVel.Common.Evolution;
 using AlviVel.Common.Extensions;
 using AlviVel.Common.Logging;

@@ -9,6 +9,7 @@ using AlviVel.Common.Monad;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Sdk.Context;
+using Dog = AlviVel.Common.Legacy.DTO.Dog;
 
 namespace AlviVel.Sdk.Parts.Legacy
 {

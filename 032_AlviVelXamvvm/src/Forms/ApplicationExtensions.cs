@@ -1,6 +1,7 @@
+using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 
-namespace AlviVel.Xamvvm.Core
+namespace AlviVel.Xamvvm.Forms
 {
     public static class ApplicationExtensions
     {
@@ -9,6 +10,13 @@ namespace AlviVel.Xamvvm.Core
             where TPageModel : class, IBasePageModel
         {
             return XamvvmCore.Factory.GetPageFromCache(pageModel, cacheKey);
+        }
+
+        public static IBasePage<TPageModel> GetPageAsNewInstance<TPageModel>(this Application application,
+            TPageModel pageModel = null)
+            where TPageModel : class, IBasePageModel
+        {
+            return XamvvmCore.Factory.GetPageAsNewInstance(pageModel);
         }
     }
 }

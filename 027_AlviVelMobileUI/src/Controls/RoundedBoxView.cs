@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.UI.Controls
+{
+    /// <summary>
+    /// A box with rounded corners (set through CornerRadius).
+    /// </summary>
+    public class RoundedBoxView : BoxView
+    {
+    }
+}

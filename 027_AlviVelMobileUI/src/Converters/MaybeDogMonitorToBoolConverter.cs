@@ -1,0 +1,20 @@
+using System;
+using System.Globalization;
+using AlviVel.Common.Monitors;
+using AlviVel.Maybe;
+using Xamarin.Forms;
+
+namespace AlviVel.Mobile.UI.Converters
+{
+    /// <summary>
+    /// True when the dog has a monitor.
+    /// </summary>
+    public class MaybeDogMonitorToBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is Maybe<DogMonitor> maybeDogMonitor && maybeDogMonitor.HasValue;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+            throw new NotSupportedException();
+    }
+}

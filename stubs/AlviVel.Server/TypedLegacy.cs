@@ -125,9 +125,11 @@ namespace AlviVel.Server
         {
             var denied = Auth.RequireDog(ctx, u, d, out _);
             if (denied != null) return denied;
-            var request = await Json.Read<DogPairRequest>(ctx.Request);
-            if (request?.PairRequest is not LocationPairRequest location) return Json.Error(400, "A location pair request is required");
-            var serial = (location.SerialNumber ?? "").Trim().ToUpperInvariant();
+            // Read by hand: DogPairRequest.DogId is an Id<Dog>, whose converter attribute names an open generic type.
+            var pairRequest = (await Json.ReadObject(ctx.Request))["PairRequest"] as Newtonsoft.Json.Linq.JObject;
+            if (pairRequest?.Value<string>("Type") != "Location" || pairRequest.Value<string>("SerialNumber") == null)
+                return Json.Error(400, "A location pair request is required");
+            var serial = pairRequest.Value<string>("SerialNumber").Trim().ToUpperInvariant();
             PairResponse response;
             Guid? previousDog = null;
             lock (Db.Sync)

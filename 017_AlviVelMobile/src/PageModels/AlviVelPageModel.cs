@@ -30,7 +30,7 @@ using AlviVel.Common.Legacy.Client.Auth;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels
 {

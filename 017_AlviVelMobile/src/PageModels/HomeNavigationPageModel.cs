@@ -4,7 +4,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.PageModels.Onboarding;
 using AlviVel.Mobile.Services.Version;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels
 {

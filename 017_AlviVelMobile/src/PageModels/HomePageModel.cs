@@ -2,7 +2,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.PageModels.Auth;
 using AlviVel.Mobile.Services.Messaging;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels
 {

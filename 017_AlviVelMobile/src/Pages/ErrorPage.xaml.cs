@@ -2,7 +2,7 @@ using System;
 using AlviVel.Mobile.Controls;
 using AlviVel.Mobile.PageModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages
 {

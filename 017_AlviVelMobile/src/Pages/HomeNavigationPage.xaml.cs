@@ -2,7 +2,7 @@ using AlviVel.Mobile.Effects;
 using AlviVel.Mobile.PageModels;
 using AlviVel.Mobile.Theme;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages
 {

@@ -7,7 +7,7 @@ using AlviVel.Mobile.PageModels.Dogs;
 using AlviVel.Mobile.PageModels.Messages;
 using AlviVel.Mobile.PageModels.Pack;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages
 {

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.PageModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages
 {

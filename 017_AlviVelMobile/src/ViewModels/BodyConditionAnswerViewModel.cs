@@ -1,5 +1,5 @@
 using AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.ViewModels
 {

@@ -1,5 +1,5 @@
 using AlviVel.Mobile.Utilities;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.ViewModels
 {

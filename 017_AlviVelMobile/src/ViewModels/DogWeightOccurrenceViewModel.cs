@@ -3,7 +3,7 @@ using System.Globalization;
 using AlviVel.Common.Support;
 using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.ViewModels
 {

@@ -12,7 +12,7 @@ using AlviVel.Mobile.Collections;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Mobile.Utilities;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.ViewModels
 {

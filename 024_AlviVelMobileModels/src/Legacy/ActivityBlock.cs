@@ -2,10 +2,8 @@ using System;
 using SQLite;
 using AlviVel.Common.Legacy;
 using AlviVel.Common.Legacy.Algorithms;
-using AlviVel.Common.Legacy.DataProviders;
 using AlviVel.Common.Legacy.Domain;
 using AlviVel.Common.Legacy.DTO;
-using AlviVel.Mobile.DataAccess;
 
 namespace AlviVel.Mobile.Models.Legacy
 {

@@ -11,7 +11,7 @@ namespace AlviVel.Mobile.UI.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class CommonResources {
+    public partial class CommonResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

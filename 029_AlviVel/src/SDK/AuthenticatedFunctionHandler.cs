@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using NullGuard;
+using Polly;
 using AlviVel.Common.Client;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Common.Client.Interfaces;
@@ -55,12 +56,12 @@ namespace AlviVel.Sdk
 
                 // Any exception whose Data values match InvalidGrant maps to NotAuthorised; every
                 // other exception, including missing credentials, becomes BadRequest.
-                if (ex.Data.Values.Equals(Errors.IdentityErrors.InvalidGrant))
+                if (ex.Data.Values.Equals(Common.Error.Errors.IdentityErrors.InvalidGrant))
                 {
-                    return Result.Failure(Errors.ClientErrors.NotAuthorised);
+                    return Result.Failure(Common.Error.Errors.ClientErrors.NotAuthorised);
                 }
 
-                return Result.Failure(Errors.ClientErrors.BadRequest);
+                return Result.Failure(Common.Error.Errors.ClientErrors.BadRequest);
             }
         }
 
@@ -97,7 +98,7 @@ namespace AlviVel.Sdk
             {
                 // A rejected refresh grant will not recover by retrying, so control passes to a
                 // request holding the login function to get new credentials.
-                if (credentialRetryResult.Error.Value.Equals(Errors.IdentityErrors.InvalidGrant))
+                if (credentialRetryResult.Error.Value.Equals(Common.Error.Errors.IdentityErrors.InvalidGrant))
                 {
                     return new TokenRequest(credentialRetryResult, _credentialsStorage, _loginFunc, _authApi);
                 }

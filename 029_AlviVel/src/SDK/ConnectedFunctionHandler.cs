@@ -71,7 +71,7 @@ namespace AlviVel.Sdk
         {
             if (_connect.IsConnected == false)
             {
-                return await Task.FromResult(Result.Failure(Errors.ClientErrors.NoConnection));
+                return await Task.FromResult(Result.Failure(Common.Error.Errors.ClientErrors.NoConnection));
             }
 
             return await Task.FromResult(Result.Success());

@@ -19,9 +19,9 @@ namespace AlviVel.Sdk
         public IdentityPart(
             IAuthApi authApi, ILogger logger, IResultHandler resultHandler)
         {
-            _authApi = authApi.HasValue();
-            _logger = logger.HasValue();
-            _resultHandler = resultHandler.HasValue();
+            _authApi = Common.Validation.Guard.AgainstNull(authApi, nameof(authApi));
+            _logger = Common.Validation.Guard.AgainstNull(logger, nameof(logger));
+            _resultHandler = Common.Validation.Guard.AgainstNull(resultHandler, nameof(resultHandler));
         }
 
         public async Task<Result<Guid>> RegisterNewIdentityAccount(Email email, string password)

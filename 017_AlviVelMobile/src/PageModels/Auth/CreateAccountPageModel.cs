@@ -12,7 +12,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.Validators;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Auth
 {

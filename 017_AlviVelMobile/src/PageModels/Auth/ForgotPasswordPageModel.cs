@@ -7,7 +7,7 @@ using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Validators;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Auth
 {

@@ -3,7 +3,7 @@ using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using System.Windows.Input;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Auth
 {

@@ -13,7 +13,7 @@ using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Sdk;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs {
     

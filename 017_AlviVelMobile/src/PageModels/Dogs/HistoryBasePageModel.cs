@@ -11,7 +11,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Sdk.DTOs;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs
 {

@@ -13,7 +13,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Sdk;
 using AlviVel.Sdk.DTOs;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs
 {

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.PageModels.Messages
 {
-    public class NavigationPageModel : Xamvvm.BasePageModel, INavigationPageModel
+    public class NavigationPageModel : Xamvvm.Core.BasePageModel, INavigationPageModel
     {
         /// <summary>
         /// Fixed English title, unlike the resource-based tab title.

@@ -5,7 +5,7 @@ namespace AlviVel.Mobile.PageModels.Messages
     /// <summary>
     /// Parent tab for the messages section; its title comes from resources.
     /// </summary>
-    public class SectionTabbedPageModel : Xamvvm.BasePageModel, INavigationPageModel
+    public class SectionTabbedPageModel : Xamvvm.Core.BasePageModel, INavigationPageModel
     {
         public string Title { get; set; } = MessagesResources.MessagesParentTabTitle;
 

@@ -20,7 +20,7 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Utilities;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Monitor
 {

@@ -7,7 +7,7 @@ using AlviVel.Mobile.Services.Connectivity;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Monitor
 {

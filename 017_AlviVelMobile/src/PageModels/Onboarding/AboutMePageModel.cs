@@ -18,7 +18,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Validators;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Onboarding
 {

@@ -9,7 +9,7 @@ using AlviVel.Mobile.Services.State;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
 
 namespace AlviVel.Mobile.PageModels.Onboarding
@@ -54,7 +54,7 @@ namespace AlviVel.Mobile.PageModels.Onboarding
             _userFacade = userFacade;
             _connectivity = connectivity;
 
-            ContinueCommand = Xamvvm.BaseCommand.FromTask(f => Continue());
+            ContinueCommand = Xamvvm.Core.BaseCommand.FromTask(f => Continue());
         }
 
         private async Task Continue()

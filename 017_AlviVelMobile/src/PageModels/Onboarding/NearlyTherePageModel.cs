@@ -6,7 +6,7 @@ using AlviVel.Mobile.Services.Messaging;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
 namespace AlviVel.Mobile.PageModels.Onboarding
 {
@@ -32,7 +32,7 @@ namespace AlviVel.Mobile.PageModels.Onboarding
             IsV1UpgradeFlow = isUpgrading;
 
             // Pop failures are swallowed so the command never faults.
-            CancelCommand = Xamvvm.BaseCommand.FromTask(async p =>
+            CancelCommand = Xamvvm.Core.BaseCommand.FromTask(async p =>
             {
                 try
                 {
@@ -41,8 +41,8 @@ namespace AlviVel.Mobile.PageModels.Onboarding
                 catch { }
             });
 
-            AddDogCommand = Xamvvm.BaseCommand.FromTask(f => AddDog());
-            SkipCommand = Xamvvm.BaseCommand.FromTask(f => Skip());
+            AddDogCommand = Xamvvm.Core.BaseCommand.FromTask(f => AddDog());
+            SkipCommand = Xamvvm.Core.BaseCommand.FromTask(f => Skip());
 
             // Subscribed for the lifetime of this page model; removed in Skip and in Dispose.
             _messenger.Subscribe<DogProfileMessage>(this, HandleDogProfileMessage);

@@ -4,7 +4,7 @@ using AlviVel.Mobile.PageModels.Auth;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
 
 namespace AlviVel.Mobile.PageModels.Onboarding

@@ -7,7 +7,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
 
 namespace AlviVel.Mobile.PageModels.Onboarding

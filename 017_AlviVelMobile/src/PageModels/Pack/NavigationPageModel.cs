@@ -1,5 +1,5 @@
 using AlviVel.Mobile.Resources;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Pack
 {

@@ -1,7 +1,7 @@
 using AlviVel.Mobile.Pages;
 using AlviVel.Mobile.PageModels.Auth;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Auth
 {

@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AlviVel.Mobile.PageModels.Auth;
 using AlviVel.Mobile.PageModels;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Auth
 {

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.PageModels.Dogs;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Dogs
 {

@@ -2,7 +2,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AlviVel.Mobile.Controls;
 using AlviVel.Mobile.PageModels.Dogs;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Dogs
 {

@@ -19,7 +19,8 @@ using AlviVel.Common.Logging;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 using ActivityNavigationPageModel = AlviVel.Mobile.PageModels.Dogs.Activity.NavigationPageModel;
 using WeightNavigationPageModel = AlviVel.Mobile.PageModels.Dogs.Weight.NavigationPageModel;

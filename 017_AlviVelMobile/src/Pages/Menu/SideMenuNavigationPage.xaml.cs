@@ -4,7 +4,7 @@ using AlviVel.Mobile.PageModels.Menu;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Theme;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Menu
 {

@@ -13,7 +13,7 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.Version;
 using AlviVel.Mobile.Utilities;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Menu
 {

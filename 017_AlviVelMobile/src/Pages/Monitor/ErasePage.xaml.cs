@@ -5,7 +5,7 @@ using AlviVel.Mobile.IoC;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AlviVel.Mobile.PageModels.Monitor;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.Services.Messaging;

@@ -9,7 +9,7 @@ using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels.Common;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Monitor
 {

@@ -6,7 +6,7 @@ using AlviVel.Mobile.Utilities;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.IoC;
 

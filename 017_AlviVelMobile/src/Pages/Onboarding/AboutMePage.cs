@@ -1,7 +1,7 @@
 using AlviVel.Mobile.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.PageModels.Onboarding;
 using AlviVel.Mobile.Resources;
 

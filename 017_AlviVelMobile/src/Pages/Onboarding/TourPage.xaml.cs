@@ -2,7 +2,7 @@ using System;
 using AlviVel.Mobile.Controls;
 using AlviVel.Mobile.PageModels.Onboarding;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Onboarding
 {
@@ -41,7 +41,7 @@ namespace AlviVel.Mobile.Pages.Onboarding
 
         private void OnDoneClicked(object sender, EventArgs e)
         {
-            GetPageModel().ContinueCommand.Execute(null);
+            this.GetPageModel().ContinueCommand.Execute(null);
         }
     }
 }

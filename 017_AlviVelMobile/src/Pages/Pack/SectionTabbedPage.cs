@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using AlviVel.Mobile.PageModels;
 using AlviVel.Mobile.IoC;
 using AlviVel.Common.Logging;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.PageModels.Pack;
 
 namespace AlviVel.Mobile.Pages.Pack

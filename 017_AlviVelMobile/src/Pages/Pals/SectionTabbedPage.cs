@@ -6,7 +6,7 @@ using AlviVel.Mobile.PageModels.Pals;
 using AlviVel.Mobile.Services.UI;
 using System;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Pals
 {

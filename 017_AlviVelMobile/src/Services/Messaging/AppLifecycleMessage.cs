@@ -1,6 +1,6 @@
 using AlviVel.Common.Interfaces.Device;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// For use with <see cref="IApplicationLifeCycle"/>.
@@ -55,7 +55,43 @@ namespace AlviVel.Mobile.Services.Messaging
             /// <summary>
             /// Cleaning up was executed
             /// </summary>
-            Destroying
+            Destroying,
+
+            Destroyed,
+            Opening,
+            Resuming,
+            Closing,
+            Sleep,
+            Offline,
+            SubscriberChanged,
+            DogPageAppeared,
+            READY,
+            RESUME,
+            NotAuthenticated,
+            FinalisingSlow,
+            StartupFinishedSlow,
+            ResumeFinishedSlow,
+            ApplicationStart,
+            ApplicationResume,
+            ApplicationSleep,
+            Backgrounded,
+            WaitForReady,
+            Login,
+            Unknown,
+            ResumeFromBackground,
+            PasswordCheckSuccess,
+            DetectedCultureChange,
+            AppOutOfDate,
+            Startup,
+            HaveSent,
+            Active,
+            Resumed,
+            Share,
+            BackgroundToForeground,
+            ForegroundToBackground,
+            ResumeForegroundApplication,
+            SuspendForegroundApplication,
+            DidBecomeActive
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
 	/// <summary>
 	/// Tells listeners when the badge album page appear state changes.

@@ -1,7 +1,7 @@
 using AlviVel.Mobile.Models.Domain.Dog;
 
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
 	/// <summary>
 	/// The appearance state of the badge album page, as passed in messages.

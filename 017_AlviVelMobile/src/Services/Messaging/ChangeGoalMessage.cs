@@ -1,4 +1,4 @@
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Message for changing the goal of the user after assessment.

@@ -1,7 +1,7 @@
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// This message is sent when the user wants to view a different date

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Models;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Changes the dog's exercise goal

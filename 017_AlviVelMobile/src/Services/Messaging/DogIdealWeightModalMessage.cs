@@ -2,7 +2,7 @@ using AlviVel.Mobile.Models;
 
 using AlviVel.Common.UnitOfMeasure;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Sent when the ideal-weight modal closes. It carries the chosen target and how it was

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Models;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Sent when the dog photo is changed or the change is cancelled. Photo holds the image bytes.

@@ -1,20 +1,26 @@
 using AlviVel.Mobile.Models;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Sent for dog profile events. Result tells receivers which kind of event happened.
     /// </summary>
     public class DogProfileMessage : IMessage
     {
-        public DogProfileMessage(Dog dog, Status result)
+        public DogProfileMessage(Dog dog, Status result, bool shouldSaveChanges = true)
         {
             Dog = dog;
             Result = result;
+            ShouldSaveChanges = shouldSaveChanges;
         }
 
         public Dog Dog { get; set; }
         public Status Result { get; set; }
+
+        /// <summary>
+        /// False when the sender has already stored the dog, so receivers need not save it again.
+        /// </summary>
+        public bool ShouldSaveChanges { get; }
 
         public enum Status
         {
@@ -27,7 +33,32 @@ namespace AlviVel.Mobile.Services.Messaging
             Cancelled,
             Created,
             Done,
-            UpdatedFromServer
+            UpdatedFromServer,
+            Updated,
+            AddedOrDeletedHistoricalWeight,
+            CancelProfileModal,
+            ChangedByRemove,
+            Complete,
+            Completed,
+            Create,
+            CreateOrUpdate,
+            Delete,
+            E_DOG_CREATION_COMPLETE,
+            Edit,
+            EditDogSaved,
+            EditFinished,
+            Finished,
+            MonitorLinkChanged,
+            NOT_SET,
+            NewDogSaved,
+            None,
+            OnboardedProfile,
+            Refreshed,
+            ShareDog,
+            Start,
+            Update,
+            UpdatedThroughBluetooth,
+            WeightUnit
         }
     }
 }

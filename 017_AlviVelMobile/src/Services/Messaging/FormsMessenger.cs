@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Routes messages through Xamarin.Forms MessagingCenter, using the message type's full name as

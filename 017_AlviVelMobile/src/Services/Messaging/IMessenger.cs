@@ -1,7 +1,7 @@
 using System;
 
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
 	public interface IMessenger
 	{

@@ -1,4 +1,4 @@
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Has no payload; receiving it is the signal.

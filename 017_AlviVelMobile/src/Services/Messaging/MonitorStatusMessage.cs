@@ -1,7 +1,7 @@
 using System;
 using AlviVel.Mobile.Models;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Reports progress steps while the monitor is processed.

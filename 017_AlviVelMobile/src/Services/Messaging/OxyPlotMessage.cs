@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Reports touch start and end on a plot, so other gestures can be paused while the plot is

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging.Navigation
 {
     /// <summary>
     /// Has no payload; it asks for the badge detail page to be popped.

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Asks a view to scroll to its top or its bottom.

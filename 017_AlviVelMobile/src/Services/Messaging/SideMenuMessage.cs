@@ -1,6 +1,6 @@
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
 
     /// <summary>

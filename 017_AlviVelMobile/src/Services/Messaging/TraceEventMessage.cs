@@ -1,7 +1,7 @@
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Services.Messaging;
 
-namespace AlviVel.Mobile.Services.Messaging
+namespace AlviVel.Mobile.Messaging
 {
     /// <summary>
     /// Carries a user trace event to whoever records it.

@@ -5,7 +5,7 @@ using AlviVel.Mobile.PageModels;
 using AlviVel.Mobile.PageModels.Menu;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.Services.UI

@@ -6,7 +6,8 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 namespace AlviVel.Mobile.Views.Badges {
     public partial class BadgeAlbumAwardedStackLayout : StackLayout {

@@ -36,6 +36,15 @@ namespace AlviVel.Mobile.UI.Views.Badges
         protected override void OnBindingContextChanged()
         {
             base.OnBindingContextChanged();
+            OnAppearing();
+        }
+
+        /// <summary>
+        /// Loads the bound badge's animation and plays it up to the badge's progress; the album
+        /// page calls this each time it appears.
+        /// </summary>
+        public void OnAppearing()
+        {
             if (BindingContext is BadgeViewModel badge)
             {
                 _animationView.Animation = badge.AnimationFileName;

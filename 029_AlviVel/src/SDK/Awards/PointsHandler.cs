@@ -60,7 +60,7 @@ namespace AlviVel.SDK.Awards
 
             IDomainSdkPart AlviVelDomain = this._valvoLiodk.Domain();
 
-            Maybe<Guid> membershipId = dog.MembershipId;
+            Maybe<Guid> membershipId = dog.MembershipId.Select(m => m.Id);
 
             // A dog without a membership id yields an empty Maybe here, so the handler returns
             // below without touching points or tariffs.

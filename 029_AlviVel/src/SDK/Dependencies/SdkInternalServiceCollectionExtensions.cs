@@ -93,13 +93,15 @@ namespace AlviVel.Sdk.Dependencies
                         serviceProvider.GetService<ITabularRepository<IOccurrenceRecord<object>, IOccurrenceEntity, IOccurrence<object>>>(),
                         serviceProvider.GetService<IAsyncReadableRepository<Common.Basic.DogBasic>>(),
                         serviceProvider.GetService<System.Collections.Generic.IEnumerable<IOccurrencesMutator<Common.Basic.DogBasic>>>(),
-                        serviceProvider.GetService<IApplicationContextHandler>()
+                        serviceProvider.GetService<IApplicationContextHandler>(),
+                        serviceProvider.GetService<IStored<ITokenAuthCredentials>>()
                     )
                 )
                 .AddTransient<ILegacySdkPart<Common.Legacy.DTO.Dog>, LegacyDogsSdkPart>(
                     (serviceProvider) => new LegacyDogsSdkPart(
                         serviceProvider.GetService<IResultHandler>(),
                         serviceProvider.GetService<IResultAlviVelApi>(),
+                        serviceProvider.GetService<IStored<ITokenAuthCredentials>>(),
                         serviceProvider.GetService<IApplicationContextHandler>()
                     )
                 )

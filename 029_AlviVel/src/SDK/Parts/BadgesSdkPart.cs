@@ -67,7 +67,7 @@ namespace AlviVel.Sdk.Parts
             // BadgeFromId cannot throw for these rows; removing the filter would surface stale or
             // hidden ids as KeyNotFoundException.
             var dogBadgeProgresses = badgeProgresses.Where(storeBadge => allBadgeLookup.ContainsKey(storeBadge.Id)).Select(bp => new BadgeInProgress(BadgeFromId(bp.Id, allBadgeLookup), bp.Progress, bp.ProgressStartedAt));
-            var badgeInProgressSeries = new BadgeInProgressSeries(dogBadgeProgresses);
+            var badgeInProgressSeries = new BadgeInProgressSeries(new Common.Collections.TimeSeries<BadgeInProgress, Common.Support.Occurrence<BadgeInProgress>>(dogBadgeProgresses.Select(b => b.AsOccurrence())));
 
             return badgeInProgressSeries ?? throw new InvalidOperationException("[NullGuard] Return value of method 'System.Threading.Tasks.Task`1<AlviVel.Common.Domain.ParameterSeries.BadgeInProgressSeries> AlviVel.Sdk.Parts.BadgesSdkPart::GetInProgressFor(AlviVel.Common.Domain.Dog,System.Collections.Generic.IEnumerable`1<AlviVel.Common.Domain.Badges.BadgeSequence>)' is null.");
         }

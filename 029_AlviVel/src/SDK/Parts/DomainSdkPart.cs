@@ -43,6 +43,8 @@ namespace AlviVel.Sdk.Parts
     readonly TrackingUpdater _trackingUpdater;
     [NotNull]
     readonly IApplicationContextHandler _contextHandler;
+    [NotNull]
+    readonly IStored<Common.Client.Auth.ITokenAuthCredentials> _storedAuthCredentials;
 
     public DomainSdkPart(
       [NotNull] IFacadeSelection facadeSelector,
@@ -52,7 +54,8 @@ namespace AlviVel.Sdk.Parts
       [NotNull] ILogger logger,
       [NotNull] IClientSyncProcessor clientSyncProcessor,
       [NotNull] TrackingUpdater trackingUpdater,
-      [NotNull] IApplicationContextHandler contextHandler)
+      [NotNull] IApplicationContextHandler contextHandler,
+      [NotNull] IStored<Common.Client.Auth.ITokenAuthCredentials> storedAuthCredentials)
     {
       if (facadeSelector == null)
         throw new ArgumentNullException(nameof(facadeSelector), $"[NullGuard] {nameof(facadeSelector)} is null.");
@@ -77,6 +80,7 @@ namespace AlviVel.Sdk.Parts
       _clientSyncProcessor = clientSyncProcessor;
       _trackingUpdater = trackingUpdater;
       _contextHandler = contextHandler;
+      _storedAuthCredentials = storedAuthCredentials ?? throw new ArgumentNullException(nameof(storedAuthCredentials));
     }
 
     public async Task<Maybe<T>> Get<T>(Guid id) where T : class, IIdentifiable
@@ -88,7 +92,7 @@ namespace AlviVel.Sdk.Parts
       });
       // A failed lookup gives Nothing rather than an exception, so a missing object and a failed
       // context look alike to the caller.
-      var maybe = result.Succeeded ? result.Data : Maybe<T>.Nothing;
+      Maybe<T> maybe = result.Succeeded ? result.Data : Maybe<T>.Nothing;
       if (maybe == null)
         throw new InvalidOperationException(
           "[NullGuard] Return value of method 'System.Threading.Tasks.Task`1<AlviVel.Maybe.Maybe`1<T>> AlviVel.Sdk.Parts.DomainSdkPart::Get(System.Guid)' is null.");
@@ -106,7 +110,7 @@ namespace AlviVel.Sdk.Parts
       {
         // The updater runs inside the user context, so it is only called when Perform invokes the
         // delegate; its changes are applied to the parent before any occurrence is recorded.
-        var u = parent.WithUpdates(updater(parent));
+        var u = updater(parent);
         await UploadOccurrences(user, u.PropertyUpdates, parent);
         return u;
       });
@@ -163,7 +167,7 @@ namespace AlviVel.Sdk.Parts
       }
       // One deferred push per update call carries every occurrence together, so a single change
       // set is queued as one group.
-      await _clientSyncProcessor.PushDeferred(new DataPackageGroup(dataPackages), user);
+      await _clientSyncProcessor.PushDeferred(new DataPackageGroup(dataPackages), user, (await _storedAuthCredentials.Get()).Data.Value);
     }
   }
 }

@@ -34,7 +34,7 @@ namespace AlviVel.Sdk.Parts
         {
             // A fresh client secret is created for each check rather than being cached across
             // calls.
-            var clientSecret = _clientSecretToken.Create();
+            var clientSecret = _clientSecretToken.Create(IdentitySettings.ValvoLioerviceAudience);
             return await _dataApi.CheckAppUpgrade(appInformation, clientSecret);
         }
 

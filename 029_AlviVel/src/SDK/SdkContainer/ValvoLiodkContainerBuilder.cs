@@ -52,6 +52,7 @@ namespace AlviVel.Sdk.SdkContainer
     using AlviVel.Sdk.Parts.Legacy;
     using AlviVel.Sdk.Repository;
     using AlviVel.Sdk.Resources;
+    using ResourceManagers = AlviVel.Sdk.Resources.ResourceManagers;
     using AlviVel.Common.Extensions;
     using Microsoft.Extensions.DependencyInjection;
     using AlviVel.Common.DataTransfer;
@@ -155,7 +156,7 @@ namespace AlviVel.Sdk.SdkContainer
             // The _timeNow field is read when the token is resolved, not when this method is
             // called. The token therefore uses the clock set by OverrideTimeNow, even if that
             // override comes after this call.
-            return Register(sc => sc.AddTransient<IClientSecretToken>(cs => new ClientSecretToken(_timeNow, cs.GetService<ILogger>(), clientSecret, IdentitySettings.ValvoLioerviceAudience, ClientSecretToken.DefaultTokenExpiryTimePeriod(), ClientSecretToken.DefaultClockSkewTimePeriod())));
+            return Register(sc => sc.AddTransient<IClientSecretToken>(cs => new ClientSecretToken(_timeNow, cs.GetService<ILogger>(), new ClientSecretTokenSettings(clientSecret, new List<string> { IdentitySettings.ValvoLioerviceAudience }, ClientSecretToken.DefaultTokenExpiryTimePeriod(), ClientSecretToken.DefaultClockSkewTimePeriod()))));
         }
 
         public ValvoLiodkContainerBuilder UseRuntimeVersion([NotNull] IRuntimeVersion runtimeVersion) =>
@@ -341,7 +342,7 @@ namespace AlviVel.Sdk.SdkContainer
                     new RestSharpHttpClient(p.GetService<ValvoLiodkBaseUrls>().LegacyApi,
                         p.GetService<ILogger>(),
                         new LegacyApiResponseHandler(p.GetService<ILogger>())),
-                    p.GetService<ISerialisation>(), p.GetService<ILogger>()));
+                    p.GetService<ISerialisation>()));
 
             _serviceCollection.AddTransient<IDataApi>(p =>
                 new DataApi(new RestSharpHttpClient(p.GetService<ValvoLiodkBaseUrls>().DataApi,
@@ -387,7 +388,7 @@ namespace AlviVel.Sdk.SdkContainer
             // RegisterLocalisation exposes.
             Common.Extensions.ServiceCollectionExtensions.AddSerialisation(_serviceCollection, ResourceManagers.Localisation);
 
-            _serviceCollection.AddSingleton(p => new TypeCache(TypeCacheProfiles.Sdk));
+            _serviceCollection.AddSingleton(p => new TypeCache(TypeCacheProfiles.Sdk.Select(t => t.Value)));
             // The converter is the same TypeCache singleton, so type lookups and the LiteDB
             // mapping profiles share one cache.
             _serviceCollection.AddSingleton<IConvert<TypeQualifier, Type>>(p => p.GetService<TypeCache>());
@@ -406,7 +407,8 @@ namespace AlviVel.Sdk.SdkContainer
             _serviceCollection.AddSingleton<IEnumerable<IOccurrencesMutator<DogBasic>>>(p =>
                 new List<OccurrencesMutator<DogBasic>>
                 {
-                    new AwardedBadgesMutator(p.GetRequiredService<ITabularReadableRepository<IOccurrenceEntity, 
+                    new AwardedBadgesMutator(p.GetRequiredService<IConditionalSelector<TypeQualifier, NonEmptyString>>().SelectUsing(new TypeQualifier(typeof(DogBasic))),
+                        p.GetRequiredService<ITabularReadableRepository<IOccurrenceEntity, 
                         IOccurrence<object>>>(), (nan, id, property) => p.GetService<ITableQueryGenerator>()
                         .GeneratePropertyQuery(nan, id, property))
                 });
@@ -455,7 +457,7 @@ namespace AlviVel.Sdk.SdkContainer
                     p.GetService<IMap>(), p.GetService<ISerialisation>(), p.GetService<ITimeNow>(),
                     p.GetService<ILogger>(), p.GetService<ITabularRepository<IOccurrenceRecord<object>, IOccurrenceEntity, IOccurrence<object>>>(), 
                     p.GetService<IAsyncReadableRepository<DogBasic>>(), p.GetService<IEnumerable<IOccurrencesMutator<DogBasic>>>(),
-                    p.GetService<IApplicationContextHandler>()));
+                    p.GetService<IApplicationContextHandler>(), p.GetService<IStored<ITokenAuthCredentials>>()));
 #pragma warning restore CS0618
             _serviceCollection.AddTransient<ILegacySdkPart<Dog>, LegacyDogsSdkPart>(p =>
                 new LegacyDogsSdkPart(p.GetService<IResultHandler>(),
@@ -482,7 +484,7 @@ namespace AlviVel.Sdk.SdkContainer
                 var provider = serviceProvider.GetService<ILocalisationProvider>();
                 return new BadgeFormatter(
                     new BadgeDescriptionFormatStrategySelector(provider),
-                    new BadgeTitleFormatStrategySelector(provider),
+                    new BadgeTitleFormatStrategySelector(provider, new Common.Awards.GoalStreakFormatter(provider)),
                     new ProgressMessageFormatStrategySelector(provider)
                 );
             };

@@ -26,7 +26,7 @@ using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.Views;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using Brand = AlviVel.Mobile.Theme.Brand;
 using DogDto = AlviVel.Common.Legacy.DTO.Dog;
 using DogsRes = AlviVel.Mobile.Resources.DogsResources;

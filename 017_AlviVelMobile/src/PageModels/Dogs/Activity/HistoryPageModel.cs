@@ -24,7 +24,8 @@ using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Activity
 {

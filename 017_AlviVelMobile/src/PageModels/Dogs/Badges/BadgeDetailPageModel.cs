@@ -7,7 +7,7 @@ using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Common.Logging;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System.Linq;

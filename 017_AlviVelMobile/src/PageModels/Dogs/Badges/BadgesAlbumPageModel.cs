@@ -6,7 +6,7 @@ using System.Windows.Input;
 using AlviVelPageModel = AlviVel.Mobile.ViewModels.AlviVelPageModel;
 using AlviVel.Maybe;
 using AlviVel.Common.Domain;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.ViewModels;

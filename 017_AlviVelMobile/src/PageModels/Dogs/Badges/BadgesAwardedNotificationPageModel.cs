@@ -14,7 +14,8 @@ using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Sdk;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Badges
 {
@@ -135,7 +136,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
             {
                 try
                 {
-                    await badgesAlbumPageModel.PopPagesToRootAsync(animated: false, refresh: false);
+                    await badgesAlbumPageModel.PopPagesToRootAsync(animated: false, root: false);
                 }
                 catch (InvalidOperationException ioe)
                 {

@@ -13,10 +13,9 @@ using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Storage;
-using AlviVel.Mobile.UI;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Food
 {

@@ -6,7 +6,7 @@ using AlviVel.Mobile.Facades.Breeds;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Services.Messaging;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

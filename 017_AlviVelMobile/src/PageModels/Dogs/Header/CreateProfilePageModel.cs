@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using AlviVel.Mobile.Services.Messaging;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

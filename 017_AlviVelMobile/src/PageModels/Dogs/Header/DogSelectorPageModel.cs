@@ -16,7 +16,7 @@ using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Sdk;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Common.Interfaces.Mapping;

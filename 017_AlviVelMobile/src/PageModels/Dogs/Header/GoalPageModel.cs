@@ -5,7 +5,7 @@ using AlviVel.Common.Legacy.Enums;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.Messaging;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

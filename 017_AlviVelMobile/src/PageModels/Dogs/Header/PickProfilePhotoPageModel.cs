@@ -13,7 +13,7 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Utilities;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Facades.Dogs;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header

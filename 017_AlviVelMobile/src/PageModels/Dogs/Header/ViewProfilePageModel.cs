@@ -2,7 +2,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

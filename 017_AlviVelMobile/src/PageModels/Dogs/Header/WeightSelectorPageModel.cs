@@ -13,7 +13,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.Validators;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

@@ -8,7 +8,8 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Utilities;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Header
 {

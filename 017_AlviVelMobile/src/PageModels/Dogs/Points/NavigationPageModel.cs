@@ -2,7 +2,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.TodaysDogProvider;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Points
 {

@@ -7,7 +7,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.PageModels.Dogs.Header;
 using AlviVel.Mobile.ViewModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Points
 {

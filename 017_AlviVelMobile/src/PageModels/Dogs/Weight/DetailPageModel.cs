@@ -28,7 +28,7 @@ using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Sdk;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight
 {

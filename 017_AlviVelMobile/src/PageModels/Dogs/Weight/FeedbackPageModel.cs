@@ -7,7 +7,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Services.Localize.Time;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Utilities;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight
 {

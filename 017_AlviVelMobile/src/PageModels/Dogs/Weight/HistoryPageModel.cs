@@ -38,7 +38,7 @@ using AlviVel.Sdk.Parts;
 using AlviVel.Sdk.Parts.Deprecated;
 using AlviVel.Sdk.Subscriptions;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight
 {

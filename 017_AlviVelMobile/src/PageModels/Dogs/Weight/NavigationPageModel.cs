@@ -1,4 +1,4 @@
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Resources;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight

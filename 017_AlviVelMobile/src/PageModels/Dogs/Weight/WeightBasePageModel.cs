@@ -24,7 +24,7 @@ using AlviVel.Sdk;
 using Microsoft.CSharp;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Mobile.Services.Messaging;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight
 {

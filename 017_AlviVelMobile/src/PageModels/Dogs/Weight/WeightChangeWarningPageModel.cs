@@ -17,7 +17,7 @@ using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Common.Interfaces.Mapping;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight

@@ -9,7 +9,8 @@ namespace AlviVel.Mobile.Pages.Dogs.Activity
     using AlviVel.Mobile.PageModels.Dogs;
     using AlviVel.Mobile.Services.State;
     using AlviVel.Mobile.Utilities;
-    using Xamvvm;
+    using AlviVel.Xamvvm.Core;
+    using AlviVel.Xamvvm.Forms;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DayPage : AlviVelBasePage<PageModels.Dogs.Activity.DayPageModel>, INavigationPopped, INavigationPushed

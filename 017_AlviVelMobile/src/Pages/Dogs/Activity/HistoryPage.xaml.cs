@@ -7,7 +7,7 @@ using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages.Dogs.Activity
 {

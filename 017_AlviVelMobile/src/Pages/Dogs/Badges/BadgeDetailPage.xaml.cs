@@ -9,7 +9,8 @@ using AlviVel.Mobile.Views.Badges;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 
 namespace AlviVel.Mobile.Pages.Dogs.Badges
 {

@@ -5,7 +5,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 namespace AlviVel.Mobile.Pages.Dogs.Header
 {
     [XamlCompilation (XamlCompilationOptions.Compile)]

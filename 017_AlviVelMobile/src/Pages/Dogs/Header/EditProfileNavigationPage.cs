@@ -2,7 +2,7 @@ namespace AlviVel.Mobile.Pages.Dogs.Header
 {
 	using AlviVel.Mobile.PageModels.Dogs.Header;
 	using Xamarin.Forms;
-	using Xamvvm;
+	using AlviVel.Xamvvm.Core;
 
 	/// <summary>
 	/// Implements IBasePage so Xamvvm can pair this page with EditProfileNavigationPageModel.

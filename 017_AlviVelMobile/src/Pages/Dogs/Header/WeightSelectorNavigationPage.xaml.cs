@@ -1,5 +1,5 @@
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 using AlviVel.Mobile.PageModels.Dogs.Header;
 

@@ -4,7 +4,8 @@ using AlviVel.Mobile.PageModels.Dogs;
 using AlviVel.Mobile.PageModels.Dogs.Weight;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
+using AlviVel.Xamvvm.Forms;
 using AlviVel.Mobile.IoC;
 
 namespace AlviVel.Mobile.Pages.Dogs.Weight

@@ -8,6 +8,7 @@ using AlviVel.Common.Timezone;
 using AlviVel.Common.Typing;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Common.Validation;
+using AlviVel.Maybe;
 
 namespace AlviVel.SDK.Awards.Strategies
 {
@@ -38,7 +39,7 @@ namespace AlviVel.SDK.Awards.Strategies
             var timeZone = dog.Settings.TimeZoneInfo(_timeZoneNameConverter).OrElse(_platformTimeZone.PlatformTimeZone);
             // Streaks are counted from the local calendar date of the badge start, so the dog's
             // own time zone decides where day boundaries fall.
-            var goalStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, _badgeValidFrom.ToLocalTime(timeZone).Date);
+            var goalStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, _badgeValidFrom.ToLocalTime(timeZone).Date, new Date(9999, 12, 31)); // no upper bound: this strategy has no clock
             var best = goalStreaks.Best;
 
             double progress = 0;
@@ -51,7 +52,7 @@ namespace AlviVel.SDK.Awards.Strategies
                 // the current streak has since broken.
                 if (best.Value.NumberOfDays < target)
                 {
-                    var currentDidReachLength = goalStreaks.Current.Map(s => s.NumberOfCurrentStreakDays).OrElse(0);
+                    var currentDidReachLength = goalStreaks.Current.Select(s => s.NumberOfCurrentStreakDays).OrElse(0);
                     value = target - currentDidReachLength;
                     // Progress follows the current streak, not the best one; with a target of 7
                     // and a current streak of 3, progress is 3/7 and value is 4.

@@ -13,6 +13,7 @@ using AlviVel.Common.Timezone;
 using AlviVel.Common.Typing;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Common.Validation;
+using AlviVel.Maybe;
 
 namespace AlviVel.SDK.Awards.Strategies
 {
@@ -85,7 +86,7 @@ namespace AlviVel.SDK.Awards.Strategies
         /// </summary>
         private Distance TotalDistance(Dog dog, List<StepBlock> stepBlocks)
         {
-            var totalNumSteps = new StepBlockSequence(stepBlocks).TotalSteps();
+            var totalNumSteps = new StepBlockSequence(stepBlocks.Select(b => new Common.Support.StepCount(b.DataTime, b.CumulativeStepCount, b.SecondsSinceEpoch))).TotalSteps();
             var timeZoneInfo = dog.Settings.TimeZoneInfo(_timeZoneNameConverter).OrElse(_platformTimeZone.PlatformTimeZone);
             var distanceCalc = GetDistanceCalculator(dog, timeZoneInfo);
             var dist = distanceCalc.GetDistanceInMetresFromStepCount(totalNumSteps);

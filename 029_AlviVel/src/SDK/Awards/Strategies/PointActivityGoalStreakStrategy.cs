@@ -75,7 +75,7 @@ namespace AlviVel.SDK.Awards.Strategies
             // therefore counted from local midnight, not from the UTC instant.
             var date = ActivityGoalStreakStartTime.ToLocalTime(DogTimeZone(dog)).Date;
             var target = Target(targetValue);
-            var allStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, date);
+            var allStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, date, _timeNow.DateNow(DogTimeZone(dog)));
             // A streak counts only if it is at least the target length and the day it reached the
             // target is on or after StartDate. A streak that began earlier but reached the target
             // after StartDate still earns points. For example, with a target of 7, a streak of 10

@@ -97,7 +97,7 @@ namespace AlviVel.SDK.Awards.Strategies
             if (maybeMembership.HasValue)
             {
                 var membership = maybeMembership.Value;
-                return await domainSdk.Get<Membership>(membership);
+                return await domainSdk.Get<Membership>(membership.Id);
             }
 
             return Maybe<Membership>.Nothing;

@@ -49,8 +49,9 @@ namespace AlviVel.Sdk.Parts.Deprecated
         private readonly ITimeNow _timeNow;
         private readonly ILogger _logger;
         private readonly IMap _mapper;
+        private readonly Common.Interfaces.Storage.IStored<Common.Client.Auth.ITokenAuthCredentials> _storedAuthCredentials;
 
-        internal DogsSdkPart(ILegacySdkPart<AlviVel.Common.Legacy.DTO.Dog> legacyAdapter, TrackingUpdater trackingUpdate, IClientSyncProcessor clientSyncProcessor, IMap mapper, ISerialisation serialisation, ITimeNow timeNow, ILogger logger, ITabularRepository<IOccurrenceRecord<object>, IOccurrenceEntity, IOccurrence<object>> occurrenceStorage, IAsyncReadableRepository<DogBasic> dogBasicRepository, IEnumerable<IOccurrencesMutator<DogBasic>> mutators, IApplicationContextHandler contextHandler)
+        internal DogsSdkPart(ILegacySdkPart<AlviVel.Common.Legacy.DTO.Dog> legacyAdapter, TrackingUpdater trackingUpdate, IClientSyncProcessor clientSyncProcessor, IMap mapper, ISerialisation serialisation, ITimeNow timeNow, ILogger logger, ITabularRepository<IOccurrenceRecord<object>, IOccurrenceEntity, IOccurrence<object>> occurrenceStorage, IAsyncReadableRepository<DogBasic> dogBasicRepository, IEnumerable<IOccurrencesMutator<DogBasic>> mutators, IApplicationContextHandler contextHandler, Common.Interfaces.Storage.IStored<Common.Client.Auth.ITokenAuthCredentials> storedAuthCredentials)
         {
             _legacyAdapter = legacyAdapter;
             _trackingUpdater = trackingUpdate;
@@ -63,6 +64,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
             _dogRepository = dogBasicRepository;
             _mutators = mutators;
             _contextHandler = contextHandler;
+            _storedAuthCredentials = storedAuthCredentials;
         }
 
         /// <summary>
@@ -205,7 +207,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
                 // All records from one update go to sync together as one deferred group. This runs
                 // after every record has been stored locally. If a storage Add throws partway, the
                 // records already added stay stored but none of them are queued.
-                await _clientSyncProcessor.PushDeferred(new DataPackageGroup(packages), user);
+                await _clientSyncProcessor.PushDeferred(new DataPackageGroup(packages), user, (await _storedAuthCredentials.Get()).Data.Value);
             });
         }
 
@@ -277,7 +279,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
                 // returns success.
                 if (packages.Any())
                 {
-                    await _clientSyncProcessor.PushDeferred(new DataPackageGroup(packages), user);
+                    await _clientSyncProcessor.PushDeferred(new DataPackageGroup(packages), user, (await _storedAuthCredentials.Get()).Data.Value);
                 }
 
                 return Result.Success();

@@ -62,10 +62,10 @@ namespace AlviVel.Sdk.Parts.Deprecated
             if (result.Failed)
             {
                 _logger.Log(LogEntry.Debug(this, LogData.Create("Create User Failed. ", result.Error.Value)));
-                return result.Error.Value;
+                return Result<User>.Failure(result.Error.Value);
             }
             _logger.Log(LogEntry.Debug(this, LogData.Create("Create User Succeeded. ", result.Data.Value)));
-            return _legacyMapper.ToDomainUser(result.Data.Value);
+            return Result.Success(_legacyMapper.ToDomainUser(result.Data.Value));
         }
 
         public async Task<Result<List<User>>> Get()
@@ -76,7 +76,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
             // and not a materialised list.
             var users = result.Data.Value.Select(legacyDog => _legacyMapper.ToDomainUser(legacyDog));
             _logger.Log(LogEntry.Debug(this, LogData.Create("Get All Users Result Returned : ", users)));
-            return users.ToList();
+            return Result.Success(users.ToList());
         }
 
         public async Task<Result<User>> Get(Guid id)
@@ -84,7 +84,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
             _logger.Log(LogEntry.Debug(this, LogData.Create("Getting User with id : ", id)));
             var result = await _legacyAdapter.Get(id);
             // Unlike Create, the result's failure state is not checked before the data is read.
-            return _legacyMapper.ToDomainUser(result.Data.Value);
+            return Result.Success(_legacyMapper.ToDomainUser(result.Data.Value));
         }
 
         /// <summary>

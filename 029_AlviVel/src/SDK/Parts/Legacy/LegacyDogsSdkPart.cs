@@ -10,6 +10,7 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Sdk.Context;
 using Dog = AlviVel.Common.Legacy.DTO.Dog;
+using User = AlviVel.Common.Domain.User;
 
 namespace AlviVel.Sdk.Parts.Legacy
 {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

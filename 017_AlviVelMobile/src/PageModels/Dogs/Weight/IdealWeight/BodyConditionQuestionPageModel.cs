@@ -3,7 +3,7 @@ using System.Windows.Input;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.ViewModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

@@ -6,7 +6,7 @@ using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.State;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

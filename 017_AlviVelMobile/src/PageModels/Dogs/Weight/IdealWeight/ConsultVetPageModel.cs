@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Mobile.ViewModels;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

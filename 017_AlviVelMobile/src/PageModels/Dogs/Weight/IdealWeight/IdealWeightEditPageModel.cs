@@ -13,7 +13,7 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.Validators;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight
 {

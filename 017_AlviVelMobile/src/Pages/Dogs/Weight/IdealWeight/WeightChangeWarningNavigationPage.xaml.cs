@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using AlviVel.Common;
 using AlviVel.Common.Legacy;
 

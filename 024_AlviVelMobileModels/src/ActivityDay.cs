@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.Models
+{
+    public class ActivityDay : AlviVel.Mobile.Models.Base.BaseModel
+    {
+    }
+}

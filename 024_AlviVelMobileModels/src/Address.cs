@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.Models
+{
+    public class Address : AlviVel.Mobile.Models.Base.BaseModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.Models
+{
+    public class Dog : AlviVel.Mobile.Models.Base.AlviVelBaseModel
+    {
+    }
+}

@@ -20,7 +20,9 @@ namespace AlviVel.Mobile.Messaging
         public enum Source
         {
             Local,
-            Remote
+            Remote,
+            Live,
+            BluetoothFetch
         }
     }
 }

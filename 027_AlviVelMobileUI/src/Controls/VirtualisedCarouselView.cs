@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using Xamarin.Forms;
@@ -41,6 +42,42 @@ namespace AlviVel.Mobile.UI.Controls
             typeof(VirtualisedCarouselView),
             true);
 
+        /// <summary>
+        /// Space the platform renderer leaves before the first item.
+        /// </summary>
+        public static readonly BindableProperty RequestedPreItemInsetProperty = BindableProperty.Create(
+            nameof(RequestedPreItemInset),
+            typeof(double),
+            typeof(VirtualisedCarouselView),
+            0d);
+
+        /// <summary>
+        /// Space the platform renderer leaves after the last item.
+        /// </summary>
+        public static readonly BindableProperty RequestedPostItemInsetProperty = BindableProperty.Create(
+            nameof(RequestedPostItemInset),
+            typeof(double),
+            typeof(VirtualisedCarouselView),
+            0d);
+
+        public event EventHandler<ItemTappedEventArgs> ItemTapped;
+
+        public event EventHandler<ScrolledEventArgs> Scrolled;
+
+        public event EventHandler<SelectedPositionChangedEventArgs> PositionChanged;
+
+        public double RequestedPreItemInset
+        {
+            get => (double)GetValue(RequestedPreItemInsetProperty);
+            set => SetValue(RequestedPreItemInsetProperty, value);
+        }
+
+        public double RequestedPostItemInset
+        {
+            get => (double)GetValue(RequestedPostItemInsetProperty);
+            set => SetValue(RequestedPostItemInsetProperty, value);
+        }
+
         public IEnumerable ItemsSource
         {
             get => (IEnumerable)GetValue(ItemsSourceProperty);
@@ -65,6 +102,29 @@ namespace AlviVel.Mobile.UI.Controls
             set => SetValue(IsPositionChangeAnimatedProperty, value);
         }
 
+        /// <summary>
+        /// Called by the platform renderer for each item view it creates, so the view belongs to
+        /// this carousel.
+        /// </summary>
+        public void SetupContent(View content, int position)
+        {
+            content.Parent = this;
+        }
+
+        public void RaiseItemTapped(object sender, object item)
+        {
+            if (item != null)
+            {
+                ItemTapped?.Invoke(sender, new ItemTappedEventArgs(sender, item));
+            }
+        }
+
+        public void RaisePositionChanged(object sender, int position) =>
+            PositionChanged?.Invoke(sender, new SelectedPositionChangedEventArgs(position));
+
+        public void RaiseScrolled(object sender, double x, double y) =>
+            Scrolled?.Invoke(sender, new ScrolledEventArgs(x, y));
+
         private void ShowCurrentItem()
         {
             var items = ItemsSource?.Cast<object>().ToList();
@@ -85,6 +145,7 @@ namespace AlviVel.Mobile.UI.Controls
 
             view.BindingContext = item;
             Content = view;
+            RaisePositionChanged(this, Position);
         }
     }
 }

@@ -9,6 +9,10 @@ namespace AlviVel.Mobile.Messaging
 	public enum BadgeAlbumPageAppearState
 	{
     Appearing,
-    Disappearing
+    Disappearing,
+    Appeared,
+    OnAppearing,
+    Visible,
+    NotVisible
 	}
 }

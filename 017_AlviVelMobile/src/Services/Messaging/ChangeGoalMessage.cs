@@ -18,7 +18,12 @@ namespace AlviVel.Mobile.Messaging
             /// <summary>
             /// No, don't overwrite.
             /// </summary>
-            No
+            No,
+            AcceptedGoal,
+            GoalChanged,
+            SetOwnGoal,
+            Accepted,
+            RequiredChange
         }
 
         /// <summary>

@@ -25,7 +25,13 @@ namespace AlviVel.Mobile.Messaging
             /// <summary>
             /// The breed has been loaded.
             /// </summary>
-            Loaded
+            Loaded,
+            Selected,
+            Success,
+            BreedLoaded,
+            Processed,
+            SelectionCancelled,
+            Updated
         }
 
         /// <summary>

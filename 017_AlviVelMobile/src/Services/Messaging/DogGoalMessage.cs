@@ -20,7 +20,8 @@ namespace AlviVel.Mobile.Messaging
             /// <summary>
             /// The goal change was cancelled.
             /// </summary>
-            Cancelled
+            Cancelled,
+            Success
         }
 
         /// <summary>

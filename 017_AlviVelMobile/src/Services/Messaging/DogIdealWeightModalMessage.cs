@@ -37,7 +37,9 @@ namespace AlviVel.Mobile.Messaging
         public enum Status
         {
             Changed,
-            Cancelled
+            Cancelled,
+            Save,
+            Modified
         }
     }
 }

@@ -20,7 +20,10 @@ namespace AlviVel.Mobile.Messaging
 
         public enum Status
         {
-            Changed, Cancelled
+            Changed, Cancelled,
+            Success,
+            Saving,
+            SetPhoto
         }
 
     }

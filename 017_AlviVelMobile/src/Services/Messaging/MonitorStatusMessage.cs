@@ -67,7 +67,24 @@ namespace AlviVel.Mobile.Messaging
             Disconnecting = 140,
             Disconnected = 145,
             Finished = 150,
-            CalculatingPoints = 155
+            CalculatingPoints = 155,
+            Active,
+            Ready,
+            CalculateActivityInitial,
+            ScanningFound,
+            ScanningFinished,
+            ConnectingInitial,
+            ConnectingEstablished,
+            PairingInitial,
+            PairingEstablished,
+            PairingAgain,
+            PairedSuccessfullyRecognised,
+            PairedSuccessfullyUnrecognised,
+            SyncingInitial,
+            SyncingEstablished,
+            DisconnectingInitial,
+            AddDog = 45,
+            PointsFollowingPreviousStatus = 46
         }
     }
 }

@@ -18,7 +18,10 @@ namespace AlviVel.Mobile.Messaging
         public enum Status
         {
             TouchStart,
-            TouchEnd                       
+            TouchEnd,
+            Start,
+            PanZoomActivity,
+            ZoomOutActivity
         }
     }
 }

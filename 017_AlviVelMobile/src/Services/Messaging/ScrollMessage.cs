@@ -17,7 +17,11 @@ namespace AlviVel.Mobile.Messaging
         public enum To
         {
             Bottom,
-            Top
+            Top,
+            Breed,
+            ElementFocusedAndCenteredOnScreen,
+            SelectedItemInList,
+            TopOfPage
         }
     }
 }

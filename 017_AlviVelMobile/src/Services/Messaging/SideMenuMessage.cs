@@ -22,7 +22,18 @@ namespace AlviVel.Mobile.Messaging
             Show,
             Toggle,
             Disable,
-            Enable
+            Enable,
+            Close,
+            Dim,
+            DisableGesture,
+            EnableGesture,
+            NoSideMenu,
+            Open,
+            OpenToggle,
+            Opened,
+            RequestToggle,
+            Requested,
+            RestoreSideMenu
         }
     }
 }

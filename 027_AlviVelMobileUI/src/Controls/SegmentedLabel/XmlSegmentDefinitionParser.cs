@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
 using AlviVel.Maybe;
@@ -19,6 +20,12 @@ namespace AlviVel.Mobile.UI.Controls.SegmentedLabel
     /// </summary>
     public class XmlSegmentDefinitionParser : ISegmentDefinitionParser
     {
+        /// <summary>
+        /// An ampersand that does not start an entity, so plain text such as "Terms & Conditions"
+        /// can sit next to markup.
+        /// </summary>
+        private static readonly Regex BareAmpersand = new Regex(@"&(?!(?:[A-Za-z]+|#[0-9]+|#x[0-9A-Fa-f]+);)");
+
         public IEnumerable<SegmentDefinition> Parse(string segmentedString, params object[] formatArgs)
         {
             if (string.IsNullOrEmpty(segmentedString))
@@ -30,7 +37,7 @@ namespace AlviVel.Mobile.UI.Controls.SegmentedLabel
             XElement root;
             try
             {
-                root = XElement.Parse("<root>" + segmentedString + "</root>", LoadOptions.PreserveWhitespace);
+                root = XElement.Parse("<root>" + BareAmpersand.Replace(segmentedString, "&amp;") + "</root>", LoadOptions.PreserveWhitespace);
             }
             catch (XmlException)
             {

@@ -55,4 +55,19 @@ namespace AlviVel.Common.Identification
                 new Id<T>(JToken.ReadFrom(reader).ToObject<Guid>());
         }
     }
+
+    public class GenericIdConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType) =>
+            objectType.IsGenericType && objectType.GetGenericTypeDefinition() == typeof(Id<>);
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) =>
+            Closed(value.GetType()).WriteJson(writer, value, serializer);
+
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) =>
+            Closed(objectType).ReadJson(reader, objectType, existingValue, serializer);
+
+        private static JsonConverter Closed(Type idType) =>
+            (JsonConverter)Activator.CreateInstance(typeof(GenericIdConverter<>).MakeGenericType(idType.GetGenericArguments()));
+    }
 }

@@ -6,9 +6,10 @@ using AlviVel.Common.Domain;
 namespace AlviVel.Common.Identification
 {
     /// <summary>
-    /// The open generic converter is closed over T by Json.NET for each Id type.
+    /// Json.NET cannot close an open generic converter named in an attribute, so the attribute
+    /// names the non-generic GenericIdConverter, which hands each Id type to GenericIdConverter&lt;T&gt;.
     /// </summary>
-    [JsonConverter(typeof(GenericIdConverter<>))]
+    [JsonConverter(typeof(GenericIdConverter))]
     public class Id<T>
     {
         public Id(Guid guid)

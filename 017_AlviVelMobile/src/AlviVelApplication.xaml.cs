@@ -56,7 +56,6 @@ using AlviVel.Mobile.Services.IoTHub;
 using AlviVel.Mobile.Services.Localize;
 using AlviVel.Mobile.Services.Localize.Time;
 using AlviVel.Mobile.Services.Logger;
-using AlviVel.Mobile.Services.Logger.RaygunMessages;
 using AlviVel.Mobile.Services.Messages;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.Resources;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
 using AlviVel.Common.Awards;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Domain;
 using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Common.Logging;

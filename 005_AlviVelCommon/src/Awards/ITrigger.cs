@@ -45,6 +45,14 @@ namespace AlviVel.Common.Awards
 
 		// Helpful combinations of triggers
 		ActivityChange = MonitorFetch | CloudDataSync | AppStart | OnLogIn,
-		AppOpenTimeChange = AppResume | AppStart | DogDayChange
+		AppOpenTimeChange = AppResume | AppStart | DogDayChange,
+		DailyHikeSessions = 131072,
+		WeeklySessions = 262144,
+		YearlyDistance = 524288,
+		YearlyDuration = 1048576,
+		LabAnalyses = 2097152,
+		GoalStreak = EndOfDay,
+		OwnerMembershipAnniversary = MembershipAnniversary,
+		AllTriggers = ~0
 	}
 }

@@ -62,6 +62,11 @@ namespace AlviVel.Common.Domain {
             return GetStepsForStepBlocks(stepCountBlocks);
         }
 
+        public int TotalSteps()
+        {
+            return GetStepsForStepBlocks(_stepCount.Where(sb => sb != null).ToList());
+        }
+
         internal int TotalStepsFor(UtcTime from, UtcTime to)
         {   
             return GetStepsForStepBlocks(GetStepBlocksFor(from, to));

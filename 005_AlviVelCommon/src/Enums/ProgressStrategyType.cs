@@ -17,6 +17,11 @@ namespace AlviVel.Common.Enums
         NoStrategy,
         DailyActivityGoal,
         SpecificActivityGoalStreak = ActivityGoalStreakStrategy,
-        TotalDistanceTravelled = DistanceUkStrategy
+        TotalDistanceTravelled = DistanceUkStrategy,
+        ActivityGoalStreak = ActivityGoalStreakStrategy,
+        TotalDistanceDriven = DistanceUkStrategy,
+        DistanceFromValidFrom = DistanceNotUkStrategy,
+        Distance = DistanceUkStrategy,
+        DistanceOverTimePeriod = DistanceNotUkStrategy
     }
 }

@@ -1,4 +1,5 @@
 using AlviVel.Common.Awards.Awards.Services;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Life;
 using AlviVel.Common.Support.Ranges;

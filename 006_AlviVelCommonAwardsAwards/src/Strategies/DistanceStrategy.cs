@@ -1,4 +1,5 @@
 using AlviVel.Common.Awards.Awards.Services;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Domain;
 using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Common.Shared.Extensions;

@@ -1,5 +1,6 @@
 using System;
 using AlviVel.Common.Algorithms;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Awards.Awards.Services;
 using AlviVel.Common.Domain.Life.Tariffs;
 using AlviVel.Common.Time;

@@ -1,5 +1,6 @@
 using System;
 using AlviVel.Common.Algorithms;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Enums;
 using AlviVel.Common.Time;

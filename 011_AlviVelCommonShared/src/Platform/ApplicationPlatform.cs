@@ -8,6 +8,7 @@ namespace AlviVel.Common.Shared.Platform
         Test,
         Android,
         Ios,
-        Unknown
+        Unknown,
+        NetStandard
     }
 }

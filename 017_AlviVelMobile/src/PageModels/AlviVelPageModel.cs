@@ -22,8 +22,6 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.Validators;
-using AlviVel.Mobile.ViewModel.HelpCentre;
-using AlviVel.Mobile.ViewModels.Monitor;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Legacy.Client.Auth;

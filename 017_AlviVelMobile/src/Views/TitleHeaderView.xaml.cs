@@ -1,7 +1,4 @@
-using AlviVel.Mobile.Controls.ImageButton;
-using AlviVel.Mobile.Services.ExtensionMethods;
 using AlviVel.Mobile.Services.SafeArea;
-using AlviVel.Mobile.Services.UserFacingText;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Algorithms;
 using AlviVel.Common.Awards;
+using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.DataGeneration.Factories.Domain;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Time;

@@ -10,7 +10,6 @@ using AlviVel.Mobile.Services.Localize.Time;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.TimeZoneProvider;
-using AlviVel.Sdk.DTOs;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs

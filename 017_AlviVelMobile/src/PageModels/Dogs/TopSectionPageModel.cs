@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using AlviVel.Mobile.Dialogs;
 using AlviVel.Mobile.Extensions;
 using AlviVel.Mobile.Facades.Activity;
 using AlviVel.Mobile.Helpers;
@@ -11,7 +10,6 @@ using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.PageModels.Dogs.Header;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Sdk;
-using AlviVel.Sdk.DTOs;
 using Xamarin.Forms;
 using AlviVel.Xamvvm.Core;
 

@@ -6,7 +6,6 @@ using AlviVel.Common.Localisation.Culture;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Database;
-using AlviVel.Mobile.Database.CachedQueries;
 using AlviVel.Mobile.Facades.Breeds;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Models;

@@ -1,13 +1,10 @@
 using System;
-using AlviVel.Common.Interfaces.Logging;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.PageModels.Monitor;
 using AlviVel.Mobile.Resources;
-using AlviVel.Mobile.Services.Logging;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.Utilities;
-using AlviVel.Mobile.ViewModels.Common;
 using Xamarin.Forms;
 using AlviVel.Xamvvm.Core;
 

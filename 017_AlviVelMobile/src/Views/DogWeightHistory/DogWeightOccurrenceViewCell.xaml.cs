@@ -1,4 +1,3 @@
-using AlviVel.Common.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AlviVel.Mobile.ViewModels;

@@ -424,6 +424,7 @@ namespace AlviVel.Sdk.SdkContainer
         {
             _serviceCollection.AddTransient<ILocalisationResourceManager>(p => ResourceManagers.Localisation);
             _serviceCollection.AddTransient<ILocalisationProvider, LocalisationProvider>();
+            _serviceCollection.AddTransient<Common.Awards.IGoalStreakFormatter, Common.Awards.GoalStreakFormatter>();
             // What gets registered is a factory delegate, so each culture passed to it produces
             // its own BadgeFormatter.
             _serviceCollection.AddTransient(BadgeFormatterImplementationFactory);

@@ -25,6 +25,15 @@ namespace AlviVel.Common.Domain.Life.Tariffs
         DailyActivityGoal = ActivityDailyGoal,
         SpecificActivityGoalStreak = ActivityGoalStreak,
         DogBirthday = DogBirthDayStrategy,
-        MembershipAnniversary = AnniversaryStrategy
+        MembershipAnniversary = AnniversaryStrategy,
+        DailyHikeSessions = AnnualActivityGoalStreak + 1,
+        WeeklySessionsFromValidFrom,
+        DailyYearlyKms,
+        YearlyTimeGoal,
+        AnalysesBoost,
+        GoalStreak = ActivityGoalStreak,
+        DailyGoal = ActivityDailyGoal,
+        MembershipAnniversaryBoost = AnniversaryStrategy,
+        DogBirthdayBoost = DogBirthDayStrategy
     }
 }

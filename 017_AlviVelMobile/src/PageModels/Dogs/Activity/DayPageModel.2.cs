@@ -31,7 +31,6 @@ using Brand = AlviVel.Mobile.Theme.Brand;
 using DogDto = AlviVel.Common.Legacy.DTO.Dog;
 using DogsRes = AlviVel.Mobile.Resources.DogsResources;
 using CommonRes = AlviVel.Mobile.Resources.CommonResources;
-using AssetsRes = AlviVel.Mobile.Resources.AssetsResources;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Activity
 {

@@ -1,8 +1,6 @@
 using System;
 using AlviVel.Mobile.IoC;
-using AlviVel.Mobile.Logging;
 using AlviVel.Mobile.Services.Messaging;
-using AlviVel.Mobile.Status;
 using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Common.Logging;
@@ -11,7 +9,6 @@ using AlviVel.Xamvvm.Core;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using System.Linq;
-using AlviVel.Mobile.Managers;
 using AlviVel.Mobile.PageModels.Dogs.Header;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Badges

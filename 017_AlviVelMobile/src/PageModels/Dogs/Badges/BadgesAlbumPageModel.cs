@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using AlviVelPageModel = AlviVel.Mobile.ViewModels.AlviVelPageModel;
+using AlviVelPageModel = AlviVel.Mobile.PageModels.AlviVelPageModel;
 using AlviVel.Maybe;
 using AlviVel.Common.Domain;
 using AlviVel.Xamvvm.Core;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Enums;
-using AlviVel.Common.Interfaces.Logging;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Services.Messaging;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Logging;
-using AlviVel.Mobile.Exceptions;
 using AlviVel.Mobile.Extensions;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Models;

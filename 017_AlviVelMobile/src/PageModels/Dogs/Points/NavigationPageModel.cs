@@ -1,7 +1,6 @@
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.Messaging;
-using AlviVel.Mobile.Services.TodaysDogProvider;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Points

@@ -19,7 +19,6 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Mobile.Services.UI;
 using AlviVel.Mobile.ViewModels;
-using AlviVel.Mobile.ViewModels.Weight;
 using AlviVel.Sdk;
 using Microsoft.CSharp;
 using AlviVel.Common.Interfaces.Mapping;

@@ -1,8 +1,5 @@
 using AlviVel.Mobile.Controls;
-using AlviVel.Mobile.Pages.Base.Layout.Base;
 using AlviVel.Mobile.PageModels.Dogs.Header;
-using AlviVel.Mobile.Responses;
-using AlviVel.Mobile.Responses.AddDog;
 using AlviVel.Mobile.Services;
 using AlviVel.Mobile.Theme;
 using AlviVel.Mobile.Views;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Awards;
 using AlviVel.Common.Awards.Strategies;
-using IActivityDayDataAccessor = AlviVel.Common.Awards.Strategies.IActivityDayDataAccessor;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Domain.Life;
 using AlviVel.Common.Support.Ranges;

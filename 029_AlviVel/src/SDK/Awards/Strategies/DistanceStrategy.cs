@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using AlviVel.Common.Algorithms;
 using AlviVel.Common.Awards;
 using AlviVel.Common.Awards.Strategies;
-using IStepBlocksAccessor = AlviVel.Common.Awards.Strategies.IStepBlocksAccessor;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Legacy.Domain;
 using AlviVel.Common.Time;

@@ -5,7 +5,6 @@ namespace AlviVel.SDK.Awards.Strategies
     using AlviVel.Common.Algorithms;
     using AlviVel.Common.Awards;
     using AlviVel.Common.Awards.Strategies;
-    using IActivityDayDataAccessor = AlviVel.Common.Awards.Strategies.IActivityDayDataAccessor;
     using AlviVel.Common.Domain.Life.Tariffs;
     using AlviVel.Common.Time;
     using AlviVel.Common.Timezone;

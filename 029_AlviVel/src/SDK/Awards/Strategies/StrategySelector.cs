@@ -4,7 +4,6 @@ namespace AlviVel.SDK.Awards.Strategies
     using AlviVel.Common.Algorithms;
     using AlviVel.Common.Awards;
     using AlviVel.Common.Awards.Strategies;
-    using IStepBlocksAccessor = AlviVel.Common.Awards.Strategies.IStepBlocksAccessor;
     using AlviVel.Common.Domain.Badges;
     using AlviVel.Common.Enums;
     using AlviVel.Common.Time;

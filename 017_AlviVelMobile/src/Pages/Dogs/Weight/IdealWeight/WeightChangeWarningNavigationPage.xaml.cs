@@ -5,10 +5,7 @@ using AlviVel.Common;
 using AlviVel.Common.Legacy;
 
 using AlviVel.Mobile.PageModels.Dogs.Weight;
-using AlviVel.Mobile.Selectors.HamburgerMenu;
-using AlviVel.Common.Legacy.Services;
 using Ninject;
-using AlviVel.Mobile.PageModels.HamburgerMenu;
 
 namespace AlviVel.Mobile.Pages.Dogs.Weight.IdealWeight
 {

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Effects.Autofill
+{
+    public interface ICrossAutofillManager
+    {
+    }
+}

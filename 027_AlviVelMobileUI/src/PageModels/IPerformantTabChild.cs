@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.PageModels
+{
+    public interface IPerformantTabChild
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.PageModels.UserAccount
+{
+    public interface IUserProfilePanelViewModelCollection
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Distances
+{
+    public interface IDayDistanceService
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Gatekeeper
+{
+    public interface IFetchingGatekeeper
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Listeners
+{
+    public interface IApplicationLifecyleListener
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Notification.Handlers.FetchNudges
+{
+    public interface IFetchNudgeHandler
+    {
+    }
+}

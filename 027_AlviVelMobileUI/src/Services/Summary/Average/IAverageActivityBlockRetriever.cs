@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Summary.Average
+{
+    public interface IAverageActivityBlockRetriever
+    {
+    }
+}

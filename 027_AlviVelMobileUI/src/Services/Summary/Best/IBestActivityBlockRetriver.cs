@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.Services.Summary.Best
+{
+    public interface IBestActivityBlockRetriver
+    {
+    }
+}

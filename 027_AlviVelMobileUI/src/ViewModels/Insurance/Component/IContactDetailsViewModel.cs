@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.ViewModels.Insurance.Component
+{
+    public interface IContactDetailsViewModel
+    {
+    }
+}

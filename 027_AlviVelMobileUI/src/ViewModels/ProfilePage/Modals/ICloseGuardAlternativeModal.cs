@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
+{
+    public interface ICloseGuardAlternativeModal
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.UI.ViewModels.UserAccount
+{
+    public interface IInsurancePhoneNumberValidator
+    {
+    }
+}

@@ -29,5 +29,9 @@ namespace AlviVel.Mobile.Models
         public double DefaultStrideLengthM { get; set; }
 
         public byte[] Settings { get; set; }
+
+        public int AdultFromAgeInMonths { get; set; }
+
+        public int SeniorFromAgeInMonths { get; set; }
     }
 }

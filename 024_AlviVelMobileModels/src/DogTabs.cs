@@ -12,6 +12,17 @@ namespace AlviVel.Mobile.Models
 		WeightTab   = 4,
 		BadgesTab   = 5,
 		InsuranceTab = 6,
-		PointsTab    = 7
+		PointsTab    = 7,
+		Overview     = SummaryTab,
+		Tab1         = SummaryTab,
+		Activity     = ActivityTab,
+		Location     = LocationTab,
+		Map          = LocationTab,
+		Walks        = LocationTab,
+		Food         = FoodTab,
+		Weight       = WeightTab,
+		Badges       = BadgesTab,
+		Awards       = BadgesTab,
+		DogLife      = PointsTab
 	}
 }

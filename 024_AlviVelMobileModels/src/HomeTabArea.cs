@@ -6,6 +6,7 @@ namespace AlviVel.Mobile.Models
 	public enum HomeTabArea: int
 	{
 		Dogs = 0,
-		Pack = 1
+		Pack = 1,
+		DogStacked = Dogs
 	}
 }

@@ -30,6 +30,8 @@ namespace AlviVel.Mobile.Models
 
         public string MobileNumber { get; set; }
 
+        public string PostalCode { get; set; }
+
         /// <summary>
         /// Address is not saved in this table.
         /// </summary>

@@ -3,6 +3,7 @@ using AlviVel.Common.Domain;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Common.Domain.Dog;
 using AlviVel.Mobile.Services.Localize.Time;
 
 namespace AlviVel.Mobile.ViewModels

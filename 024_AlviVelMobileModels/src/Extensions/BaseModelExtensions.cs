@@ -36,7 +36,7 @@ namespace AlviVel.Mobile.Models.Extensions
         /// <param name="timeNow">The time now.</param>
         /// <returns>TBaseModel</returns>
         /// <exception cref="System.ArgumentNullException">timeNow</exception>
-        private static TBaseModel UpdateAndApplyTimeStamps<TBaseModel>(this TBaseModel newBaseModel, TBaseModel originalBaseModel, ITimeNow timeNow)
+        public static TBaseModel UpdateAndApplyTimeStamps<TBaseModel>(this TBaseModel newBaseModel, TBaseModel originalBaseModel, ITimeNow timeNow)
             where TBaseModel : BaseModel, new()
         {
             // A null new model is replaced with a new empty one.

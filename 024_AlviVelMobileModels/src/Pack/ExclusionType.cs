@@ -7,6 +7,9 @@ namespace AlviVel.Mobile.Models.Pack
   {
     NoMembership,
     Invisible,
-    Filtered
+    Filtered,
+    DogOwnerHasNoMembership = NoMembership,
+    DogHasLowActivityInPeriod = Invisible,
+    NoDataOnTheSelectedPeriod = Filtered
   }
 }

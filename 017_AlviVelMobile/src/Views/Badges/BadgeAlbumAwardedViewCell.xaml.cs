@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.Views.Badges
 {
-    [XamlFilePath("Views\\Badges\\BadgeAlbumAwardedViewCell.xaml")]
     public partial class BadgeAlbumAwardedViewCell : ViewCell
     {
         public BadgeAlbumAwardedViewCell()

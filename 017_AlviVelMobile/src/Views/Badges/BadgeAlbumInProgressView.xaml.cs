@@ -11,7 +11,6 @@ using AlviVel.Mobile.IoC;
 
 namespace AlviVel.Mobile.Views.Badges
 {
-    [XamlFilePath("Views\\Badges\\BadgeAlbumInProgressView.xaml")]
     public partial class BadgeAlbumInProgressView : ContentView
     {
         /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.Views.Badges
 {
-    [XamlFilePath("Views\\Badges\\BadgeAlbumInProgressViewCell.xaml")]
     public partial class BadgeAlbumInProgressViewCell : ViewCell
     {
         public static readonly BindableProperty ParentContextProperty =

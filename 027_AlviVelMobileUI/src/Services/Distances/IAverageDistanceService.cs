@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using AlviVel.Mobile.Models;
+
 namespace AlviVel.Mobile.UI.Services.Distances
 {
-    public interface IAverageDistanceService
+    /// <summary>
+    /// Distance covered on an average day of the given days.
+    /// </summary>
+    public interface IAverageDistanceService : IDistanceService<IEnumerable<ActivityDay>>
     {
     }
 }

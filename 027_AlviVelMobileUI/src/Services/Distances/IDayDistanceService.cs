@@ -1,6 +1,11 @@
+using AlviVel.Mobile.Models;
+
 namespace AlviVel.Mobile.UI.Services.Distances
 {
-    public interface IDayDistanceService
+    /// <summary>
+    /// Distance covered on one activity day.
+    /// </summary>
+    public interface IDayDistanceService : IDistanceService<ActivityDay>
     {
     }
 }

@@ -1,6 +1,12 @@
+using System.Collections.Generic;
+using AlviVel.Mobile.Models;
+
 namespace AlviVel.Mobile.UI.Services.Distances
 {
-    public interface ITotalDistanceService
+    /// <summary>
+    /// Distance covered over all the given days together.
+    /// </summary>
+    public interface ITotalDistanceService : IDistanceService<IEnumerable<ActivityDay>>
     {
     }
 }

@@ -1,6 +1,11 @@
+using System.Threading.Tasks;
+
 namespace AlviVel.Mobile.UI.Services.Gatekeeper
 {
-    public interface IFetchingGatekeeper
+    /// <summary>
+    /// Decides whether a fetch may go ahead, reporting its checks as it goes.
+    /// </summary>
+    public interface IFetchingGatekeeper : IGateKeeper<Task>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.Services.Listeners
 {
-    public interface IApplicationLifecyleListener
+    public interface IApplicationLifecyleListener : IListener
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.Services.Listeners
 {
-    public interface IModalConfigurationListener
+    public interface IModalConfigurationListener : IListener
     {
     }
 }

@@ -2,5 +2,6 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
 {
     public interface IInsurancePhoneNumberValidator
     {
+        bool IsValid(string phoneNumber);
     }
 }

@@ -9,6 +9,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Mobile.Extensions;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Mobile.Models.Dog;
 using AlviVel.Mobile.Resources;
 using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Messaging;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.Pages.Dogs.Weight
 {
-    [XamlFilePath("Pages\\Dogs\\Weight\\WeightChangeWarningPage.xaml")]
     public partial class WeightChangeWarningPage : AlviVelBasePage<WeightChangeWarningPageModel>
     {
         /// <summary>

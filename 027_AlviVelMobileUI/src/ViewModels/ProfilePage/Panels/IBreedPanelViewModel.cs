@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IBreedPanelViewModel
+    public interface IBreedPanelViewModel : IProfilePanelViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IDateOfBirthPanelViewModel
+    public interface IDateOfBirthPanelViewModel : IProfilePanelViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IExerciseGoalPanelViewModel
+    public interface IExerciseGoalPanelViewModel : IProfilePanelViewModel
     {
     }
 }

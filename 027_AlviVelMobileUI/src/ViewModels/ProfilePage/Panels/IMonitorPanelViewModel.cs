@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IMonitorPanelViewModel
+    public interface IMonitorPanelViewModel : IProfilePanelViewModel
     {
     }
 }

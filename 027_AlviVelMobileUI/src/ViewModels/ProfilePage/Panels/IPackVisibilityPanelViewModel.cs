@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IPackVisibilityPanelViewModel
+    public interface IPackVisibilityPanelViewModel : IProfilePanelViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {
-    public interface IWeightPanelViewModel
+    public interface IWeightPanelViewModel : IProfilePanelViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.ViewModels.UserAccount.Panels
 {
-    public interface IUserDetailsPanelViewModel
+    public interface IUserDetailsPanelViewModel : IUserPanelViewModel
     {
     }
 }

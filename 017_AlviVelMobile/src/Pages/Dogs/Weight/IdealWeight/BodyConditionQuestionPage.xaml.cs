@@ -5,7 +5,6 @@ using AlviVel.Mobile.PageModels.Dogs.Weight.IdealWeight;
 
 namespace AlviVel.Mobile.Pages.Dogs.Weight.IdealWeight
 {
-	[XamlFilePath("Pages\\Dogs\\Weight\\IdealWeight\\BodyConditionQuestionPage.xaml")]
 	public partial class BodyConditionQuestionPage : AlviVelBasePage<BodyConditionQuestionPageModel>
     {
         /// <summary>

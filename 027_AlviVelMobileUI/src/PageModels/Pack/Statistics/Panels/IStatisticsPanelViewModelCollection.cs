@@ -1,6 +1,11 @@
+using System.Collections.Generic;
+
 namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics.Panels
 {
-    public interface IStatisticsPanelViewModelCollection
+    /// <summary>
+    /// The panels shown on the pack statistics page, in display order.
+    /// </summary>
+    public interface IStatisticsPanelViewModelCollection : IEnumerable<IStatisticsPanelViewModel>
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics.Panels.MostPopularBreeds
 {
-    public interface IPopularBreedsPanelViewModel
+    public interface IPopularBreedsPanelViewModel : IStatisticsPanelViewModel
     {
     }
 }

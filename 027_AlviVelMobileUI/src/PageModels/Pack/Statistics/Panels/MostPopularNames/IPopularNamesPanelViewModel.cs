@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics.Panels.MostPopularNames
 {
-    public interface IPopularNamesPanelViewModel
+    public interface IPopularNamesPanelViewModel : IStatisticsPanelViewModel
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics.Panels.NewestDogs
 {
-    public interface INewestDogPanelViewModel
+    public interface INewestDogPanelViewModel : IStatisticsPanelViewModel
     {
     }
 }

@@ -76,6 +76,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
 using Application = Xamarin.Forms.Application;
@@ -205,7 +206,7 @@ namespace AlviVel.Mobile
                 () => this.GetPageFromCache<HomeNavigationPageModel>());
             factory.RegisterMasterDetail<DogSplitViewPageModel>(
                 () => this.GetPageFromCache<TopSectionPageModel>(), 
-                () => this.GetPageFromCache<SectionTabbedPageModel>());
+                () => this.GetPageFromCache<PageModels.Dogs.SectionTabbedPageModel>());
             factory.RegisterNavigationPage<PageModels.Onboarding.WelcomeNavigationPageModel>(() => this.GetPageFromCache<WelcomePageModel>());
             factory.RegisterNavigationPage<PageModels.Auth.PasswordCheckNavigationPageModel>(() => this.GetPageFromCache<PasswordCheckPageModel>());
             factory.RegisterNavigationPage<PageModels.Onboarding.AboutMeNavigationPageModel>(() => this.GetPageFromCache<PageModels.Onboarding.AboutMePageModel>());

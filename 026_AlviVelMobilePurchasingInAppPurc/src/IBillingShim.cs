@@ -1,5 +1,4 @@
 using System;
-using AlviVel.Common.Session;
 using AlviVel.Mobile.Models.Purchasing;
 using System.Collections.Generic;
 using System.Threading.Tasks;

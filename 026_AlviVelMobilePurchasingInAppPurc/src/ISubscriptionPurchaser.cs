@@ -1,5 +1,4 @@
 using System;
-using AlviVel.Common.Session;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AlviVel.Maybe;

@@ -1,8 +1,6 @@
 using AlviVel.Mobile.Extensions;
 using AlviVel.Common.Logging;
-using AlviVel.Common.Logging.Extensions;
 using AlviVel.Mobile.Models;
-using AlviVel.Mobile.Services.Navigation;
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -12,6 +12,8 @@ using AlviVel.Maybe;
 
 namespace AlviVel.Mobile.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
+    using User = AlviVel.Mobile.Models.User;
     public static partial class ModelMappingProfile
     {
         static MonitorVersion CreateMonitorVersion(Monitor monitor)

@@ -73,20 +73,6 @@ namespace AlviVel.Mobile.Mapping
             });
         }
 
-        private static ITraceableTimestamp CreateTimestamps(UtcTime timestamp)
-        {
-            // A null timestamp becomes UtcTime.Zero in UTC rather than throwing, and both the
-            // modified and created parts get the same instant.
-            return new Common.Basic.TraceableTimestamp(
-                new ModifiedTimestamp(
-                    timestamp == null ? UtcTime.Zero : timestamp.AsDateTimeUtc,
-                    timestamp == null ? TimeZones.Utc : timestamp.TimeZoneOnCreation),
-                new CreatedTimestamp(
-                    timestamp == null ? UtcTime.Zero : timestamp.AsDateTimeUtc,
-                    timestamp == null ? TimeZones.Utc : timestamp.TimeZoneOnCreation)
-            );
-        }
-
         #endregion
     }
 }

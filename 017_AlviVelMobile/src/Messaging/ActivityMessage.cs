@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AlviVel.Common.Domain;
 using AlviVel.Common.Legacy.Domain;
 using AlviVel.Mobile.Models;
 

@@ -1,4 +1,4 @@
-using AlviVel.Common.Legacy.DTO;
+using Address = AlviVel.Common.Legacy.DTO.Address;
 using AlviVel.Mobile.Models;
 
 namespace AlviVel.Mobile.Messaging

@@ -108,7 +108,7 @@ namespace AlviVel.Mobile.Pages
                     // one is on, the other is taken off.
                     var effectValue = _useXfSafeArea ?
                         SafeAreaExtensions.EffectAction.Remove :
-                        SafeAreaExtensions.EffectAction.Add;
+                        SafeAreaExtensions.EffectAction.Apply;
 
                     this.SafeAreaHandleEffectUsage(effectValue);
                 }

@@ -24,6 +24,13 @@ namespace AlviVel.Mobile.State
         Maybe<Id<T>> Current { get; }
     }
 
+    /// <summary>
+    /// Holds the current item and changes it, telling subscribers of each change.
+    /// </summary>
+    public interface ICurrentChanger<T> : IChanger<T>, ICurrent<T>, IExternallyNotifyingChanger<T>
+    {
+    }
+
     public interface IExternallyNotifyingChanger<T>
     {
         /// <summary>

@@ -3,11 +3,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Models.Purchasing;
-using AlviVel.Mobile.Navigation;
-using AlviVel.Mobile.PlatformServices;
 using System;
-using static AlviVel.Common.Logging.LoggingTags;
-using static AlviVel.Mobile.MobileGlobals;
 
 namespace AlviVel.Mobile.State
 {

@@ -92,7 +92,7 @@ namespace AlviVel.Mobile.Views
             // the inset area above the grid.
             if (newValue is bool value
                     && bindable is ProfileHeaderView _this)
-                _this.MainGrid.SafeAreaHandleEffectUsage(value ? SafeAreaExtensions.EffectAction.Add : SafeAreaExtensions.EffectAction.Remove, SafeAreaSideTypeFlags.Top, true);
+                _this.MainGrid.SafeAreaHandleEffectUsage(value ? SafeAreaExtensions.EffectAction.Apply : SafeAreaExtensions.EffectAction.Remove, SafeAreaSideTypeFlags.Top, true);
         }
     }
 }

@@ -147,7 +147,7 @@ namespace AlviVel.Mobile.Views
 
             // True adds the safe-area effect for the top side only and false removes it, so
             // toggling this property moves the grid below the device's top inset and back.
-            var effectEnableValue = effectValue ? SafeAreaExtensions.EffectAction.Add : SafeAreaExtensions.EffectAction.Remove;
+            var effectEnableValue = effectValue ? SafeAreaExtensions.EffectAction.Apply : SafeAreaExtensions.EffectAction.Remove;
             titleHeaderView.MainGrid.SafeAreaHandleEffectUsage(effectEnableValue, SafeAreaSideTypeFlags.Top, true);
         }
 

@@ -28,6 +28,8 @@ using VersionTracking = AlviVel.Mobile.Connections.Version.IVersionTracking;
 
 namespace AlviVel.Mobile.Connections.API
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     /// <summary>
     /// Client-side gateway to the remote API. Every call runs through Resilient or Once, and reads
     /// go to the local database first.
@@ -331,7 +333,7 @@ namespace AlviVel.Mobile.Connections.API
                         description = "unknown identity error";
                     }
 
-                    _logger.Log(LogLevel.Warning, this, "Identity Errors", description, t.Code, t.Description);
+                    _logger.Log(LogLevel.Warn, this, "Identity Errors", description, t.Code, t.Description);
                 }
                 
                 AuthErrors.Add(t);
@@ -1437,7 +1439,7 @@ namespace AlviVel.Mobile.Connections.API
         ///     Initiates the load of the settings on the AlviVelApiServer 
         /// </summary>
         /// <returns>Task</returns>
-        public Task<Settings> GetSettings() {
+        public Task<AlviVel.Common.Legacy.Client.API.Settings> GetSettings() {
             return GetSettings(DEFAULT_SERVICE_PRIORITY);
         }
 
@@ -1446,11 +1448,11 @@ namespace AlviVel.Mobile.Connections.API
         /// </summary>
         /// <param name="priority">Service Call priority</param>
         /// <returns>Task</returns>
-        public async Task<Settings> GetSettings(AlviVelApiServicePriority priority)
+        public async Task<AlviVel.Common.Legacy.Client.API.Settings> GetSettings(AlviVelApiServicePriority priority)
         {
             var client = PrioritisedClient(priority);
 
-            Settings result = null;
+            AlviVel.Common.Legacy.Client.API.Settings result = null;
 
             await Resilient(async () =>
             {
@@ -1707,7 +1709,7 @@ namespace AlviVel.Mobile.Connections.API
             // is "Android".
             settings.UserAgent = settings.UserAgent + "-" + _devicePlatformService.GetCurrentPlatform().ToLower() + "-" + _version.GetCurrentVersion();
 
-            var client = new AlviVelRestClient(credentials, settings, _logger, _timeNow);
+            var client = new AlviVel.Common.Client.Rest.Legacy.AlviVelRestClient(credentials, settings, _logger, _timeNow);
             // The client is initialised before the handler is attached, so any credential change
             // raised during Initialise is not written to state.
             client.Initialise();

@@ -6,6 +6,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Mobile.Messaging;
 
 namespace AlviVel.Mobile.Connections.API;
+using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
 
 /// <summary>
 /// Turns a AlviVel API response into a mapped value, or into an exception or credentials message

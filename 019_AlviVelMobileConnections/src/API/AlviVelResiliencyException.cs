@@ -1,6 +1,7 @@
 using AlviVel.Mobile.Utilities.Exceptions;
 
 namespace AlviVel.Mobile.Connections.API;
+using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
 
 /// <summary>
 /// Raised with the Resilience code to signal that a resiliency (retry) run is being cancelled.

@@ -20,6 +20,7 @@ using SQLite;
 
 namespace AlviVel.Mobile.DataAccess.Database
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     /// <summary>
     /// Owns the single SQLite connection, builds the repositories on it and brings tables and
     /// schema up to CurrentSchemaVersion.

@@ -10,6 +10,7 @@ using SQLite;
 
 namespace AlviVel.Mobile.DataAccess.Database
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     public class BaseRepository
     {
         /// <summary>

@@ -95,7 +95,7 @@ namespace AlviVel.Mobile.DataAccess.Extensions
             try
             {
                 byte[] photoBytes = null;
-                var photoHelper = new PhotoHelper();
+                var photoHelper = new Helpers.PhotoHelper();
                 if (await photoHelper.HasLocalPhoto(dog.ProfilePhotoId))
                     photoBytes = await photoHelper.GetLocalPhoto(dog.ProfilePhotoId);
 
@@ -110,7 +110,7 @@ namespace AlviVel.Mobile.DataAccess.Extensions
                     var api = StaticServiceProvider.GetRequiredService<IAlviVelApiService>();
 
                     using (var imageStream = await api.GetDogPhoto(state.UserId, dog.Id,
-                        dog.ProfilePhotoId.Value, Constants.AlviVelApiServicePriority.Default))
+                        dog.ProfilePhotoId.Value, Utilities.Constants.AlviVelApiServicePriority.Default))
                     {
                         // The response stream is copied in 16 KB chunks into memory.
                         var buffer = new byte[16 * 1024];

@@ -6,7 +6,6 @@ using JetBrains.Annotations;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;
-using AlviVel.Common.Interfaces.Services;
 using AlviVel.Maybe;
 
 namespace AlviVel.Mobile.Monitor.Bluetooth

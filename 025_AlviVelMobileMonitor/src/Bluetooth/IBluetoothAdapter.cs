@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using AlviVel.Common.Interfaces.Services;
 using AlviVel.Maybe;
 
 namespace AlviVel.Mobile.Monitor.Bluetooth

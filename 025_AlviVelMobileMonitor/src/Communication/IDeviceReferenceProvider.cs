@@ -8,6 +8,6 @@ namespace AlviVel.Mobile.Monitor.Communication
     /// </summary>
     internal interface IDeviceReferenceProvider
     {
-        byte[] CreateDeviceReference(Id<Domain.Monitor> monitorId);
+        byte[] CreateDeviceReference(Id<Common.Domain.Monitor> monitorId);
     }
 }

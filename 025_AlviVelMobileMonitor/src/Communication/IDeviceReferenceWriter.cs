@@ -10,6 +10,6 @@ namespace AlviVel.Mobile.Monitor.Communication
     /// </summary>
     internal interface IDeviceReferenceWriter
     {
-        Task WriteDeviceReference(IMonitorConnection monitorConnection, Id<Domain.Monitor> monitorId);
+        Task WriteDeviceReference(IMonitorConnection monitorConnection, Id<Common.Domain.Monitor> monitorId);
     }
 }

@@ -10,7 +10,7 @@ namespace AlviVel.Mobile.Monitor.PreLoad
     /// </summary>
     public interface IPairInfo
     {
-        Id<Domain.Monitor> MonitorId { get; }
+        Id<Common.Domain.Monitor> MonitorId { get; }
         MonitorConnectionKey MonitorConnectionKey { get; }
         /// <summary>
         /// Returns empty when no dog owns this tracker address under that dog identifier.

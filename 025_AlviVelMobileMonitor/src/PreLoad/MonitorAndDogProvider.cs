@@ -24,7 +24,7 @@ namespace AlviVel.Mobile.Monitor.PreLoad
             _mapper = mapper;
         }
 
-        public async Task<IEnumerable<(AlviVel.Mobile.Models.Monitor, Dog)>> ProvideMonitorsAndDogs()
+        public async Task<IEnumerable<(AlviVel.Mobile.Models.Monitor monitor, Common.Domain.Dog dog)>> ProvideMonitorsAndDogs()
         {            
             var dogs = await _dogFacade.GetFromLocal();
             

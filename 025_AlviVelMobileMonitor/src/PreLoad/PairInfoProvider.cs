@@ -23,7 +23,7 @@ namespace AlviVel.Mobile.Monitor.PreLoad
         {
             var monitorsAndDogs = await _monitorAndDogProvider.ProvideMonitorsAndDogs();
             // ToDictionary throws if two entries share both address and dog id.
-            var owners = monitorsAndDogs.ToDictionary(x => new MonitorCacheKey(new IeeeAddress(x.Monitor.IeeeAddress), ((DomainObject)x.Dog).Id.ToId<Dog>()), x => x.Dog);
+            var owners = monitorsAndDogs.ToDictionary(x => new MonitorCacheKey(new IeeeAddress(x.monitor.IeeeAddress), ((DomainObject)x.dog).Id.ToId<Common.Domain.Dog>()), x => x.dog);
 
             return new PairInfo(System.Guid.NewGuid().ToId<Common.Domain.Monitor>(), MonitorConnectionKey.Generate(), owners);
         }

@@ -20,7 +20,7 @@ namespace AlviVel.Mobile.Monitor.Storage
         /// </summary>
         Task<FetchId> AddFetch(
             UtcTime timestamp,
-            Id<Domain.Monitor> monitorId,
+            Id<Common.Domain.Monitor> monitorId,
             MonitorModelVersion monitorModel,
             Maybe<string> monitorFirmware,
             Maybe<string> monitorHardware,

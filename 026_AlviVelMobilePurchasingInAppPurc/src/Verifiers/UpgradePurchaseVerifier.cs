@@ -24,7 +24,7 @@ namespace AlviVel.Mobile.Purchasing.InAppPurchase.Verifiers
             var verificationResult = await _subscriptionPlanApi.MakePurchase(new System.Collections.Generic.List<System.Guid>(), purchaseToken, productId, OldProductId, transactionId, _deviceVersion.Platform);
             // Stores the transaction id the backend returns rather than the one passed in. A
             // failed verification leaves the last restored purchase unchanged.
-            if (verificationResult.Succeeded) _applicationState.LastRestoredPurchase = new Models.Purchasing.Purchase(verificationResult.Data.Value.TransactionId, productId, purchaseToken).ToMaybe();
+            if (verificationResult.Succeeded) _applicationState.LastRestoredPurchase = new Models.Purchasing.Purchase(verificationResult.Data.Value.TransactionId, productId, purchaseToken, default).ToMaybe();
             return verificationResult.Succeeded;
         }
     }

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AlviVel.Common.Basic;
 using AlviVel.Common.Legacy.Domain;
-using AlviVel.Common.Storage.Realm.RealmHelper;
 using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Database.Dog;
@@ -64,6 +63,16 @@ namespace AlviVel.Mobile.Database.Domain
 				: encapsulatedDogsList.Where(predicate.Compile());
 			var domainDogsList = filteredDogsList.Select(f => _mapper.MapTo<DogBasic>(f)).ToList();
 			return domainDogsList;
+		}
+
+		/// <summary>
+		/// The predicate runs on the mapped DogBasic values in memory after loading every dog.
+		/// </summary>
+		public async Task<IList<DogBasic>> Where(Expression<Func<DogBasic, bool>> predicate)
+		{
+			var encapsulatedDogsList = await _dogRepository.GetDogs();
+			var domainDogsList = encapsulatedDogsList.Select(f => _mapper.MapTo<DogBasic>(f));
+			return (predicate == null ? domainDogsList : domainDogsList.Where(predicate.Compile())).ToList();
 		}
 
 		/// <summary>

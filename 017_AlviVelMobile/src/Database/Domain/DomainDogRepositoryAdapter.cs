@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Legacy.Domain;
-using AlviVel.Common.Storage.Realm.RealmHelper;
 using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Database.Dog;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using AlviVel.Common.Basic;
 using AlviVel.Common.Legacy.Domain;
-using AlviVel.Common.Storage.Realm.RealmHelper;
 using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Database.User;
@@ -54,6 +54,16 @@ namespace AlviVel.Mobile.Database.Domain
 		public Task<IList<UserBasic>> Where(Expression<Func<Mobile.Models.User, bool>> predicate)
 		{
 			throw new NotImplementedException("Currently only FindById is used by the SDK");
+		}
+
+		/// <summary>
+		/// The predicate runs on the mapped UserBasic values in memory after loading every user.
+		/// </summary>
+		public async Task<IList<UserBasic>> Where(Expression<Func<UserBasic, bool>> predicate)
+		{
+			var encapsulatedUsers = await _userRepository.Get();
+			var users = encapsulatedUsers.Select(u => _mapper.MapTo<UserBasic>(u));
+			return (predicate == null ? users : users.Where(predicate.Compile())).ToList();
 		}
 	}
 }

@@ -2,9 +2,7 @@ using System;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Models.Base;
 using AlviVel.Common;
-using AlviVel.Mobile.ApiControllers;
 using SQLite;
-using AlviVel.Common.Storage.Realm.RealmHelper;
 using AlviVel.Common.Time;
 
 namespace AlviVel.Mobile.Database.Models

@@ -15,10 +15,10 @@ using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Mobile.IoC;
-using Monitor = AlviVel.Mobile.Models.Monitor;
 
 namespace AlviVel.Mobile.Facades.Dogs
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     public class DogFacade : IDogFacade
     {
         readonly IAlviVelApiService _service;

@@ -1,5 +1,4 @@
 using AlviVel.Common.Logging;
-using AlviVel.Common.Logging.Extensions;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.ResultTypes;
 using AlviVel.Mobile.Services.API;

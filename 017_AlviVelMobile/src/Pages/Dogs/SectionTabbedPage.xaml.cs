@@ -11,7 +11,6 @@ using AlviVel.Mobile.PageModels.Dogs.Points;
 using AlviVel.Mobile.PageModels.Dogs.Weight;
 using AlviVel.Mobile.Pages.Dogs.Badges;
 using AlviVel.Mobile.Services.Messaging;
-using AlviVel.Mobile.Services.Settings;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Theme;

@@ -17,7 +17,6 @@ using AlviVel.Mobile.Services.State;
 using AlviVel.Mobile.Services.Version;
 using Xamarin.Forms;
 using Dog = AlviVel.Mobile.Models.Dog;
-using Monitor = AlviVel.Mobile.Models.Monitor;
 using System;
 using System.IO;
 using System.Net.Http;
@@ -29,6 +28,8 @@ using AlviVel.Mobile.Extensions;
 
 namespace AlviVel.Mobile.Services.API
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
+    using Settings = AlviVel.Common.Legacy.Client.API.Settings;
     /// <summary>
     /// Wraps the REST client. Most calls validate ids up front and throw
     /// AlviVelApiServiceException. Network work goes through Resilient or Once, and most failures

@@ -8,6 +8,7 @@ using AlviVel.Mobile.Services.Messaging;
 
 namespace AlviVel.Mobile.Services.API
 {
+    using Settings = AlviVel.Common.Legacy.Client.API.Settings;
     public class AlviVelApiServiceResponseHandler
     {
         private readonly ILogger _logger;

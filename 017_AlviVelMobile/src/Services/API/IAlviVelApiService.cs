@@ -11,6 +11,8 @@ using StepBlock = AlviVel.Common.Legacy.Domain.StepBlock;
 
 namespace AlviVel.Mobile.Services.API
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
+    using Settings = AlviVel.Common.Legacy.Client.API.Settings;
     /// <summary>
     /// Remote service contract; every call has an overload without a priority argument alongside
     /// one that takes a AlviVelApiServicePriority.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace AlviVel.Mobile.Services.Logger
+namespace AlviVel.Mobile.Logging
 {
     public interface INativeLogProvider
     {

@@ -1,4 +1,4 @@
-namespace AlviVel.Mobile.Services.Settings
+namespace AlviVel.Mobile.Settings
 {
   public interface ISettings
   {

@@ -4,7 +4,7 @@ using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Client.Auth;
 using AlviVel.Common.Utilities;
 using AlviVel.Mobile.PageModels.Menu;
-using AlviVel.Mobile.Services.Settings;
+using AlviVel.Mobile.Settings;
 using System;
 
 namespace AlviVel.Mobile.Services.State

@@ -24,6 +24,8 @@ using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.Connections.API.Activity
 {
+    using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+    using Dog = AlviVel.Common.Domain.Dog;
     /// <summary>
     /// Client for activity, step, distance and day-summary data. Several calls deserialise a
     /// transfer type and then map it to the app model through IMap.
@@ -76,8 +78,8 @@ namespace AlviVel.Mobile.Connections.API.Activity
             if (!_storedAuthCredentials.HasStoredValue)
                 return Result<TotalDistance>.Failure(ApiErrors.UserNotAuthorised);
 
-            // startDate and endDate are not sent; the endpoint takes only the user and the dog.
-            var result = await PerformGet(RestEndpoints.GetTotalDistance(_applicationState.UserId, dogId.AsGuid));
+            // The endpoint takes the user, the dog and the date range.
+            var result = await PerformGet(RestEndpoints.GetTotalDistance(_applicationState.UserId, dogId.AsGuid, startDate, endDate));
             return ExtractResponse<TotalDistance>(result);
         }
 

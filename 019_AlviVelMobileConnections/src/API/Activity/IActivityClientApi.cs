@@ -10,6 +10,8 @@ using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.Connections.API.Activity
 {
+    using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+    using Dog = AlviVel.Common.Domain.Dog;
     /// <summary>
     /// Client contract for the activity service; every call returns a Result, so transport or
     /// server failures come back as values rather than exceptions.

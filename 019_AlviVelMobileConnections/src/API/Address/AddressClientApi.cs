@@ -21,6 +21,7 @@ using AlviVel.Maybe;
 
 namespace AlviVel.Mobile.Connections.API.Address
 {
+    using Address = AlviVel.Common.Legacy.DTO.Address;
     /// <summary>
     /// Client for country and postal-address lookups and for the user's stored addresses. Each call
     /// checks for stored credentials first.

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.Connections.API.Address
 {
+    using Address = AlviVel.Common.Legacy.DTO.Address;
     /// <summary>
     /// Client contract for country lists, postal code checks and stored addresses.
     /// </summary>

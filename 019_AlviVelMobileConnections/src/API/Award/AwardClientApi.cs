@@ -16,7 +16,6 @@ using AlviVel.Common.Error.Errors;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Interfaces.DeviceDisplay;
 using AlviVel.Mobile.Interfaces.Threading;
-using AlviVel.Mobile.Connections.API.AwardStatus;
 using AlviVel.Mobile.State;
 using AlviVel.Sdk.ClientApi;
 using System;

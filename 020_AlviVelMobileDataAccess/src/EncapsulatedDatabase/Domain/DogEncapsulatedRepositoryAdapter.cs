@@ -69,6 +69,13 @@ namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Domain
             return found.Where(predicate.Compile()).Select(f => _mapper.MapTo<DogBasic>(f)).ToList();
         }
 
+        public async Task<IList<DogBasic>> Where(Expression<Func<DogBasic, bool>> predicate)
+        {
+            var found = await _dogRepository.GetDogs();
+
+            return found.Select(f => _mapper.MapTo<DogBasic>(f)).Where(predicate.Compile()).ToList();
+        }
+
         private async Task PerformDbAction(DogBasic data, Func<Dog,
             Database.IBaseRepository<Dog>, Task> action)
         {

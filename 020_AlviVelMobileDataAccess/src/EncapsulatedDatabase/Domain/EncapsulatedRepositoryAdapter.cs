@@ -41,6 +41,7 @@ namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Domain
         public Task Delete(T data) => throw NotSupported();
         public Task Update(T newData) => throw NotSupported();
         public Task<IList<T>> Where(Expression<Func<TStored, bool>> predicate) => throw NotSupported();
+        public Task<IList<T>> Where(Expression<Func<T, bool>> predicate) => throw NotSupported();
 
         private static NotSupportedException NotSupported() => new NotSupportedException("Currently only FindById is used by the SDK");
     }

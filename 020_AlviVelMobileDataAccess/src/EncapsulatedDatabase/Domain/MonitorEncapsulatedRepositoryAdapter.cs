@@ -5,6 +5,7 @@ using AlviVel.Mobile.Models;
 
 namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Domain
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     /// <summary>
     /// Binds the encapsulated adapter to the Monitor table, handing out MonitorBasic.
     /// </summary>

@@ -10,6 +10,7 @@ using DomainMonitor = AlviVel.Common.Domain.Monitor;
 
 namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Domain
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     /// <summary>
     /// Turns the basic monitor from the encapsulated repository into the shared domain Monitor.
     /// </summary>
@@ -29,7 +30,7 @@ namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Domain
             var basicMonitor = await _repository.FindById(id);
             // Mapping onto a fresh DomainMonitor each call keeps results from sharing an instance;
             // Nothing passes through unmapped.
-            return basicMonitor.Select(b => _mapper.Map(b, new DomainMonitor()));
+            return basicMonitor.Select(b => _mapper.MapTo<DomainMonitor>(b));
         }
     }
 }

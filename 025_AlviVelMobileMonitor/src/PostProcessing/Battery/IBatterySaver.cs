@@ -11,6 +11,6 @@ namespace AlviVel.Mobile.Monitor.PostProcessing.Battery
     /// </summary>
     internal interface IBatterySaver
     {
-        Task SaveBatteryVoltageIfExists(Maybe<Voltage> batteryLevel, Id<Domain.Monitor> monitorId);
+        Task SaveBatteryVoltageIfExists(Maybe<Voltage> batteryLevel, Id<Common.Domain.Monitor> monitorId);
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AlviVel.Mobile.DataAccess.Settings;
 
 namespace AlviVel.Mobile.Monitor.Storage.KeyBasedStorage
 {

@@ -23,6 +23,7 @@ using AlviVel.Sdk.Parts.Deprecated;
 using AlviVel.Mobile.Services.Localize.Time;
 using AlviVel.Sdk.Subscriptions;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Monad;
@@ -81,15 +82,15 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
             // Handlers are async lambdas; exceptions in them are not caught at this level.
             messenger.Subscribe<AppLifecycleMessage>(
                     subscriber: this,
-                    action: async (subscriber, message) => await HandleAppLifecyleMessage(message));
+                    callback: async (subscriber, message) => await HandleAppLifecyleMessage(message));
 
             messenger.Subscribe<DogSelectedMessage>(
                     subscriber: this,
-                    action: async (subscriber, message) => await HandleDogSelectedMessage(message));
+                    callback: async (subscriber, message) => await HandleDogSelectedMessage(message));
 
             messenger.Subscribe<DogProfileMessage>(
                     subscriber: this,
-                    action: async (subscriber, message) => await HandleDogProfileMessage(message));
+                    callback: async (subscriber, message) => await HandleDogProfileMessage(message));
         }
 
         private async Task<User> GetUser() => await GetDomainUserOrNull(_state.UserId);

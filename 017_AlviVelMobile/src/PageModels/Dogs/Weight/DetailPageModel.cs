@@ -26,6 +26,7 @@ using AlviVel.Mobile.Utilities;
 using AlviVel.Mobile.ViewModels;
 using AlviVel.Sdk;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.PageModels.Dogs.Weight

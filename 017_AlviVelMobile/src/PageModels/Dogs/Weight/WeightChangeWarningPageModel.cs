@@ -17,6 +17,7 @@ using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Messaging;
 using AlviVel.Mobile.Services.TimeZoneProvider;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Common.Interfaces.Mapping;
 

@@ -41,5 +41,11 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
         /// Returns a bool for success rather than throwing, and the token can cancel the call.
         /// </summary>
         Task<bool> Invoke<T>(string methodName, T data, CancellationToken cancellationToken);
+
+        enum ErrorCode
+        {
+            SignalRHubNotConnected,
+            FailedToConnectToPublisher
+        }
     }
 }

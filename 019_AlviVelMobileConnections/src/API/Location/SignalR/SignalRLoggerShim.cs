@@ -6,6 +6,7 @@ using AlviVel.Common.Error;
 
 namespace AlviVel.Mobile.Connections.API.Location.SignalR
 {
+    using LogLevel = Microsoft.Extensions.Logging.LogLevel;
     /// <summary>
     /// Adapts SignalR's Microsoft.Extensions.Logging output to the app's logger.
     /// </summary>

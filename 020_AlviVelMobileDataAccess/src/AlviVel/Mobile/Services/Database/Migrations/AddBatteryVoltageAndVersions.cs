@@ -15,7 +15,7 @@ namespace AlviVel.Mobile.Services.Database.Migrations
         /// Skipped at schema version 4 or above; the version is raised to 4 only when every step
         /// succeeds.
         /// </summary>
-        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, IAlviVelDatabase database,
+        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, AlviVel.Mobile.DataAccess.Database.IAlviVelDatabase database,
             ILogger logger, int currentSchemaVersion, IApplicationState state)
         {
             if (state.SchemaVersion >= 4)
@@ -78,7 +78,7 @@ namespace AlviVel.Mobile.Services.Database.Migrations
 
             await connection.ExecuteAsync($"ALTER TABLE '{actualTableName}' RENAME TO '{tempTableName}';");
 
-            await connection.CreateTableAsync<Monitor>();
+            await connection.CreateTableAsync<AlviVel.Mobile.Models.Monitor>();
             var columnNameMap = await GetColumnMap(connection, tempTableName);
 
             // Columns are copied by position, with each original name paired with its new name, so

@@ -13,7 +13,7 @@ namespace AlviVel.Mobile.Services.Database.Migrations
         /// Skipped once the stored schema version is 3 or more, and sets it to 3 after the column
         /// is added.
         /// </summary>
-        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, IAlviVelDatabase database, ILogger logger, int currentSchemaVersion, IApplicationState state)
+        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, AlviVel.Mobile.DataAccess.Database.IAlviVelDatabase database, ILogger logger, int currentSchemaVersion, IApplicationState state)
         {
             if (state.SchemaVersion >= 3)
             {
@@ -29,7 +29,7 @@ namespace AlviVel.Mobile.Services.Database.Migrations
             {
                 // The column type comes from SqliteTypeMapper so it matches how DateTime values
                 // are stored elsewhere.
-                var query = $"ALTER TABLE StepBlock ADD COLUMN ServerTimestamp {SqliteTypeMapper.SqlType(typeof(DateTime))}";
+                var query = $"ALTER TABLE StepBlock ADD COLUMN ServerTimestamp {AlviVel.Mobile.DataAccess.Database.SqliteTypeMapper.SqlType(typeof(DateTime))}";
                 updated = await connection.ExecuteAsync(query);
             }
             catch (Exception exception)

@@ -13,7 +13,7 @@ namespace AlviVel.Mobile.Services.Database.Migrations
         /// DefaultStrideLengthM for all DogBreed rows. Failure is logged and reported through the
         /// return value, never thrown.
         /// </summary>
-        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, IAlviVelDatabase database, ILogger logger)
+        public static async Task<bool> PerformMigration(SQLiteAsyncConnection connection, AlviVel.Mobile.DataAccess.Database.IAlviVelDatabase database, ILogger logger)
         {
             var success = true;
             var updated = 0;

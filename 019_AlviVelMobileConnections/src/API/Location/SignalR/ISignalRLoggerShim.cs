@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.Connections.API.Location.SignalR
+{
+    public interface ISignalRLoggerShim : Microsoft.Extensions.Logging.ILogger
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace AlviVel.Mobile.Connections.API.Location.SignalR
+{
+    public interface ISignalRLoggingProviderShim : Microsoft.Extensions.Logging.ILoggerProvider
+    {
+    }
+}

@@ -1,3 +1,5 @@
+using AutoMapper;
+using AlviVel.Common.Interfaces.Storage;
 using System;
 using AlviVel.Common.Support.Life;
 using AlviVel.Common.Time;
@@ -14,7 +16,7 @@ namespace AlviVel.Mobile.Models
     /// DogBreed and Monitor hold the loaded objects. Each date is kept as a Date and saved through
     /// a DateTime column of the same name, with Date.Undefined saved as DateTime.MinValue.
     /// </summary>
-    public class Dog : AlviVelBaseModel
+    public class Dog : AlviVelBaseModel, IStorableEntity
     {
         private Date _birthDate = Date.Undefined;
         private Date _idealWeightSetAtDate = Date.Undefined;
@@ -182,5 +184,17 @@ namespace AlviVel.Mobile.Models
         {
             return value == DateTime.MinValue ? Date.Undefined : value.ToDate();
         }
+
+        [Ignore]
+        [IgnoreMap]
+        public UtcTime Stored { get => LastModified; set { } }
+
+        [Ignore]
+        [IgnoreMap]
+        public UtcTime ModifiedAt { get => LastModified; set { } }
+
+        [Ignore]
+        [IgnoreMap]
+        public bool IsDeleted { get => false; set { } }
     }
 }

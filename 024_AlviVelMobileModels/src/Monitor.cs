@@ -1,3 +1,5 @@
+using AutoMapper;
+using AlviVel.Common.Interfaces.Storage;
 using System;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.Support;
@@ -12,7 +14,7 @@ namespace AlviVel.Mobile.Models
     /// IeeeAddress, ModelVersion, IotHubSymmetricKey, the base times, BatteryVoltage,
     /// HardwareVersion and FirmwareVersion, so every other property here is ignored by SQLite.
     /// </summary>
-    public class Monitor : AlviVelBaseModel
+    public class Monitor : AlviVelBaseModel, IStorableEntity
     {
         private UtcTime _epoch = UtcTime.Undefined;
 
@@ -78,5 +80,17 @@ namespace AlviVel.Mobile.Models
         /// </summary>
         [Ignore]
         public MonitorType MonitorType { get; set; }
+
+        [Ignore]
+        [IgnoreMap]
+        public UtcTime Stored { get => LastModified; set { } }
+
+        [Ignore]
+        [IgnoreMap]
+        public UtcTime ModifiedAt { get => LastModified; set { } }
+
+        [Ignore]
+        [IgnoreMap]
+        public bool IsDeleted { get => false; set { } }
     }
 }

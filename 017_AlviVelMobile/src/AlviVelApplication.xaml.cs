@@ -480,7 +480,7 @@ namespace AlviVel.Mobile
             var sdk = AlviVelIoC.Resolve<IValvoLiodk>();
             var runtimeVersion = AlviVelIoC.Resolve<IRuntimeVersion>();
             var deviceVersion = AlviVelIoC.Resolve<DeviceVersion>();
-            var sdkVersion = sdk.Version().SdkVersion;
+            var sdkVersion = sdk.Version.SdkVersion;
             var appInformation = new AppInformation(deviceVersion, runtimeVersion, sdkVersion);
 
             var logger = AlviVelIoC.Resolve<ILogger>();
@@ -517,7 +517,7 @@ namespace AlviVel.Mobile
         }
 
         private Task<bool> CheckAppNeedsUpgrade(IValvoLiodk sdk, AppInformation appInformation, CancellationToken cancellationToken) =>
-            Task.Run(() => sdk.Version().ForceAppUpgrade(appInformation), cancellationToken);
+            Task.Run(() => sdk.Version.ForceAppUpgrade(appInformation), cancellationToken);
 
         [Xamarin.Forms.Internals.Preserve]
         private void PreloadDynamicLibraries()

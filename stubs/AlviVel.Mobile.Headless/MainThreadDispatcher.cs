@@ -7,6 +7,9 @@ using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.Headless
 {
+    // With the app built in, Monitor alone would name the namespace AlviVel.Mobile.Monitor (025).
+    using Monitor = System.Threading.Monitor;
+
     /// <summary>
     /// Runs posted work one item at a time, in order, on one dedicated thread, and is that thread's
     /// SynchronizationContext, so awaits started there resume there. When the queue runs dry after

@@ -18,8 +18,19 @@ namespace AlviVel.Mobile.Headless
         // It runs on the main thread, after the platform stand-in is set up and HeadlessOptions are read.
         // Pages whose Android renderer draws flyout and detail together (StackedFlyoutPageRenderer) go in
         //     HeadlessScreen.ShowsFlyoutWithDetail = f => f.ShouldShowSplitMode || f is StackedFlyoutPage || f is StackedMasterDetailPage;
+#if HEADLESS_APP
+        public static Func<Application> CreateApplication { get; set; } = () =>
+        {
+            global::Xamarin.Essentials.FileSystem.SetDataDirectory(HeadlessOptions.DataFolder);
+            AlviVel.Mobile.UI.Dependencies.NativeDependencies.Initialise(sc => sc.AddHeadlessDependencies());
+            HeadlessScreen.ShowsFlyoutWithDetail = f => f.ShouldShowSplitMode || f is AlviVel.Mobile.UI.Pages.StackedFlyoutPage;
+            MR.Gestures.Android.Settings.LicenseKey = new HeadlessConfig().MrGesturesKey;
+            return new AlviVel.Mobile.UI.AlviVelApplication();
+        };
+#else
         public static Func<Application> CreateApplication { get; set; }
             = () => throw new InvalidOperationException("No app is wired in yet (Program.CreateApplication).");
+#endif
         // =========================================================================================
 
         private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(150);

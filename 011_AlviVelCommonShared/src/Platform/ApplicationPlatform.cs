@@ -9,6 +9,12 @@ namespace AlviVel.Common.Shared.Platform
         Android,
         Ios,
         Unknown,
-        NetStandard
+        NetStandard,
+        /// <summary>
+        /// A known platform other than Android or iOS.
+        /// </summary>
+        Other,
+        iOS = Ios,
+        Apple = Ios
     }
 }

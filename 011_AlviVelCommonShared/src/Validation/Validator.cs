@@ -12,7 +12,7 @@ namespace AlviVel.Common.Shared.Validation
         {
             if (validatable == null) throw new ArgumentNullException(nameof(validatable));
             if (!validatable.IsValid)
-                throw new InvalidOperationException(
+                throw new ValidationException(
                     $"{validatable.GetType().Name} is not valid, so {callingMethod} cannot use it.");
             return true;
         }

@@ -23,7 +23,7 @@ namespace AlviVel.Mobile.Collections
             _groups = new SortedObservableCollection<TGroup>(comparer);
             // The notifier forwards the inner collection's property changes as its own; Dispose
             // detaches this handler.
-            _groups.PropertyChanged += RaisePropertyChangedEvent;
+            ((System.ComponentModel.INotifyPropertyChanged)_groups).PropertyChanged += RaisePropertyChangedEvent;
         }
 
         public int Count => _groups.Count;
@@ -123,7 +123,7 @@ namespace AlviVel.Mobile.Collections
 
         public virtual void Dispose()
         {
-            _groups.PropertyChanged -= RaisePropertyChangedEvent;
+            ((System.ComponentModel.INotifyPropertyChanged)_groups).PropertyChanged -= RaisePropertyChangedEvent;
         }
     }
 }

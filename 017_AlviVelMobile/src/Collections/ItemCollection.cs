@@ -17,7 +17,7 @@ namespace AlviVel.Mobile.Collections
         protected ItemCollection(IComparer<TItem> comparer)
         {
             _items = new SortedObservableCollection<TItem>(comparer);
-            _items.PropertyChanged += RaisePropertyChangedEvent;
+            ((System.ComponentModel.INotifyPropertyChanged)_items).PropertyChanged += RaisePropertyChangedEvent;
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace AlviVel.Mobile.Collections
 
         public virtual void Dispose()
         {
-            _items.PropertyChanged -= RaisePropertyChangedEvent;
+            ((System.ComponentModel.INotifyPropertyChanged)_items).PropertyChanged -= RaisePropertyChangedEvent;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace AlviVel.Mobile.Extensions
                 return Maybe<Membership>.Nothing;
             }
 
-            var domainSdk = sdk.Domain();
+            var domainSdk = sdk.Domain;
 
             var dbDog = await domainSdk.Get<AlviVel.Common.Domain.Dog>(dog.Id);
             if (!dbDog.HasValue)
@@ -41,7 +41,7 @@ namespace AlviVel.Mobile.Extensions
                 return Maybe<Membership>.Nothing;
             }
 
-            return dbDog.Value.MembershipId.HasValue ? await domainSdk.Get<Membership>(dbDog.Value.MembershipId.Value) : Maybe<Membership>.Nothing;
+            return dbDog.Value.MembershipId.HasValue ? await domainSdk.Get<Membership>(dbDog.Value.MembershipId.Value.Id) : Maybe<Membership>.Nothing;
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace AlviVel.Mobile.Extensions
                 DogBreed breed = await database.DogBreedRepository.GetBreedById(dog.DogBreedId);
                 if (breed == null)
                 {
-                    logger.Log(LogLevel.Warning, nameof(ModelExtensions), "Breed cannot be found for local dog, setting to default breed", dog.Id, dog.DogBreedId);
+                    logger.Log(LogLevel.Warn, nameof(ModelExtensions), "Breed cannot be found for local dog, setting to default breed", dog.Id, dog.DogBreedId);
                     // A missing breed falls back to the medium mixed breed instead of staying
                     // null.
                     breed = await database.DogBreedRepository.GetBreedById(AlviVel.Common.Legacy.DTO.DogBreed.MixedBreedMedium.Id);

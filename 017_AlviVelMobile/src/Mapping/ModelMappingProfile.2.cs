@@ -18,6 +18,7 @@ using AlviVel.Mobile.Models.Base;
 
 namespace AlviVel.Mobile.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     public static partial class ModelMappingProfile
     {
         public static void LegacyModelsToCommon(IMapperConfigurationExpression configuration)
@@ -98,7 +99,7 @@ namespace AlviVel.Mobile.Mapping
                 .ForMember(d => d.MarketingConsentedToAt, o => o.MapFrom(s => s.Agreements.MarketingConsentedTo.At))
                 .ForMember(d => d.MarketingConsentedToAtDateTime, o => o.Ignore())
                 .ForMember(d => d.MobileNumber, o => o.MapFrom(s => s.ContactDetails.MobileNumber.HasValue ? s.ContactDetails.MobileNumber.Value.Value : (string)null))
-                .ForMember(d => d.PostalCode, o => o.MapFrom(s => s.ContactDetails.Address.HasValue ? s.ContactDetails.Address.Value.Postcode : (string)null))
+                .ForMember(d => d.PostalCode, o => o.MapFrom(s => s.ContactDetails.Address.HasValue ? s.ContactDetails.Address.Value.PostalCode : (string)null))
                 .ForMember(d => d.PrivacyPolicyUnderstoodAt, o => o.MapFrom(s => s.Agreements.PrivacyPolicyUnderstood.At))
                 .ForMember(d => d.PrivacyPolicyUnderstoodAtDateTime, o => o.Ignore())
                 .ForMember(d => d.TermsOfUseAgreedToAt, o => o.MapFrom(s => s.Agreements.TermsOfUseAgreedTo.At))

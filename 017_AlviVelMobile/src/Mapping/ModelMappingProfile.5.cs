@@ -14,6 +14,9 @@ namespace AlviVel.Mobile.Mapping
 {
     using Monitor = AlviVel.Mobile.Models.Monitor;
     using User = AlviVel.Mobile.Models.User;
+    using ActivityBlock = AlviVel.Common.Support.ActivityBlock;
+    using Address = AlviVel.Common.Domain.Address;
+    using MonitorModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
     public static partial class ModelMappingProfile
     {
         static MonitorVersion CreateMonitorVersion(Monitor monitor)
@@ -69,7 +72,7 @@ namespace AlviVel.Mobile.Mapping
         {
             return new ContactDetailsBasic
             {
-                Address = user.PostalCode != null? new Address(user.PostalCode).ToMaybe() : Maybe<Address>.Nothing,
+                Address = user.PostalCode != null? new Address(user.Address?.Id ?? Guid.Empty, null, null, null, null, null, user.PostalCode, null, CreateTimestamps(user.CreatedAt), CreateTimestamps(user.LastModified)).ToMaybe() : Maybe<Address>.Nothing,
                 Id = user.Id,
                 Email = new Email(user.Email),
                 MobileNumber = user.MobileNumber != null ? PhoneNumber.TryParse(user.MobileNumber) : Maybe<PhoneNumber>.Nothing,

@@ -31,7 +31,7 @@ namespace AlviVel.Mobile.Mapping
                 cfg.ShouldMapProperty = pi => pi.GetMethod.IsPublic || pi.GetMethod.IsFamilyOrAssembly;
 
                 cfg.CreateMap<Models.User, UserBasic>()
-                    .ForMember(dest => dest.FirstLastName, src => src.MapFrom(s => new Names(s.FirstName, s.LastName)));
+                    .ForMember(dest => dest.FullName, src => src.MapFrom(s => new Names(s.FirstName, s.LastName)));
 
                 cfg.CreateMap<DogBasic, Models.Dog>()
                     .ForMember(dest => dest.IsFemale, src => src.MapFrom(s => s.Gender.Equals(Gender.Female)))
@@ -41,8 +41,8 @@ namespace AlviVel.Mobile.Mapping
                 // Nothing, so a mapped dog never carries step data.
                 cfg.CreateMap<Models.Dog, DogBasic>()
                     .ForMember(dest => dest.Name, src => src.MapFrom(s => new NonEmptyString(s.Name)))
-                    .ForMember(dest => dest.BirthDate, src => src.MapFrom(s => new DateOfBirth(s.BirthDate, s.BirthDateGuess)))
-                    .ForMember(dest => dest.Stats, src => src.MapFrom(s => new StepsBasic
+                    .ForMember(dest => dest.DateOfBirth, src => src.MapFrom(s => new DateOfBirth(s.BirthDate, s.BirthDateGuess)))
+                    .ForMember(dest => dest.Steps, src => src.MapFrom(s => new StepsBasic
                     {
                         Id = s.Id,
                         Created = CreateTimestamps(s.CreatedAt),
@@ -52,9 +52,9 @@ namespace AlviVel.Mobile.Mapping
 
                 cfg.CreateMap<Models.DogBreed, DogBreedBasic>()
                     .ForMember(dest => dest.Name, src => src.MapFrom(s => new NonEmptyString(s.Name)))
-                    .ForMember(dest => dest.WeightRangeKg, src => src.MapFrom(s => new Range<int>(s.MinimumWeightKg, s.MaximumWeightKg)))
-                    .ForMember(dest => dest.HeightRangeCm, src => src.MapFrom(s => new Range<int>(s.MinimumSizeCm, s.MaximumSizeCm)))
-                    .ForMember(dest => dest.LifespanRangeYr, src => src.MapFrom(s => new Range<int>(s.MinimumLifespanYr, s.MaximumLifespanYr)));
+                    .ForMember(dest => dest.WeightRangeInKg, src => src.MapFrom(s => new Range<int>(s.MinimumWeightKg, s.MaximumWeightKg)))
+                    .ForMember(dest => dest.HeightRangeInCm, src => src.MapFrom(s => new Range<int>(s.MinimumSizeCm, s.MaximumSizeCm)))
+                    .ForMember(dest => dest.LifespanRangeInYears, src => src.MapFrom(s => new Range<int>(s.MinimumLifespanYr, s.MaximumLifespanYr)));
                 
                 cfg.CreateMap<Models.Monitor, MonitorBasic>()
                     .ForMember(dest => dest.IeeeAddress, src => src.MapFrom(s => new IeeeAddress(s.IeeeAddress)))

@@ -1,5 +1,5 @@
-using AlviVel.Common.Legacy.Client.Content.Rest;
 using AlviVel.Mobile.Models;
+using ModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 using AlviVel.Mobile.ResultTypes;
 using System;
 using System.Linq;

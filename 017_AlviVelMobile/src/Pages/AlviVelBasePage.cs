@@ -18,6 +18,8 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using MasterDetailPage = Xamarin.Forms.MasterDetailPage;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.Pages
@@ -110,7 +112,7 @@ namespace AlviVel.Mobile.Pages
                         SafeAreaExtensions.EffectAction.Remove :
                         SafeAreaExtensions.EffectAction.Apply;
 
-                    this.SafeAreaHandleEffectUsage(effectValue);
+                    this.SafeAreaHandleEffectUsage(effectValue, SafeAreaSideTypeFlags.Left | SafeAreaSideTypeFlags.Top | SafeAreaSideTypeFlags.Right | SafeAreaSideTypeFlags.Bottom, false);
                 }
             }
         }

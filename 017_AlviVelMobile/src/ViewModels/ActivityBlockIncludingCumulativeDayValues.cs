@@ -113,9 +113,9 @@ namespace AlviVel.Mobile.ViewModels
                         // time of day land in the same slot.
                         restingMinutes = blocksInLocalTimeSpan.Select(b => b.AdjustedResting).Sum();
                         potteringMinutes = blocksInLocalTimeSpan.Select(b => b.Pottering).Sum();
-                        walkingMinutes = blocksInLocalTimeSpan.Select(b => b.Walking).Sum();
-                        playingMinutes = blocksInLocalTimeSpan.Select(b => b.Playing).Sum();
-                        runningMinutes = blocksInLocalTimeSpan.Select(b => b.Running).Sum();
+                        walkingMinutes = blocksInLocalTimeSpan.Sum(b => b.Walking);
+                        playingMinutes = blocksInLocalTimeSpan.Sum(b => b.Playing);
+                        runningMinutes = blocksInLocalTimeSpan.Sum(b => b.Running);
                         activeMinutes = walkingMinutes + playingMinutes + runningMinutes;
 
                         // https://en.wikipedia.org/wiki/Root_mean_square

@@ -8,6 +8,7 @@ using AlviVel.Common.Localisation.Culture;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Extensions;
 using AlviVel.Mobile.Models;
+using ModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 
 namespace AlviVel.Mobile.ViewModels
 {
@@ -40,7 +41,7 @@ namespace AlviVel.Mobile.ViewModels
         /// </summary>
         public static DistanceViewModel FromDeviceCultureAndDog(ICultureAccessor cultureAccessor, Dog dog, double distance, IEnumerable<StepBlock> stepBlocks, ILogger logger)
         {
-            var unit = DistanceUnit.Km;
+            var unit = DistanceUnit.Kilometre;
             try
             {
                 var culture = cultureAccessor.GetCurrentCulture() ?? CultureInfo.CurrentCulture;
@@ -51,7 +52,7 @@ namespace AlviVel.Mobile.ViewModels
                 if (!isMetric || culture.Name.Equals("en-GB"))
                 {
                     // en-GB is metric by RegionInfo, but it is still shown in miles.
-                    unit = DistanceUnit.Miles;
+                    unit = DistanceUnit.Mile;
                 }
             }
             catch (Exception ex)

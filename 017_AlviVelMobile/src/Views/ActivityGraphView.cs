@@ -362,7 +362,7 @@ namespace AlviVel.Mobile.Views
 
 			var chartArea = new AreaSeries
 			{
-				Smooth = true,
+				InterpolationAlgorithm = InterpolationAlgorithms.CanonicalSpline,
 				Color = color.ToOxyColor(),
 				Fill = color.ToOxyColor(),
 			};

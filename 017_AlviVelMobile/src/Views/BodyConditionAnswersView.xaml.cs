@@ -93,7 +93,7 @@ namespace AlviVel.Mobile.Views
                             Text = answer.ContentSummary,
                             TextColor = Theme.Brand.DarkOrange,
                             AdjustFontSizeToFit = true,
-                            LineHeight = 1.0
+                            LineHeight = 1.0f
                         },
                         new AutoFitLabel
                         {
@@ -105,7 +105,7 @@ namespace AlviVel.Mobile.Views
                             Text = " - " + answer.ContentFull,
                             TextColor = Theme.Brand.DarkOrange,
                             AdjustFontSizeToFit = true,
-                            LineHeight = 1.0
+                            LineHeight = 1.0f
                         },
                     },
                 };

@@ -69,8 +69,8 @@ namespace AlviVel.Mobile.Views
                         // from the full day item rather than a single value.
                         _bar.SetBinding(VisualElement.BackgroundColorProperty, ".", mode: BindingMode.OneWay, converter: new DogHistoryDayColorConverter());
 
-                        this.AddChild(_bar);
-                        this.AddChild(_minutesHolder);
+                        this.AddChild(_bar, 0, 0);
+                        this.AddChild(_minutesHolder, 0, 0);
                 }
 
                 public static readonly BindableProperty GoalProperty =

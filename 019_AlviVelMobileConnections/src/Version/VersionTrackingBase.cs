@@ -142,6 +142,21 @@ namespace AlviVel.Mobile.Connections.Version
         /// <param name="block">Block.</param>
         public abstract void OnFirstLaunchOfBuild(string build, Action block);
 
+        void IVersionTracking.Track() => Init();
+        bool IVersionTracking.IsFirstLaunchEver() => IsFirstLaunchEver;
+        bool IVersionTracking.IsFirstLaunchForCurrentVersion() => IsFirstLaunchForVersion;
+        bool IVersionTracking.IsFirstLaunchForCurrentBuild() => IsFirstLaunchForBuild;
+        bool IVersionTracking.IsFirstLaunchForVersion(string version) => FirstLaunchForVersion(version);
+        bool IVersionTracking.IsFirstLaunchForBuild(string build) => FirstLaunchForBuild(build);
+        string IVersionTracking.GetCurrentVersion() => CurrentVersion;
+        string IVersionTracking.GetCurrentBuild() => CurrentBuild;
+        string IVersionTracking.GetPreviousVersion() => PreviousVersion;
+        string IVersionTracking.GetPreviousBuild() => PreviousBuild;
+        string IVersionTracking.GetFirstInstalledVersion() => FirstInstalledVersion;
+        string IVersionTracking.GetFirstInstalledBuild() => FirstInstalledBuild;
+        List<string> IVersionTracking.GetVersionHistory() => VersionHistory;
+        List<string> IVersionTracking.GetBuildHistory() => BuildHistory;
+
         /// <summary>
         /// Returns if this is the first launch of a new major/minor version of the app.
         /// </summary>

@@ -9,16 +9,16 @@ namespace AlviVel.Sdk
     /// </summary>
     public interface IValvoLiodk
     {
-        DataSyncPart DataSync { get; }
+        IDataSyncPart DataSync { get; }
         /// <summary>
         /// Domain replaces the deprecated per-type parts returned by Users and Dogs.
         /// </summary>
-        IDomainSdkPart Domain();
+        IDomainSdkPart Domain { get; }
 
         /// <summary>
         /// Provides access to occurrences.
         /// </summary>
-        IOccurrenceSdkPart Occurrences();
+        IOccurrenceSdkPart Occurrences { get; }
 
         /// <summary>
         /// Interface to perform operations on User objects.
@@ -30,7 +30,7 @@ namespace AlviVel.Sdk
         /// Interface to perform operations on Dog objects.
         /// </summary>
         /// <see cref="Dog"/>
-        IValvoLiodkPart<Dog> Dogs();
+        IValvoLiodkPart<Dog> Dogs { get; }
 
         /// <summary>
         /// Provides access to Badges.
@@ -40,7 +40,7 @@ namespace AlviVel.Sdk
         /// <summary>
         /// Reports the SDK version and whether the app must upgrade.
         /// </summary>
-        IVersionSdkPart Version();
+        IVersionSdkPart Version { get; }
 
     }
 }

@@ -49,17 +49,17 @@ namespace AlviVel.Sdk
         }
 
         [NotNull]
-        public Parts.IDomainSdkPart Domain()
+        public Parts.IDomainSdkPart Domain
         {
             // GetService returns null when the part is not registered, despite the NotNull marker
             // on the result.
-            return _configurationContainer.GetService<Parts.IDomainSdkPart>();
+            get { return _configurationContainer.GetService<Parts.IDomainSdkPart>(); }
         }
 
         [NotNull]
-        public Parts.IOccurrenceSdkPart Occurrences()
+        public Parts.IOccurrenceSdkPart Occurrences
         {
-            return _configurationContainer.GetService<Parts.IOccurrenceSdkPart>();
+            get { return _configurationContainer.GetService<Parts.IOccurrenceSdkPart>(); }
         }
 
         [Obsolete]
@@ -71,9 +71,9 @@ namespace AlviVel.Sdk
 
         [Obsolete]
         [NotNull]
-        public Parts.Deprecated.IValvoLiodkPart<Common.Domain.Dog> Dogs()
+        public Parts.Deprecated.IValvoLiodkPart<Common.Domain.Dog> Dogs
         {
-            return _configurationContainer.GetService<Parts.Deprecated.IValvoLiodkPart<Common.Domain.Dog>>();
+            get { return _configurationContainer.GetService<Parts.Deprecated.IValvoLiodkPart<Common.Domain.Dog>>(); }
         }
 
         [NotNull]
@@ -83,12 +83,12 @@ namespace AlviVel.Sdk
         }
 
         [NotNull]
-        public Parts.IVersionSdkPart Version()
+        public Parts.IVersionSdkPart Version
         {
-            return _configurationContainer.GetService<Parts.IVersionSdkPart>();
+            get { return _configurationContainer.GetService<Parts.IVersionSdkPart>(); }
         }
 
         [NotNull]
-        public Parts.DataSyncPart DataSync => _configurationContainer.GetService<Parts.DataSyncPart>();
+        public Parts.IDataSyncPart DataSync => _configurationContainer.GetService<Parts.DataSyncPart>();
     }
 }

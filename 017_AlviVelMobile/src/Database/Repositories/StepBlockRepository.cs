@@ -107,7 +107,7 @@ namespace AlviVel.Mobile.Database.Repositories
         /// <returns></returns>
         public async Task<List<StepBlock>> FindStepBlocksForDog(Guid dogId)
         {
-            var results = await Get(block => block.DogId == dogId);
+            var results = await Get<UtcTime>(block => block.DogId == dogId);
             return _mapper.MapTo<List<StepBlock>>(results);
         }
 
@@ -302,7 +302,7 @@ namespace AlviVel.Mobile.Database.Repositories
         public async Task<UtcTime> GetTimestampOfLatestBlockRetrievedFromServer(Guid dogId)
         {
             // Loads every block of the dog to take the maximum in memory.
-            var results = await Get(block => block.DogId == dogId);
+            var results = await Get<UtcTime>(block => block.DogId == dogId);
 
             // Max throws InvalidOperationException when the dog has no stored blocks.
             var latestFetchTime = results.Max((b) => b.ServerTimestamp);

@@ -306,7 +306,7 @@ namespace AlviVel.Mobile.Facades.Activity
       if (!preventLocalAggregation)
       {
         var timeZoneInfo = dog.GetTimeZoneInfo(_timeZoneProvider, _logger);
-        localMonths = await _aggregator.AggregateLocalBlocksIfNoActivityMonths(dog, timeZoneInfo, localMonths, _database);
+        localMonths = (await _aggregator.AggregateLocalBlocksIfNoActivityMonths(dog, timeZoneInfo, localMonths, _database)).ToList();
       }
 
       // Months are filled in from the dog's creation date, taken in the dog's time zone, so the
@@ -342,7 +342,7 @@ namespace AlviVel.Mobile.Facades.Activity
         // for the merge.
         var remoteMonthsWithMissingMonthsIncluded = await _activityMonthHelper.InsertMissingActivityMonths(dog, remoteMonths, new LocalTime(dog.CreatedAt, dog.GetTimeZoneInfo(_timeZoneProvider,_logger)).Date);
         // Days come from the service, one request per range the helper asks for.
-        remoteMonthsAndDays = await _activityDataHelper.InsertActivityDays(dog, remoteMonthsWithMissingMonthsIncluded, async (startDate, endDate) => await _service.GetActivityDays(userId, dog.Id, startDate, endDate, AlviVelApiServicePriority.Background));
+        remoteMonthsAndDays = (await _activityDataHelper.InsertActivityDays(dog, remoteMonthsWithMissingMonthsIncluded, async (startDate, endDate) => await _service.GetActivityDays(userId, dog.Id, startDate, endDate, AlviVelApiServicePriority.Background))).ToList();
       }
 
       _logger.Log(LogEntry.Debug(this, LogData.Create(nameof(GetRemote) + " remote data with missing months and days included", remoteMonthsAndDays)));
@@ -368,7 +368,7 @@ namespace AlviVel.Mobile.Facades.Activity
         {
           // The newest server stamp among local months is sent so the server can tell whether
           // anything changed since.
-          serverModifiedDate = localDogsActivityData.Activity.Select(ad => ad.Month).FindLatestServerModifiedItem(generated: true);
+          serverModifiedDate = localDogsActivityData.Activity.Select(ad => ad.Month).FindLatestServerModifiedItem(true);
 
           modified = await _service.HeadActivityMonths(userId, dog.Id, serverModifiedDate, AlviVelApiServicePriority.Background);
         }
@@ -378,7 +378,7 @@ namespace AlviVel.Mobile.Facades.Activity
           _logger.Log(LogEntry.Warn(this, logData));
         }
 
-        UtcTime localActivityDayLastModified = localDogsActivityData.Days.FindLatestServerModifiedItem(generated: true);
+        UtcTime localActivityDayLastModified = localDogsActivityData.Days.FindLatestServerModifiedItem(true);
         UtcTime remoteActivityDayLastModified = UtcTime.Undefined;
 
         if (modified)
@@ -406,7 +406,7 @@ namespace AlviVel.Mobile.Facades.Activity
 
             returnStatus = ActivityDataEventArgs.EventStatus.Remote;
 
-            remoteActivityDayLastModified = remoteActivityData.Days.FindLatestServerModifiedItem(generated: true);
+            remoteActivityDayLastModified = remoteActivityData.Days.FindLatestServerModifiedItem(true);
           }
         }
 
@@ -456,7 +456,7 @@ namespace AlviVel.Mobile.Facades.Activity
     {
       // Only non-empty data from a device sync is merged; anything else still raises
       // SyncDataMerged with an empty history so waiting screens stop.
-      if (activityMessage == null || activityMessage.From != ActivitySource.Sync || !(activityMessage.Activity?.Count > 0))
+      if (activityMessage == null || activityMessage.From != ActivityMessage.Source.Local || !(activityMessage.Activity?.Count > 0))
       {
         var dog = activityMessage?.Dog;
         _logger.Log(LogEntry.Debug(this, LogData.Create(nameof(NewActivityReceived) + " not aggregating post sync.", activityMessage?.Activity)));
@@ -542,7 +542,7 @@ namespace AlviVel.Mobile.Facades.Activity
         } else {
           remoteBlocks = remoteBlocks.Distinct().ToList();
 
-          await _database.StepBlockRepository.InsertOrReplaceStepBlocks(remoteBlocks);
+          await _database.StepBlockRepository.InsertOrReplaceStepBlocks(remoteBlocks, false);
 
           // Re-reading from the database gives the stored set, local and remote together, rather
           // than just the remote list.

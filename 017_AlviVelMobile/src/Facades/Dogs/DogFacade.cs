@@ -7,6 +7,7 @@ using Nito.AsyncEx;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Models;
+using MonitorModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 using AlviVel.Mobile.ResultTypes;
 using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Connectivity;

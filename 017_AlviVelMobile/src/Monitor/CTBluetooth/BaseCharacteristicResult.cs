@@ -1,5 +1,6 @@
 using CambridgeThinking.BluetoothLE;
 using AlviVel.Mobile.Models;
+using ModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 
 namespace AlviVel.Mobile.Monitor.CTBluetooth
 {

@@ -7,6 +7,7 @@ using AlviVel.Common.Time;
 using AlviVel.Mobile.Facades.Dogs;
 using AlviVel.Mobile.Facades.Monitor;
 using AlviVel.Mobile.Models;
+using ModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Messaging;
@@ -553,7 +554,7 @@ namespace AlviVel.Mobile.Monitor.CTBluetooth
             ICharacteristic totalStepsAndCurrentHourCharacteristic = null;
             ICharacteristic stepRateCharacteristic = null;
 
-            ModelVersion modelNumber = ModelVersion.UnknownModel;
+            ModelVersion modelNumber = ModelVersion.Unknown;
             string monitorIeeeAddress = null;
             DeviceCharacteristicResult.Status result = DeviceCharacteristicResult.Status.Success;
 
@@ -622,7 +623,7 @@ namespace AlviVel.Mobile.Monitor.CTBluetooth
 
                 // Battery, totals and step-rate characteristics are looked up only for Model002
                 // and later. For older models they stay null, and the sync skips step data.
-                if (modelNumber >= ModelVersion.Model002)
+                if (modelNumber >= ModelVersion.PP02)
                 {
                     _logger.Log(LogLevel.Info, this, "Get Battery ICharacteristic");
 
@@ -886,7 +887,7 @@ namespace AlviVel.Mobile.Monitor.CTBluetooth
                         counter++;
                     }
 
-                    if (monitor.ModelVersion >= ModelVersion.Model002)
+                    if (monitor.ModelVersion >= ModelVersion.PP02)
                     {
                         dataTransferContinuing = true;
                         counter = 1;
@@ -949,7 +950,7 @@ namespace AlviVel.Mobile.Monitor.CTBluetooth
 
                 TotalStepsAndCurrentHour totalStepsAndCurrentHour = null;
 
-                if (monitor.ModelVersion >= ModelVersion.Model002)
+                if (monitor.ModelVersion >= ModelVersion.PP02)
                 {
                     totalStepsAndCurrentHour = new TotalStepsAndCurrentHour(totalStepsAndCurrentHourCharacteristic.Value);
 
@@ -972,7 +973,7 @@ namespace AlviVel.Mobile.Monitor.CTBluetooth
                 // Find timestamps and add to activity data.
                 newActivityData.ApplyTimestamps(newEpoch);
 
-                if (monitor.ModelVersion >= ModelVersion.Model002)
+                if (monitor.ModelVersion >= ModelVersion.PP02)
                 {
                     // Find timestamps for step data too.
                     newStepData.ApplyTimestampsAndCumulativeSteps(newEpoch, (int)totalStepsAndCurrentHour.TotalStepsIncludingCurrentHour);

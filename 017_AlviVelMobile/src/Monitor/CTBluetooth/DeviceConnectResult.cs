@@ -1,6 +1,5 @@
 using CambridgeThinking.BluetoothLE;
 
-using AlviVel.Common.Shared.Bits;
 
 namespace AlviVel.Mobile.Monitor.CTBluetooth
 {

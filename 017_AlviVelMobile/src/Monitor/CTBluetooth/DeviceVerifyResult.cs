@@ -1,4 +1,3 @@
-using AlviVel.Common.Shared.Bits;
 
 namespace AlviVel.Mobile.Monitor.CTBluetooth
 {

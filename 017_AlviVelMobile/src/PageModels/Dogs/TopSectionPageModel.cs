@@ -103,7 +103,7 @@ namespace AlviVel.Mobile.PageModels.Dogs
                 {
                     // Exceptions that are not AlviVelException are reported with the Undefined
                     // code.
-                    var code = (int)AlviVelException.ExternalCode.Undefined;
+                    var code = (int)AlviVel.Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.Undefined;
                     if (ex is AlviVelException ppe)
                         code = (int)ppe.Code;
 

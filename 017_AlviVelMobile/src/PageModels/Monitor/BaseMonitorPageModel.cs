@@ -282,11 +282,11 @@ namespace AlviVel.Mobile.PageModels.Monitor
                     {
                         Dog = Dog,
                         From = FromHistoryBar
-                            ? MonitorResultMessage.Trigger.HeaderToggle
-                            : MonitorResultMessage.Trigger.PairPage,
+                            ? MonitorResultMessage.Trigger.HistoryBar
+                            : MonitorResultMessage.Trigger.Default,
                         Result = isSync
                             ? MonitorResultMessage.Status.Synced
-                            : MonitorResultMessage.Status.RePaired
+                            : MonitorResultMessage.Status.Paired
                     });
 
                     Cancel();
@@ -330,8 +330,8 @@ namespace AlviVel.Mobile.PageModels.Monitor
                     {
                         Dog = outcome.Dog,
                         From = FromHistoryBar
-                            ? MonitorResultMessage.Trigger.HeaderToggle
-                            : MonitorResultMessage.Trigger.PairPage,
+                            ? MonitorResultMessage.Trigger.HistoryBar
+                            : MonitorResultMessage.Trigger.Default,
                         Result = resultStatus
                     });
 
@@ -669,7 +669,7 @@ namespace AlviVel.Mobile.PageModels.Monitor
 
             if (!hasPermission)
             {
-                L.Log(LogLevel.Warning, this,
+                L.Log(LogLevel.Warn, this,
                     $"User {_state.Email} has not granted Location permission on Android");
             }
 

@@ -23,13 +23,13 @@ using System.Net.Http;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Device = Xamarin.Forms.Device;
 using AlviVel.Mobile.Extensions;
 
 namespace AlviVel.Mobile.Services.API
 {
     using Monitor = AlviVel.Mobile.Models.Monitor;
     using Settings = AlviVel.Common.Legacy.Client.API.Settings;
+    using Device = Xamarin.Forms.Device;
     /// <summary>
     /// Wraps the REST client. Most calls validate ids up front and throw
     /// AlviVelApiServiceException. Network work goes through Resilient or Once, and most failures
@@ -917,7 +917,7 @@ namespace AlviVel.Mobile.Services.API
             Dog result = null;
             await Resilient(async () =>
             {
-                var dogResponse = await client.API.ShareDog(userId, dogId, emailAddress);
+                var dogResponse = await client.API.ShareDog(userId, dogId, new Common.Legacy.DTO.LegacyEmail(emailAddress));
                 result = _responseHandler.Handle<Common.Legacy.DTO.Dog, Dog>(dogResponse, 
                     AlviVelException.ExternalCode.ShareDogOwnerNotFound, AlviVelException.ExternalCode.ShareDogOwnerFailure);
                 

@@ -1,7 +1,7 @@
 using AlviVel.Common.Awards.Strategies;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Interfaces.Mapping;
-using AlviVel.Common.Legacy.DTO;
+using ActivityDay = AlviVel.Common.Legacy.DTO.ActivityDay;
 using AlviVel.Mobile.Services.Database;
 using AlviVel.Mobile.Services.Database.ActivityDay;
 using System;

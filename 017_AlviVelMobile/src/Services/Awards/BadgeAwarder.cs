@@ -23,7 +23,7 @@ namespace AlviVel.Mobile.Services.Awards
 
         public async Task Award(Dog dog, System.Collections.Generic.ICollection<Badge> badges)
         {
-            IValvoLiodkPart<Dog> dogsSdkPart = _valvoLiodk.Dogs();
+            IValvoLiodkPart<Dog> dogsSdkPart = _valvoLiodk.Dogs;
 
             Sdk.Parts.IValvoLiodkBadgesPart badgesSdkPart = _valvoLiodk.Badges();
 

@@ -23,7 +23,7 @@ namespace AlviVel.Mobile.Services.Awards
 
         public async Task Award(Dog dog, ICollection<PointsTransaction> pointsTransactions)
         {
-            var sdk = _valvoLiodk.Domain();
+            var sdk = _valvoLiodk.Domain;
             // Reads .Value with no check, so a dog without a points record fails here.
             var pointsToBeAward = (await sdk.Get<Points>(dog.Id)).Value;
 

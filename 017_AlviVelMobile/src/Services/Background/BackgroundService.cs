@@ -7,7 +7,7 @@ using AlviVel.Common.Domain;
 using AlviVel.Common.Interfaces.Storage.Async;
 using AlviVel.Common.Logging;
 using AlviVel.Maybe;
-using AlviVel.Mobile.Database.Repositories.UserTraceEvents;
+using Dog = AlviVel.Common.Domain.Dog;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Services.API;
 using AlviVel.Mobile.Services.Connectivity;

@@ -4,6 +4,7 @@ using System;
 using AlviVel.Common.DataSync;
 using AlviVel.Common.Shared.Platform;
 using AlviVel.Mobile.Helpers;
+using SemVersion;
 
 #endregion
 
@@ -34,9 +35,9 @@ namespace AlviVel.Mobile.Services.Build
         /// The build name must parse as a dotted version such as "2.3.1". Otherwise Version.Parse
         /// throws.
         /// </summary>
-        public Version GetReleaseVersion()
+        public SemanticVersion GetReleaseVersion()
         {
-            return Version.Parse(_buildInformation.GetBuildName());
+            return SemanticVersion.Parse(_buildInformation.GetBuildName());
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Legacy;
-using AlviVel.Common.Legacy.IoT;
 using AlviVel.Common.Legacy.Logging;
 using AlviVel.Mobile.Services.Connectivity;
 using AlviVel.Mobile.Services.Database;

@@ -39,7 +39,7 @@ namespace AlviVel.Mobile.Services.Logger
             // A null entry is still reported at Trace level instead of being lost.
             if (logEntry == null)
             {
-                _logProvider.Send(LogLevel.Trace.ToString(),
+                _logProvider.Send("Trace",
                     new RaygunLogProviderWrappedException("LogEntry was null"),
                     new Dictionary<string, string>());
 

@@ -1,4 +1,3 @@
-using AlviVel.Common.Interfaces.Device;
 
 namespace AlviVel.Mobile.Messaging
 {

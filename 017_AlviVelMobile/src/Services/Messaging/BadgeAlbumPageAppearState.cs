@@ -1,4 +1,3 @@
-using AlviVel.Mobile.Models.Domain.Dog;
 
 
 namespace AlviVel.Mobile.Messaging

@@ -1,6 +1,5 @@
 using System;
 
-using AlviVel.Mobile.My.Framework.XamarinForms.Controls;
 
 using Xamarin.Forms;
 

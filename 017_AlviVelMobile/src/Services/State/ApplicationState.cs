@@ -2,7 +2,6 @@ using AlviVel.Common.Legacy.Domain;
 using AlviVel.Common.Time;
 using AlviVel.Common.Interfaces.Storage;
 using AlviVel.Common.Client.Auth;
-using AlviVel.Common.Utilities;
 using AlviVel.Mobile.PageModels.Menu;
 using AlviVel.Mobile.Settings;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 
-using AlviVel.Mobile.Models.Dogs;
 
 
 namespace AlviVel.Mobile.Services.Steps

@@ -67,7 +67,7 @@ namespace AlviVel.Mobile.Services.Steps
             if (stepBlocks.Any())
             {
                 // Insert-or-replace makes overlapping ranges harmless.
-                await _stepBlockRepository.InsertOrReplaceStepBlocks(stepBlocks);
+                await _stepBlockRepository.InsertOrReplaceStepBlocks(stepBlocks, false);
 
                 return true;
             }

@@ -3,7 +3,7 @@ using System;
 
 namespace AlviVel.Mobile.Services.TimeZoneProvider
 {
-	public interface ITimeZoneProvider
+	public interface ITimeZoneProvider : AlviVel.Mobile.Utilities.TimeZoneProvider.ITimeZoneProvider
 	{    
 		void Init();
 

@@ -6,10 +6,10 @@ using AlviVel.Mobile.PageModels.Menu;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using AlviVel.Xamvvm.Core;
-using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.Services.UI
 {
+    using Device = Xamarin.Forms.Device;
     /// <summary>
     /// Used to invoke modal notification pages that return a <see cref="Result"/>.
     /// </summary>

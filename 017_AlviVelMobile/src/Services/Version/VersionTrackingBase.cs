@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AlviVel.Common.Utilities;
 
 namespace AlviVel.Mobile.Services.Version
 {

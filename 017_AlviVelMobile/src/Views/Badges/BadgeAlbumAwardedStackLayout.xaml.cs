@@ -62,7 +62,7 @@ namespace AlviVel.Mobile.Views.Badges {
         private void LoadAnimation() {
             // Animation only runs while the badge album tab is selected, so hidden cells stay
             // faded out.
-            if (AlviVelApplication.SelectedTabIndex == (int)AlviVelMenuItems.BadgeAlbumPage) {
+            if (AlviVelApplication.SelectedTabIndex == (int)AlviVel.Mobile.Models.DogSectionTabbedPageIndex.BadgesTab) {
                 if (this.BindingContext is BadgeViewModel badgeViewModel) {
                     if (badgeViewModel.DomainBadge?.Animation != null) {
                         Task.Run(async () => {

@@ -67,7 +67,7 @@ namespace AlviVel.Mobile.Views.DogWeightHistory
                 dogWeightWithIdealFeedbackOccurrence.OccurrenceWithIdealFeedback.Value.Feedback.DifferenceFromIdeal switch
                 {
                     IdealFeedbackDifferenceFromIdeal.Overweight => IdealWeightVisualStates.Overweight,
-                    IdealFeedbackDifferenceFromIdeal.OnTarget => IdealWeightVisualStates.WithinOneWeekOfChange,
+                    IdealFeedbackDifferenceFromIdeal.WithinOneWeekOfChange => IdealWeightVisualStates.WithinOneWeekOfChange,
                     IdealFeedbackDifferenceFromIdeal.Underweight => IdealWeightVisualStates.Underweight,
                     _ => IdealWeightVisualStates.NotSet
                 }

@@ -67,7 +67,7 @@ namespace AlviVel.Mobile.Views.DogWeightHistory
                 occurrence.OccurrenceWithIdealFeedback.Value.Feedback.DifferenceFromIdeal switch
                 {
                     Common.Enums.IdealFeedbackDifferenceFromIdeal.Underweight => IdealWeightVisualStates.Underweight,
-                    Common.Enums.IdealFeedbackDifferenceFromIdeal.WithinOneWeek => IdealWeightVisualStates.WithinOneWeekOfChange,
+                    Common.Enums.IdealFeedbackDifferenceFromIdeal.WithinOneWeekOfChange => IdealWeightVisualStates.WithinOneWeekOfChange,
                     Common.Enums.IdealFeedbackDifferenceFromIdeal.Overweight => IdealWeightVisualStates.Overweight,
                     _ => IdealWeightVisualStates.NotSet,
                 } : IdealWeightVisualStates.NotSet;

@@ -12,7 +12,6 @@ using AlviVel.Mobile.Connections.Version;
 using AlviVel.Mobile.State;
 using Polly;
 using AlviVel.Sdk.ClientApi;
-using Resilience = AlviVel.Common.Client.Resilience.Exponential;
 using System;
 using System.Threading.Tasks;
 using AlviVel.Common.Client.Auth;

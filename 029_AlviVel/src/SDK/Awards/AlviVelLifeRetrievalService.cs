@@ -21,12 +21,12 @@ namespace AlviVel.Sdk.Awards
         public Task<Maybe<Points>> GetPoints(Guid dogId)
         {
             // Points are looked up by the dog's id, so an unknown dog yields an empty Maybe.
-            return _sdk.Domain().Get<Points>(dogId);
+            return _sdk.Domain.Get<Points>(dogId);
         }
         public Task<Maybe<Tariff>> GetTariff(Guid tariffId)
         {
             // Tariffs use their own id space, separate from dog ids.
-            return _sdk.Domain().Get<Tariff>(tariffId);
+            return _sdk.Domain.Get<Tariff>(tariffId);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace AlviVel.SDK.Awards
         {
             if ( dog == null ) throw new ArgumentNullException(nameof(dog), "[NullGuard] dog is null.");
 
-            IDomainSdkPart AlviVelDomain = this._valvoLiodk.Domain();
+            IDomainSdkPart AlviVelDomain = this._valvoLiodk.Domain;
 
             Maybe<Guid> membershipId = dog.MembershipId.Select(m => m.Id);
 

@@ -20,6 +20,7 @@ using AlviVel.Common.DataSync.Requests;
 using AlviVel.Common.DataSync.Storage;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Domain.Badges;
+using AlviVel.Common.Domain.Fetching;
 using AlviVel.Common.Domain.Life;
 using AlviVel.Common.Domain.Life.PointsTransactions;
 using AlviVel.Common.Error;
@@ -42,11 +43,12 @@ using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Support.Ranges;
 using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
+using AlviVel.Mobile.Client.Interrupts;
 using AlviVel.Sdk.Context;
 
 namespace AlviVel.Sdk.Parts
 {
-    public class DataSyncPart : SdkPart
+    public class DataSyncPart : SdkPart, IDataSyncPart
     {
         internal class LastDogDataSync
         {
@@ -103,6 +105,14 @@ namespace AlviVel.Sdk.Parts
 
         private static readonly TypeQualifier MembershipQualifier = new TypeQualifier(typeof(MembershipBasic));
         private static readonly PropertyName MembershipPropertyName = PropertyName.Create((Dog dog) => dog.MembershipId);
+
+        private static readonly TypeQualifier FetchesTypeQualifier = new TypeQualifier(typeof(Fetches));
+        private static readonly TypeQualifier FetchQualifier = new TypeQualifier(typeof(Fetch));
+        private static readonly PropertyName FetchesPropertyName = PropertyName.Create((Fetches e) => e.All);
+
+        private static readonly TypeQualifier AffiliationsTypeQualifier = new TypeQualifier(typeof(Affiliations));
+        private static readonly TypeQualifier AffiliationQualifier = new TypeQualifier(typeof(Affiliation));
+        private static readonly PropertyName AffiliationsPropertyName = PropertyName.Create((Affiliations e) => e.All);
 
         public DataSyncPart([NotNull] IClientSyncProcessor clientSyncProcessor,
                             [NotNull] ITabularRepository<IOccurrenceRecord<object>, IOccurrenceEntity, IOccurrence<object>> oocRepository,
@@ -202,6 +212,75 @@ namespace AlviVel.Sdk.Parts
                     });
                 }
             });
+        }
+
+        public Task StartSynchroniseAllDogs([NotNull] Action<IAsyncResult> callback, Maybe<IDogChangingSourceOfInterrupt> interrupt) {
+            return StartSynchronisationOfDogs(callback, interrupt, false);
+        }
+
+        public Task StartForcedSyncronisationOfDogs([NotNull] Action<IAsyncResult> callback, Maybe<IDogChangingSourceOfInterrupt> interrupt) {
+            return StartSynchronisationOfDogs(callback, interrupt, true);
+        }
+
+        private Task StartSynchronisationOfDogs([NotNull] Action<IAsyncResult> callback, Maybe<IDogChangingSourceOfInterrupt> interrupt, bool force) {
+            Guard.Against.Null(() => callback);
+
+            return _contextHandler.Perform(async user => {
+                var dogs = await _dogRepository.Where(d => true);
+                if (dogs.Any()) {
+                    // As in StartSynchroniseAllDogs, the run is started and not awaited; failures
+                    // reach only ContinuationAction.
+                    _ = Task.Run(async () => {
+                        foreach (var dog in dogs) {
+                            // Before each dog the run gives way to a dog change in progress, so
+                            // the newly chosen dog is not held up by this sync.
+                            if (interrupt.HasValue) {
+                                await interrupt.Value.Wait();
+                            }
+
+                            await SynchroniseInner(user, dog.ToSingleItemList(), Maybe<AsyncCallback>.Nothing, force);
+                        }
+
+                        callback.Invoke(Task.FromResult(dogs.Select(d => d.Id)));
+                    }).ContinueWith(ContinuationAction, TaskContinuationOptions.NotOnRanToCompletion);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Pulls the dog's fetches. Forced, as it follows an upload whose results must be seen now.
+        /// </summary>
+        public Task<Result> SynchroniseDogFetchOccurrences([NotNull] Dog dog) {
+            return SynchroniseDogOccurrencesInner(dog,
+                (user, basic, callback, force) => SynchroniseOccurrences<Fetch>(user, basic.ToSingleItemList(), FetchesTypeQualifier, FetchQualifier, FetchesPropertyName, force),
+                true);
+        }
+
+        public Task<Result> SynchroniseDogAffiliationOccurrences([NotNull] Dog dog) {
+            return SynchroniseDogOccurrencesInner(dog,
+                (user, basic, callback, force) => SynchroniseOccurrences<Affiliation>(user, basic.ToSingleItemList(), AffiliationsTypeQualifier, AffiliationQualifier, AffiliationsPropertyName, force));
+        }
+
+        public async Task<Result> SynchroniseDogOccurrencesInner([NotNull] Dog dog, [NotNull] Func<User, DogBasic, Maybe<AsyncCallback>, bool, Task> func, bool force = false) {
+            Guard.Against.Null(() => dog);
+            Guard.Against.Null(() => func);
+
+            try {
+                var result = await _contextHandler.Perform(async user => {
+                    await func(user, _mapper.MapTo<DogBasic>(dog), Maybe<AsyncCallback>.Nothing, force);
+                    return Result.Success();
+                });
+
+                return result.Unwrap();
+            }
+            catch (TaskCanceledException ex) {
+                _logger.Log(LogEntry.Debug(this, LogData.Create(ex, "Background sync failed.")));
+            }
+            catch (Exception ex) {
+                _logger.Log(LogEntry.Warn(this, LogData.Create(ex, "Background sync failed.")));
+            }
+
+            return Result.Failure(Errors.BackgroundSyncNotCompleted);
         }
 
         [NotNull]

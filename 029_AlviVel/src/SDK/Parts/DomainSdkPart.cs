@@ -139,6 +139,19 @@ namespace AlviVel.Sdk.Parts
       return update;
     }
 
+    public async Task<Update<TParent>> Update<TParent>(TParent parent,
+      Func<TParent, TrackingUpdater, Update<TParent>> updater, UpdateOptions options) where TParent : ISyncable
+    {
+      var update = await Update(parent, updater);
+      // Subscribers to the parent hear of each changed property unless the caller suppresses it.
+      if (options != UpdateOptions.SuppressNotification)
+      {
+        foreach (var propertyUpdate in update.PropertyUpdates)
+          SubscriptionAggregation.Publish(update.UpdatedValue.Id, propertyUpdate.PropertyName);
+      }
+      return update;
+    }
+
     /// <summary>
     /// Records each property change as an occurrence for this user and parent, then queues all of
     /// them for deferred upload.

@@ -24,7 +24,9 @@ namespace AlviVel.Sdk.Parts
         /// </summary>
         Task StartForcedSyncronisationOfDogs(Action<IAsyncResult> callback, Maybe<IDogChangingSourceOfInterrupt> interrupt);
         Task StartSynchroniseAllDogs(Action<IAsyncResult> callback, Maybe<IDogChangingSourceOfInterrupt> interrupt);
+        Task StartSynchroniseAllDogs(Action<IAsyncResult> callback);
         Task<Result> SynchroniseDogFetchOccurrences(Dog dog);
+        Task<Result> SynchroniseDogAffiliationOccurrences(Dog dog);
         /// <summary>
         /// force is passed through to request syncing even when it would otherwise be skipped.
         /// </summary>

@@ -19,7 +19,9 @@ namespace AlviVel.Sdk.Parts
         /// <summary>
         /// Applies the change without publishing it to subscribers.
         /// </summary>
-        SuppressNotification
+        SuppressNotification,
+        Default = None,
+        NoRoost = SuppressNotification
     }
 
     /// <summary>
@@ -39,6 +41,12 @@ namespace AlviVel.Sdk.Parts
         /// </summary>
         Task<Update<TParent>> Update<TParent>(TParent parent,
             Func<TParent, TrackingUpdater, Update<TParent>> updater) where TParent : ISyncable;
+
+        /// <summary>
+        /// Variant whose options say whether subscribers to the parent are told of the change.
+        /// </summary>
+        Task<Update<TParent>> Update<TParent>(TParent parent,
+            Func<TParent, TrackingUpdater, Update<TParent>> updater, UpdateOptions options) where TParent : ISyncable;
 
         /// <summary>
         /// This method gets domain object from the local storage and populates all "child" store identifiers. This process can

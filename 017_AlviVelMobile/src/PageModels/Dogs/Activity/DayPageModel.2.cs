@@ -104,7 +104,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
             IsRefreshEnabled = true;
             // Monitors at V2 or above report steps, so distance shows a "---" placeholder until
             // step data arrives. Older monitors show calories only.
-            if (dog.Monitor?.ModelVersion >= MonitorVersion.V2)
+            if (dog.Monitor?.ModelVersion >= AlviVel.Common.Shared.Enums.MonitorModelVersion.V2)
             {
                 CaloriesAndDistance = true;
                 DistanceValue = "---";
@@ -197,9 +197,9 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
 
             switch (message.Status)
             {
-                case BlockDataResult.EventStatus.BackgroundSyncLocalDataUpdated:
-                case BlockDataResult.EventStatus.FetchReturnedCachedOnly:
-                case BlockDataResult.EventStatus.FetchReturnedLocalCacheDataOnly:
+                case BlockDataResult.EventStatus.LocalActivityBlocks:
+                case BlockDataResult.EventStatus.RemoteActivityBlocks:
+                case BlockDataResult.EventStatus.RemoteActivityBlocksNoData:
                     L.Log(LogLevel.Info, this, $"Total Activity Blocks [{message.Status}]: {message.ActivityBlocks?.Count}");
                     // Calories for the cumulative cache use the day's own weight and date, so the
                     // running totals match the day's total calculation.
@@ -208,14 +208,14 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                         ActivityBlockIncludingCumulativeDayValues.CreateCacheOfActivityBlocks(message.ActivityBlocks, SelectedDogTimeZone, calc);
                     break;
 
-                case BlockDataResult.EventStatus.BackgroundSyncStepDataUpdated:
-                case BlockDataResult.EventStatus.FetchReturnedStepCachedOnly:
-                case BlockDataResult.EventStatus.FetchReturnedStepLocalCacheDataOnly:
+                case BlockDataResult.EventStatus.LocalStepBlocks:
+                case BlockDataResult.EventStatus.RemoteStepBlocks:
+                case BlockDataResult.EventStatus.RemoteStepBlocksNoData:
                     L.Log(LogLevel.Info, this, $"Total Steps Blocks [{message.Status}]: {message.StepBlocks?.Count}");
-                    // Relies on the order of the enum values: the step "fetch returned" statuses
-                    // come at or after FetchReturnedStepCachedOnly and mean streaming is finished.
-                    // A background-sync update comes before it and marks the distance as partial.
-                    var streamingFinished = message.Status >= BlockDataResult.EventStatus.FetchReturnedStepCachedOnly;
+                    // Relies on the order of the enum values: the remote step statuses come at or
+                    // after RemoteStepBlocks and mean streaming is finished. A local update comes
+                    // before it and marks the distance as partial.
+                    var streamingFinished = message.Status >= BlockDataResult.EventStatus.RemoteStepBlocks;
                     UpdateDistanceBindings(message.StepBlocks, streamingFinished);
                     break;
             }
@@ -223,7 +223,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
 
         private void HandleDogGoalChanged(object sender, DogGoalMessage message)
         {
-            if (message.Dog?.Id == SharedDogSelectorPageModel.SelectedDog?.Id && message.Result == DogGoalMessageResult.Saved)
+            if (message.Dog?.Id == SharedDogSelectorPageModel.SelectedDog?.Id && message.Result == DogGoalMessage.Status.Changed)
             {
                 // A new goal only changes today's figures, judged in the dog's time zone. Past
                 // days keep the goal they were recorded with.
@@ -482,7 +482,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                 var getResult = await _activityDataFacade.GetActivityDayForUserDog(_day, _state.UserId, SharedDogSelectorPageModel.SelectedDog);
                 // Only these statuses replace the current day here. Remote results arrive
                 // separately through HandleActivityDayDataResult.
-                if (getResult.Status == ActivityDataStatus.Initialised || getResult.Status == ActivityDataStatus.NotFoundAtRemote ||
+                if (getResult.Status == ActivityDataStatus.IsLocal || getResult.Status == ActivityDataStatus.NotFoundAtRemote ||
                     getResult.Status == ActivityDataStatus.FailedToContactRemote)
                 {
                     var r = OverrideUserGoalIfActivityIsToday(getResult.Data, SharedDogSelectorPageModel.SelectedDog);
@@ -550,7 +550,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
             try
             {
                 var stepBlocksList = stepBlocks.ToList();
-                var sequence = new StepBlockSequence(stepBlocksList);
+                var sequence = new AlviVel.Common.Domain.StepBlockSequence(stepBlocksList.Select(b => new AlviVel.Common.Support.StepCount(b.DataTime, b.CumulativeStepCount, b.SecondsSinceEpoch)));
                 var timeZoneInfo = _timeZoneProvider.CreateTimeZoneInfo(_dtoDog.IanaTimeZoneName);
                 var distanceCalc = new DistanceCalculator(_dtoDog, _day.Date);
                 // Counts steps for the day's date in the dog's time zone, including the first
@@ -565,7 +565,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
             }
             catch (Exception e)
             {
-                L.Log(LogLevel.Warning, this, e);
+                L.Log(LogLevel.Warn, this, e);
             }
         }
 

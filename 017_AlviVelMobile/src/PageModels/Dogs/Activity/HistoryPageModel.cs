@@ -350,12 +350,12 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                     }
                 }
 
-                _messenger.Send(new RequestTabPageChangeMessage(Status.CurrentTab), null);
+                _messenger.Send(new RequestTabPageChangeMessage(AlviVelApplication.SelectedTabIndex), null);
             }
 
             // On erase or no result, the list is reloaded only if the message is for the dog
             // already selected.
-            if (message.Result == MonitorResultMessage.Status.Erased || message.Result == MonitorResultMessage.Status.None)
+            if (message.Result == MonitorResultMessage.Status.Erased || message.Result == MonitorResultMessage.Status.Unknown)
             {
                 if (message.Dog == null)
                 {

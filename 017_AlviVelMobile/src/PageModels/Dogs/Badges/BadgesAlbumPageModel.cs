@@ -95,7 +95,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
 
         private async Task<User> GetUser() => await GetDomainUserOrNull(_state.UserId);
 
-        private IValvoLiodkPart<Dog> GetDogsPart() => _valvoLiodk.Dogs();
+        private IValvoLiodkPart<Dog> GetDogsPart() => _valvoLiodk.Dogs;
 
         private IValvoLiodkBadgesPart GetBadgesPart() => _valvoLiodk.Badges();
 

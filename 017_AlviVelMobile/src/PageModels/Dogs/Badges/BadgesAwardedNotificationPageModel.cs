@@ -120,7 +120,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
             var isIos = PlatformHelper.IsIOS;
             
             _messenger.Send(new RequestDogChangeMessage(_domainDog.Id));
-            _messenger.Send(new RequestTabPageChangeMessage((int) MenuPage.Badges));
+            _messenger.Send(new RequestTabPageChangeMessage((int) AlviVel.Mobile.Models.DogSectionTabbedPageIndex.BadgesTab));
 
             // On iOS the modals are closed before navigating to the badge detail, while other
             // platforms close them only after the detail is pushed.
@@ -153,7 +153,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
                 await Task.Delay(200);
             }
             var viewModels = await badgesAlbumPageModel.MapAwardedBadgesToBadgeViewModelList(_domainDog);
-            badgesAlbumPageModel.NavigateToBadgeDetail(new FastObservableCollection<BadgeViewModel>(viewModels), AwardedBadge, animate: false);
+            badgesAlbumPageModel.NavigateToBadgeDetail(new FastObservableCollection<BadgeViewModel>(viewModels), AwardedBadge, animateNavigation: false);
 
             if (!isIos)
             {

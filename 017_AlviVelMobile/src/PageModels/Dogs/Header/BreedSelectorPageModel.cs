@@ -110,7 +110,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
             catch (Exception e)
             {
                 // A failed load leaves the list as it was and sends no Loaded message.
-                L.Warn(e, "Problem getting dog breeds when loading breed selector");
+                L.Log(AlviVel.Common.Logging.LogLevel.Warn, this, e, "Problem getting dog breeds when loading breed selector");
             }
         }
 

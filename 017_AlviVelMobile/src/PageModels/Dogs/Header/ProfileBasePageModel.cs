@@ -1143,7 +1143,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
                 IsModal = true
             };
 
-            pm.SetPairTitle(replace: false);
+            pm.SetPairTitle(isReplace: false);
 
             var page = this.GetPageAsNewInstance(pm);
 
@@ -1178,7 +1178,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
                 IsModal = true
             };
 
-            pm.SetPairTitle(replace: true);
+            pm.SetPairTitle(isReplace: true);
 
             var page = this.GetPageAsNewInstance(pm);
 
@@ -1491,7 +1491,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
             if (dogWeightModalMessage?.Dog == null)
                 return;
 
-            if (dogWeightModalMessage.Dog.Equals(_dog) && dogWeightModalMessage.Result == DogWeightModalMessage.Status.Set)
+            if (dogWeightModalMessage.Dog.Equals(_dog) && dogWeightModalMessage.Result == DogWeightModalMessage.Status.Changed)
             {
                 // The unit is set before the weight so that the DisplayWeight refresh fired by the
                 // weight setter shows the new unit.
@@ -1527,7 +1527,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
             if (monitorMessage?.Dog == null || !monitorMessage.Dog.Equals(_dog))
                 return;
 
-            if (monitorMessage.Result == MonitorResultMessage.Status.Success)
+            if (monitorMessage.Result == MonitorResultMessage.Status.Paired)
             {
                 HasAlviVelMonitor = true;
 
@@ -1829,7 +1829,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
 
             // The current weight is recorded as a tracked update after an online save. A failure
             // here does not undo the save.
-            var result = await _sdk.Dogs().Update(
+            var result = await _sdk.Dogs.Update(
                 domainObj,
                 (dog, trackingUpdater) => new Result<Update<Common.Domain.Dog>>(dog.UpdateCurrentWeight(domainObj.Weight, trackingUpdater)),
                 default(UpdateOptions));

@@ -126,7 +126,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Points
             if (message?.Dog == null)
                 return;
 
-            var dogResult = await _valvoLiodk.Dogs().Get(message.Dog.Id);
+            var dogResult = await _valvoLiodk.Dogs.Get(message.Dog.Id);
             if (dogResult.Failed)
                 return;
 
@@ -171,7 +171,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Points
                 return;
 
             var dog = _dog.Value;
-            var points = await _valvoLiodk.Domain().Get<AlviVel.Common.Domain.Life.Points>(dog.Id);
+            var points = await _valvoLiodk.Domain.Get<AlviVel.Common.Domain.Life.Points>(dog.Id);
             var dogTimeZoneInfo = _timeZoneProvider.CreateTimeZoneInfo(dog.Settings.TimeZoneName.Value);
 
             var ledger = new PointsTransactionLedgerViewModel(_dateTimeProvider);

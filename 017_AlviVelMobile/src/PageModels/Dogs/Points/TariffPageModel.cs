@@ -45,7 +45,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Points
         {
             // Value is read directly, so Init relies on the default tariff being returned by the
             // domain lookup.
-            var tariff = (await _sdk.Domain().Get<Tariff>(DefaultTariffFactory.AlviVelDefaultTariffId)).Value;
+            var tariff = (await _sdk.Domain.Get<Tariff>(DefaultTariffFactory.AlviVelDefaultTariffId)).Value;
             var adjustableTariff = new GoalAdjustableTariff(tariff);
 
             // Uses the dog's own time zone when its settings give one, otherwise the device's

@@ -704,10 +704,10 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                         .ToList();
 
                     var occurencesEntriessToProcess = occurencesEntriesToDelete
-                       .Select(entry => new Occurrence<Weight>(entry.Key, entry.Value))
+                       .Select(entry => new Occurrence<AlviVel.Common.UnitOfMeasure.Weight>(entry.Key, entry.Value))
                        .ToList();
 
-                    var deleteResult = await _valvoLiodk.Dogs()
+                    var deleteResult = await _valvoLiodk.Dogs
                     .DeleteRange(dogDomain, dog => dog.Weight, occurencesEntriessToProcess);
 
                     // On failure nothing local is changed and the list stays as it was.

@@ -124,12 +124,12 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                     ImageFileName = "Patch/patch_happy_large_circle.png";
                     ContentLine2 = isFemale ? Resources.DogsResources.IdealWeightChangePerfectProgressMessageFemale : Resources.DogsResources.IdealWeightChangePerfectProgressMessageMale;
                     break;
-                case IdealFeedbackCategory.Good:
+                case IdealFeedbackCategory.GoodProgress:
                     PageTitle = Resources.DogsResources.IdealWeightChangeGoodProgressTitle;
                     ImageFileName = "Patch/patch_happy_large_circle.png";
                     ContentLine2 = isFemale ? Resources.DogsResources.IdealWeightChangeGoodProgressMessageFemale : Resources.DogsResources.IdealWeightChangeGoodProgressMessageMale;
                     break;
-                case IdealFeedbackCategory.Slow:
+                case IdealFeedbackCategory.SlowProgress:
                     PageTitle = Resources.DogsResources.IdealWeightChangeSlowProgressTitle;
                     ImageFileName = "Patch/patch_neutral_large_circle.png";
                     ContentLine2 = isFemale ? Resources.DogsResources.IdealWeightChangeSlowProgressMessageFemale : Resources.DogsResources.IdealWeightChangeSlowProgressMessageMale;

@@ -133,7 +133,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
             {
                 // Only a save for the dog shown on this page is applied. Any other result just
                 // clears the subscription.
-                if (dogWeightModalMessage.Dog.Equals(_dog) && dogWeightModalMessage.Result == ModalResult.Saved)
+                if (dogWeightModalMessage.Dog.Equals(_dog) && dogWeightModalMessage.Result == DogWeightModalMessage.Status.Changed)
                 {
                     var weightUnit = WeightHelper.ConvertLegacyWeightUnitToCommon(dogWeightModalMessage.Unit);
                     var newWeight = Weight.From(weightUnit, dogWeightModalMessage.Weight);
@@ -169,7 +169,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
 		
         private async void HandleDogIdealWeightModalMessage(object sender, DogIdealWeightModalMessage dogIdealWeightModalMessage)
         {
-            if (dogIdealWeightModalMessage.Dog.Equals(_dog) && dogIdealWeightModalMessage.Result == ModalResult.Saved)
+            if (dogIdealWeightModalMessage.Dog.Equals(_dog) && dogIdealWeightModalMessage.Result == DogIdealWeightModalMessage.Status.Changed)
             {
                 if (dogIdealWeightModalMessage.HasWeightUnitChanged)
                 {
@@ -464,14 +464,14 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                     
                     if (_state.UserId != Guid.Empty)
                     {
-                        var dogsResult = await _valvoLiodk.Dogs().Get();
+                        var dogsResult = await _valvoLiodk.Dogs.Get();
                         if (dogsResult.Succeeded)
                         {
                             // Every dog is subscribed, and OnBackgroundSyncOfWeight filters to the
                             // selected one.
                             foreach (var dog in dogsResult.Data.Value)
                             {
-                                ((IValvoLiodkPart) _valvoLiodk.Dogs())
+                                ((IValvoLiodkPart) _valvoLiodk.Dogs)
                                     .Subscribe(DogSubscription.WeightUpdate(this, dog))
                                     .SubscribeOnMainThread(OnBackgroundSyncOfWeight);        
                             }
@@ -532,7 +532,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
 
             // The update is sent through the SDK with tracking. Only after it succeeds is the
             // local history changed.
-            var updateResult = await _valvoLiodk.Dogs().Update(domainDog, (dog, trackingUpdater) =>
+            var updateResult = await _valvoLiodk.Dogs.Update(domainDog, (dog, trackingUpdater) =>
                 new Result<Update<Dog>>(dog.UpdateCurrentWeight(dog.Weight, trackingUpdater)));
 
             if (updateResult.Succeeded)

@@ -376,11 +376,11 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                 // time lies in the future.
                 var dateRange =
                     new UtcTimeRange(
-                        start: utcDogCreatedAtMidnight < utcNow ? utcDogCreatedAtMidnight : utcNow,
-                        end: utcNow
+                        minimum: utcDogCreatedAtMidnight < utcNow ? utcDogCreatedAtMidnight : utcNow,
+                        maximum: utcNow
                     );
 
-                var weightResult = await _valvoLiodk.Dogs().Get(domainDog, dog => dog.Weight, dateRange);
+                var weightResult = await _valvoLiodk.Dogs.Get(domainDog, dog => dog.Weight, dateRange);
 
                 var weightSeries = weightResult.Data.HasValue
                     ? new WeightSeries(weightResult.Data.Value)

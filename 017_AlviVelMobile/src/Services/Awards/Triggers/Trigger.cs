@@ -66,7 +66,7 @@ namespace AlviVel.Mobile.Services.Awards.Triggers
 
         private async Task InnerManualTrigger(Func<IValvoLiodkPart<Dog>, Task<List<Dog>>> getDogsAffected)
         {
-            IValvoLiodkPart<Dog> dogsSdkPart = _valvoLiodk.Dogs();
+            IValvoLiodkPart<Dog> dogsSdkPart = _valvoLiodk.Dogs;
 
             // Set before the action starts; a new manual run overwrites it, even while an earlier
             // action may still be reading it.

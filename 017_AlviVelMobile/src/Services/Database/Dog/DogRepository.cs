@@ -378,7 +378,7 @@ namespace AlviVel.Mobile.Services.Database.Dog
             var dogBreed = breeds.FirstOrDefault(w => w.Id == dogBreedId);
             if (dogBreed == null)
             {
-                _logger.Log(LogLevel.Warning, this, "Breed cannot be found for local dog, setting to default breed", dogId, dogBreedId);
+                _logger.Log(LogLevel.Warn, this, "Breed cannot be found for local dog, setting to default breed", dogId, dogBreedId);
                 dogBreed = breeds.FirstOrDefault(w => w.Id == AlviVel.Common.Legacy.DTO.DogBreed.MixedBreedMedium.Id);
             }
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Models;
-using AlviVel.Mobile.Services.Api.Dtos;
 using SQLite;
 
 namespace AlviVel.Mobile.Services.Database.Monitor

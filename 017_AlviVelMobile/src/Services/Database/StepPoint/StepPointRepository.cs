@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using AlviVel.Common.Exceptions;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Models;
 using SQLite;

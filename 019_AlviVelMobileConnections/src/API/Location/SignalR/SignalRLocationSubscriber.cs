@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using AlviVel.Common.Async;
 using AlviVel.Common.Error;
-using AlviVel.Common.Legacy.Extensions;
 using AlviVel.Common.Locking;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Monitors;

@@ -92,7 +92,7 @@ namespace AlviVel.SDK.Awards.Strategies
         /// </summary>
         private async Task<Maybe<Membership>> GetMembership(Dog dog)
         {
-            var domainSdk = ValvoLiodk.Domain();
+            var domainSdk = ValvoLiodk.Domain;
             var maybeMembership = dog.MembershipId;
             if (maybeMembership.HasValue)
             {

@@ -39,7 +39,7 @@ namespace AlviVel.Sdk.Parts.Deprecated
         /// <summary>
         /// Options can suppress change notifications for this update.
         /// </summary>
-        Task<Result<Update<T>>> Update(T initial,  Func<T, TrackingUpdater, Result<Update<T>>> updateOperation, UpdateOptions options = UpdateOptions.None);
+        Task<Result<Update<T>>> Update(T initial,  Func<T, TrackingUpdater, Result<Update<T>>> updateOperation, UpdateOptions updateOptions = UpdateOptions.None);
         
         /// <summary>
         /// The member expression selects which property's occurrences to read within the range.

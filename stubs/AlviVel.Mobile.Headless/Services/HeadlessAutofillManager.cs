@@ -1,0 +1,12 @@
+// Stands in for the Android head's AndroidAutofillManager (030): there is no autofill service to tell.
+using AlviVel.Mobile.UI.Effects.Autofill;
+
+namespace AlviVel.Mobile.Headless.Services
+{
+    public class HeadlessAutofillManager : ICrossAutofillManager
+    {
+        public void Commit()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for the Android head's NativeAndroidCultureAccessor (021): the machine's current culture (from LANG / LC_ALL).
+using System.Globalization;
+using AlviVel.Common.Localisation.Culture;
+
+namespace AlviVel.Mobile.Headless.Services
+{
+    public class HeadlessCultureAccessor : ICultureAccessor
+    {
+        public CultureInfo GetCurrentCulture() => CultureInfo.CurrentCulture;
+    }
+}

@@ -1,0 +1,16 @@
+// Stands in for the Android head's AndroidHapticFeedback (021): a device without a vibrator, so no feedback.
+using AlviVel.Mobile.UI.Services.Haptic;
+
+namespace AlviVel.Mobile.Headless.Services
+{
+    public class HeadlessHapticFeedback : IHapticFeedback
+    {
+        public void NotifySuccess()
+        {
+        }
+
+        public void NotifyWarning()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for the Android head's PdfDisplayHelper (021): instead of opening a PDF viewer, prints the saved PDF's path.
+using System;
+using AlviVel.Mobile.UI.Utilities;
+
+namespace AlviVel.Mobile.Headless.Services
+{
+    public class HeadlessPdfDisplayHelper : IPdfDisplayHelper
+    {
+        public void Display(string path) => Console.Out.WriteLine($"[pdf] {path}");
+    }
+}

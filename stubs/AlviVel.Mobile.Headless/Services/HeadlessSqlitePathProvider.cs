@@ -1,0 +1,11 @@
+// Stands in for the Android head's DroidSqlitePathProvider (021): database files live in the data folder, beside HeadlessSqliteProvider's.
+using System.IO;
+using AlviVel.Mobile.Client.SqLite;
+
+namespace AlviVel.Mobile.Headless.Services
+{
+    public class HeadlessSqlitePathProvider : ISqlitePathProvider
+    {
+        public string GetSqLiteFilePath(string fileName) => Path.Combine(HeadlessOptions.DataFolder, fileName);
+    }
+}

@@ -40,6 +40,7 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlviVelApplication : AlviVelBaseApplication
     {

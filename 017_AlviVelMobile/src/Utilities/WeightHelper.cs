@@ -93,19 +93,19 @@ namespace AlviVel.Mobile.Utilities
             string imageName = "";
             switch (category)
             {
-                // VeryLow maps to the neutral image while LowOrWayBelow and BelowIdeal map to the
-                // happy one.
-                case IdealFeedbackCategory.LowOrWayBelow:
-                case IdealFeedbackCategory.BelowIdeal:
+                // Perfect and GoodProgress map to the happy image, SlowProgress, Oops and
+                // NoProgress to the neutral one, and Careful and Warning to the unhappy one.
+                case IdealFeedbackCategory.Perfect:
+                case IdealFeedbackCategory.GoodProgress:
                     imageName = "Patch/patch_happy_circle.png";
                     break;
-                case IdealFeedbackCategory.High:
-                case IdealFeedbackCategory.OK:
-                case IdealFeedbackCategory.VeryLow:
+                case IdealFeedbackCategory.SlowProgress:
+                case IdealFeedbackCategory.Oops:
+                case IdealFeedbackCategory.NoProgress:
                     imageName = "Patch/patch_neutral_circle.png";
                     break;
-                case IdealFeedbackCategory.WayAboveIdeal:
-                case IdealFeedbackCategory.AboveIdeal:
+                case IdealFeedbackCategory.Careful:
+                case IdealFeedbackCategory.Warning:
                     imageName = "Patch/patch_unhappy_circle.png";
                     break;
                 default:

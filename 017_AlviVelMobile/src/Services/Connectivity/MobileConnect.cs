@@ -35,7 +35,7 @@ namespace AlviVel.Mobile.Services.Connectivity
                 // The network is up but the API status endpoint did not answer within the 5000
                 // timeout, so the state is reported as Unknown rather than Connected.
                 if (!isAvailable)
-                    state = ConnectionStatus.Unknown;
+                    state = ConnectionStatus.NoConnectivity;
             }
 
             ConnectionStateChanged?.Invoke(this, new ConnectionStatusEventArgs {Status = state});

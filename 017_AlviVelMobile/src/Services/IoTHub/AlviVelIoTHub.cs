@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Legacy;
+using AlviVel.Common.Client.IoT;
 using AlviVel.Common.Legacy.Logging;
 using AlviVel.Mobile.Services.Connectivity;
 using AlviVel.Mobile.Services.Database;
@@ -185,7 +186,7 @@ namespace AlviVel.Mobile.Services.IoTHub
                                     // retried.
                                     if (!string.IsNullOrEmpty(dog.Monitor?.IotHubSymmetricKey))
                                     {
-                                        var dv = new IoTDevice(_logger)
+                                        var dv = new IoTDevice(AlviVel.Mobile.IoC.AlviVelIoC.Resolve<AlviVel.Common.Logging.ILogger>())
                                         {
                                             HostName = _hostname,
                                             DeviceId = dog.Monitor.Id.ToString(),
@@ -245,7 +246,7 @@ namespace AlviVel.Mobile.Services.IoTHub
                                     // No monitor check is made here, unlike for activity blocks. A
                                     // dog without a monitor throws, and the whole step upload is
                                     // retried next run.
-                                    var deviceSb = new IoTDevice(_logger)
+                                    var deviceSb = new IoTDevice(AlviVel.Mobile.IoC.AlviVelIoC.Resolve<AlviVel.Common.Logging.ILogger>())
                                     {
                                         HostName = _hostname,
                                         DeviceId = dogStepBlock.Monitor.Id.ToString(),

@@ -1,7 +1,7 @@
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Advert
 {

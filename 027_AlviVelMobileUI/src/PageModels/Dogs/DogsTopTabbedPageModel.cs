@@ -1,6 +1,5 @@
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.State;
-using AlviVel.Mobile.UI.Facades.Pack;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services;
 using AlviVel.Mobile.Utilities;

@@ -1,4 +1,4 @@
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Menu
 {

@@ -3,7 +3,6 @@ using AlviVel.Mobile.UI.Pages.Dogs;
 using AlviVel.Mobile.UI.PageModels.AdvertDisplay;
 using AlviVel.Mobile.UI.PageModels.Dogs.Header;
 using AlviVel.Mobile.UI.PageModels.Subscription;
-using AlviVel.Mobile.UI.Pages.Home;
 using AlviVel.Mobile.UI.Pages.Menu;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Menu;

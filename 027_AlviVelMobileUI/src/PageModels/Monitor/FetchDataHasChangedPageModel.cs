@@ -4,7 +4,7 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Services.Pages;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Monitor
 {

@@ -1,7 +1,5 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
-using AlviVel.Mobile.Models.Pages;
-using AlviVel.Mobile.UI.Services.Monitor;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Xamvvm.Core;

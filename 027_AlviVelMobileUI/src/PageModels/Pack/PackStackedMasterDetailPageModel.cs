@@ -1,5 +1,5 @@
 using AlviVel.Mobile.UI.Resources;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Pack
 {

@@ -13,7 +13,6 @@ using AlviVel.Mobile.Purchasing.InAppPurchase;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Theme;
-using AlviVel.Mobile.UI.Utilities.Extensions;
 using AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.ViewModels.Subscription;

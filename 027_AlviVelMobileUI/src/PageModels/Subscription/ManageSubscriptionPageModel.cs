@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Exceptions;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Time;
@@ -15,7 +14,6 @@ using AlviVel.Mobile.Connections.API.InAppPurchase;
 using AlviVel.Mobile.Models.Purchasing;
 using AlviVel.Mobile.Purchasing.InAppPurchase;
 using AlviVel.Mobile.State;
-using AlviVel.Mobile.UI.Services.Navigation;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Views.Shared;
 using AlviVel.Sdk;
@@ -28,7 +26,6 @@ namespace AlviVel.Mobile.UI.PageModels.Subscription
 {
     using System.Collections.Generic;
     using Common.Support.Life;
-    using Constants;
     using Mobile.Messaging;
     using Resources;
     using ViewModels.Subscription;

@@ -4,6 +4,8 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.Services.Activity
 {

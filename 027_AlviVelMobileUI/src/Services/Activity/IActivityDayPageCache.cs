@@ -4,6 +4,7 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Common.Domain.Dog;
 
 namespace AlviVel.Mobile.UI.Services.Activity
 {

@@ -5,6 +5,8 @@ using AlviVel.Common.Identification;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.Services.Activity
 {

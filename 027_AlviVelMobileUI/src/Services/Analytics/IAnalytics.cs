@@ -1,4 +1,3 @@
-using AlviVel.Mobile.UI.ViewModels.DogProfile;
 
 namespace AlviVel.Mobile.UI.Services.Analytics
 {

@@ -1,5 +1,4 @@
 using AlviVel.Common.Support.PushNotification;
-using AlviVel.Mobile.UI.Helpers;
 using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.Services.Device

@@ -10,7 +10,7 @@ namespace AlviVel.Mobile.UI.Services.DeviceLocator
     /// </summary>
     public interface IGeoLocationShim
     {
-        Task<Maybe<Location>> GetLocation(GeolocationRequest request, CancellationToken cancellationToken);
-        Task<Maybe<Location>> GetLastKnownLocation();
+        Task<Maybe<Xamarin.Essentials.Location>> GetLocation(GeolocationRequest request, CancellationToken cancellationToken);
+        Task<Maybe<Xamarin.Essentials.Location>> GetLastKnownLocation();
     }
 }

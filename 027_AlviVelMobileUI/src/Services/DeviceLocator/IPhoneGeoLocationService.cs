@@ -10,6 +10,6 @@ namespace AlviVel.Mobile.UI.Services.DeviceLocator
     /// </summary>
     public interface IPhoneGeoLocationService
     {
-        Task<Result<Location>> GetLocationOfPhone(CancellationToken cancellationToken);
+        Task<Result<Xamarin.Essentials.Location>> GetLocationOfPhone(CancellationToken cancellationToken);
     }
 }

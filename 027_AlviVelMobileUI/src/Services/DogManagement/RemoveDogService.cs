@@ -18,6 +18,7 @@ using AlviVel.Common.Logging.Extensions;
 
 namespace AlviVel.Mobile.UI.Services.DogManagement
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     /// <summary>
     /// Removes a dog only after the membership check passes and the user confirms. Every path that
     /// stops early shows an alert, so the flow never ends silently.

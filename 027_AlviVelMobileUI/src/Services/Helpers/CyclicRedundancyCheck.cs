@@ -1,5 +1,4 @@
 using System.Net.WebSockets;
-using AlviVel.Common.Shared.Maths;
 
 namespace AlviVel.Mobile.UI.Services.Helpers
 {

@@ -1,4 +1,3 @@
-using AlviVel.Common.Shared.Enumerable;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,10 +1,6 @@
 using System;
 using AutoMapper;
-using Common.Extensions.Legacy;
-using Common.Mapping.Legacy;
-using Mobile.DataAccess.Mobile.Mapping;
 using AlviVel.Mobile.Client.SqLite;
-using AlviVel.Mapping.Mobile;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {

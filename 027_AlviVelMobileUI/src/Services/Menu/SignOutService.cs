@@ -13,7 +13,6 @@ using AlviVel.Mobile.Interfaces.Connections.API;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Monitor.Fetching;
 using AlviVel.Mobile.Monitor.PostProcessing;
-using AlviVel.Mobile.OS.Maths;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Facades.Breeds;
 using AlviVel.Mobile.UI.PageModels.Dogs.Header;

@@ -8,6 +8,7 @@ using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.Services.Pages
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     public interface IModalService
     {
         /// <summary>

@@ -14,6 +14,7 @@ using static AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
 
 namespace AlviVel.Mobile.UI.Services.Pages
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     /// <summary>
     /// Modal navigation service. Pushes run on the main thread, a push of the same page model type
     /// as the top modal is dropped unless that type is IChainableWithSameType, and pushes made

@@ -1,4 +1,3 @@
-using AlviVel.Mobile.UI.Services.ExternalPageModels;
 using AlviVel.Mobile.UI.Services.Pages;
 using System.Threading.Tasks;
 using AlviVel.Mobile.UI.PageModels.Dogs.Header;

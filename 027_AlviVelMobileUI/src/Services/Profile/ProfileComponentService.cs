@@ -27,6 +27,7 @@ using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.Services.Profile
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
     /// <summary>
     /// Runs two flows over one Dog. Onboarding walks every step and posts the new dog through
     /// CreateDog. Edit shows one step for an existing dog and saves it locally through Save. Mode

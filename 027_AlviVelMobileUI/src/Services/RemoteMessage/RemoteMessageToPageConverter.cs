@@ -4,8 +4,6 @@ using AlviVel.Common.Serialisation;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Common.Typing;
 using AlviVel.Mobile.UI.Services.UI.Mvvm;
-using AlviVel.Mobile.UI.ViewModels.Partner;
-using AlviVel.Mobile.UI.ViewModels.RemoteMessage;
 using AlviVel.Maybe;
 using System;
 using System.Threading.Tasks;

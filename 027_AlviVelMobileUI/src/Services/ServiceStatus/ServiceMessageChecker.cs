@@ -3,7 +3,6 @@ using AlviVel.Mobile.Connections.API.ServiceMessage;
 using AlviVel.Mobile.UI.PageModels;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Views.Pages.ServiceMessage;
 using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.UI.Services.ServiceStatus

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Views.Life
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JoinNowView : ContentView
     {
-        public JoinNowView()
-        {
-            this.InitializeComponent();
-        }
-
         private DataTemplate CreatePurchaseButtonTemplate()
         {
             // The lambda runs once for each item, so the resource lookup repeats for every button

@@ -17,7 +17,5 @@ namespace AlviVel.Mobile.UI.Views.Life
 			get => (Color) GetValue(BottomPanelColorProperty);
 			set => SetValue(BottomPanelColorProperty, value);
 		}
-
-		public static BindableProperty BottomPanelColorProperty;
 	}
 }

@@ -5,6 +5,7 @@ using AlviVel.Common.Domain;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Domain.Life;
 using AlviVel.Common.DataSync;
+using AlviVel.Common.DistanceCalculation;
 
 namespace AlviVel.Sdk.Subscriptions
 {
@@ -91,6 +92,17 @@ namespace AlviVel.Sdk.Subscriptions
 
             // Only a Dog overload exists for membership changes.
             return new ObjectSubscription(subscriber, dog, PropertyName.Create<Dog>(p => p.MembershipId));
+        }
+
+        [NotNull]
+        public static ObjectSubscription DogDistanceAdjustment([NotNull] object subscriber, [NotNull] Dog dog)
+        {
+            if (subscriber == null) throw new ArgumentNullException(nameof(subscriber));
+            if (dog == null) throw new ArgumentNullException(nameof(dog));
+
+            // The adjustments are keyed by the dog's Id, and the name comes from
+            // DogDistanceAdjustments, so matching depends on publishing under that type.
+            return new ObjectSubscription(subscriber, dog, PropertyName.Create<DogDistanceAdjustments>(a => a.DistanceAdjustments));
         }
     }
 }

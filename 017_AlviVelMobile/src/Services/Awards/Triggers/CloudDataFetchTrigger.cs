@@ -17,7 +17,7 @@ namespace AlviVel.Mobile.Services.Awards.Triggers
             IValvoLiodk valvoLiodk,
             IApplicationState applicationState,
             IDomainRepository domainRepository)
-            : base(TriggerType.CloudDataFetch, triggerAction, valvoLiodk, applicationState, domainRepository)
+            : base(TriggerType.CloudDataSync, triggerAction, valvoLiodk, applicationState, domainRepository)
         {
         }
     }

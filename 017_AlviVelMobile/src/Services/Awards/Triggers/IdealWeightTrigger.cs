@@ -17,7 +17,7 @@ namespace AlviVel.Mobile.Services.Awards.Triggers
             IValvoLiodk valvoLiodk,
             IApplicationState applicationState,
             IDomainRepository domainRepository)
-            : base(TriggerType.DogIdealWeight, triggerAction, valvoLiodk, applicationState, domainRepository)
+            : base(TriggerType.IdealWeightSet, triggerAction, valvoLiodk, applicationState, domainRepository)
         {
         }
     }

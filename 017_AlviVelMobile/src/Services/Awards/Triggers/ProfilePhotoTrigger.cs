@@ -20,7 +20,7 @@ namespace AlviVel.Mobile.Services.Awards.Triggers
             IValvoLiodk valvoLiodk,
             IApplicationState applicationState,
             IDomainRepository domainRepository)
-            : base(TriggerType.ProfilePhoto, triggerAction, valvoLiodk, applicationState, domainRepository)
+            : base(TriggerType.AddProfilePhoto, triggerAction, valvoLiodk, applicationState, domainRepository)
         {
         }
     }

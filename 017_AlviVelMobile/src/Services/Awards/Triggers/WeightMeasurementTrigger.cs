@@ -17,7 +17,7 @@ namespace AlviVel.Mobile.Services.Awards.Triggers
             IValvoLiodk valvoLiodk,
             IApplicationState applicationState,
             IDomainRepository domainRepository)
-            : base(TriggerType.DogWeight,
+            : base(TriggerType.WeightMeasurement,
                    triggerAction,
                    valvoLiodk,
                    applicationState,

@@ -40,7 +40,6 @@ using AlviVel.Mobile.UI.Services.Refresh;
 using AlviVel.Mobile.UI.Services.State;
 using AlviVel.Mobile.UI.Services.UI.PullToRefresh;
 using AlviVel.Mobile.UI.ViewModels;
-using AlviVel.Mobile.UI.ViewModels.ValueObjects;
 using AlviVel.Mobile.Utilities.ResultTypes;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;

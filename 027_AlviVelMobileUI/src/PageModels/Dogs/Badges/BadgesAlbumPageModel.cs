@@ -1,7 +1,6 @@
 using AlviVel.AwardService.DataTransfer.Dtos;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
-using AlviVel.Common.Legacy.Legacy;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.Interfaces.Threading;
@@ -15,7 +14,6 @@ using AlviVel.Mobile.UI.Services.Badge;
 using AlviVel.Mobile.UI.Services.Localize.Time;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.State;
-using AlviVel.Mobile.UI.Services.UI.Navigation;
 using AlviVel.Mobile.UI.Services.UI.PullToRefresh;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Mobile.UI.ViewModels.Subscription;
@@ -31,6 +29,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using AlviVel.Mobile.ViewModels;
+using Dog = AlviVel.Common.Domain.Dog;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
 {

@@ -1,15 +1,12 @@
 using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
-using AlviVel.Common.Legacy.Legacy;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Messaging.Navigation;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Purchasing.InAppPurchase;
-using AlviVel.Mobile.State.EventSourced;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Badge;
-using AlviVel.Mobile.UI.Services.Navigation;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.State;
 using AlviVel.Mobile.UI.ViewModels;
@@ -21,7 +18,6 @@ using System.Windows.Input;
 using AlviVel.Mobile.State;
 using AlviVel.Xamvvm.Core.WithRegistration;
 using System;
-using AlviVel.Common.Configuration.MarketingMaterialLinkConfig;
 using System.Linq;
 using AlviVel.Maybe;
 using System.Collections.Generic;
@@ -30,6 +26,9 @@ using AlviVel.Sdk.Parts;
 using Xamarin.Forms;
 using AlviVel.Sdk;
 using AlviVel.Common.Shared.Monad;
+using AlviVel.Mobile.ViewModels;
+using Dog = AlviVel.Common.Domain.Dog;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
 {

@@ -1,6 +1,5 @@
 using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
-using AlviVel.Common.Legacy.Legacy;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Resources;

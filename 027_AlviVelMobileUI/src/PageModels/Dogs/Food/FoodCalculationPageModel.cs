@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using AlviVel.Common.DataTransferObjects.Food;
 using AlviVel.Common.Domain;
-using AlviVel.Mobile.Interfaces.Models.Food;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.UI.Services.Languages;
 using AlviVel.Mobile.UI.Services.Monitors;

@@ -16,7 +16,6 @@ using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Converters;
-using AlviVel.Mobile.UI.PageModels.Dogs.Monitors.Upload;
 using AlviVel.Mobile.UI.Services.Food;
 using AlviVel.Mobile.UI.Services.Monitors;
 using AlviVel.Mobile.UI.Services.Pages;

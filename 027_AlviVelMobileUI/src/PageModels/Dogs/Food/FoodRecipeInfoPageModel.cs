@@ -15,7 +15,6 @@ using AlviVel.Mobile.UI.Services.Profile;
 using AlviVel.Common.DataTransferObjects;
 using AlviVel.Common.DataTransferObjects.Food;
 using AlviVel.Mobile.UI.Extensions;
-using AlviVel.Mobile.UI.Services.Navigation;
 using AlviVel.Mobile.UI.Views.Library;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Xamvvm.Core;

@@ -1,5 +1,4 @@
 using AlviVel.Mobile.Messaging;
-using AlviVel.Mobile.UI.PageModels.DogMetrics;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Resources;
 using System;

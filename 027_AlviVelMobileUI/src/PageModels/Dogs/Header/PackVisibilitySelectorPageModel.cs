@@ -5,7 +5,6 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.Messaging;
-using AlviVel.Mobile.UI.PageModels.DogMetrics;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Header

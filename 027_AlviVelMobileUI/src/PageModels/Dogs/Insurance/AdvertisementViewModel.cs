@@ -3,14 +3,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Events.Concrete.TrackEvents.Insurance;
 using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus;
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Views.Library;
 using AlviVel.Mobile.Utilities.Utilities;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Maybe.MaybeSomethingNothingHelpers;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance

@@ -1,7 +1,6 @@
 using AlviVel.Common.Domain;
-using AlviVel.Common.Events.Concrete.TrackEvents.Insurance;
 using AlviVel.Mobile.UI.Resources;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {

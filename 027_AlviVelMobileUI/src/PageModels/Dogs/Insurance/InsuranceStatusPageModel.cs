@@ -1,8 +1,8 @@
 using AlviVel.Common.Shared.Extensions;
 using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.InvalidDog;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy.Detailed;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.InvalidDog;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy.Detailed;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
 using AlviVel.Mobile.Connections.API.Insurance;
 using AlviVel.Mobile.ContentRestriction.Location;

@@ -1,8 +1,8 @@
 using AlviVel.Common.Domain;
 using AlviVel.InsuranceService.DataTransfer.Dtos.Enums;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
 using AlviVel.Mobile.UI.Resources;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance

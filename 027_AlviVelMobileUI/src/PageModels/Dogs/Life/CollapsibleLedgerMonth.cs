@@ -1,5 +1,5 @@
 using AlviVel.AwardService.DataTransfer.Dtos;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
 {

@@ -1,9 +1,6 @@
 using AlviVel.Mobile.ContentRestriction.Location;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Client;
-using AlviVel.Mobile.Client.Level;
-using AlviVel.Mobile.Client.Navigation;
-using AlviVel.Mobile.Client.Navigation.Tabs;
 using AlviVel.Mobile.Connections.API.Award;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.Interfaces.Threading;

@@ -9,7 +9,6 @@ using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Connections.API.Location;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Validation;
 using AlviVel.Mobile.UI.Views.Library;
 using AlviVel.Xamvvm.Core;
 

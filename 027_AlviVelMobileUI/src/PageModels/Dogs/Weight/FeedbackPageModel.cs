@@ -1,14 +1,10 @@
 using AlviVel.Common.Enums;
 using AlviVel.Common.Support;
 using AlviVel.Common.UnitOfMeasure;
-using AlviVel.Mobile.Interfaces.Localisation;
-using AlviVel.Mobile.UI.PageModels.Core;
 using AlviVel.Mobile.UI.PageModels.Dogs.Weight;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Localize.Reader;
 using AlviVel.Mobile.UI.Services.Localize.Time;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.ViewModels.ResourceViewModels;
 using AlviVel.Mobile.Utilities.Utilities;
 using AlviVel.Xamvvm.Core;
 using System;

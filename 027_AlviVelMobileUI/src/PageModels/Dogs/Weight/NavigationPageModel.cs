@@ -1,4 +1,3 @@
-using AlviVel.Mobile.UI.PageModels.Core;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Xamvvm.Core;
 

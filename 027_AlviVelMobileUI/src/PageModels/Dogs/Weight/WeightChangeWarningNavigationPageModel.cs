@@ -1,4 +1,3 @@
-using AlviVel.Mobile.UI.PageModels.Core;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight

@@ -40,23 +40,11 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Mobile.Models;
 using AlviVel.Common.Interfaces.Mapping;
-using AlviVel.Mobile.State.Dependency;
-using AlviVel.Mobile.UI.DependencyInjection;
-using AlviVel.Mobile.UI.Services.UI.Actions;
 using AlviVel.Mobile.Connections.API.Award;
 using AlviVel.Mobile.DataAccess.Helpers;
 using AlviVel.Mobile.Interfaces.Threading;
-using AlviVel.Mobile.UI.DependencyInjection.Legacy;
-using AlviVel.Mobile.UI.Extensions.Dependency;
-using AlviVel.Mobile.UI.Services.DeviceInformation;
-using AlviVel.Mobile.UI.Services.DeviceInformation.Dependency;
-using AlviVel.Mobile.UI.Services.Sensors;
-using AlviVel.Mobile.UI.Services.Toasts;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;
-using AlviVel.Mobile.Utilities.ValidationService;
-using AlviVel.Sdk.Legacy;
-using TinyIoC;
 
 #pragma warning disable 67
 

@@ -6,7 +6,6 @@ using AlviVel.Common.Support;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Monitor.Fetching;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Alerts;
 using AlviVel.Sdk;
 
 namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch

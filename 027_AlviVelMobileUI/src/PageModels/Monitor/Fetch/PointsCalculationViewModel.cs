@@ -9,7 +9,6 @@ using AlviVel.Mobile.Utilities.Probability;
 using AlviVel.Mobile.Utilities.TransientWindow;
 using AlviVel.Common.Domain.Life;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Alerts;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Sdk;

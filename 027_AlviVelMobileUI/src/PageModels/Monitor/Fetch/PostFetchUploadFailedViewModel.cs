@@ -3,7 +3,6 @@ using System.Windows.Input;
 using AlviVel.Common.Logging;
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Alerts;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Xamvvm.Core;

@@ -5,7 +5,6 @@ using AlviVel.Common.Async;
 using AlviVel.Common.Logging;
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Alerts;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Xamvvm.Core;

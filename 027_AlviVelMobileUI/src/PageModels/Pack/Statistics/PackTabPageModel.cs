@@ -2,7 +2,6 @@ using AlviVel.Common.Locking;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models;
-using AlviVel.Mobile.UI.Services.Navigation;
 using AlviVel.Mobile.UI.Services.State;
 using AlviVel.Mobile.UI.Services.UI.TabTracking;
 using System;

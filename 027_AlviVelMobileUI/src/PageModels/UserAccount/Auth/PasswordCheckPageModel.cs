@@ -13,7 +13,6 @@ using AlviVel.Mobile.UI.Services.Notification.Registration;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.Utilities.Exceptions;
 using AlviVel.Xamvvm.Core;
-using static AlviVel.Common.Logging.Logging;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Auth
 {

@@ -14,10 +14,8 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Logging;
 using AlviVel.Maybe;
-using AlviVel.Mobile.Awards.Triggers;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
-using static AlviVel.Mobile.Resources.AlviVelResources;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 {

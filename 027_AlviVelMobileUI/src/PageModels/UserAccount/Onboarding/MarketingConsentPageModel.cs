@@ -18,7 +18,6 @@ using AlviVel.Mobile.UI.Views.Library;
 using AlviVel.Mobile.Utilities.Exceptions;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
-using SemanticVersion;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

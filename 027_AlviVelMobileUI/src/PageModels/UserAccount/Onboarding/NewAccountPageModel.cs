@@ -4,7 +4,6 @@ using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Effects.Autofill;
 using AlviVel.Mobile.UI.Facades.Breeds;
-using AlviVel.Mobile.UI.PageModels.UserAccount.HowItWorks;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Notification.Registration;
 using AlviVel.Mobile.UI.Services.Pages;

@@ -1,17 +1,13 @@
 using System;
-using AlviVel.Common.ClientSecretToken.Client;
 using AlviVel.Common.Interfaces;
 using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus;
 using AlviVel.Location.AppService.DataTransfer.Dtos;
 using AlviVel.Mobile.Connections;
 using AlviVel.Mobile.DependencyInjection;
-using AlviVel.Mobile.Interfaces.Obey;
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.Converters;
 using AlviVel.Mobile.UI.PageModels.Dogs;
 using AlviVel.Mobile.UI.PageModels.Dogs.Insurance;
-using AlviVel.Mobile.UI.PageModels.Extensions;
-using AlviVel.Mobile.UI.PageModels.Navigation;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Theme;
 using AlviVel.Mobile.UI.Views.Insurance.MainTab;

@@ -20,7 +20,7 @@ namespace AlviVel.Mobile.UI.Services.Images.ScaleAccessor
         public async Task<double> GetScreenScale()
         {
             var tcs = new TaskCompletionSource<double>();
-            Device.BeginInvokeOnMainThread(() =>
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 try
                 {

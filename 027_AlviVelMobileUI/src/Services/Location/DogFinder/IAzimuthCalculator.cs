@@ -8,6 +8,6 @@ namespace AlviVel.Mobile.UI.Services.Location.DogFinder
     /// </summary>
     public interface IAzimuthCalculator
     {
-        double GetAzimuthInRadians(Location phoneOrigin, GeoPoint dogDestination);
+        double GetAzimuthInRadians(Xamarin.Essentials.Location phoneOrigin, GeoPoint dogDestination);
     }
 }

@@ -8,6 +8,6 @@ namespace AlviVel.Mobile.UI.Services.Location.DogFinder
         /// <summary>
         /// Arrow rotation in degrees, using the dog, phone and magnetic heading.
         /// </summary>
-        double GetImageRotationInDegrees(GeoPoint dogLocation, Location deviceLocation, double headingMagneticNorthInDegrees);
+        double GetImageRotationInDegrees(GeoPoint dogLocation, Xamarin.Essentials.Location deviceLocation, double headingMagneticNorthInDegrees);
     }
 }

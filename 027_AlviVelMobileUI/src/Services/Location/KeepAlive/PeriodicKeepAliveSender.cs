@@ -87,6 +87,6 @@ namespace AlviVel.Mobile.UI.Services.Location.KeepAlive
     public class XamarinFormsDeviceTimerShim : ISimpleTimer
     {
         public void Start(TimePeriod timePeriod, Func<bool> continueExecution) =>
-            Device.StartTimer(TimeSpan.FromSeconds(timePeriod.TotalSeconds), continueExecution);
+            Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(timePeriod.TotalSeconds), continueExecution);
     }
 }

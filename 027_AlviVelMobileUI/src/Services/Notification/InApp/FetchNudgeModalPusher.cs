@@ -28,7 +28,7 @@ namespace AlviVel.Mobile.UI.Services.Notification.InApp
             // Wrapped in a NavigationPage because CurrentNudgeService recognises the nudge only as
             // a NavigationPage whose root binds to FetchNudgePageModel.
             var navigationPage = new NavigationPage(fetchNudgePage);
-            Device.BeginInvokeOnMainThread(async () => await _modalService.Push(navigationPage, true));
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await _modalService.Push(navigationPage, true));
         }
     }
 }

@@ -55,7 +55,7 @@ namespace AlviVel.Mobile.UI.Services.RemoteMessage.StartUp
         {
             // On Android this path does nothing, so the opening message is neither recorded nor
             // processed here.
-            if(Device.RuntimePlatform == Device.Android) return;
+            if(Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android) return;
             
             _remoteMessageThatOpenedApp = startingRemoteMessage.ToMaybe();
             await ShowOutstandingMessagesInner(startingRemoteMessage.ToMaybe());

@@ -17,7 +17,6 @@ using AlviVel.Mobile.UI.Services.Languages;
 using AlviVel.Mobile.UI.Services.Localize.Time;
 using AlviVel.Mobile.UI.Services.Summary.Interfaces;
 using AlviVel.Mobile.UI.ViewModels.Activity;
-using AlviVel.Mobile.UI.ViewModels.Activity.Interface;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;
 

@@ -2,7 +2,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AlviVel.InsuranceService.DataTransfer.Dtos.PolicySale;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.Mobile.UI.Services.Extensions;
 using AlviVel.Mobile.UI.Services.Insurance;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 

@@ -13,7 +13,6 @@ using AlviVel.Mobile.UI.PageModels.Dogs.Location.Walks.Recording;
 using AlviVel.Mobile.UI.Services.Location.Walks;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.State;
-using AlviVel.Mobile.UI.Services.Utilities;
 using AlviVel.Mobile.UI.ViewModels.Location.Walks.Models;
 using AlviVel.Mobile.Utilities.Utilities;
 using AlviVel.Xamvvm.Core;

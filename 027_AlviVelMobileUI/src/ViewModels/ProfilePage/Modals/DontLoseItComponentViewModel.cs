@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
-using AlviVel.Mobile.UI.ViewModels.Base.Content;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals

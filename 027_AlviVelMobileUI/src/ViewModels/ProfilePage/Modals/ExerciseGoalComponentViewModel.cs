@@ -9,7 +9,6 @@ using AlviVel.Common.Time;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.UI.Services.Profile;
-using AlviVel.Mobile.UI.ViewModels.Base.Content;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;
 using AlviVel.Xamvvm.Core;

@@ -3,7 +3,6 @@ using AlviVel.Mobile.UI.PageModels.Dogs.Header;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Profile;
 using AlviVel.Mobile.UI.Services.Validators;
-using AlviVel.Mobile.UI.Utilities.ViewModels;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Maybe;

@@ -14,8 +14,6 @@ using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.Profile;
-using AlviVel.Mobile.UI.Services.Profile.ValidationStateHelpers;
-using AlviVel.Mobile.UI.ViewModels.ProfilePage.Badges;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;

@@ -10,8 +10,6 @@ using AlviVel.Mobile.Interfaces.Threading;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Services.Profile.ValidationStateHelpers;
-using AlviVel.Mobile.UI.ViewModels.ProfilePage.Badges;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;

@@ -1,5 +1,4 @@
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Validation;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms.Extensions;
 using Behaviors;

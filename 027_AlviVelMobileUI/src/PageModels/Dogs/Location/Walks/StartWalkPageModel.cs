@@ -8,7 +8,6 @@ using AlviVel.Mobile.Connections.API.Location;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.State;
-using AlviVel.Mobile.UI.Validation;
 using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.Walks {

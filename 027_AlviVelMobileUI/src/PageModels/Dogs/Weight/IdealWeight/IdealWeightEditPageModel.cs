@@ -16,7 +16,6 @@ using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.State;
-using AlviVel.Mobile.UI.PageFactories;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.Validators;

@@ -5,8 +5,6 @@ using AlviVel.Mobile.DependencyInjection;
 using AlviVel.Mobile.Interfaces.Facades;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.State;
-using AlviVel.Mobile.UI.PageFactories;
-using AlviVel.Mobile.UI.Services.Navigation;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;

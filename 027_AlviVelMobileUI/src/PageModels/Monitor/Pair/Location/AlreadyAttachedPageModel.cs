@@ -1,5 +1,5 @@
 using AlviVel.Common.Monitors.Pairing;
-using AlviVel.Common.Monitors.Pairing.PairError;
+using static AlviVel.Common.Monitors.Pairing.PairError;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Interfaces.Threading;
 using AlviVel.Mobile.Messaging;

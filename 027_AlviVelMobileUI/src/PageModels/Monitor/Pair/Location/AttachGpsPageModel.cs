@@ -1,4 +1,3 @@
-using AlviVel.Common.AssetWeightService.Client;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Legacy;
 using AlviVel.Common.Logging;
@@ -10,7 +9,6 @@ using AlviVel.Mobile.Interfaces.Threading;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Haptic;
-using AlviVel.Mobile.UI.Services.Monitor;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Xamvvm.Core;
 using System;

@@ -1,4 +1,3 @@
-using AlviVel.Common.AssetWeightService.Client;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Interfaces.Threading;

@@ -1,6 +1,5 @@
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Services.Routing;
 using AlviVel.Xamvvm.Core;
 using System;
 using System.Threading.Tasks;

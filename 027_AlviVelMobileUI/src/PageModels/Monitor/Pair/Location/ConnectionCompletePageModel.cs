@@ -1,5 +1,4 @@
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Services.Routing;
 using AlviVel.Xamvvm.Core;
 using System;
 using System.Threading.Tasks;

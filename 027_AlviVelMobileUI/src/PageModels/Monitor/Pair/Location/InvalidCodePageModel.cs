@@ -1,5 +1,4 @@
 using AlviVel.Common.Domain;
-using AlviVel.Mobile.UI.Services.Monitor.Pair.Location;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Xamvvm.Core;

@@ -1,11 +1,9 @@
-using AlviVel.Common.AssetWeightService.Client;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.Interfaces.Threading;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Haptic;
-using AlviVel.Mobile.UI.Services.Hardware.Camera;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Essentials;

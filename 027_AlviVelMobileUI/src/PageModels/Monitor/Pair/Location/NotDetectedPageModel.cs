@@ -1,7 +1,6 @@
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.PageModels.Dogs.Location.Explanatory;
 using AlviVel.Mobile.UI.Services.Pages;
-using AlviVel.Mobile.UI.Services.Routing;
 using AlviVel.Xamvvm.Core;
 using System;
 using System.Threading.Tasks;

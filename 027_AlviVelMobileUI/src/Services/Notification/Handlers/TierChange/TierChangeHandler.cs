@@ -6,7 +6,6 @@ using AlviVel.Common.RemoteMessaging;
 using AlviVel.Common.RemoteMessaging.Data;
 using AlviVel.Common.Serialisation;
 using AlviVel.Common.State;
-using AlviVel.Mobile.UI.Services.Notification.Handlers.RemoteMessage;
 using AlviVel.Mobile.UI.Services.RemoteMessage.StartUp;
 
 namespace AlviVel.Mobile.UI.Services.Notification.Handlers.TierChange

@@ -529,8 +529,8 @@ namespace AlviVel.Mobile
                     var alviVelApiService = AlviVelIoC.Resolve<IAlviVelApiService>();
                     await alviVelApiService.GetSettings();
 
-                    var ioTDevice = new AlviVel.Common.Legacy.IoT.IoTDevice(
-                        AlviVelIoC.Resolve<AlviVel.Common.Legacy.Logging.ILogger>()
+                    var ioTDevice = new AlviVel.Common.Client.IoT.IoTDevice(
+                        AlviVelIoC.Resolve<AlviVel.Common.Logging.ILogger>()
                     );
                     // Calling a member forces the IoT device to be constructed at start. The
                     // Preserve attribute on this method keeps it from being removed by the linker.

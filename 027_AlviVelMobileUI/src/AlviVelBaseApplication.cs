@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using AlviVel.Mobile.Connections.Version;
 using AlviVel.Mobile.DataAccess.Config;
 using AlviVel.Mobile.DependencyInjection;

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using AlviVel.Common.Domain.Badges;
 using AlviVel.Common.Domain.Life;
 using AlviVel.Common.Domain.ParameterSeries;
 using AlviVel.Common.Enums;
@@ -40,7 +41,6 @@ namespace AlviVel.Common.Domain
     private readonly Steps steps;
     private readonly Maybe<DogMembershipId> membershipId;
     private readonly Maybe<Guid> addressId;
-    private readonly BadgeSeries awardedBadges;
 
     /// <summary>
     /// An immutable dog profile. Every optional part is a Maybe and may be empty, but no reference
@@ -110,7 +110,7 @@ namespace AlviVel.Common.Domain
       this.steps = steps;
       this.membershipId = membershipId;
       IsVisibleInPack = isVisibleInPack;
-      this.awardedBadges = awardedBadges ?? new BadgeSeries();
+      AwardedBadges = awardedBadges ?? new BadgeSeries();
     }
 
     public NonEmptyString Name => name ?? throw new InvalidOperationException("[NullGuard] Return value of property 'AlviVel.Common.Support.Naming.NonEmptyString AlviVel.Common.Domain.Dog::Name()' is null.");
@@ -143,7 +143,15 @@ namespace AlviVel.Common.Domain
     /// Filled from the badge occurrences like DogBasic.AwardedBadges; empty when none were given.
     /// </summary>
     [JsonIgnore]
-    public BadgeSeries AwardedBadges => awardedBadges;
+    public BadgeSeries AwardedBadges { get; }
+
+    /// <summary>
+    /// Adds the badge to AwardedBadges as a tracked update, at the tracking updater's current time.
+    /// </summary>
+    public Update<Dog> AwardBadge(Badge badge, TrackingUpdater trackingUpdater)
+    {
+      return trackingUpdater.Update<Dog, Badge, BadgeSeries>(this, dog => dog.AwardedBadges, badge);
+    }
 
     /// <summary>
     /// This is recomputed on every access from the breed, date of birth, weight and settings, so it

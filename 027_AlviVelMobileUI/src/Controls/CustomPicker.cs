@@ -23,6 +23,8 @@ namespace AlviVel.Mobile.UI.Controls
         public static readonly BindableProperty HideSelectedTextProperty = BindableProperty.Create(
             nameof(HideSelectedText), typeof(bool), typeof(Picker));
 
+        private Color selectedItemTextColor;
+
         public string FontFamily
         {
             get => (string) GetValue(FontFamilyProperty);

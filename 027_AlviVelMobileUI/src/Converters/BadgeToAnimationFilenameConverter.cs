@@ -3,7 +3,6 @@ using System.Globalization;
 using Xamarin.Forms;
 using AlviVel.Common.Domain.Badges;
 using AlviVel.Mobile.Models;
-using static AlviVel.Mobile.Resources.AlviVelResources;
 
 namespace AlviVel.Mobile.UI.Converters
 {

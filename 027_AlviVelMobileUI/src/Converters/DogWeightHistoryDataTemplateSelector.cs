@@ -1,3 +1,4 @@
+using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Xamarin.Forms;
 

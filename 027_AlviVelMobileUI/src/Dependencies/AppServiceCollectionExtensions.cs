@@ -53,7 +53,9 @@ using AlviVel.Mobile.Connections.API.Pack;
 using AlviVel.Mobile.Connections.API.ServiceMessage;
 using AlviVel.Mobile.Connections.API.Settings;
 using AlviVel.Mobile.Connections.API.UserAccount;
-using AlviVel.Mobile.Connections.Connectivity;
+using AlviVel.Mobile.Services.Connectivity;
+using AlviVel.Mobile.Services.Logger;
+using AlviVel.Mobile.Services.Resources;
 using AlviVel.Mobile.Connections.Version;
 using AlviVel.Mobile.ContentRestriction.Location;
 using AlviVel.Mobile.CurrentApplication;
@@ -202,6 +204,11 @@ using RestSharp;
 using Xamarin.Essentials;
 using DomainDog = AlviVel.Common.Domain.Dog;
 using DomainUser = AlviVel.Common.Domain.User;
+using ClientSecretToken = AlviVel.Common.ClientSecretTokenAuth.Client.ClientSecretToken;
+using ClientSecretTokenSettings = AlviVel.Common.ClientSecretTokenAuth.Client.ClientSecretTokenSettings;
+using IClientSecretToken = AlviVel.Common.ClientSecretTokenAuth.Client.IClientSecretToken;
+using DistanceCalculator = AlviVel.Common.DistanceCalculation.Calculators.DistanceCalculator;
+using IDistanceCalculator = AlviVel.Common.DistanceCalculation.Calculators.IDistanceCalculator;
 
 namespace AlviVel.Mobile.UI.Dependencies
 {
@@ -403,14 +410,14 @@ namespace AlviVel.Mobile.UI.Dependencies
                     serviceProvider.GetRequiredService<IStored<ITokenAuthCredentials>>()))
 
                 .AddTransient<IQuoteResultPageModel, QuoteResultPageModel>()
-                .AddTransient<IUnableToQuoteViewModel, UnableToQuoteViewModel>()
-                .AddTransient<IDeclinedToQuoteViewModel, DeclinedToQuoteViewModel>()
+                .AddTransient<ViewModels.Insurance.MainTab.IUnableToQuoteViewModel, ViewModels.Insurance.MainTab.UnableToQuoteViewModel>()
+                .AddTransient<ViewModels.Insurance.MainTab.IDeclinedToQuoteViewModel, ViewModels.Insurance.MainTab.DeclinedToQuoteViewModel>()
                 .AddTransient<IQuotePackageViewModel, QuotePackageViewModel>()
                 .AddTransient<IPolicyInactiveViewModel, PolicyInactiveViewModel>()
                 .AddTransient<ITechnicalProblemViewModel, TechnicalProblemViewModel>()
                 .AddTransient<INonPolicyHolderViewModel, NonPolicyHolderViewModel>()
                 .AddTransient<IPolicyActiveViewModel, PolicyActiveViewModel>()
-                .AddTransient<IAdvertisementViewModel, ViewModels.Insurance.MainTab.AdvertisementViewModel>()
+                .AddTransient<ViewModels.Insurance.MainTab.IAdvertisementViewModel, ViewModels.Insurance.MainTab.AdvertisementViewModel>()
                 .AddTransient<IPdfStorage, PdfStorage>()
                 .AddTransient<IScheduleHandler, ScheduleHandler>()
                 .AddTransient<IInsurancePhoneNumberValidator, InsurancePhoneNumberValidator>();
@@ -727,7 +734,6 @@ namespace AlviVel.Mobile.UI.Dependencies
                 .AddTransient<IProbabilityPicker<PostFetchFlow>, ProbabilityPicker<PostFetchFlow>>()
                 .AddTransient<DoneFetchViewModel>()
                 .AddTransient<PostFetchUploadFailedViewModel>()
-                .AddTransient<PageModels.Monitor.Fetch.AdvertisementViewModel>()
                 .AddTransient<PointsCalculationViewModel>();
         }
 
@@ -773,7 +779,7 @@ namespace AlviVel.Mobile.UI.Dependencies
             // The container hands out the shared static resource manager rather than creating one.
             return services.AddSingleton<ILocalisationResourceManager>(r => ResourceManagers.Localisation)
                 .AddTransient<ICultureAccessor, CurrentCultureAccessor>()
-                .AddTransient<ILocalisationProvider, LocalisationProvider>();
+                .AddTransient<AlviVel.Common.Localisation.ILocalisationProvider, AlviVel.Common.Localisation.LocalisationProvider>();
         }
 
         private static IServiceCollection AddModalPushers(this IServiceCollection services)
@@ -1088,7 +1094,7 @@ namespace AlviVel.Mobile.UI.Dependencies
             return services
                 .AddTransient<IResourceManager, ResourceManagerShim>()
                 .AddTransient<IMotivationalMessages, LocalisedMotivationalMessages>()
-                .AddTransient<ILocalisationProvider, LocalisationProvider>()
+                .AddTransient<AlviVel.Mobile.Interfaces.Connections.Localize.ILocalisationProvider, Services.Localize.LocalisationProvider>()
                 .AddTransient<ILocalisedDateTimeProvider, LocalisedDateTimeProvider>()
                 .AddTransient<ITimeZoneNameConverter, IanaTimeZoneNameConverter>()
                 .AddTransient<IDogTimeZoneInfoGetter, DogTimeZoneInfoGetter>()
@@ -1138,7 +1144,7 @@ namespace AlviVel.Mobile.UI.Dependencies
         {
             // Debug logging writes through IOutput to the console. IOutput is registered only in
             // this debug path.
-            return services.AddSingleton<IOutput, DebugConsoleWriter>()
+            return services.AddSingleton<IOutput, ConsoleWriter>()
                 .AddSingleton<ILogAdapter, LogToConsoleAdapter>();
         }
 

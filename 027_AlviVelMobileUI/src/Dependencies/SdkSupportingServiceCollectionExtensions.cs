@@ -51,6 +51,9 @@ using AlviVel.Sdk.Parts;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ClientSecretToken = AlviVel.Common.Authentication.ClientSecretToken;
+using ClientSecretTokenSettings = AlviVel.Common.Authentication.ClientSecretTokenSettings;
+using IClientSecretToken = AlviVel.Common.Authentication.IClientSecretToken;
 
 namespace AlviVel.Mobile.UI.Dependencies
 {
@@ -184,7 +187,7 @@ namespace AlviVel.Mobile.UI.Dependencies
             // The device version is built once, when the services are registered, with a fixed
             // platform and "Unknown" for both remaining values. Only the runtime version comes
             // from the provider.
-            var deviceVersion = new DeviceVersion(deviceType: ApplicationPlatform.Android, "Unknown", "Unknown");
+            var deviceVersion = new DeviceVersion(platform: ApplicationPlatform.Android, "Unknown", "Unknown");
 
             // DataSyncVersion is a singleton, so the runtime version is read once, on first
             // resolution, and kept for the life of the provider.
@@ -240,7 +243,7 @@ namespace AlviVel.Mobile.UI.Dependencies
         {
             return services
                 .AddSerialisation(
-                    localisationResourceManager: ResourceManagers.Localisation
+                    resourceManager: ResourceManagers.Localisation
                 )
                 .AddSingleton(serviceProvider => TypeCacheProfiles.Sdk)
                 .AddSingleton<IConvert<TypeQualifier, System.Type>>(serviceProvider => serviceProvider.GetService<TypeCache>());

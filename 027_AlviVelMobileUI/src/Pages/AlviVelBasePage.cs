@@ -16,6 +16,7 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using PageModel = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
+using FlyoutPage = Xamarin.Forms.FlyoutPage;
 
 namespace AlviVel.Mobile.UI.Pages
 {
@@ -38,6 +39,16 @@ namespace AlviVel.Mobile.UI.Pages
         bool _showNavigationDefaultNavigationBar = true;
 
         public bool IsBackButtonAllowed { get; set; } = true;
+
+        public bool HasFullScreenOverlay
+        {
+            get => _fullScreenOverlay;
+            set
+            {
+                _fullScreenOverlay = value;
+                OnPropertyChanged();
+            }
+        }
 
         public StyleMode IOSStatusBarStyleMode { get; set; } = StyleMode.Light;
 
@@ -133,8 +144,8 @@ namespace AlviVel.Mobile.UI.Pages
                     _useXfSafeArea = value;
                     var header = On<iOS>();
                     header.SetUseSafeArea(_useXfSafeArea);
-                    var action = _useXfSafeArea ? SafeAreaExtensions.EffectAction.Add : SafeAreaExtensions.EffectAction.Remove;
-                    this.SafeAreaHandleEffectUsage(action, SafeAreaSideTypeFlags.None);
+                    var action = _useXfSafeArea ? SafeAreaExtensions.EffectAction.Apply : SafeAreaExtensions.EffectAction.Remove;
+                    this.SafeAreaHandleEffectUsage(action, SafeAreaSideTypeFlags.None, false);
                 }
             }
         }

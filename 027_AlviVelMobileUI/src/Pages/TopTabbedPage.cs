@@ -19,6 +19,15 @@ namespace AlviVel.Mobile.UI.Pages
         private readonly ILogger _logger;
         private readonly INavigationStateHelper _navigationStateHelper;
 
+        public static readonly BindableProperty SelectedIndicatorColorProperty =
+            BindableProperty.Create(nameof(SelectedIndicatorColor), typeof(Color), typeof(TopTabbedPage), Color.Default);
+
+        public Color SelectedIndicatorColor
+        {
+            get => (Color)GetValue(SelectedIndicatorColorProperty);
+            set => SetValue(SelectedIndicatorColorProperty, value);
+        }
+
         protected abstract void CreateTabs();
 
         protected TopTabbedPage(IMessenger messenger, INavigationStateHelper navigationStateHelper, IBaseFactory baseFactory, ILogger logger)

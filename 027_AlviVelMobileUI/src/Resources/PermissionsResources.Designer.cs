@@ -9,7 +9,7 @@ namespace AlviVel.Mobile.UI.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class PermissionsResources {
+    public partial class PermissionsResources {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

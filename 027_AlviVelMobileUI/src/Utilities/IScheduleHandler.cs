@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
 
 namespace AlviVel.Mobile.UI.Utilities
 {

@@ -8,6 +8,7 @@ namespace AlviVel.Mobile.UI.ViewModels
         Hidden,
         ExpectedSoon,
         LostContact,
-        RecentContact
+        RecentContact,
+        LastActivityTime
     }
 }

@@ -36,6 +36,8 @@ namespace AlviVel.Mobile.UI.ViewModels
 
         public TierBannerViewModel TierBannerViewModel { get; }
 
+        public Color TextColour { get; }
+
         /// <summary>
         /// The "+" is appended after the number, so a TargetValue of 500 is shown as "500+" inside
         /// the localised threshold message.

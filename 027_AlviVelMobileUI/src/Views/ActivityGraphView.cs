@@ -12,6 +12,7 @@ using AlviVel.Mobile.UI.Services.Activity;
 using AlviVel.Mobile.UI.Services.Helpers;
 using AlviVel.Mobile.UI.Theme;
 using AlviVel.Mobile.UI.Utilities;
+using AlviVel.Mobile.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -138,7 +139,7 @@ namespace AlviVel.Mobile.UI.Views
                         _messenger.Send(new OxyPlotMessage(OxyPlotMessage.Status.PanZoomActivity));
                         var areaSeries = _model.Series.FirstOrDefault() as AreaSeries;
 
-                        if (areaSeries == null || e == null || e.Position == null) return;
+                        if (areaSeries == null || e == null) return;
 
                         // Converts the screen touch point into axis values; X is minutes since
                         // midnight. Positions that map above 9999 are ignored.
@@ -173,7 +174,7 @@ namespace AlviVel.Mobile.UI.Views
                     var areaSeries = _model.Series.FirstOrDefault() as AreaSeries;
                     // While StopDragAction is set, drags leave the cursor and the selected minute
                     // unchanged.
-                    if (areaSeries == null || e == null || e.Position == null || this.StopDragAction) return;
+                    if (areaSeries == null || e == null || this.StopDragAction) return;
 
                     var xAxisValue = areaSeries.InverseTransform(e.Position).X;
                     if (xAxisValue > 9999) return;
@@ -340,7 +341,7 @@ namespace AlviVel.Mobile.UI.Views
             
             var lineSeries = new OxyPlot.Series.AreaSeries()
             {
-                Smooth = true,
+                InterpolationAlgorithm = OxyPlot.InterpolationAlgorithms.CanonicalSpline,
                 Color = color.ToOxyColor(),
                 Fill = color.ToOxyColor()
             };

@@ -52,7 +52,7 @@ namespace AlviVel.Mobile.UI.Views
             set { SetValue(ValueProperty, value); }
         }
 
-        public static readonly BindableProperty ErrorMessageProperty = BindablePropertyCreator.Create<EntryView, string>(
+        public static readonly BindableProperty ErrorMessageProperty = BindablePropertyCreator.Create<ExternalEntryView, string>(
             e => e.ErrorMessage, string.Empty, BindingMode.TwoWay, propertyChanged: OnErrorChanged);
 
         public string ErrorMessage

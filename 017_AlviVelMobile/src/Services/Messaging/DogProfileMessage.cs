@@ -7,15 +7,21 @@ namespace AlviVel.Mobile.Messaging
     /// </summary>
     public class DogProfileMessage : IMessage
     {
-        public DogProfileMessage(Dog dog, Status result, bool shouldSaveChanges = true)
+        public DogProfileMessage(Dog dog, Status result, bool addingAnotherDog = false, bool shouldSaveChanges = true)
         {
             Dog = dog;
             Result = result;
+            AddingAnotherDog = addingAnotherDog;
             ShouldSaveChanges = shouldSaveChanges;
         }
 
         public Dog Dog { get; set; }
         public Status Result { get; set; }
+
+        /// <summary>
+        /// True while the user is adding a further dog rather than onboarding the first one.
+        /// </summary>
+        public bool AddingAnotherDog { get; }
 
         /// <summary>
         /// False when the sender has already stored the dog, so receivers need not save it again.

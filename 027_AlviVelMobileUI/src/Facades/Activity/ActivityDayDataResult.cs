@@ -3,6 +3,7 @@ using AlviVel.Common.Time;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models;
 using System;
+using AlviVel.Mobile.Facades.Activity;
 
 namespace AlviVel.Mobile.UI.Facades.Activity
 {

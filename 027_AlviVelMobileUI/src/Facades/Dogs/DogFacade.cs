@@ -351,7 +351,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
                 }
                 catch (Exception ex)
                 {
-                    _logger.Log(LogLevel.Warning, this, ex);
+                    _logger.Log(LogLevel.Warn, this, ex);
                 }
 
                 if (changed)
@@ -415,7 +415,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
                 }
                 catch (Exception ex)
                 {
-                    _logger.Log(LogLevel.Warning, this,
+                    _logger.Log(LogLevel.Warn, this,
                         LogData.Create(ex,
                             "Error checking/updating Iana TimeZone for dog {validatedDog.Id}", tempDog));
                 }

@@ -19,6 +19,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
+using AlviVel.Mobile.UI.PageModels.Menu;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs
 {

@@ -21,6 +21,8 @@ using Xamarin.Essentials;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Header above the dog tabs. It opens the dog profile editor at most once at a time and
     /// handles back navigation for tabs that push detail pages.
@@ -133,7 +135,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs
                 // error here, or when the profile page disappears.
                 _canShowEditProfile = false;
                 var dog = await _dogFacade.GetDogByIdFromLocal(dogId.AsGuid);
-                var modelDog = DomainMappingHelper.DomainDogToModelDog(Mapper, dog);
+                var modelDog = DomainMappingHelper.DomainDogToModelDog(_mapper, dog);
 
                 // The edit is refused when the dog has no breed object and its breed id matches no
                 // known breed.

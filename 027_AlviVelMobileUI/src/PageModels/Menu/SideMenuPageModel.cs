@@ -172,12 +172,12 @@ namespace AlviVel.Mobile.UI.PageModels.Menu
 
         public async Task NeedAlviVel()
         {
-            await AlviVelLocations.NeedAAlviVelMonitor();
+            await _openUrlService.NeedAAlviVelMonitor();
         }
 
         public async Task Help()
         {
-            await AlviVelLocations.GeneralHelp();
+            await _openUrlService.GeneralHelp();
         }
 
         public Task ManageAccount() => _userProfileLauncher.OpenUserProfile();

@@ -9,6 +9,7 @@ using AlviVel.Mobile.UI.Services.Haptic;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Services.UI.Alerts;
 using StatusUpdater = AlviVel.Mobile.Monitor.Status.StatusUpdater;
+using AlviVel.Maybe;
 
 namespace AlviVel.Mobile.UI.PageModels.Monitor
 {
@@ -133,7 +134,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor
         {
             // Status is reset to Scanning before every attempt, so retries start from a clean
             // screen state.
-            UpdateStatus(Status.Scanning);
+            UpdateStatus(Status.Searching);
             var maybePairError = await pair();
             // Pairing may have left IsCancellable false, for example during Syncing or after an
             // Error status. It is restored here so the user can back out of any follow-up dialog
@@ -196,7 +197,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor
             ModalTitleState = StatusToTitle(monitorStatus);
             switch (monitorStatus)
             {
-                case Status.Scanning:
+                case Status.Searching:
                     ShowCommandText = true;
                     IsTransferringData = false;
                     break;
@@ -219,12 +220,12 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor
             }
 
             // The awaiting-click animation runs for every status except the server check.
-            AnimateAwaitingClickLottie = monitorStatus != Status.ServerCheck;
+            AnimateAwaitingClickLottie = monitorStatus != Status.Prefetching;
 
             // Cancel is blocked while data moves or is uploaded, while disconnecting, and after an
             // error. RunPair sets it back to true once the attempt returns.
-            IsCancellable = monitorStatus != Status.Syncing &&
-                            monitorStatus != Status.Disconnecting &&
+            IsCancellable = monitorStatus != Status.Fetching &&
+                            monitorStatus != Status.FinishingUp &&
                             monitorStatus != Status.Uploading &&
                             monitorStatus != Status.Error;
         }
@@ -235,12 +236,12 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor
             // changes.
             return monitorStatus switch
             {
-                Status.ServerCheck => GatekeeperResources.ServerCheckHeading,
-                Status.Scanning => MonitorResources.BluetoothStatusScanning,
+                Status.Prefetching => GatekeeperResources.ServerCheckHeading,
+                Status.Searching => MonitorResources.BluetoothStatusScanning,
                 Status.Connecting => MonitorResources.BluetoothStatusConnecting,
                 Status.Pairing => MonitorResources.BluetoothStatusPairing,
-                Status.Syncing => MonitorResources.BluetoothStatusSyncing,
-                Status.Disconnecting => MonitorResources.BluetoothStatusDisconnecting,
+                Status.Fetching => MonitorResources.BluetoothStatusSyncing,
+                Status.FinishingUp => MonitorResources.BluetoothStatusDisconnecting,
                 Status.Uploading => SynchronousFetchUploadResources.Uploading,
                 Status.Error => MonitorResources.BluetoothStatusError,
                 _ => throw new ArgumentOutOfRangeException($"Unhandled monitor status: {monitorStatus}")

@@ -62,7 +62,7 @@ namespace AlviVel.Mobile.UI.PageModels.Subscription
             // primary command and pops every modal.
             CancelCommand = new BaseCommand(async args => { await ClosePage(); });
 
-            NavigateToTermsAndConditionsCommand = new BaseCommand(args => AlviVelLifeHyperLinks.AlviVelLifeTerms(_cultureAccessor.GetCurrentCulture()));
+            NavigateToTermsAndConditionsCommand = new BaseCommand(args => _openUrlService.AlviVelLifeTerms(_cultureAccessor.GetCurrentCulture()));
 
             SubscriptionOptions = new List<SubscriptionChangeOption>();
 
@@ -71,7 +71,7 @@ namespace AlviVel.Mobile.UI.PageModels.Subscription
             NavigateToRestoreCommand = new BaseCommand(async args =>
             {
                 await _modalService.Pop(true);
-                await _modalService.Push<RestoreSubscriptionPageModel>(customiseModal: null, animate: true);
+                await _modalService.Push<RestoreSubscriptionPageModel>(animated: true);
             });
 
             ManageSubscriptionCommand = new BaseCommand(async commandArg =>

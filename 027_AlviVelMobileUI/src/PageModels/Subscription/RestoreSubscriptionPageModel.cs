@@ -72,7 +72,7 @@ namespace AlviVel.Mobile.UI.PageModels.Subscription
 
                 // An empty Maybe counts as a failed restore; only a returned purchase leads to
                 // Success.
-                FlowState = purchaseRestoredSuccessfully ? RestorePageState.Success : RestorePageState.Failure;
+                FlowState = purchaseRestoredSuccessfully ? RestorePageState.Success : RestorePageState.Failed;
                 BottomButton = purchaseRestoredSuccessfully ? RestoreButtonViewModel.AsOkButton(SuccessOKCommand) : RestoreButtonViewModel.AsOkButton(FailureOKCommand);
             }
             catch (Exception ex)

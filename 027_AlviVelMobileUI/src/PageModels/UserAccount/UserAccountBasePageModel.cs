@@ -16,9 +16,14 @@ using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.PageModels.UserAccount.NavigationPageModels;
 using AlviVel.Mobile.Utilities.Exceptions;
 using AlviVel.Xamvvm.Core;
+using AlviVel.Mobile.UI.Services.Validators;
+using UserValidator = AlviVel.Mobile.UI.Services.Validators.UserValidator;
+using AlviVel.Mobile.UI.PageModels.UserAccount.Auth;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Shared base for the account pages: holds the entry fields, validation errors and the full
     /// sign-in sequence, including resetting app state when sign-in fails.
@@ -127,10 +132,10 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount
             {
                 switch (passwordValidation.Error)
                 {
-                    case UserValidatorError.PasswordTooShort:
+                    case UserValidatorError.UserPasswordInvalidError:
                         PasswordError = ValidatorResources.UserPasswordInvalidError;
                         break;
-                    case UserValidatorError.PasswordMissing:
+                    case UserValidatorError.UserPasswordMissingError:
                         PasswordError = ValidatorResources.UserPasswordMissingError;
                         break;
                     default:
@@ -163,10 +168,10 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount
         {
             switch (validationResult.Error)
             {
-                case UserValidatorError.EmailInvalid:
+                case UserValidatorError.UserEmailInvalidError:
                     EmailError = ValidatorResources.UserEmailInvalidError;
                     break;
-                case UserValidatorError.EmailMissing:
+                case UserValidatorError.UserEmailMissingError:
                     EmailError = ValidatorResources.UserEmailMissingError;
                     break;
                 default:
@@ -356,6 +361,17 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount
         public bool CanExecuteSignIn()
         {
             return SignInButtonEnabled;
+        }
+
+        /// <summary>
+        /// Only the fallback text exists for identity errors, so every code shows it; the code and
+        /// description are logged with the address they were returned for.
+        /// </summary>
+        protected string GetLocalisedAuthError(AuthError err, string emailAddress)
+        {
+            L.Log(LogEntry.Warn(this, LogData.Create($"Identity returned auth error '{err?.Code}/{err?.Description}' for user: {emailAddress}")));
+
+            return AuthResources.IdentityErrorFallback;
         }
 
         public ICommand ForgotPasswordCommand { get => GetField<ICommand>(); set => SetField<ICommand>(value); }

@@ -46,7 +46,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount
 
             CancelCommand = new BaseCommand(t => Close());
             SendAccountClosureEmailCommand = new BaseCommand(ExecuteSendAccountClosureEmailCommand);
-            ViewAllTermsCommand = new BaseCommand(f => UiCommandExecutor.NewAccountLegal());
+            ViewAllTermsCommand = new BaseCommand(f => _openUrlService.NewAccountLegal());
 
             UserEmail = _applicationState.Email;
             SendEmailButtonText = UserProfileResources.UserProfileRequestDeletionButton;

@@ -1,4 +1,3 @@
-using AlviVel.Mobile.Models.Enums;
 using AlviVel.Mobile.UI.PageModels.Dogs;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;

@@ -1,7 +1,7 @@
 using AlviVel.Mobile.UI.PageModels.Dogs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.Pages.Dogs
 {

@@ -1,6 +1,6 @@
 using AlviVel.Mobile.UI.PageModels.Menu;
 using Xamarin.Forms;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.Pages.Menu
 {

@@ -140,7 +140,7 @@ namespace AlviVel.Mobile.UI.Pages.Menu
                 Content = menuItemsStackLayout
             };
 
-            contentGrid.AddChild(scrollView, col: 0, row: 0);
+            contentGrid.AddChild(scrollView, column: 0, row: 0);
 
             Content = contentGrid;
         }

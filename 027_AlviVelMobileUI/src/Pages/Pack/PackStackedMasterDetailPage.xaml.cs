@@ -1,12 +1,11 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using AlviVel.Mobile.UI.PageModels.Home;
 using AlviVel.Mobile.UI.PageModels.Pack;
 
 namespace AlviVel.Mobile.UI.Pages.Pack
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PackStackedMasterDetailPage : StackedMasterDetailPage, Xamvvm.IBasePage<PackStackedMasterDetailPageModel>
+    public partial class PackStackedMasterDetailPage : StackedMasterDetailPage, AlviVel.Xamvvm.Core.IBasePage<PackStackedMasterDetailPageModel>
     {
         public PackStackedMasterDetailPage()
         {

@@ -1,5 +1,3 @@
-using AlviVel.Common.Maybe;
-using AlviVel.Mobile.Functions;
 using AlviVel.Mobile.UI.PageModels;
 using AlviVel.Mobile.UI.PageModels.Pack;
 using AlviVel.Mobile.UI.Views.Library.Navigation;

@@ -1,5 +1,4 @@
 using System;
-using AlviVel.Common.Maybe;
 using AlviVel.Mobile.DependencyInjection;
 using AlviVel.Mobile.UI.PageModels;
 using AlviVel.Mobile.UI.Services.Pages;

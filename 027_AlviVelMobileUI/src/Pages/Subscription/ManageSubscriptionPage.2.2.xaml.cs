@@ -4,8 +4,13 @@ using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.Pages.Subscription
 {
-    public partial class ManageSubscriptionPage : global::AlviVel.Xamvvm.AlviVelBasePage<global::AlviVel.Mobile.UI.PageModels.Subscription.ManageSubscriptionPageModel>
+    public partial class ManageSubscriptionPage : AlviVelBasePage<global::AlviVel.Mobile.UI.PageModels.Subscription.ManageSubscriptionPageModel>
     {
+        private object CreateSubscriptionChangeOptionView()
+        {
+            return new SubscriptionOptionTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
+        }
+
         private sealed class SubscriptionOptionTemplate
         {
             internal object[] parentValues;

@@ -11,9 +11,10 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Pages.Subscription
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ManageSubscriptionPage : AlviVelBasePage<ManageSubscriptionPageModel>
     {
+        private ManageSubscriptionPage Self;
+
         /// <summary>
         /// Overlays share the content grid's single cell with the scroll view and are added after
         /// it, so they draw on top; keep that order.

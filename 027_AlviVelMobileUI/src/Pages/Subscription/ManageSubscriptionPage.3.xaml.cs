@@ -3,17 +3,13 @@ using Xamarin.Forms;
 using AlviVel.Mobile.UI.Controls.Modal;
 using AlviVel.Mobile.UI.Views.Shared;
 using AlviVel.Xamvvm.Core;
-using AlviVel.Mobile.UI.Utilities.HelperExtensions;
 using AlviVel.Xamvvm.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Pages.Subscription
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ManageSubscriptionPage : AlviVelBasePage<ManageSubscriptionPageModel>
     {
-        public ManageSubscriptionPage() => InitializeComponent();
-
         /// <summary>
         /// Each slot gets its own picker. Per-slot values (caption, current dog, busy flag, slot
         /// index) bind to the slot item, while the dog list, change command and placeholder bind
@@ -34,5 +30,7 @@ namespace AlviVel.Mobile.UI.Pages.Subscription
             picker.SetBinding(ItemPicker.PlaceholderProperty, new Binding("BindingContext.BlankItemPlaceholder", source: this));
             return picker;
         });
+
+        private object CreateSubscriptionSlotView() => CreateDogPickerTemplate().CreateContent();
     }
 }

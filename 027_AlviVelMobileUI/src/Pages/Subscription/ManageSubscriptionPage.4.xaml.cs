@@ -1,22 +1,14 @@
-using AlviVel.Mobile.Models.Constants;
 using AlviVel.Mobile.UI.Extensions;
 using AlviVel.Mobile.UI.PageModels.Subscription;
 using AlviVel.Mobile.Utilities.Constants;
-using AlviVel.Xamvvm;
+using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Pages.Subscription
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ManageSubscriptionPage : AlviVelBasePage<ManageSubscriptionPageModel>
 	{
-        #region constructors
-
-        public ManageSubscriptionPage()                
-        {}
-
-        #endregion
         #region protected
 
         protected override void OnAppearing()
@@ -26,6 +18,11 @@ namespace AlviVel.Mobile.UI.Pages.Subscription
             // Reload the page data every time the page is shown, so returning to it after a
             // purchase shows current options instead of stale ones.
             this.InvalidateData();
+        }
+
+        private void InvalidateData()
+        {
+            _ = this.GetPageModel<ManageSubscriptionPageModel>().Init();
         }
 
         #endregion

@@ -38,7 +38,7 @@ namespace AlviVel.Mobile.UI.Services.Device
             var platform = DeviceInfo.Platform.ToString() switch
             {
                 "Android" => ApplicationPlatform.Android,
-                "iOS" => ApplicationPlatform.Apple,
+                "iOS" => ApplicationPlatform.Ios,
                 _ => ApplicationPlatform.Unknown
             };
 

@@ -7,14 +7,12 @@ using AlviVel.Mobile.Utilities.Exceptions;
 using AlviVel.Mobile.UI.Services.UI.Alerts;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.Messaging;
-using AlviVel.Common.Domain.Enums;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Interfaces.Connections.API;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.Connections.API;
 using AlviVel.Mobile.DataAccess.Database;
 using AlviVel.Common.Logging;
-using AlviVel.Common.Logging.Extensions;
 
 namespace AlviVel.Mobile.UI.Services.DogManagement
 {

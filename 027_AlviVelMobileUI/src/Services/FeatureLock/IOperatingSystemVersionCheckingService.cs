@@ -8,6 +8,6 @@ namespace AlviVel.Mobile.UI.Services.FeatureLock
     /// </summary>
     public interface IOperatingSystemVersionCheckingService
     {
-        bool IsCompatible(params (DevicePlatform platform, Version version)[] minimumPlatformVersions);
+        bool IsCompatible(params (DevicePlatform platform, Version minimumVersion)[] minimumPlatformVersions);
     }
 }

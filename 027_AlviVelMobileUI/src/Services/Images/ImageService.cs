@@ -43,7 +43,7 @@ namespace AlviVel.Mobile.UI.Services.Images {
                         await _backgroundTasks.StartInBackground(
                             async () =>
                             {
-                                const ImageCategory imageCategory = ImageCategory.Profile;
+                                const ImageCategory imageCategory = ImageCategory.PartnerLogo;
                             
                                 var imagePath = await _imageRequester.Request(imageId, imageCategory);
                                 if (imagePath.HasValue)

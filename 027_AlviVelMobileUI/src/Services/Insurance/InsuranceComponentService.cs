@@ -13,6 +13,8 @@ using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.ViewModels.Insurance.Component;
 using AlviVel.Mobile.UI.ViewModels.Insurance.MainTab;
 using AlviVel.Mobile.UI.Views.Library.Pages;
+using Dog = AlviVel.Common.Domain.Dog;
+using Address = AlviVel.Mobile.Models.Address;
 
 namespace AlviVel.Mobile.UI.Services.Insurance
 {

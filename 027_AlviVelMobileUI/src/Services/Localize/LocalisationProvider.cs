@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using AlviVel.Mobile.Services.Resources;
 
 namespace AlviVel.Mobile.UI.Services.Localize
 {

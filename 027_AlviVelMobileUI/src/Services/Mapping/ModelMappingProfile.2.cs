@@ -4,24 +4,17 @@ using AutoMapper;
 using AlviVel.Common.Basic;
 using AlviVel.Common.Interfaces.Timestamp;
 using AlviVel.Common.Legacy.Enums;
-using AlviVel.Common.Legacy.Extensions;
-using AlviVel.Common.LogicExtensions;
 using AlviVel.Common.Shared.DataTransfer;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.Support;
 using AlviVel.Common.Support.Life;
-using AlviVel.Common.Support.Monitor;
 using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Support.Ranges;
 using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
-using AlviVel.Mobile.Client.Feature.Monitor.Mappings;
-using AlviVel.Mobile.Interfaces.Services;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Models.Base;
-using AlviVel.Mobile.Sdk.CrossCutting;
 using AlviVel.Mobile.Utilities.Utilities;
-using AlviVel.Sdk.Mapping;
 using AlviVel.Common.Mapping.Domain;
 using AlviVel.Maybe;
 using DogBreedBasic = AlviVel.Common.Basic.DogBreedBasic;
@@ -31,9 +24,11 @@ using EntityAddress = AlviVel.Common.Domain.Address;
 using Gender = AlviVel.Common.Enums.Gender;
 using LegacyAddress = AlviVel.Mobile.Models.Address;
 using WeightUnit = AlviVel.Common.UnitOfMeasure.WeightUnit;
+using MembershipType = AlviVel.Common.Support.Life.MembershipType;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     public static partial class ModelMappingProfile
     {
         public static void LegacyModelsToCommon(IMapperConfigurationExpression configuration)

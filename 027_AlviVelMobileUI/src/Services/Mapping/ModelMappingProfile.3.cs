@@ -6,11 +6,11 @@ using AlviVel.Common.Time;
 using AlviVel.Mobile.Models;
 using Dog = AlviVel.Mobile.Models.Dog;
 using DogBreed = AlviVel.Mobile.Models.DogBreed;
-using Monitor = AlviVel.Mobile.Models.Monitor;
 using User = AlviVel.Mobile.Models.User;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     public static partial class ModelMappingProfile
     {
         /// <summary>

@@ -12,6 +12,7 @@ using AlviVel.Mobile.Models;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
     public static partial class ModelMappingProfile
     {
         /// <summary>

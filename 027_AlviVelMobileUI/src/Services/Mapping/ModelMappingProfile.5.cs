@@ -17,9 +17,14 @@ using AlviVel.Common.Time;
 using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Models;
+using Dog = AlviVel.Mobile.Models.Dog;
+using User = AlviVel.Mobile.Models.User;
+using Address = AlviVel.Common.Domain.Address;
+using ActivityBlock = AlviVel.Common.Support.ActivityBlock;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {
+    using Monitor = AlviVel.Mobile.Models.Monitor;
 	public static partial class ModelMappingProfile
 	{
 		/// <summary>

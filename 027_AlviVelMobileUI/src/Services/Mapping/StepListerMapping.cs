@@ -7,7 +7,7 @@ using AlviVel.Common.Legacy.DTO;
 
 namespace AlviVel.Mobile.UI.Services.Mapping
 {
-    public class StepListerMapping : Profile
+    public class StepListerMapping : AutoMapper.Profile
     {
         public StepListerMapping()
         {

@@ -10,10 +10,10 @@ namespace AlviVel.Mobile.UI.Services.Pack
         /// <summary>
         /// Results are kept per filter range, with Today as the default range.
         /// </summary>
-        Task<Result<LeaderboardResponseDto>> Get(PackFilterRange packFilterRange = PackFilterRange.Today);
+        Task<Result<LeaderboardResponseDto>> Get(PackFilterRange packFilterRange = PackFilterRange.Default);
         /// <summary>
         /// Takes the same range as Get; a value for one range says nothing about another.
         /// </summary>
-        Task<bool> HasValue(PackFilterRange packFilterRange = PackFilterRange.Today);
+        Task<bool> HasValue(PackFilterRange packFilterRange = PackFilterRange.Default);
     }
 }

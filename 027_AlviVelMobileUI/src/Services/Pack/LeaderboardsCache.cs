@@ -34,7 +34,7 @@ namespace AlviVel.Mobile.UI.Services.Pack {
         /// <summary>
         /// Defaults to ThisWeek when no range is given.
         /// </summary>
-        public async Task<bool> HasValue(PackFilterRange packFilterRange = PackFilterRange.ThisWeek) {
+        public async Task<bool> HasValue(PackFilterRange packFilterRange = PackFilterRange.Week) {
             return await _timedParameterizedCache.HasValue(packFilterRange);
         }
 

@@ -34,7 +34,7 @@ namespace AlviVel.Mobile.UI.Services.Pages
         /// The page for T is resolved by its model type, and action runs on that model before the
         /// page is shown.
         /// </summary>
-        Task Push<T>(Action<T> action = null, bool animated = true) where T : class, IBasePageModel;
+        Task Push<T>(Action<T> action = null, bool animated = true, bool forceAddToCache = false) where T : class, IBasePageModel;
 
         /// <summary>
         /// Pushes the page for an existing model instance instead of creating a new one.

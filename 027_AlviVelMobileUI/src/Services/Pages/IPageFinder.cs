@@ -12,6 +12,12 @@ namespace AlviVel.Mobile.UI.Services.Pages
         /// </summary>
         IBasePage<T> GetPageAsNewInstance<T>() where T : class, IBasePageModel;
         IBasePage<T> GetPageAsNewInstance<T>(T model) where T : class, IBasePageModel;
+
+        /// <summary>
+        /// A new page for T that replaces any cached page of that type in the cache.
+        /// </summary>
+        IBasePage<T> GetPageAsNewCachedInstance<T>() where T : class, IBasePageModel;
+
         /// <summary>
         /// Gets the model bound to the given page.
         /// </summary>

@@ -127,20 +127,20 @@ namespace AlviVel.Mobile.UI.Services.Pages
         /// of a blocked type is dropped rather than queued. The queued closure re-enters Push, so
         /// both checks run again when it is replayed.
         /// </summary>
-        public async Task Push<T>(Action<T> action = null, bool animated = true)
+        public async Task Push<T>(Action<T> action = null, bool animated = true, bool forceAddToCache = false)
             where T : class, IBasePageModel
         {
             if (!TypeOfPageCanBePushed(typeOfNewPage: typeof(T)))
                 return;
 
             bool blocked = QueueIfBlockedByNonDisruptable(
-                deferredPush: async () => await Push(action, animated)
+                deferredPush: async () => await Push(action, animated, forceAddToCache)
             );
 
             if (blocked)
                 return;
 
-            await PushInner(action, animated);
+            await PushInner(action, animated, forceAddToCache);
         }
 
         /// <summary>
@@ -153,14 +153,14 @@ namespace AlviVel.Mobile.UI.Services.Pages
             await PushInner(action, animated);
         }
 
-        private async Task PushInner<T>(Action<T> action = null, bool animated = true)
+        private async Task PushInner<T>(Action<T> action = null, bool animated = true, bool forceAddToCache = false)
             where T : class, IBasePageModel
         {
             await _modalPushingBypassLock.ActIfNotBusy(async () =>
             {
                 await _mainThreadInvoker.InvokeOnMainThreadAsync(async () =>
                 {
-                    var instanceOfPage = _pageFinder.GetPageAsNewInstance<T>();
+                    var instanceOfPage = forceAddToCache ? _pageFinder.GetPageAsNewCachedInstance<T>() : _pageFinder.GetPageAsNewInstance<T>();
 
                     Page page = instanceOfPage as Page;
 

@@ -31,6 +31,12 @@ namespace AlviVel.Mobile.UI.Services.Pages {
             return ((IBaseFactoryCaching) _factory).GetPageAsNewInstance(model);
         }
 
+        public IBasePage<T> GetPageAsNewCachedInstance<T>() where T : class, IBasePageModel {
+            var caching = (IBaseFactoryCaching)_factory;
+            caching.RemovePageTypeFromCache<T>();
+            return caching.GetPageFromCache<T>();
+        }
+
         public IBasePage<T> GetPageByModel<T>(T pageModel) where T : class, IBasePageModel {
             return _factory.GetPageByModel(pageModel);
         }

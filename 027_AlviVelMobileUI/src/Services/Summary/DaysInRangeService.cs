@@ -9,6 +9,8 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Services.Activity;
 using AlviVel.Mobile.UI.Services.Filters;
 using AlviVel.Mobile.UI.Services.Summary.Interfaces;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+using Dog = AlviVel.Common.Domain.Dog;
 
 namespace AlviVel.Mobile.UI.Services.Summary
 {

@@ -28,6 +28,8 @@ namespace AlviVel.Mobile.UI.Services.UI
         }
 
 
+        public Color BackgroundColor { get; set; }
+
         public bool HasNetworkActivity { get; set; }
 
         public bool HasTabbedBar { get; set; }

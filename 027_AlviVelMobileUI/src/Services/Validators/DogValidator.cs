@@ -95,12 +95,12 @@ namespace AlviVel.Mobile.UI.Services.Validators
                 result = new ValidationResult {IsValid = false, Message = ValidatorResources.DogWeightErrorEmpty};
                 TotalErrors++;
             }
-            else if (weight < 1 && weightUnit == WeightUnit.Kilograms || weight < 2.2 && weightUnit == WeightUnit.Pounds)
+            else if (weight < 1 && weightUnit == WeightUnit.Kilogram || weight < 2.2 && weightUnit == WeightUnit.Pound)
             {
                 result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogWeightErrorLight };
                 TotalErrors++;
             }
-            else if (weight > 150 && weightUnit == WeightUnit.Kilograms || weight > 330 && weightUnit == WeightUnit.Pounds)
+            else if (weight > 150 && weightUnit == WeightUnit.Kilogram || weight > 330 && weightUnit == WeightUnit.Pound)
             {
                 result = new ValidationResult { IsValid = false, Message = ValidatorResources.DogWeightErrorHeavy };
                 TotalErrors++;

@@ -86,6 +86,12 @@ namespace AlviVel.Mobile.UI.Services.Validators
             return valid;
         }
 
+        public bool ValidEmailMatch(string email) =>
+            AlviVel.Common.Shared.Validation.UserValidator.IsValidEmailMatch(email);
+
+        public bool ValidPhoneNumberMatch(string phoneNumber) =>
+            AlviVel.Common.Shared.Validation.UserValidator.IsValidMobileNumberMatch(phoneNumber);
+
         public bool ValidPasswordMatch(string password)
         {
             // Regex.IsMatch throws on null. ValidatePassword checks for null first, but direct

@@ -28,6 +28,8 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using System.Diagnostics;
 using AlviVel.Common.Shared.Monad;
+using AlviVel.Mobile.ViewModels;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.ViewModels.Activity
 {
@@ -197,7 +199,8 @@ namespace AlviVel.Mobile.UI.ViewModels.Activity
                 {
                     CachedCumulativeActivityBlocks = ActivityBlockIncludingCumulativeDayValues.CreateCacheOfActivityBlocks(
                         activityBlocks.ToList(),
-                        timeZone);
+                        timeZone,
+                        new Common.Legacy.Algorithms.CaloriesCalculator(day.Date, _mapper.MapTo<Common.Legacy.DTO.Dog>(dog), day.WeightKg));
                 }
             }
         }
@@ -230,13 +233,13 @@ namespace AlviVel.Mobile.UI.ViewModels.Activity
             {
                 var distanceForDay = await _distanceService.GetDistance(dog, source);
                 var modelDog = DomainMappingHelper.DomainDogToModelDog(_mapper, dog);
-                var distanceViewModel = await DistanceViewModel.FromDeviceCultureAndDog(
-                    _distanceUnitService,
-                    modelDog,
-                    distanceForDay,
-                    SourceHasDistanceData(source),
-                    _dogMonitorService,
-                    _logger);
+                var unit = _distanceUnitService.GetDistanceUnit();
+                var distanceViewModel = new DistanceViewModel(
+                    unit == DistanceUnit.Mile ? Common.Legacy.Enums.DistanceUnit.Mile : Common.Legacy.Enums.DistanceUnit.Kilometre,
+                    distanceForDay.In(DistanceUnit.Kilometre),
+                    modelDog.Monitor?.ModelVersion ?? MonitorModelVersion.Unknown,
+                    // The view model only asks whether any step block exists.
+                    SourceHasDistanceData(source) ? new Common.Legacy.Domain.StepBlock[1] : null);
 
                 distanceViewModel.HasLoadedAllData = hasLoadedAllData;
                 distanceViewModelMaybe = distanceViewModel.ToMaybe();

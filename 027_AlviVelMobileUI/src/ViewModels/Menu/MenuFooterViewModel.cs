@@ -4,7 +4,6 @@ using AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
-using static AlviVel.Mobile.UI.Services.Pages.ModalServiceNavigationAnimation;
 
 namespace AlviVel.Mobile.UI.ViewModels.Menu
 {

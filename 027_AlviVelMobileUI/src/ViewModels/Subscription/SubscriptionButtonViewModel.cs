@@ -23,6 +23,8 @@ namespace AlviVel.Mobile.UI.ViewModels.Subscription
         
         public string Text { get; set; }
 
+        public Color BackgroundColour { get; set; }
+
         /// <summary>
         /// Chooses the button from the device's purchase state. An active purchase gets "upgrade"
         /// text and opens manage subscription; otherwise it gets "learn more" and opens join now.
@@ -35,8 +37,8 @@ namespace AlviVel.Mobile.UI.ViewModels.Subscription
             var deviceHasActivePurchase = await subscriptionPurchaser.DeviceHasActivePurchase();
 
             var tapCommandForSubscriptionButton = deviceHasActivePurchase 
-                ? new BaseCommand(async _ => await modalService.Push<ManageSubscriptionPageModel>(async manageSubscriptionPageModel => await manageSubscriptionPageModel.Init(), isModal: true)) 
-                : new BaseCommand(async _ => await modalService.Push<JoinNowPageModel>(async joinNowPageModel => await joinNowPageModel.Init(), isModal: true));
+                ? new BaseCommand(async _ => await modalService.Push<ManageSubscriptionPageModel>(async manageSubscriptionPageModel => await manageSubscriptionPageModel.Init())) 
+                : new BaseCommand(async _ => await modalService.Push<JoinNowPageModel>(async joinNowPageModel => await joinNowPageModel.Init()));
             
             var textForSubscriptionButton = deviceHasActivePurchase ? AlviVelLifeResources.UpgradeMySubscription : AlviVelLifeResources.LearnMore;
 

@@ -1,7 +1,6 @@
 using AlviVel.Maybe;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models.Purchasing;
-using AlviVel.Mobile.Purchasing.Models;
 using AlviVel.Xamvvm.Core;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using AlviVel.Common.Support.Life;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Models.Purchasing;
-using AlviVel.Mobile.Purchasing.Models;
 using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.ViewModels.Subscription

@@ -1,5 +1,4 @@
 using AlviVel.Common.Support.Life;
-using AlviVel.Mobile.Purchasing.Models;
 using AlviVel.Mobile.UI.PageModels;
 using AlviVel.Mobile.UI.Resources;
 

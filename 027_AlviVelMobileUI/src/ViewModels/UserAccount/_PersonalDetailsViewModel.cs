@@ -29,6 +29,8 @@ using AlviVel.Mobile.Utilities.Exceptions;
 using Xamarin.Forms;
 using AlviVel.Xamvvm.Core;
 using Address = AlviVel.Common.Legacy.DTO.Address;
+using User = AlviVel.Mobile.Models.User;
+using UserValidator = AlviVel.Mobile.UI.Services.Validators.UserValidator;
 
 #endregion
 
@@ -427,11 +429,11 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
                     await StoreUserAndRedirect(_savedUser);
                 }
             }
-            catch (AlviVelException ppex)
+            catch (Mobile.Utilities.Exceptions.AlviVelException ppex)
             {
                 // Nasty hack to allow saving twice for the same user, without breaking the User Account screen.
                 // The backend throws an error if you try to acceptTermsAndConditions twice.
-                if (ppex.Code == AlviVelException.ExternalCode.UserTermsAndConditionsAgreementConflict)
+                if (ppex.Code == Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.UserTermsAndConditionsAgreementConflict)
                 {
                     L.Log(LogEntry.Warn(this, LogData.Create(ppex,
                         $"User already exists when creating account for {user.Id} {user.Email} {user.FirstName} {user.LastName}")));
@@ -447,7 +449,7 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
             {
                 // The error modal is shown only for unexpected exceptions. A AlviVelException
                 // with any other code is swallowed with no message and no log.
-                await ReportAndShowErrorPage(unexpected, AlviVelException.ExternalCode.UserSaveError);
+                await ReportAndShowErrorPage(unexpected, Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.UserSaveError);
 
                 // The user is fetched again by id whenever the account already existed. This also
                 // happens after a successful update, so the user is stored a second time.
@@ -479,7 +481,7 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
             }
             finally
             {
-                await ReportAndShowErrorPage(unexpected, AlviVelException.ExternalCode.UserRetrievalError);
+                await ReportAndShowErrorPage(unexpected, Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.UserRetrievalError);
             }
 
             IsBusy = false;
@@ -512,7 +514,7 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
             }
         }
 
-        private async Task ReportAndShowErrorPage(Exception unexpected, AlviVelException.ExternalCode extCode)
+        private async Task ReportAndShowErrorPage(Exception unexpected, Mobile.Utilities.Exceptions.AlviVelException.ExternalCode extCode)
         {
             if (unexpected != null)
             {

@@ -9,12 +9,12 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.PageModels.Dogs.Badges;
 using AlviVel.Mobile.UI.Services.Helpers;
+using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static AlviVel.Mobile.Models.TabTracking.TabTrackingService;
 
 namespace AlviVel.Mobile.UI.Views.Badges
 {

@@ -1,5 +1,6 @@
 using AlviVel.Common.Enums;
 using AlviVel.Mobile.UI.Controls;
+using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using AlviVel.Mobile.UI.Services.Helpers;
+using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Common.Enums;
 using Xamarin.Forms;
@@ -67,9 +68,9 @@ namespace AlviVel.Mobile.UI.Views.DogWeightHistory
                 returnValue = withFeedbackViewModel.OccurrenceWithIdealFeedback.Value.Feedback
                     .DifferenceFromIdeal switch
                     {
-                        (IdealFeedbackDifferenceFromIdeal.UnderIdeal) => IdealWeightVisualStates.Underweight,
-                        (IdealFeedbackDifferenceFromIdeal.OnIdeal) => IdealWeightVisualStates.WithinOneWeekOfChange,
-                        (IdealFeedbackDifferenceFromIdeal.OverIdeal) => IdealWeightVisualStates.Overweight,
+                        (IdealFeedbackDifferenceFromIdeal.Underweight) => IdealWeightVisualStates.Underweight,
+                        (IdealFeedbackDifferenceFromIdeal.WithinOneWeekOfChange) => IdealWeightVisualStates.WithinOneWeekOfChange,
+                        (IdealFeedbackDifferenceFromIdeal.Overweight) => IdealWeightVisualStates.Overweight,
                         (_) => IdealWeightVisualStates.NotSet
                     };
             }

@@ -22,11 +22,11 @@ namespace AlviVel.Mobile.UI.Views.Library
         private static ILocalisedDateTimeProvider _dateProvider;
 
         public static BindableProperty DateNowProperty = BindablePropertyCreator.Create<DatePicker, Date>(self => self.DateNow,
-            defaultValue: default, BindingMode.OneWay, onPropertyChanged: OnDateNowChanged);
+            defaultValue: default, BindingMode.OneWay, propertyChanged: OnDateNowChanged);
 
         public static BindableProperty DateProperty = BindablePropertyCreator.Create<DatePicker, Date>(self => self.Date);
 
-        public static readonly BindableProperty DateIndexProperty = BindablePropertyCreator.Create<DatePicker, int>(p => p.DateIndex, defaultValue: -1, onPropertyChanged: OnDateIndexChanged);
+        public static readonly BindableProperty DateIndexProperty = BindablePropertyCreator.Create<DatePicker, int>(p => p.DateIndex, defaultValue: -1, propertyChanged: OnDateIndexChanged);
 
         public static readonly BindableProperty ValueTextColorProperty = BindablePropertyCreator.Create<DatePicker, Color>(p => p.ValueTextColor, Brand.PrimaryText, BindingMode.OneWay);
 

@@ -1,11 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
-using AlviVel.Common.Interfaces.Dto;
-using AlviVel.Common.Utils.GenericTypesUtilities;
 using AlviVel.Maybe;
-using AlviVel.Mobile.Enums;
-using AlviVel.Mobile.Interfaces.DataAccess;
-using AlviVel.Mobile.Interfaces.DataAccess.Monitor.Modifiable;
 
 namespace AlviVel.Mobile.UI.Views.Shared
 {

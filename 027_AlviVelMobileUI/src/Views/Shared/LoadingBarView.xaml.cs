@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Views.Shared
 {
-    [XamlFilePath("Views/Shared/LoadingBarView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoadingBarView : ContentView
     {

@@ -47,6 +47,9 @@ using AlviVel.Sdk;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
 using Xamarin.Forms;
+using Dog = AlviVel.Common.Domain.Dog;
+using User = AlviVel.Mobile.Models.User;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
 {
@@ -574,7 +577,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             // The password check is pushed only while this page is shown and none is pushed
             // already.
             if (!HasPasswordCheckPageBeenPushed() && _canShowPasswordCheckPage)
-                await _modalService.Push<PasswordCheckNavigationPageModel>(canCloseOnNavigation: true);
+                await _modalService.Push<PasswordCheckNavigationPageModel>();
         }
         
         public override void Show()

@@ -45,6 +45,8 @@ using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Mobile.Caching;
 using AlviVel.Mobile.DependencyInjection;
 using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+using ActivityBlockIncludingCumulativeDayValues = AlviVel.Mobile.ViewModels.ActivityBlockIncludingCumulativeDayValues;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
 {
@@ -115,14 +117,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
 
             _combinedActivityForDay = new CombinedActivityDay();
             _activityBlocks = new List<ActivityBlock>();
-            ActivityDayViewSource = new DayPageActivityDayViewSource(naturalLanguageService, _dateTimeProvider, _platformTimeZone, _timeZoneProvider, L, _distanceUnitService, _distanceService, _dogMonitorService, _devicePlatformService, naturalLanguageService);
+            ActivityDayViewSource = new DayPageActivityDayViewSource(_mapper, _dateTimeProvider, _platformTimeZone, _timeZoneProvider, L, _distanceUnitService, _distanceService, _dogMonitorService, _devicePlatformService, naturalLanguageService);
             _dog = Maybe<Dog>.Nothing;
 
             _currentDogService.Register(this, CurrentDogChanged);
 
             _messenger.Subscribe<OxyPlotMessage>(this, HandleOxyPlotStatusMessage);
             _messenger.Subscribe<DogGoalMessage>(this, HandleDogGoalChanged);
-            _messenger.Subscribe<Navigation.PopDogActivityDayPageMessage>(this, HandlePopDogActivityDayPageMessage);
+            _messenger.Subscribe<Messaging.Navigation.PopDogActivityDayPageMessage>(this, HandlePopDogActivityDayPageMessage);
             _messenger.Subscribe<ActivityMessage>(this, HandleActivityMessage);
             _messenger.Subscribe<BluetoothMonitorResultMessage>(this, HandleBluetoothMonitorResultMessage);
 
@@ -420,7 +422,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             }
         }
 
-        private async void HandlePopDogActivityDayPageMessage(object sender, Navigation.PopDogActivityDayPageMessage message)
+        private async void HandlePopDogActivityDayPageMessage(object sender, Messaging.Navigation.PopDogActivityDayPageMessage message)
         {
             await this.PopPageAsync(animated: true);
         }

@@ -14,7 +14,6 @@ using Xamarin.Forms;
 using AlviVel.Maybe;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Xamvvm.Core;
-using AlviVel.Mobile.ViewModels;
 using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges

@@ -29,7 +29,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using AlviVel.Mobile.ViewModels;
 using Dog = AlviVel.Common.Domain.Dog;
 using Device = Xamarin.Forms.Device;
 

@@ -26,7 +26,6 @@ using AlviVel.Sdk.Parts;
 using Xamarin.Forms;
 using AlviVel.Sdk;
 using AlviVel.Common.Shared.Monad;
-using AlviVel.Mobile.ViewModels;
 using Dog = AlviVel.Common.Domain.Dog;
 using Device = Xamarin.Forms.Device;
 

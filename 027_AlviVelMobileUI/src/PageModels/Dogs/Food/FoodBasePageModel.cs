@@ -73,7 +73,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             await Pop();
             // The profile launcher takes the app model Dog, so the domain Dog is mapped through
             // AutoMapper first.
-            Models.Dog modelDog = DomainMappingHelper.DomainDogToModelDog(Mapper, Dog);
+            Models.Dog modelDog = DomainMappingHelper.DomainDogToModelDog(_mapper, Dog);
             await _dogProfileLauncher.OpenDogProfileOf(modelDog);
         }
 
@@ -84,7 +84,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
 
         private async Task GetAAlviVel()
         {
-            await WebLinks.FoodNeedAAlviVelMonitor();
+            await _openUrlService.FoodNeedAAlviVelMonitor();
         }
 
         public Dog Dog

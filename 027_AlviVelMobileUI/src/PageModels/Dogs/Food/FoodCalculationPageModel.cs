@@ -25,7 +25,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             IDogProfileLauncher dogProfileLauncher) : base(modalService, messenger, baseFactory, fetchModalPusher, dogProfileLauncher)
         {
             _ageFormatter = ageFormatter;
-            NavigateToTreatsCommand = new BaseCommand(obj => WebLinks.Treats());
+            NavigateToTreatsCommand = new BaseCommand(obj => _openUrlService.Treats());
         }
 
         /// <summary>

@@ -12,6 +12,9 @@ using System.Text;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
 {
+    using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
+    using Weight = AlviVel.Common.UnitOfMeasure.Weight;
+
     public class FoodCalculationViewOptions
     {
         public FoodCalculationViewOptions(IAgeFormatter ageFormatter, FoodQuantityRecommendation calculation)
@@ -33,7 +36,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             }
             else
             {
-                IdealWeightButtonText = calculation.Info.IdealWeightStatus == IdealWeightStatus.NotDeclared ? FoodResources.FoodRecipeInfoPageSetIdealButton : FoodResources.FoodRecipeInfoPageChangeIdealButton;
+                IdealWeightButtonText = calculation.Info.IdealWeightStatus == IdealWeightStatus.IdealWeightNotSet ? FoodResources.FoodRecipeInfoPageSetIdealButton : FoodResources.FoodRecipeInfoPageChangeIdealButton;
             }
 
             // Set to false first, so it stays false for every status except the three above-ideal
@@ -42,22 +45,22 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             // A status not listed here leaves DailyNeedBlock1 null.
             switch (calculation.Info.IdealWeightStatus)
             {                
-                case IdealWeightStatus.Puppy:
+                case IdealWeightStatus.TooYoung:
                     DailyNeedBlock1 = FoodResources.CalculationPageNeedBlock1IsPuppy;                    
                     break;
-                case IdealWeightStatus.NotDeclared:                
+                case IdealWeightStatus.IdealWeightNotSet:                
                     DailyNeedBlock1 = FoodResources.CalculationPageNeedBlock1IdealWeightNotSet;                                        
                     break;
-                case IdealWeightStatus.BeyondOverweight:
+                case IdealWeightStatus.Obese:
                 case IdealWeightStatus.Overweight:
-                case IdealWeightStatus.SlightlyOver:
+                case IdealWeightStatus.OverIdeal:
                     DailyNeedBlock1 = FoodResources.CalculationPageNeedBlock1AboveIdealWeight;
                     DogAboveIdealWeight = true;                    
                     break;                
-                case IdealWeightStatus.CloseToIdeal:
+                case IdealWeightStatus.Ideal:
                     DailyNeedBlock1 = FoodResources.CalculationPageNeedBlock1CloseToIdealWeight;                    
                     break;                
-                case IdealWeightStatus.SlightlyUnder:
+                case IdealWeightStatus.UnderIdeal:
                 case IdealWeightStatus.Underweight:                
                     DailyNeedBlock1 = FoodResources.CalculationPageNeedBlock1BelowIdealWeight;                    
                     break;                

@@ -103,11 +103,11 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             // source, or a missing recommendation, makes the tap do nothing.
             await FoodQuantityRecommendationMaybe.Do(async quantityRecommendation =>
             {
-                if (quantityRecommendation.Info.TargetWeightSource == TargetWeightSource.DogMonitor)
+                if (quantityRecommendation.Info.TargetWeightSource == TargetWeightSource.CurrentWeight)
                 {
                     await NavigateToCurrentWeight();
                 }
-                else if (quantityRecommendation.Info.TargetWeightSource == TargetWeightSource.Breed)
+                else if (quantityRecommendation.Info.TargetWeightSource == TargetWeightSource.IdealWeight)
                 {
                     await NavigateToIdealWeight();
                 }
@@ -247,7 +247,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
                 }
 
                 CurrentLoadingState = succeeded
-                    ? LoadingState.Loaded
+                    ? LoadingState.Complete
                     : LoadingState.Failed;
             });
         }
@@ -300,7 +300,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
                     // The fetch suggestion needs both of these: activity data marked
                     // NotSufficient, and a monitor of type Other. A AlviVelGps monitor or no
                     // monitor never shows it.
-                    ShowFetchSuggestion = quantityRecommendation.Info.ActivityDataSufficiency == ActivityDataSufficiency.NotSufficient && foodResponse.MonitorType.SelectOrElse(type => type == MonitorType.Other, () => false);
+                    ShowFetchSuggestion = quantityRecommendation.Info.ActivityDataSufficiency == ActivityDataSufficiency.Insufficient && foodResponse.MonitorType.SelectOrElse(type => type == MonitorType.Other, () => false);
                     SetWeightPanelSelectionVisibility(info.IdealWeightStatus);
                 });
             }
@@ -323,20 +323,19 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
         {
             switch (idealWeightStatus)
             {
-                case IdealWeightStatus.BelowHealthyStart:
-                case IdealWeightStatus.StartOfHealthyScale:
+                case IdealWeightStatus.Underweight:
+                case IdealWeightStatus.UnderIdeal:
                     WeightDirection = WeightDirection.Increase;
                     break;
-                case IdealWeightStatus.MidHealthyScale:
-                case IdealWeightStatus.EndOfHealthyScale:
+                case IdealWeightStatus.Ideal:
                     WeightDirection = WeightDirection.Maintain;
                     break;
-                case IdealWeightStatus.MoreThanFull:
-                case IdealWeightStatus.FullHealthyScale:
-                case IdealWeightStatus.MoreThanFullHealthyScale:
+                case IdealWeightStatus.OverIdeal:
+                case IdealWeightStatus.Overweight:
+                case IdealWeightStatus.Obese:
                     WeightDirection = WeightDirection.Decrease;
                     break;
-                case IdealWeightStatus.Puppy:
+                case IdealWeightStatus.TooYoung:
                     WeightDirection = WeightDirection.GrowFrom;
                     break;
             }

@@ -44,14 +44,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
         {
             // new Uri throws UriFormatException on a null or relative link, so PurchaseLink must
             // be an absolute URI.
-            await UriLauncher.OpenOnDevice(new Uri(RecipeRecommendation.FoodRecipe.PurchaseLink));
+            await _openUrlService.OpenOnDevice(new Uri(RecipeRecommendation.FoodRecipe.PurchaseLink));
         }
 
         private async Task BuyOther()
         {
             // This link comes from the recipe's food range rather than the recipe, so it leads to
             // the range as a whole.
-            await UriLauncher.OpenOnDevice(new Uri(RecipeRecommendation.FoodRecipe.FoodRange.PurchaseLink));
+            await _openUrlService.OpenOnDevice(new Uri(RecipeRecommendation.FoodRecipe.FoodRange.PurchaseLink));
         }
 
         public void Init(FoodRecipeRecommendation foodRecommendation, Dog dog)

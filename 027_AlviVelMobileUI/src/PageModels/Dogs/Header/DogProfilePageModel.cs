@@ -133,7 +133,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
                 var maybeDomainDog = await _sdk.Domain.Get<Common.Domain.Dog>(dogId.AsGuid);
                 await maybeDomainDog.Do(async domainDog =>
                 {
-                    Dog = DomainMappingHelper.DomainDogToModelDog(Mapper, domainDog);
+                    Dog = DomainMappingHelper.DomainDogToModelDog(_mapper, domainDog);
                     await UpdateProfilePhoto(Dog);
                 });
                 await Refresh();
@@ -251,11 +251,11 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
 
         private async Task SelectPhoto()
         {
-            await _profileComponentService.Edit<PhotoComponentViewModel>(Dog, this.ToMaybe());
+            await _profileComponentService.Edit<PhotoComponentViewModel>(Dog, this.ToMaybe(), Maybe<IProfilePanelViewModel>.Nothing);
         }
         private async Task EditDogName()
         {
-            await _profileComponentService.Edit<NameComponentViewModel>(Dog, this.ToMaybe());
+            await _profileComponentService.Edit<NameComponentViewModel>(Dog, this.ToMaybe(), Maybe<IProfilePanelViewModel>.Nothing);
         }
 
         public void SetWaitingForRefresh()

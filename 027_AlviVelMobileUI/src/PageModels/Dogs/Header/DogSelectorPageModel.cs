@@ -27,6 +27,7 @@ using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Mobile.Utilities.Utilities;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
 {

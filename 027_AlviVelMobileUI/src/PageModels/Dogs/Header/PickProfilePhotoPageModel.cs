@@ -20,6 +20,8 @@ using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Page model for choosing or taking a dog's profile photo. With upload on, the photo goes to
     /// the API and is cached locally; with upload off it only sets the dog's photo in memory and

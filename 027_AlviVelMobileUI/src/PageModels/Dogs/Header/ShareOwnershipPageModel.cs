@@ -15,9 +15,12 @@ using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 using AlviVel.Mobile.Utilities.Exceptions;
 using AlviVel.Xamvvm.Core;
+using UserValidator = AlviVel.Mobile.UI.Services.Validators.UserValidator;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Page model for sharing a dog with another owner by e-mail. It shows an offline state when
     /// there is no connection.
@@ -49,7 +52,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
             CancelCommand = new BaseCommand(t => Close());
             RetryCommand = new BaseCommand(ExecuteRetryCommand);
             ShareDogCommand = new BaseCommand(t => ShareDog());
-            ViewPrivacyPolicyCommand = new BaseCommand(f => WebLinks.NewAccountPrivacyPolicy());
+            ViewPrivacyPolicyCommand = new BaseCommand(f => _openUrlService.NewAccountPrivacyPolicy());
         }
 
         public override void OnAppearing()

@@ -40,7 +40,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
         {
             if (_noPolicyDto.RatingFactors.Postcode.IsNothing())
             {
-                await _modalService.Push<MissingPostcodePageModel>(onAppearing: null, removeInBackground: true);
+                await _modalService.Push<MissingPostcodePageModel>();
             }
             else
             {

@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using AlviVel.Common.Domain;
 using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
+using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {

@@ -2,6 +2,7 @@ using AlviVel.Common.Domain;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
 using AlviVel.Mobile.UI.Services.Pages;
 using AlviVel.Xamvvm.Core;
+using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {

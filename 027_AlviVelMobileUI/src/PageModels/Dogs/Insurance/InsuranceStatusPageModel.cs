@@ -25,9 +25,12 @@ using System.Windows.Input;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Identification;
 using AlviVel.Maybe;
+using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {
+    using IAdvertisementViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IAdvertisementViewModel;
+
     /// <summary>
     /// Page model for the insurance tab of the currently selected dog. It loads the insurance
     /// status and exposes one view model per status panel, and CurrentLoadingState together with
@@ -161,7 +164,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 
             _currentDogService.Register(this, HandleCurrentDogChanged);
 
-            Nns.Subscribe<ShowQuoteMessage>(this, async (_, message) => { await OpenQuotePage(); });
+            _messenger.Subscribe<ShowQuoteMessage>(this, async (_, message) => { await OpenQuotePage(); });
         }
 
         /// <summary>

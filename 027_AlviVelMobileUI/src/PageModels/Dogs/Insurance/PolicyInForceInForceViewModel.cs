@@ -4,6 +4,7 @@ using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Xamvvm.Core;
 using static AlviVel.Common.Logging.LogEntry;
+using InForce = AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy.Detailed.ActivePolicy;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {

@@ -14,9 +14,12 @@ using AlviVel.Xamvvm.Core;
 using System;
 using System.Windows.Input;
 using System.Threading.Tasks;
+using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {
+    using IDeclinedToQuoteViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IDeclinedToQuoteViewModel;
+    using IUnableToQuoteViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IUnableToQuoteViewModel;
     
     /// <summary>
     /// Shows one quote attempt for a dog, then offer, refusal or failure. The page pops back to
@@ -73,8 +76,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
             // Set before the push so the disappearing caused by the modal does not trigger
             // CheckIfPopRequired to pop this page.
             _isDisclaimerOpen = true;
-            await _modalService.Push<InsuranceProviderDisclaimerPageModel>(pm => pm.Init(PartnerInfo),
-                isPushingModally: true);
+            await _modalService.Push<InsuranceProviderDisclaimerPageModel>(pm => pm.Init(PartnerInfo));
         }
         
         public override async void OnAppearing()
@@ -207,8 +209,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
                             _dog, 
                             this, 
                             _displayableRatingFactors, 
-                            successfulQuotePackage),
-                        isPushingModally: true);
+                            successfulQuotePackage));
 
                     break;
                 // UnableToQuote is also what GetQuoteResponse returns on a failed call, so this

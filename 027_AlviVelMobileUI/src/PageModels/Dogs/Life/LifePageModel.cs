@@ -481,11 +481,11 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
         private Task<Maybe<Common.Domain.Dog>> GetDog(Guid dogId) =>
             GetDog(new Common.Identification.Id<Common.Domain.Dog>(dogId).ToMaybe());
 
-        private async Task NavigateToPrizeStoreUrl() => await Browser.AlviVelLifePrizeStore();
+        private async Task NavigateToPrizeStoreUrl() => await _openUrlService.AlviVelLifePrizeStore();
 
-        private async Task NavigateToVetVideoCallUrl() => await Browser.AlviVelLifeVetVideoCall();
+        private async Task NavigateToVetVideoCallUrl() => await _openUrlService.AlviVelLifeVetVideoCall();
 
-        private async Task NavigateToContactUsPage() => await Browser.ContactUs();
+        private async Task NavigateToContactUsPage() => await _openUrlService.ContactUs();
 
         /// <summary>
         /// This method needs to be called after confirming the dog is a member

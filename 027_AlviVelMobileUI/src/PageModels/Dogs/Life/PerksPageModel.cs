@@ -21,7 +21,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
         {
             _modalService = modalService;
 
-            Perks = new Utilities.Utilities.FastObservableCollection<CarouselItem>();
+            Perks = new Mobile.Utilities.Utilities.FastObservableCollection<CarouselItem>();
 
             CancelCommand = new BaseCommand(_ => CancelModal());
         }
@@ -46,9 +46,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
                 marketingMessage.MarketingLink))));
         }
 
-        public Utilities.Utilities.FastObservableCollection<CarouselItem> Perks
+        public Mobile.Utilities.Utilities.FastObservableCollection<CarouselItem> Perks
         {
-            get => GetField<Utilities.Utilities.FastObservableCollection<CarouselItem>>();
+            get => GetField<Mobile.Utilities.Utilities.FastObservableCollection<CarouselItem>>();
             set => SetField(value);
         }
 

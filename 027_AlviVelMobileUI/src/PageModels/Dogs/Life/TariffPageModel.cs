@@ -34,7 +34,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
 
             CancelCommand = new BaseCommand(_ => CancelModal());
 
-            TariffLineItems = new Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel>();
+            TariffLineItems = new Mobile.Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel>();
         }
 
         /// <summary>
@@ -78,9 +78,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
 
         public string PageTitle => $"<content>{BrandedWording.AlviVel} {BrandedWording.LifeWithTrademarkSpanPart} {BrandedWording.Points}</content>";
 
-        public Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel> TariffLineItems
+        public Mobile.Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel> TariffLineItems
         {
-            get => GetField<Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel>>();
+            get => GetField<Mobile.Utilities.Utilities.FastObservableCollection<TariffLineItemViewModel>>();
             set => SetField(value);
         }
 

@@ -164,7 +164,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location
 
             BuyNowCommand = new BaseCommand(async t =>
             {
-                await ExternalLinks.GpsAlviVelPurchaseLink();
+                await _openUrlService.GpsAlviVelPurchaseLink();
             });
 
             ActivateMonitorCommand = new BaseCommand(OpenLocationMonitorAttachFlow);
@@ -500,26 +500,26 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location
 
                 if (attachedLocationMonitor.ContactTimings.IsSomething())
                 {
-                    IsLiveTracking = attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.Active;
+                    IsLiveTracking = attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.Located;
                     // Lost contact takes precedence. Live tracking is shown only when IsCharging
                     // is exactly false; true or null (no battery info yet) gives NotLiveTracking.
                     DisplayState = attachedLocationMonitor.LostContactInfo.HasValue
                         ? LocationDisplayState.LostContact
                         : (IsLiveTracking && IsCharging == false)
                             ? LocationDisplayState.LiveTracking
-                            : LocationDisplayState.NotLiveTracking;
+                            : LocationDisplayState.RecentContact;
 
                     // Pending and Processing both count as turning on. IsStartingWalk is true only
                     // when that happens for a walk.
-                    IsTurningOn = attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.Pending ||
-                                attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.Processing;
-                    IsStartingWalk = IsTurningOn && attachedLocationMonitor.LiveTrackingReason == LiveTrackingReason.Walk;
+                    IsTurningOn = attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.TurningOn ||
+                                attachedLocationMonitor.GpsSynchronisationState == GpsSynchronisationState.WaitingForFix;
+                    IsStartingWalk = IsTurningOn && attachedLocationMonitor.LiveTrackingReason == LiveTrackingReason.OnWalk;
 
                     LiveTrackingReason = attachedLocationMonitor.LiveTrackingReason;
                     // Walk and find progress require Active synchronisation, not just a matching
                     // reason.
-                    WalkInProgress = IsLiveTracking && LiveTrackingReason == LiveTrackingReason.Walk;
-                    FindInProgress = IsLiveTracking && LiveTrackingReason == LiveTrackingReason.Find;
+                    WalkInProgress = IsLiveTracking && LiveTrackingReason == LiveTrackingReason.OnWalk;
+                    FindInProgress = IsLiveTracking && LiveTrackingReason == LiveTrackingReason.FindMyDog;
 
                     UpdateTimeBasedProperties(attachedLocationMonitor);
                 }

@@ -98,7 +98,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Summary
 
         public void TrySetLoadingState()
         {
-            CurrentLoadingState = _connectivity.IsConnected ? LoadingState.Complete : LoadingState.Error;
+            CurrentLoadingState = _connectivity.IsConnected ? LoadingState.Complete : LoadingState.Failed;
         }
 
         private void SetupPanelCollection()

@@ -33,6 +33,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Dog = AlviVel.Mobile.Models.Dog;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 {
@@ -848,7 +849,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
             Device.BeginInvokeOnMainThread(async () =>
             {
                 result = await Dialogs.DisplayAlert(
-                    @string: DogsResources.WeightDeleteOccurrenceTitle,
+                    title: DogsResources.WeightDeleteOccurrenceTitle,
                     message: DogsResources.WeightDeleteOccurrenceConfirmationMessage,
                     accept: CommonResources.DialogDelete,
                     cancel: CommonResources.DialogCancel);

@@ -86,7 +86,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 
             switch (serialIdealWeightFeedback.FeedbackDirection)
             {
-                case IdealFeedbackDirection.TowardsIdealWeight:
+                case IdealFeedbackDirection.Towards:
                     ContentLine1 = isFemale
                         ? DogsResources.IdealWeightChangeFactualStatementTowardsFemale
                         : DogsResources.IdealWeightChangeFactualStatementTowardsMale;
@@ -94,7 +94,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                     // use exactly these four placeholders in this order.
                     ContentLine1 = string.Format(ContentLine1, dogName, adjustBy, weightUnitString, updateForPeriodString);
                     break;
-                case IdealFeedbackDirection.AwayFromIdealWeight:
+                case IdealFeedbackDirection.AwayFrom:
                     ContentLine1 = isFemale
                         ? DogsResources.IdealWeightChangeFactualStatementAwayFromFemale
                         : DogsResources.IdealWeightChangeFactualStatementAwayFromMale;
@@ -143,14 +143,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                         ? DogsResources.IdealWeightChangePerfectProgressMessageFemale
                         : DogsResources.IdealWeightChangePerfectProgressMessageMale;
                     break;
-                case IdealFeedbackCategory.Good:
+                case IdealFeedbackCategory.GoodProgress:
                     PageTitle = DogsResources.IdealWeightChangeGoodProgressTitle;
                     ImageFileName = "Patch/patch_happy_large_circle.png";
                     ContentLine2 = isFemale
                         ? DogsResources.IdealWeightChangeGoodProgressMessageFemale
                         : DogsResources.IdealWeightChangeGoodProgressMessageMale;
                     break;
-                case IdealFeedbackCategory.Slow:
+                case IdealFeedbackCategory.SlowProgress:
                     PageTitle = DogsResources.IdealWeightChangeSlowProgressTitle;
                     ImageFileName = "Patch/patch_neutral_large_circle.png";
                     ContentLine2 = isFemale

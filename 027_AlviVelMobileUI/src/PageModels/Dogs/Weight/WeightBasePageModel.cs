@@ -37,6 +37,7 @@ using Mapping = AlviVel.Common.Interfaces.Mapping;
 using Models = AlviVel.Mobile.Models;
 using Resources = AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.Interfaces.Threading;
+using WeightUnit = AlviVel.Common.UnitOfMeasure.WeightUnit;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 {
@@ -204,7 +205,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
             IConnectivity connectivity,
             ILogger logger,
             IAlertDialogs alertDialogs,
-            Mapping.IMap mapper,
+            Common.Interfaces.Mapping.IMap mapper,
             ICurrentChanger<Common.Domain.Dog> currentDogService,
             INavigationStateHelper navigationStateHelper,
             IModalService modalService,

@@ -18,6 +18,8 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.PageModels.Dogs.Weight.IdealWeight;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
+using Dog = AlviVel.Common.Domain.Dog;
+using Device = Xamarin.Forms.Device;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 {

@@ -220,7 +220,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
         {
             foreach (Common.Domain.Dog dog in dogs)
             {
-                IObservable<Subscription> observable = _valvoLiodk.Dogs.Subscribe(DogSubscription.WeightUpdate(this, dog));
+                IObservable<Sdk.Subscriptions.Subscription> observable = _valvoLiodk.Dogs.Subscribe(DogSubscription.WeightUpdate(this, dog));
                 observable.Subscribe(async subscriber =>
                 {
                     if (_maybeCurrentDog.HasValue && _maybeCurrentDog.Value.Id.Equals(subscriber.Id))
@@ -293,7 +293,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                         modelDog, 
                         Maybe<DogProfilePageModel>.Nothing,
                         Maybe<IProfilePanelViewModel>.Nothing,
-                        new WeightComponentViewModel(nnq, _valvoLiodk, _logger, _timeNow, _messenger, _modalService, _awardClientApi, _timeZoneProvider, _platformTimeZone, _applicationState, _lifeStageCalculator, _devicePlatformService, _mainThreadInvoker),
+                        new WeightComponentViewModel(_mapper, _valvoLiodk, _logger, _timeNow, _messenger, _modalService, _awardClientApi, _timeZoneProvider, _platformTimeZone, _applicationState, _lifeStageCalculator, _devicePlatformService, _mainThreadInvoker),
                         null);
             }
         }
@@ -383,7 +383,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                     // unit, before switching the unit, so the number keeps its physical meaning.
                     // Example: 10 kg becomes about 22 lb.
                     localDog.Weight = localDog.WeightUnit_Common == Common.UnitOfMeasure.WeightUnit.Kilogram ? Common.UnitOfMeasure.Weight.From(Common.UnitOfMeasure.WeightUnit.Kilogram, localDog.Weight).In(Common.UnitOfMeasure.WeightUnit.Pound) : Common.UnitOfMeasure.Weight.From(Common.UnitOfMeasure.WeightUnit.Pound, localDog.Weight).In(Common.UnitOfMeasure.WeightUnit.Kilogram);
-                    localDog.WeightUnit = dogIdealWeightModalMessage.IdealWeightUnit == Common.UnitOfMeasure.WeightUnit.Kilogram ? Common.Legacy.Enums.WeightUnit.KGs : Common.Legacy.Enums.WeightUnit.Pounds;
+                    localDog.WeightUnit = dogIdealWeightModalMessage.IdealWeightUnit == Common.UnitOfMeasure.WeightUnit.Kilogram ? Common.Legacy.Enums.WeightUnit.Kilogram : Common.Legacy.Enums.WeightUnit.Pound;
                 }
 
                 Date currentDate = DateNowInTimeZone(DogsTimeZone(localDog));
@@ -512,7 +512,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 
         private void TrySetLoadingState()
         {
-            CurrentLoadingState = IsNetworkConnected ? LoadingState.Content : LoadingState.NoNetworkConnection;
+            CurrentLoadingState = IsNetworkConnected ? LoadingState.Complete : LoadingState.Failed;
         }
 
         public bool HasDogSelected => _maybeCurrentDog.HasValue;

@@ -179,7 +179,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
             {
                 ShowDoneScreen();
                 var dogId = fetchResult.ValueOrThrow();
-                nns.Send(new BluetoothMonitorFetchedMessage(dogId));
+                _messenger.Send(new BluetoothMonitorFetchedMessage(dogId));
             }
             else
             {

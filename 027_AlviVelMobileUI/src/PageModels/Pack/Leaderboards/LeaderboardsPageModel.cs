@@ -139,7 +139,7 @@ namespace AlviVel.Mobile.UI.PageModels.Pack.Leaderboards
 
                 // The membership command needs an extra purchase-status call, so it is fetched
                 // only when some exclusion has the no-membership reason.
-                var iapCommandMaybe = packLeaderboardsResult.Data.Value.Exclusions.Any(x => x.Reason == AlviVel.PackArea.DataTransfer.Dtos.ExclusionType.DogOwnerHasNoMembership) ? (await GetMembershipNavigationCommand()).ToMaybe() : Maybe<ICommand>.Nothing;
+                var iapCommandMaybe = packLeaderboardsResult.Data.Value.Exclusions.Any(x => x.Reason == AlviVel.PackArea.DataTransfer.Dtos.ExclusionType.NoMembership) ? (await GetMembershipNavigationCommand()).ToMaybe() : Maybe<ICommand>.Nothing;
 
                 Leaderboards = ConvertLeaderboards(packLeaderboardsResult.Data.Value).ToList();
                 Exclusions = ConvertExclusions(packLeaderboardsResult.Data.Value.Exclusions, iapCommandMaybe).ToList();

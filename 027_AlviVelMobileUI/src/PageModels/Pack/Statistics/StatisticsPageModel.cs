@@ -105,7 +105,7 @@ namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics
 
         private bool CheckLocalBeforeCall()
         {
-            CurrentLoadingState = _connectivity.IsConnected ? LoadingState.Loading : LoadingState.ConnectionError;
+            CurrentLoadingState = _connectivity.IsConnected ? LoadingState.Loading : LoadingState.Failed;
             return CurrentLoadingState == LoadingState.Loading;
         }
 

@@ -15,6 +15,8 @@ using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Auth
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Page model for requesting a password reset email. It remembers whether it was opened from
     /// the password check screen so the confirmation page can send the user back to the same place.

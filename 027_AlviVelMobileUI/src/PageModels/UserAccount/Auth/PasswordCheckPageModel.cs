@@ -16,6 +16,8 @@ using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Auth
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Modal that asks an already identified user to re-enter their password. The email comes from
     /// application state, not from user input.

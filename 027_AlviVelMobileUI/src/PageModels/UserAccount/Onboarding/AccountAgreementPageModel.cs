@@ -17,6 +17,8 @@ using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     public class AccountAgreementPageModel : UserAccountBasePageModel
     {
         public AccountAgreementPageModel(
@@ -40,8 +42,8 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
             QuitCommand = new BaseCommand(t => Quit());
             CreateAccountCommand = new BaseCommand(t => CreateAccount());
 
-            ViewTermsOfUseCommand = new BaseCommand(t => UiCommandExecutor.NewAccountTerms());
-            ViewPrivacyPolicyCommand = new BaseCommand(t => UiCommandExecutor.NewAccountPrivacyPolicy());
+            ViewTermsOfUseCommand = new BaseCommand(t => _openUrlService.NewAccountTerms());
+            ViewPrivacyPolicyCommand = new BaseCommand(t => _openUrlService.NewAccountPrivacyPolicy());
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ using AlviVel.Mobile.UI.PageModels.UserAccount.NavigationPageModels;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Waits for the account's email to be confirmed, then either signs in with the password handed
     /// over by Init or asks for it when none was given.
@@ -48,6 +50,12 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
             // has not been called.
             Email = _state.Email;
         }
+
+        /// <summary>
+        /// Set when the user asks to change the email, so the create-account page clears what was
+        /// typed; a new confirmation (Init) clears it again.
+        /// </summary>
+        public static bool ResetFields { get; private set; }
 
         public bool PasswordRequired { get => GetField<bool>(); set => SetField(value); }
         public bool ResendCodeCommandRunning { get => GetField<bool>(); set => SetField(value); }
@@ -77,6 +85,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 
         public void Init(string email, string password)
         {
+            ResetFields = false;
             _state.Email = Email = email;
             Password = password;
         }
@@ -184,7 +193,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
             {
                 // The error modal is shown from finally, after the exception has been logged.
                 if (unexpected != null)
-                    await _modalService.PushErrorModal(unexpected, AlviVelException.ExternalCode.ConfirmEmail1204, showDetails: true);
+                    await _modalService.PushErrorModal(unexpected, AlviVelException.ExternalCode.ConfirmEmail1204);
             }
         }
 
@@ -214,7 +223,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
                 ResendCodeCommandRunning = false;
 
                 if (unexpected != null)
-                    await _modalService.PushErrorModal(unexpected, AlviVelException.ExternalCode.ConfirmEmail1205, showDetails: true);
+                    await _modalService.PushErrorModal(unexpected, AlviVelException.ExternalCode.ConfirmEmail1205);
             }
         }
 
@@ -235,6 +244,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 
                 _cts?.Cancel();
                 _state.Clear();
+                ResetFields = true;
 
                 // When this page is the app's root, the start navigation root is swapped in,
                 // because there is nothing to pop back to.

@@ -19,6 +19,8 @@ using static AlviVel.Common.Logging.LogEntry;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     public class CreateAccountPageModel : UserAccountBasePageModel
     {
         public CreateAccountPageModel(IMessenger messenger,
@@ -26,7 +28,6 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
             IApplicationState state,
             IBreedFacade breedFacade,
             IAlviVelDatabase database,
-            ITriggerer triggerer,
             IModalService modalService,
             IAlviVelApiService alvivelApiService,
             INavigationAnimationService navigationService,
@@ -38,7 +39,6 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
                 state,
                 breedFacade,
                 database,
-                triggerer,
                 modalService,
                 alvivelApiService,
                 navigationService,
@@ -47,14 +47,60 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
         {
             FocusPasswordCommand = BaseCommand.FromTask(_ => FocusPassword());
             CreateAccountCommand = BaseCommand.FromTask(_ => CreateAccount());
-            ViewTermsOfUseCommand = BaseCommand.FromAction(_ => mrl.AlviVelNewAccountTerms());
-            ViewPrivacyPolicyCommand = BaseCommand.FromAction(_ => mrl.AlviVelNewAccountPrivacyPolicy());
+            ViewTermsOfUseCommand = BaseCommand.FromAction(_ => _openUrlService.NewAccountTerms());
+            ViewPrivacyPolicyCommand = BaseCommand.FromAction(_ => _openUrlService.NewAccountPrivacyPolicy());
         }
 
         public ICommand CreateAccountCommand { get; }
         public ICommand FocusPasswordCommand { get; }
         public ICommand ViewTermsOfUseCommand { get; }
         public ICommand ViewPrivacyPolicyCommand { get; }
+
+        /// <summary>
+        /// The second password entry is the base page's confirmation password, so
+        /// CreateAccountNextEnabled follows it.
+        /// </summary>
+        public string PasswordAgain
+        {
+            get => ConfirmationPassword;
+            set
+            {
+                ConfirmationPassword = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string PasswordAgainError
+        {
+            get => ConfirmationPasswordError;
+            set
+            {
+                ConfirmationPasswordError = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool ShowPasswordAgainKeyboard
+        {
+            get => ShowConfirmationPasswordKeyboard;
+            set
+            {
+                ShowConfirmationPasswordKeyboard = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public bool TermsOfUseAgreed
+        {
+            get => GetField<bool>();
+            set => SetField(value);
+        }
+
+        public bool PrivacyPolicyUnderstood
+        {
+            get => GetField<bool>();
+            set => SetField(value);
+        }
 
         /// <summary>
         /// Validates before the network check so a bad form never costs a round trip; every early

@@ -27,6 +27,8 @@ using AlviVel.Common.Shared;
 
 namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 {
+    using AlviVelException = AlviVel.Mobile.Utilities.Exceptions.AlviVelException;
+
     /// <summary>
     /// Records whether the user gives or refuses marketing consent, then moves on to the all-done
     /// page.
@@ -168,7 +170,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
             if (unexpected != null)
             {
                 IsBusy = false;
-                await _modalService.PushErrorModal(unexpected, extCode, showDetails: true);
+                await _modalService.PushErrorModal(unexpected, extCode);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 
         private async Task GoToSignIn()
         {
-            await _navigationService.Push<SignInPageModel>(pm => pm.InitEmailAfterPasswordRecovery(Email));
+            await _navigationService.Push<SignInPageModel>(pm => pm.InitEmailAfterPasswordRecovery(Email, false));
         }
 
         public ICommand GoToSignInCommand { get; }

@@ -1,8 +1,6 @@
 namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
     using System.Collections.Generic;
     using System.Windows.Input;
-    using AlviVel.Common.Constants;
-    using AlviVel.Common.ExtensionMethods;
     using AlviVel.Common.Support;
     using AlviVel.Mobile.UI.Controls.SegmentedLabel;
     using AlviVel.Mobile.UI.PageModels.Dogs.Food;
@@ -11,7 +9,6 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
     using Xamarin.Forms.Xaml;
 
 
-    [XamlFilePathAttribute("Pages/Dogs/Food/FoodRecipeInfoPage.xaml")]
     public partial class FoodRecipeInfoPage : AlviVel.Mobile.UI.Pages.AlviVelBasePage<AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel>  {
 
         /// <summary>

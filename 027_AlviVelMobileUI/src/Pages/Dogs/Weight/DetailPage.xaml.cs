@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Pages.Dogs.Weight
 {
-    [XamlFilePath("Pages/Dogs/Weight/DetailPage.xaml")]
     public partial class DetailPage : AlviVelBasePage<DetailPageModel>, INavigationPopped, INavigationPushed
     {
         private readonly IApplicationState _state;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Pages.Monitor.Fetch
 {
-	[XamlFilePath("Pages/Monitor/Fetch/FetchPage.xaml")]
 	public partial class FetchPage : OrangeNavWhiteContentBasePage<FetchPageModel>
 	{
 		private readonly IMainThreadInvoker _mainThreadInvoker;

@@ -1,7 +1,6 @@
 using AlviVel.Mobile.UI.PageModels.Pack.Statistics;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.UI.PullToRefresh;
-using AlviVel.Mobile.UI.Services.ViewModel;
 using AlviVel.Mobile.UI.Theme;
 using AlviVel.Mobile.UI.Views.Layout;
 using AlviVel.Mobile.UI.Views.Pack.Statistics.NewestDogs;

@@ -10,12 +10,12 @@ namespace AlviVel.Mobile.UI.Services.Images.ScreenDensity {
     /// </summary>
     public sealed class ScreenDensityBucket : EnumLike<ScreenDensityBucket>
     {
-        public static readonly ScreenDensityBucket Ldpi = new ScreenDensityBucket(ImageSize.Small, 0.75);
-        public static readonly ScreenDensityBucket Mdpi = new ScreenDensityBucket(ImageSize.Medium, 1.0);
-        public static readonly ScreenDensityBucket Hdpi = new ScreenDensityBucket(ImageSize.Large, 1.5);
-        public static readonly ScreenDensityBucket Xhdpi = new ScreenDensityBucket(ImageSize.ExtraLarge, 2.0);
-        public static readonly ScreenDensityBucket Xxhdpi = new ScreenDensityBucket(ImageSize.ExtraExtraLarge, 3.0);
-        public static readonly ScreenDensityBucket Xxxhdpi = new ScreenDensityBucket(ImageSize.ExtraExtraExtraLarge, 4.0);
+        public static readonly ScreenDensityBucket Ldpi = new ScreenDensityBucket(ImageSize.Ldpi, 0.75);
+        public static readonly ScreenDensityBucket Mdpi = new ScreenDensityBucket(ImageSize.Mdpi, 1.0);
+        public static readonly ScreenDensityBucket Hdpi = new ScreenDensityBucket(ImageSize.Hdpi, 1.5);
+        public static readonly ScreenDensityBucket Xhdpi = new ScreenDensityBucket(ImageSize.Xhdpi, 2.0);
+        public static readonly ScreenDensityBucket Xxhdpi = new ScreenDensityBucket(ImageSize.Xxhdpi, 3.0);
+        public static readonly ScreenDensityBucket Xxxhdpi = new ScreenDensityBucket(ImageSize.Xxxhdpi, 4.0);
 
         private ScreenDensityBucket(ImageSize size, double targetScale)
         {

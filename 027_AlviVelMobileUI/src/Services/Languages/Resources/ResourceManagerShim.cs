@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Resources;
 using AlviVel.Common.Logging;
 using AlviVel.Mobile.Resources;
+using AlviVel.Mobile.Services.Resources;
 
 namespace AlviVel.Mobile.UI.Services.Languages.Resources
 {

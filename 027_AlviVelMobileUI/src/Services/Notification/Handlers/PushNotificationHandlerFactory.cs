@@ -32,6 +32,7 @@ using AlviVel.Mobile.UI.Services.Notification.Handlers.LowBattery;
 using AlviVel.Mobile.UI.Services.Notification.Handlers.TierChange;
 using AlviVel.Mobile.UI.Services.RemoteMessage.StartUp;
 using Dog = AlviVel.Common.Domain.Dog;
+using AlviVel.Mobile.Services.Logger;
 
 namespace AlviVel.Mobile.UI.Services.Notification.Handlers
 {

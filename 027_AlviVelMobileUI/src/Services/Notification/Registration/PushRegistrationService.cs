@@ -12,6 +12,7 @@ using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Support.PushNotification.Dto;
 using AlviVel.Mobile.UI.Services.Notification.Registration.TagRegistrations;
 using AlviVel.Mobile.Utilities.Utilities;
+using IClientSecretToken = AlviVel.Common.ClientSecretTokenAuth.Client.IClientSecretToken;
 
 namespace AlviVel.Mobile.UI.Services.Notification.Registration {
     /// <summary>

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using IClientSecretToken = AlviVel.Common.ClientSecretTokenAuth.Client.IClientSecretToken;
 
 namespace AlviVel.Mobile.UI.Services.RemoteMessage.StartUp
 {

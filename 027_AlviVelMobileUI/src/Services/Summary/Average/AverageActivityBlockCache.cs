@@ -9,6 +9,8 @@ using AlviVel.Mobile.Models;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.Connections.API.Activity;
 using AlviVel.Sdk.Caching;
+using Dog = AlviVel.Common.Domain.Dog;
+using User = AlviVel.Common.Domain.User;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Average
 {

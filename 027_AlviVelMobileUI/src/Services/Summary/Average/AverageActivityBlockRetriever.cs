@@ -14,6 +14,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Domain;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+using Dog = AlviVel.Common.Domain.Dog;
+using User = AlviVel.Common.Domain.User;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Average
 {

@@ -18,6 +18,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+using Dog = AlviVel.Common.Domain.Dog;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Average
 {

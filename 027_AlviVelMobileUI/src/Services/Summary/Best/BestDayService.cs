@@ -19,6 +19,9 @@ using AlviVel.Mobile.UI.Services.Summary.Interfaces;
 using AlviVel.Mobile.UI.ViewModels.Activity;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
+using Dog = AlviVel.Common.Domain.Dog;
+using MonitorModelVersion = AlviVel.Common.Shared.Enums.MonitorModelVersion;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Best
 {
@@ -110,8 +113,8 @@ namespace AlviVel.Mobile.UI.Services.Summary.Best
                 // as both the date and the optional date.
                 await sourceOfActivityDay.Init(
                     domainDog,
-                    monitorVersion: monitorVersion,
-                    description: string.Empty,
+                    monitorModelVersion: monitorVersion,
+                    motivation: string.Empty,
                     sourceOfActivityDay.DefaultDate(bestDay),
                     false, sourceOfActivityDay.DefaultDate(bestDay).ToMaybe(),
                     bestDay,

@@ -4,6 +4,7 @@ using AlviVel.Common.Domain;
 using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.Models;
 using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Interfaces
 {

@@ -5,6 +5,7 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Services.Filters;
 using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Interfaces
 {

@@ -4,6 +4,7 @@ using AlviVel.Common.Domain;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.ViewModels.Activity;
 using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.Services.Summary.Interfaces
 {

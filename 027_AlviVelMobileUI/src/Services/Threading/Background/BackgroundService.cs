@@ -14,6 +14,7 @@ using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Services.Refresh;
 using AlviVel.Sdk;
+using AlviVel.Mobile.Services.Background;
 
 namespace AlviVel.Mobile.UI.Services.Threading.Background
 {

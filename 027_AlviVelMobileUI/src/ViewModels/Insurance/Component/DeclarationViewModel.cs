@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Shared.Monad;
+using AlviVel.Maybe;
 using AlviVel.Common.Time;
 using AlviVel.InsuranceService.DataTransfer.Dtos.PolicySale;
 using AlviVel.Mobile.Connections.API.Insurance;

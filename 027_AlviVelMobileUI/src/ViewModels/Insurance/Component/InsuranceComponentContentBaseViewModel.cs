@@ -11,6 +11,7 @@ using AlviVel.Mobile.UI.Services.Insurance;
 using AlviVel.Mobile.UI.ViewModels.Insurance.MainTab;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 using Address = AlviVel.Mobile.Models.Address;
+using Dog = AlviVel.Common.Domain.Dog;
 
 namespace AlviVel.Mobile.UI.ViewModels.Insurance.Component
 {

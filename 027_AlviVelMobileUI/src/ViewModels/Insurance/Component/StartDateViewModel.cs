@@ -7,7 +7,6 @@ using AlviVel.Maybe;
 using AlviVel.Mobile.Connections.API.Insurance;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.UI.Resources;
-using AlviVel.InsuranceService.DataTransfer.Dtos.Lifecycle;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
 using AlviVel.Sdk.Configuration;
 using AlviVel.Mobile.UI.Services.Insurance;

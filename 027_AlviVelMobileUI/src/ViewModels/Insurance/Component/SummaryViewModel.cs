@@ -6,12 +6,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Time;
-using AlviVel.InsuranceService.DataTransfer.Dtos.Lifecycle;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
-using AlviVel.InsuranceService.DataTransfer.Dtos.Web;
 using AlviVel.Sdk.Configuration;
 using Xamarin.Forms;
-using Device = AlviVel.Mobile.UI.Services.Device.Device;
 
 namespace AlviVel.Mobile.UI.ViewModels.Insurance.Component
 {

@@ -48,7 +48,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab
             }
             else
             {
-                Send(new ShowQuoteMessage());
+                _messenger.Send(new ShowQuoteMessage());
             }
         }
 

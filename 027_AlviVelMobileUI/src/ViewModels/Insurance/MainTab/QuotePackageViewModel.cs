@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Insurance;
-using AlviVel.Common.Insurance.Perks;
 using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus;
 using AlviVel.InsuranceService.DataTransfer.Dtos.QuoteResponse;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using AlviVel.Common.Domain;
 using AlviVel.Common.Time;
-using AlviVel.Mobile.Connections.API.Insurance.WebRequests.Dtos;
 using AlviVel.Mobile.Interfaces.Connections.Connectivity;
 using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.PageModels.Dogs.Insurance;
@@ -55,7 +54,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab
             // Set before the push. OnAppearing clears it once the page shows again.
             IsLearnMoreModalOpen = true;
             // The modal gets both quotes plus a flag telling it which tier this card is.
-            await _modalService.Push<LearnMorePageModel>(pm => pm.Init(QuoteResponse.ProductModel, this is Premium, QuoteResponse.QuotePackage.Premium, QuoteResponse.QuotePackage.Standard), modal: true);
+            await _modalService.Push<LearnMorePageModel>(pm => pm.Init(QuoteResponse.ProductModel, this is Premium, QuoteResponse.QuotePackage.Premium, QuoteResponse.QuotePackage.Standard));
         }
 
         private async Task PushBuyFlow()
@@ -79,7 +78,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab
                 PageModel.RetryCommand.Execute(null);
                 return;
             }
-            await _modalService.Push<LearnMorePageModel>(pm => pm.Init(QuoteResponse.ProductModel, this is Premium, QuoteResponse.QuotePackage.Premium, QuoteResponse.QuotePackage.Standard), modal: true);
+            await _modalService.Push<LearnMorePageModel>(pm => pm.Init(QuoteResponse.ProductModel, this is Premium, QuoteResponse.QuotePackage.Premium, QuoteResponse.QuotePackage.Standard));
         }
 
         private Dog Dog { get; }

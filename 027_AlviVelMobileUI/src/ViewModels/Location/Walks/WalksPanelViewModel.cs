@@ -7,7 +7,6 @@ using AlviVel.Common.Shared.Monad;
 using AlviVel.Location.AppService.DataTransfer.Dtos.Walks;
 using AlviVel.Maybe;
 using AlviVel.Mobile.Connections.API.Location;
-using AlviVel.Mobile.Messaging.Walks;
 using AlviVel.Mobile.UI.PageModels;
 using AlviVel.Mobile.UI.PageModels.Dogs.Location.Walks.Recording;
 using AlviVel.Mobile.UI.Services.Location.Walks;

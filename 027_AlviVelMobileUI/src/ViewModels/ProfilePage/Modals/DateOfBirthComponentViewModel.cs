@@ -5,7 +5,6 @@ using AlviVel.Common.Enums;
 using AlviVel.Common.Enums.Physiological;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Time;
-using AlviVel.Mobile.Interfaces.Connections.IO;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models.Extensions;
 using AlviVel.Mobile.UI.Resources;
@@ -15,6 +14,7 @@ using AlviVel.Mobile.UI.Services.Profile;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 using AlviVel.Mobile.Utilities.Utilities;
 using AlviVel.Xamvvm.Core;
+using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
 
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
 {
@@ -184,9 +184,9 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 // throws.
                 DogLabelSubText = DogsLifeStage switch
                 {
-                    LifeStage.Adult => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageUntilSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.AdultFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
-                    LifeStage.Senior => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageUntilSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.SeniorFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
-                    LifeStage.SeniorPlus => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageSinceSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.SeniorFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
+                    LifeStage.Puppy => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageUntilSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.AdultFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
+                    LifeStage.Adult => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageUntilSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.SeniorFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
+                    LifeStage.Senior => string.Format(DogsResources.DogProfileModalDateOfBirthLifeStageSinceSubText, _dateTimeProvider.Get(DateOfBirth!.AddMonths(Dog!.DogBreed!.SeniorFromAgeInMonths), DateTimeViewFormat.DayMonthNameYear)),
                     _ => throw new ArgumentException(nameof(DogsLifeStage))
                 };
             }

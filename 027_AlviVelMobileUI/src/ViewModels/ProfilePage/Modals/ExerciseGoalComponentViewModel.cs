@@ -132,7 +132,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
             var dateNow = _timeNow.DateNow(dogTimeZone);
             var ageInMonths = dateNow.NumberOfCompleteAverageMonthsFrom(Dog.BirthDate);
             // Guidelines take kilograms, so weights saved in pounds are converted first.
-            var weight = Dog.WeightUnit == Common.Legacy.Enums.WeightUnit.Kilograms ? Dog.Weight : ConvertPoundsToKg(Dog.Weight);
+            var weight = Dog.WeightUnit == Common.Legacy.Enums.WeightUnit.Kilogram ? Dog.Weight : ConvertPoundsToKg(Dog.Weight);
             // Maps the breed through the basic type to get the form ExerciseGuidelines expects.
             var dogGuidelineBreed = _mapper.MapTo<DogBreed>(_mapper.MapTo<Common.Basic.DogBreedBasic>(Dog.DogBreed));
              

@@ -18,6 +18,8 @@ using AlviVel.Mobile.UI.Services.Profile;
 using AlviVel.Mobile.UI.Views.Library.Pages;
 using AlviVel.Mobile.UI.Views.Shared;
 using AlviVel.Xamvvm.Core;
+using Address = AlviVel.Common.Legacy.DTO.Address;
+using User = AlviVel.Mobile.Models.User;
 
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
 {
@@ -87,7 +89,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                     UpdatePageValidity();
                     // A missing or empty address id means the dog has no address yet, so the
                     // owner's own address is used as a starting point.
-                    if (Dog.AddressId is null or Guid.Empty)
+                    if (Dog.AddressId is null || Dog.AddressId == Guid.Empty)
                         await TryGetUsersAddress();
                     await UpdateSelectedAddress();
                     break;
@@ -194,7 +196,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
 
         private async Task CheckForExistingDogAddress()
         {
-            if (Dog.AddressId is not null and not Guid.Empty)
+            if (Dog.AddressId is not null && Dog.AddressId != Guid.Empty)
             {
                 var addressResult   = await _addressClientApi.GetAddressById(Dog.AddressId.Value);
 

@@ -314,7 +314,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                     return true;
                 }
 
-                throw new AlviVelException("Dog object null when uploading photo via API", AlviVelException.ExternalCode.NotFoundDog);
+                throw new Mobile.Utilities.Exceptions.AlviVelException("Dog object null when uploading photo via API", Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.NotFoundDog);
             }
             catch (System.Exception ex)
             {

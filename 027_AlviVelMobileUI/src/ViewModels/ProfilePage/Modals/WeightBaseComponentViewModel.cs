@@ -5,14 +5,12 @@ using System.Windows.Input;
 using AlviVel.Common.Algorithms;
 using AlviVel.Common.Converters;
 using AlviVel.Common.Domain;
-using AlviVel.Common.Exceptions;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Legacy.Enums;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Common.Enums;
 using AlviVel.Common.Enums.Physiological;
-using AlviVel.Common.Shared.Legacy.Exceptions;
 using AlviVel.Common.Support;
 using AlviVel.Common.Support.Ranges;
 using AlviVel.Common.UnitOfMeasure;
@@ -37,14 +35,15 @@ using System.Linq;
 using AlviVel.Mobile.UI.PageModels.Dogs.Profile;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Profile;
-using AlviVel.Mobile.Utilities.Caching;
-using AlviVel.Mobile.Utilities.Numerics;
 using AlviVel.Mobile.Utilities.Utilities;
-using AlviVel.Mobile.Views.Quests;
 using Xamarin.Forms;
 using AlviVel.Sdk;
 using AlviVel.Sdk.Parts.Deprecated;
 using WeightUnit = AlviVel.Common.Legacy.Enums.WeightUnit;
+using AlviVel.Mobile.ViewModels;
+using Device = Xamarin.Forms.Device;
+using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
+using Gender = AlviVel.Common.Enums.Gender;
 
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
 {
@@ -148,7 +147,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
             IValvoLiodkPart<Common.Domain.Dog> dogSdkPart = _sdk.Dogs;
 
             // Points are requested before the update and whether or not the update succeeds.
-            await _awardClientApi.TriggerPointsAwarding(domainDog.Id, TriggerType.DogWeightAdded);
+            await _awardClientApi.TriggerPointsAwarding(domainDog.Id, TriggerType.WeightMeasurement);
 
             // The update callback records the dog's current weight as a tracked change; the single
             // property update it produces supplies the occurrence time used below.
@@ -168,7 +167,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 // first reading.
                 Common.Domain.ParameterSeries.WeightSeries dogWeightSeries = serverHistoryWeightSdk.Data.HasValue ? new Common.Domain.ParameterSeries.WeightSeries(serverHistoryWeightSdk.Data.Value) : new Common.Domain.ParameterSeries.WeightSeries();
 
-                DogWeightSeriesViewModel weightHistory = new DogWeightSeriesViewModel(domainDog, dogWeightSeries, WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _timeZoneProvider, _timeNow, _mainThreadInvoker);
+                DogWeightSeriesViewModel weightHistory = new DogWeightSeriesViewModel(domainDog, dogWeightSeries, WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _timeZoneProvider, _timeNow);
 
                 // Single throws if the update produced zero or several property updates; it
                 // expects exactly one for the weight.
@@ -179,7 +178,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 // Uses the raw entered value, not the rounded display value, in the selected unit.
                 Occurrence<Weight> occurrence = new Occurrence<Weight>(time, Weight.From(WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _weightValue));
 
-                await weightHistory.AddWeightOccurrence(occurrence);
+                weightHistory.AddWeightOccurrence(occurrence);
 
                 // The newest entry comes first; only an entry that is a weight occurrence gets
                 // feedback and warnings.
@@ -283,7 +282,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
         {
             // The change warning only applies to adult dogs with a baseline but no ideal weight,
             // and only when the baseline says the new weight crosses the warning threshold.
-            if (domainDog.IdealWeight.IsNothing() && domainDog.BaselineWeight.HasValue && domainDog.IsAdultOn(_timeNow.DateNow(DogsTimeZone(_mapper.DomainDogToModelDog(domainDog)))) && domainDog.BaselineWeight.Value.WeightWarningIsTriggered(domainDog.Weight))
+            if (domainDog.IdealWeight.IsNothing() && domainDog.BaselineWeight.HasValue && domainDog.IsAdultOn(_timeNow.DateNow(DogsTimeZone(DomainMappingHelper.DomainDogToModelDog(_mapper, domainDog)))) && domainDog.BaselineWeight.Value.WeightWarningIsTriggered(domainDog.Weight))
             {
                 WeightChangeWarningPageModel pageModel = new WeightChangeWarningPageModel();
 

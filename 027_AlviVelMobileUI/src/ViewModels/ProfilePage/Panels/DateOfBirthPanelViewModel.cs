@@ -59,7 +59,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             var lifeStage = _lifeStageCalculator.Calculate(domainDog, timeZone);
             // A birth date marked as a guess is shown with the month format only, so no exact day
             // is displayed.
-            var displayBirthDateFormat = _dog.BirthDateGuess ? DateTimeViewFormat.FullMonth : DateTimeViewFormat.Full;
+            var displayBirthDateFormat = _dog.BirthDateGuess ? DateTimeViewFormat.MonthAndYear : DateTimeViewFormat.DayMonthNameYear;
             BirthDateText = _dateTimeProvider.Get(_dog.BirthDate, displayBirthDateFormat);
             
             // An unrecognised life stage keeps the previous text instead of blanking the label.

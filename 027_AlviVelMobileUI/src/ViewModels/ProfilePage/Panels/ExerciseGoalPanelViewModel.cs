@@ -108,7 +108,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             var age = dateTimeOffsetNow.NumberOfCompleteAverageMonthsFrom(_dog.BirthDate);
             // Guidelines take kilograms, so pound weights are converted first.
             var weightKg = _dog.WeightUnit == Kilogram ? _dog.Weight : ConvertPoundsToKg(_dog.Weight);
-            var breed = _dog.DogBreed.MapTo<DogBreedBasic>().MapTo<DogBreed>();
+            var breed = _mapper.MapTo<DogBreed>(_mapper.MapTo<DogBreedBasic>(_dog.DogBreed));
 
             return ExerciseGuidelines.GuidelineAndStage(age, weightKg, breed, overridenGoal);
         }

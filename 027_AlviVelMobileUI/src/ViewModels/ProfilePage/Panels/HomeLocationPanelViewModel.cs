@@ -12,6 +12,7 @@ using AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 using DogModel = AlviVel.Mobile.Models.Dog;
+using Address = AlviVel.Common.Legacy.DTO.Address;
 
 namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
 {

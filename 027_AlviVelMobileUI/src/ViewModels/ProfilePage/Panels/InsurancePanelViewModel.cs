@@ -51,7 +51,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                 PanelLoading = true;
                 // Affiliations are synchronised before being read so the lookup sees the latest
                 // insurer.
-                await _sdk.DataSync.SynchroniseDogAffiliationOccurrences(dog.MapTo<DomainDog>());
+                await _sdk.DataSync.SynchroniseDogAffiliationOccurrences(_mapper.MapTo<DomainDog>(dog));
                 var maybeAffiliations = await _sdk.Domain.Get<Affiliations>(dog.Id);
                 Action<Affiliate> ifAffiliation = s => { InsurerDisplayText = (string)s.DisplayName; };
                 // Only affiliations that include an insurer are resolved; otherwise the text falls

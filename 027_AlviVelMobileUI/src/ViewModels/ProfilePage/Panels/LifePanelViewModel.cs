@@ -21,7 +21,6 @@ using AlviVel.Sdk.Parts;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Common.Life;
 using AlviVel.Maybe;
-using AlviVel.Mobile.Interfaces.Purchasing;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Services.Localize.Time;
 using AlviVel.Mobile.UI.Services.Profile;
@@ -74,7 +73,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             // A failed request shows the error view. A successful response that holds no
             // membership shows the join or upgrade offer instead.
             if (maybeMembershipResult.Failed)
-                return new ErrorStatusViewModel($"membership download failure", OpenUrlService);
+                return new ErrorStatusViewModel($"membership download failure", _openUrlService);
 
             if (!maybeMembershipResult.Data.Value.HasValue)
                 return new NoMembershipViewModel(_modalService, validPurchases.HasValue, (DogProfilePageModel) Parent);
@@ -90,28 +89,28 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                     // purchase carries the same order id as the membership's transaction id.
                     // Otherwise the plan is looked up so the view can name the other platform.
                     if (validPurchases.HasValue && SubscriptionIsCurrentAccount(appOrigin.TransactionId, validPurchases.Value))
-                        return new ThisDeviceSubscriptionViewModel(_localisedDateTimeProvider, _modalService, membership, OpenUrlService, (DogProfilePageModel) Parent);
+                        return new ThisDeviceSubscriptionViewModel(_localisedDateTimeProvider, _modalService, membership, _openUrlService, (DogProfilePageModel) Parent);
                     
                     var subscriptionPlanResult = await _subscriptionPlanApi.GetSubscriptionPlanForOrderId(appOrigin.TransactionId);
 
                     // If the plan lookup fails, the error view is shown rather than a subscription
                     // view without a platform.
                     if (subscriptionPlanResult.Failed)
-                        return new ErrorStatusViewModel($"subscription plan failure", OpenUrlService);
+                        return new ErrorStatusViewModel($"subscription plan failure", _openUrlService);
 
                     var platform = subscriptionPlanResult.Data.Value.Platform;
 
                     return new OtherDeviceSubscriptionViewModel(membership, _localisedDateTimeProvider, platform,
-                        _purchaser, this, _alertDialogs, OpenUrlService);
+                        _purchaser, this, _alertDialogs, _openUrlService);
                 
                 case MembershipOrigin.Web _:
-                    return new WebMembershipViewModel(_localisedDateTimeProvider, membership, OpenUrlService, (DogProfilePageModel) Parent);
+                    return new WebMembershipViewModel(_localisedDateTimeProvider, membership, _openUrlService, (DogProfilePageModel) Parent);
                 
                 case MembershipOrigin.Insurance _:
-                    return new InsuranceMembershipViewModel(_localisedDateTimeProvider, membership.StartedOn, OpenUrlService);
+                    return new InsuranceMembershipViewModel(_localisedDateTimeProvider, membership.StartedOn, _openUrlService);
                 
                 default:
-                    return new UnrecognisedMembershipViewModel(_localisedDateTimeProvider, membership.StartedOn, OpenUrlService);
+                    return new UnrecognisedMembershipViewModel(_localisedDateTimeProvider, membership.StartedOn, _openUrlService);
             }
         }
 
@@ -318,7 +317,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                     ShowBatteryStatus = false;
                     await _locationSubscriber.Unsubscribe(this);
                     
-                    var domainDog = _dog.MapTo<AlviVel.Common.Domain.Dog>();
+                    var domainDog = _mapper.MapTo<AlviVel.Common.Domain.Dog>(_dog);
                     // This message also reaches this panel's own handler, which ignores it because
                     // it reloads only on MonitorAttached.
                     _messenger.Send(new BluetoothMonitorResultMessage
@@ -333,9 +332,9 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                     // A failed detach is turned into an exception so it follows the same
                     // log-and-modal path as unexpected errors. This assumes Error has a value
                     // whenever the result did not succeed.
-                    throw new AlviVelException(
+                    throw new Mobile.Utilities.Exceptions.AlviVelException(
                         $"{result.Error.Value.ShortName} - {result.Error.Value.Message}",
-                        AlviVelException.ExternalCode.LifeMonitorFailedToDetachAlviVel);
+                        Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.LifeMonitorFailedToDetachAlviVel);
                 }
             }
             catch (Exception ex)
@@ -347,7 +346,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             finally
             {
                 if (unexpected != null)
-                    await _modalService.PushErrorModal(unexpected, AlviVelException.ExternalCode.LifeMonitorFailedToDetachAlviVel);
+                    await _modalService.PushErrorModal(unexpected, Mobile.Utilities.Exceptions.AlviVelException.ExternalCode.LifeMonitorFailedToDetachAlviVel);
             }
         }
 
@@ -401,7 +400,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                         // Subscribing runs in the background so the panel update does not wait on
                         // the live connection. The first reading then arrives through
                         // OnSubscriptionAcknowledged.
-                        await BackgroundTasks.StartInBackground(async () =>
+                        await new BackgroundTasks(L).StartInBackground(async () =>
                         {
                             await _locationSubscriber.Subscribe(dogId, this);
                         }, nameof(TryGetMonitor));

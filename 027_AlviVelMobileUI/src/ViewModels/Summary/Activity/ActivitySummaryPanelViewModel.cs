@@ -18,6 +18,7 @@ using AlviVel.Mobile.UI.Views.Library.Filter;
 using AlviVel.Xamvvm.Core;
 using App = Xamarin.Forms.Application;
 using Dog = AlviVel.Common.Domain.Dog;
+using ActivityDay = AlviVel.Mobile.Models.ActivityDay;
 
 namespace AlviVel.Mobile.UI.ViewModels.Summary.Activity
 {

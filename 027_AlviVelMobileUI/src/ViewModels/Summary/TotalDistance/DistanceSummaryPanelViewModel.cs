@@ -16,7 +16,7 @@ using AlviVel.Mobile.UI.Services.Filters;
 using AlviVel.Mobile.UI.Services.UI.OpenUrl;
 using AlviVel.Xamvvm.Core;
 using Math = System.Math;
-using Resources = AlviVel.Mobile.UI.Resources.CommonResources;
+using CommonRes = AlviVel.Mobile.UI.Resources.CommonResources;
 
 namespace AlviVel.Mobile.UI.ViewModels.Summary.TotalDistance
 {
@@ -50,7 +50,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.TotalDistance
             GetAAlviVelCommand = new BaseCommand(o => openUrlService.OnePageBuyJourney());
             // Kilometres are the default until InitialiseData reads the user's preferred unit.
             _preferredUnit = DistanceUnit.Kilometre;
-            DistanceUnitName = Resources.Kilometre;
+            DistanceUnitName = CommonRes.Kilometre;
         }
 
         private Maybe<DogMonitor> MaybeDogMonitor { get; set; }
@@ -178,9 +178,9 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.TotalDistance
                     string unitText;
                     // 0 and anything above 1 use the plural word; exactly 1 uses the singular.
                     if (RoundedDistance > 1 || RoundedDistance == 0)
-                        unitText = _preferredUnit.Equals(DistanceUnit.Kilometre) ? Resources.KilometrePlural : Resources.MilePlural;
+                        unitText = _preferredUnit.Equals(DistanceUnit.Kilometre) ? CommonRes.KilometrePlural : CommonRes.MilePlural;
                     else
-                        unitText = _preferredUnit.Equals(DistanceUnit.Kilometre) ? Resources.KilometreFullWord : Resources.Mile;
+                        unitText = _preferredUnit.Equals(DistanceUnit.Kilometre) ? CommonRes.KilometreFullWord : CommonRes.Mile;
 
                     DistanceUnitName = unitText.ToUpper();
 

@@ -13,6 +13,7 @@ using AlviVel.Mobile.UI.PageModels.UserAccount;
 using AlviVel.Mobile.UI.Pages.UserAccount;
 using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
+using User = AlviVel.Mobile.Models.User;
 
 namespace AlviVel.Mobile.UI.ViewModels.UserAccount.Panels
 {

@@ -6,11 +6,6 @@ using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.ViewModels.UserAccount.Panels
 {
-    public interface IUserPanelViewModel
-    {
-        Task Initialise(User user, UserProfilePageModel parent);
-    }
-
     /// <summary>
     /// Base for profile panels. The parent is set before the user-specific update runs, so
     /// subclasses can rely on Parent while loading.

@@ -3,6 +3,7 @@ using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.Theme;
 using Xamarin.Forms;
 using StackLayout = MR.Gestures.StackLayout;
+using Image = Xamarin.Forms.Image;
 
 namespace AlviVel.Mobile.UI.Views.Library.Navigation
 {

@@ -69,7 +69,7 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation
             // MainGrid exists only after InitializeComponent, which the instance constructor runs
             // first.
             var self = (TitleHeaderView) bindable;
-            self.MainGrid.SafeAreaHandleEffectUsage(newAddSafeArea ? SafeAreaExtensions.EffectAction.Add : SafeAreaExtensions.EffectAction.Remove, SafeAreaSideTypeFlags.Top, true);
+            self.MainGrid.SafeAreaHandleEffectUsage(newAddSafeArea ? SafeAreaExtensions.EffectAction.Apply : SafeAreaExtensions.EffectAction.Remove, SafeAreaSideTypeFlags.Top, true);
         }
 
         public Xamarin.Forms.Color NavBackgroundColor

@@ -4,6 +4,7 @@ using AlviVel.Common.UnitOfMeasure;
 using AlviVel.Mobile.UI.Theme;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
+using Distance = Xamarin.Forms.Maps.Distance;
 
 namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
 {

@@ -7,7 +7,6 @@ namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
     using AlviVel.Mobile.UI.Resources;
     using AlviVel.Mobile.UI.Services.Helpers;
 
-    [XamlFilePath("Views/Location/FindMyDog/ReadyToShowMapView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReadyToShowMapView : ContentView
     {

@@ -7,7 +7,6 @@ namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
     using AlviVel.Mobile.UI.Resources;
     using AlviVel.Mobile.UI.Services.Helpers;
 
-    [XamlFilePath("Views/Location/FindMyDog/StatusIndicatorView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StatusIndicatorView : ContentView
     {

@@ -27,7 +27,7 @@ namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
 
         public static BindableProperty ImageSourceProperty = BindablePropertyCreator.Create<TurningOnView, ImageSource>(
             self => self.ImageSource,
-            bindingMode: BindingMode.OneWay);
+            defaultBindingMode: BindingMode.OneWay);
 
         /// <summary>
         /// Both the link's tap and the info section's HideCommand use this, so it must both open
@@ -41,7 +41,7 @@ namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
 
         public static BindableProperty ToggleInfoCommandProperty = BindablePropertyCreator.Create<TurningOnView, ICommand>(
             self => self.ToggleInfoCommand,
-            bindingMode: BindingMode.OneWay);
+            defaultBindingMode: BindingMode.OneWay);
 
         public bool ShowingInfo
         {
@@ -52,6 +52,6 @@ namespace AlviVel.Mobile.UI.Views.Location.FindMyDog
         public static BindableProperty ShowingInfoProperty = BindablePropertyCreator.Create<TurningOnView, bool>(
             self => self.ShowingInfo,
             false,
-            bindingMode: BindingMode.OneWay);
+            defaultBindingMode: BindingMode.OneWay);
     }
 }

@@ -1,5 +1,4 @@
 using AlviVel.Mobile.UI.Controls;
-using AlviVel.Mobile.UI.PageModels.Base;
 using AlviVel.Mobile.UI.PageModels.Dogs.Location;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Theme;

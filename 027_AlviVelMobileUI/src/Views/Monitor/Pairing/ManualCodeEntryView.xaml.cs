@@ -2,7 +2,6 @@ using System;
 using System.Windows.Input;
 using AlviVel.Mobile.UI.Services.Helpers;
 using AlviVel.Mobile.UI.Theme;
-using AlviVel.Mobile.UI.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

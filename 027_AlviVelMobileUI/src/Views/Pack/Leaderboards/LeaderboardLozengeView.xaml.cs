@@ -183,7 +183,7 @@ namespace AlviVel.Mobile.UI.Views.Pack.Leaderboards
 
         public static BindableProperty IsSmallProperty = BindablePropertyCreator.Create(
             (LeaderboardLozengeView self) => self.IsSmall,
-            onChanged: OnIsSmallChanged);
+            propertyChanged: OnIsSmallChanged);
 
         private static void OnIsSmallChanged(BindableObject bindable, bool oldvalue,
             bool newvalue)
@@ -197,7 +197,7 @@ namespace AlviVel.Mobile.UI.Views.Pack.Leaderboards
 
         public static BindableProperty IsHighlightedProperty = BindablePropertyCreator.Create(
             (LeaderboardLozengeView self) => self.IsHighlighted,
-            onChanged: OnHighlightedChanged);
+            propertyChanged: OnHighlightedChanged);
 
         private static void OnHighlightedChanged(BindableObject bindable, bool oldValue, bool newValue)
         {
@@ -208,7 +208,7 @@ namespace AlviVel.Mobile.UI.Views.Pack.Leaderboards
 
         public static BindableProperty IsAverageDogProperty = BindablePropertyCreator.Create(
             (LeaderboardLozengeView self) => self.IsAverageDog,
-            onChanged: OnIsAverageDogChanged);
+            propertyChanged: OnIsAverageDogChanged);
 
         private static void OnIsAverageDogChanged(BindableObject bindable, bool oldvalue,
             bool newvalue)
@@ -220,7 +220,7 @@ namespace AlviVel.Mobile.UI.Views.Pack.Leaderboards
 
         public static BindableProperty IsUsersDogAndFirstProperty = BindablePropertyCreator.Create(
             (LeaderboardLozengeView self) => self.IsUsersDogAndFirst,
-            onChanged: OnUserDogFirstChanged);
+            propertyChanged: OnUserDogFirstChanged);
 
         private static void OnUserDogFirstChanged(BindableObject bindable, bool oldvalue,
             bool newvalue)

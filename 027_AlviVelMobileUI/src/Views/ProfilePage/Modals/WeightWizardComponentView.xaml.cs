@@ -1,7 +1,5 @@
 using System;
 using AlviVel.Mobile.UI.Views.Library.Pages;
-using AlviVel.Mobile.UI.Views.Profile;
-using AlviVel.Mobile.UI.Views.ProfilePage.Modals.DogModal;
 using AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals;
 using Xamarin.Forms;
 using AlviVel.Xamvvm.Extensions;

@@ -1,4 +1,3 @@
-using AlviVel.Mobile.UI.Commands;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

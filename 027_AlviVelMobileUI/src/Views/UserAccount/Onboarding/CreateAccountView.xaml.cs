@@ -1,15 +1,12 @@
 using AlviVel.Mobile.Interfaces;
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding;
-using AlviVel.Mobile.UI.Utilities.Platform;
-using AlviVel.Mobile.UI.Utilities.Statics;
 using AlviVel.Mobile.UI.Views.Library;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace AlviVel.Mobile.UI.Views.UserAccount.Onboarding
 {
-    [XamlFilePath("Views/UserAccount/Onboarding/CreateAccountView.xaml")]
     public partial class CreateAccountView : ContentView
     {
         /// <summary>

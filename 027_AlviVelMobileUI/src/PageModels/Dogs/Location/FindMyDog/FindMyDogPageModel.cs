@@ -25,6 +25,8 @@ using AlviVel.Mobile.UI.Services.State;
 using AlviVel.Mobile.Utilities.Utilities.Interval;
 using Xamarin.Forms.Maps;
 using SignalR = AlviVel.Mobile.Connections.API.Location.SignalR;
+using AlviVel.Maybe;
+using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.FindMyDog
 {
@@ -211,7 +213,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.FindMyDog
         private void OnSubscriberConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
             // Reads the subscriber's current state rather than the event args.
-            if (ConnectionState == SignalR.ConnectionState.FailedToConnect)
+            if (ConnectionState == SignalR.ConnectionState.Closed)
             {
                 DisplayServerConnectionFailure();
             }
@@ -324,7 +326,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.FindMyDog
             // attempting-fix updates does not restart the 60 second count. The timer has AutoReset
             // off and disables itself when it fires, so a later attempting-fix update can arm it
             // again.
-            if (newGpsSynchronisationState == GpsSynchronisationState.OnAndAttemptingFix &&
+            if (newGpsSynchronisationState == GpsSynchronisationState.WaitingForFix &&
                 !_indoorWarningTimer.Enabled)
             {
                 _indoorWarningTimer.Start();
@@ -333,22 +335,22 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.FindMyDog
             switch (newGpsSynchronisationState)
             {
                 case GpsSynchronisationState.Idle:
-                case GpsSynchronisationState.Paused:
+                case GpsSynchronisationState.TurningOn:
                 {
                     DisplayMode = FindMyDogDisplayMode.TurningOn;
                     break;
                 }
-                case GpsSynchronisationState.OnAndAttemptingFix:
+                case GpsSynchronisationState.WaitingForFix:
                 {
                     DisplayMode = FindMyDogDisplayMode.WaitingForFix;
                     break;
                 }
-                case GpsSynchronisationState.Acknowledged:
+                case GpsSynchronisationState.Located:
                 {
                     // The transition pause plays only on entry into Acknowledged. Repeated
                     // acknowledged updates go straight to Located, so the map does not flicker
                     // back to ReadyToShowMap on every fix.
-                    if (oldGpsSynchronisationState != GpsSynchronisationState.Acknowledged)
+                    if (oldGpsSynchronisationState != GpsSynchronisationState.Located)
                     {
                         DisplayMode = FindMyDogDisplayMode.ReadyToShowMap;
 

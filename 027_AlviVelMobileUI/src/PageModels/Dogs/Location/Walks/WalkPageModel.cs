@@ -31,6 +31,7 @@ using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using NavigationPage = Xamarin.Forms.NavigationPage;
+using Distance = AlviVel.Common.UnitOfMeasure.Distance;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.Walks
 {

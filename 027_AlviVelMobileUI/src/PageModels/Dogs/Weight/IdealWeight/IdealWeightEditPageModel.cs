@@ -320,7 +320,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight.IdealWeight
                 var currentWeight = Weight.From(WeightUnit.Kilogram, currentWeightKg);
                 // Today is taken in the dog's time zone, or in the device's time zone when the dog
                 // has none.
-                var today = _timeNow.LocalNow(currentDog.Value.GetTimeZoneInfo(_timeZoneProvider, CultureInfo.CurrentCulture, _devicePlatformService) ?? _platformTimeZone.PlatformTimeZone).Date;
+                var today = _timeNow.LocalNow(currentDog.Value.GetTimeZoneInfo(_timeZoneProvider, L, _devicePlatformService) ?? _platformTimeZone.PlatformTimeZone).Date;
                 var idealWeightUtils = new IdealWeight(idealWeight, today, currentWeight, WeeklyWeightChangeValue / 100);
                 IdealWeightAimPromptLine1 = idealWeightUtils.CurrentWeightIsWithinOneWeeksChange(currentWeight)
                     ? DogsResources.SetIdealWeightAimChangePromptLine1

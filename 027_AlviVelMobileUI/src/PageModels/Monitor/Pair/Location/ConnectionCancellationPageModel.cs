@@ -46,8 +46,8 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Pair.Location
         async Task Cancel()
         {
             _parentTeardown?.Invoke();
-            await _modalService.Pop(pTeardown: false);
-            await _modalService.Pop(pTeardown: false);
+            await _modalService.Pop();
+            await _modalService.Pop();
         }
 
         public ICommand KeepWaitingCommand { get => GetField<ICommand>(); set => SetField(value); }

@@ -61,7 +61,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Pair.Location
         {
             // Camera permission is asked for only when the owner switches to scanning. A refusal
             // opens the permission-denied variant instead of the scanner.
-            var permissionResult = await Permissions.RequestAsync<Permissions.Camera>();
+            var permissionResult = await Xamarin.Essentials.Permissions.RequestAsync<Xamarin.Essentials.Permissions.Camera>();
 
             if (permissionResult != PermissionStatus.Granted)
             {

@@ -1,5 +1,5 @@
 using AlviVel.Mobile.UI.PageModels.Monitor.Pair.Location;
-using Xamvvm;
+using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

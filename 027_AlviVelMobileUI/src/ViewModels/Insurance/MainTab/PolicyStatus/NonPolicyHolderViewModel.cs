@@ -1,6 +1,6 @@
 using AlviVel.Common.Domain;
 using AlviVel.Common.Logging;
-using AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
+using static AlviVel.InsuranceService.DataTransfer.Dtos.InsuranceStatus.Policy;
 using AlviVel.Mobile.UI.Resources;
 using AlviVel.Mobile.UI.Services.Localize.Time;
 using AlviVel.Mobile.UI.Utilities;

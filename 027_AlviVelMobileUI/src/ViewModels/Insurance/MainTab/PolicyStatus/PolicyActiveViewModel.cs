@@ -76,7 +76,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.PolicyStatus
         private async Task OpenPreWarningModal(bool isUpdatingDog)
         {
             // The warning receives the full policy wording, the same for dog and user edits.
-            await _modalService.Push<PreEditWarningPageModel>(pm => pm.Init(isUpdatingDog, Policy.FullPolicyWording), modal: true);
+            await _modalService.Push<PreEditWarningPageModel>(pm => pm.Init(isUpdatingDog, Policy.FullPolicyWording));
         }
 
         public string Title { get => GetField<string>(); set => SetField(value); }

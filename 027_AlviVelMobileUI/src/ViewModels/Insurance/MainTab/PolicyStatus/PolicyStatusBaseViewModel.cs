@@ -10,7 +10,6 @@ using System;
 using System.Windows.Input;
 using AlviVel.InsuranceService.DataTransfer.Dtos.Enums;
 using System.Threading.Tasks;
-using AlviVel.Common.ClientSecretToken.Client;
 
 namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.PolicyStatus
 {
@@ -33,8 +32,8 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.PolicyStatus
             _logger = logger;
 
             // Contact and claim commands do not depend on the policy, so they are built once here.
-            ContactUsCommand = new BaseCommand(async args => await Extensions.InsuranceContactUs());
-            StartClaimCommand = new BaseCommand(async args => await Extensions.InsuranceStartClaim());
+            ContactUsCommand = new BaseCommand(async args => await _openUrlService.InsuranceContactUs());
+            StartClaimCommand = new BaseCommand(async args => await _openUrlService.InsuranceStartClaim());
         }
 
         public void Init(Detailed policy)
@@ -44,7 +43,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.PolicyStatus
             if (policy.Schedule.IsSomething())
             {
                 ScheduleDocumentCommand = new BaseCommand(async args => await OpenSchedule(policy));
-                PolicyDocumentCommand = new BaseCommand(async args => await Extensions.OpenOnDevice(policy.FullPolicyWording));
+                PolicyDocumentCommand = new BaseCommand(async args => await _openUrlService.OpenOnDevice(policy.FullPolicyWording));
             }
 
             // Each Init clears an earlier open failure. DisplayDocuments is computed, so its

@@ -90,6 +90,14 @@ namespace AlviVel.Mobile.UI.Dependencies
                 .AddFileDeleter()
                 .AddTransient<IOccurrencesSyncState, ApplicationState>()
                 .AddTransient<IReAuthPrompter, ReAuthPrompter>()
+                // The SDK asks for credentials when a refresh is refused. The app asks the user to sign in
+                // again on the password-check modal, which stores the new tokens itself, so the request
+                // that asked fails.
+                .AddTransient<Func<System.Threading.Tasks.Task<AlviVel.Sdk.UserCredentials>>>(serviceProvider => async () =>
+                {
+                    await serviceProvider.GetRequiredService<IReAuthPrompter>().PromptToReAuth();
+                    throw new InvalidOperationException("The user is asked to sign in again.");
+                })
                 .AddSingleton(
                     serviceProvider => new ValvoLiodkBaseUrls(
                         new Uri(serviceProvider.GetRequiredService<AlviVel.Mobile.DataAccess.Config.IConfig>().AuthBaseUrl),

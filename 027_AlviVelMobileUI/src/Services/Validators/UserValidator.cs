@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using AlviVel.Common.Shared.Validation;
 using AlviVel.Mobile.UI.Resources;
 
 namespace AlviVel.Mobile.UI.Services.Validators
@@ -38,12 +39,12 @@ namespace AlviVel.Mobile.UI.Services.Validators
             var valid = ValidationResult.Valid;
             if (string.IsNullOrWhiteSpace(email))
             {
-                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserEmailMissingError};
+                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserEmailMissingError, Error = UserValidatorError.UserEmailMissingError};
                 TotalErrors++;
             }
             else if (!ValidEmailMatch(email))
             {
-                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserEmailInvalidError};
+                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserEmailInvalidError, Error = UserValidatorError.UserEmailInvalidError};
                 TotalErrors++;
             }
             return valid;
@@ -55,7 +56,7 @@ namespace AlviVel.Mobile.UI.Services.Validators
             // Whitespace-only input is reported as missing rather than invalid.
             if (string.IsNullOrWhiteSpace(password))
             {
-                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserPasswordMissingError};
+                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserPasswordMissingError, Error = UserValidatorError.UserPasswordMissingError};
                 TotalErrors++;
             }
             else if (!ValidPasswordMatch(password))
@@ -64,6 +65,7 @@ namespace AlviVel.Mobile.UI.Services.Validators
                 {
                     IsValid = false,
                     Message = ValidatorResources.UserPasswordInvalidError,
+                    Error = UserValidatorError.UserPasswordInvalidError,
                 };
                 TotalErrors++;
             }
@@ -78,7 +80,7 @@ namespace AlviVel.Mobile.UI.Services.Validators
             // through the pattern check.
             if (string.IsNullOrEmpty(phoneNumber) == false && !ValidPhoneNumberMatch(phoneNumber))
             {
-                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserMobileNumberInvalidError}
+                valid = new ValidationResult {IsValid = false, Message = ValidatorResources.UserMobileNumberInvalidError, Error = UserValidatorError.UserMobileNumberInvalidError}
                 ;
                 TotalErrors++;
             }

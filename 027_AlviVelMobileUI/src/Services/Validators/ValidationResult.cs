@@ -1,9 +1,12 @@
+using AlviVel.Common.Shared.Validation;
+
 namespace AlviVel.Mobile.UI.Services.Validators
 {
     public class ValidationResult
     {
         public bool IsValid { get; set; }
         public string Message { get; set; }
+        public UserValidatorError Error { get; set; }
 
         /// <summary>
         /// One instance is shared by every passing check, so callers must not change its

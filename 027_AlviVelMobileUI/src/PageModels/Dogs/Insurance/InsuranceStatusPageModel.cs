@@ -29,8 +29,6 @@ using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {
-    using IAdvertisementViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IAdvertisementViewModel;
-
     /// <summary>
     /// Page model for the insurance tab of the currently selected dog. It loads the insurance
     /// status and exposes one view model per status panel, and CurrentLoadingState together with

@@ -18,8 +18,6 @@ using PartnerInfo = AlviVel.InsuranceService.DataTransfer.Dtos.PartnerInfo;
 
 namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
 {
-    using IDeclinedToQuoteViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IDeclinedToQuoteViewModel;
-    using IUnableToQuoteViewModel = AlviVel.Mobile.UI.ViewModels.Insurance.MainTab.IUnableToQuoteViewModel;
     
     /// <summary>
     /// Shows one quote attempt for a dog, then offer, refusal or failure. The page pops back to

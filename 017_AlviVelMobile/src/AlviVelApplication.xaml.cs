@@ -326,7 +326,7 @@ namespace AlviVel.Mobile
             
             var applicationState = AlviVelIoC.Resolve<IApplicationState>();
             var authCredentials = new StoredAuthCredentials(applicationState);
-            var logAdapter = new RaygunLogAdapter(AlviVelIoC.Resolve<INativeLogProvider>(), applicationState, AlviVelIoC.Resolve<ITimeNow>());
+            var logAdapter = new RaygunLogAdapter(AlviVelIoC.Resolve<INativeLogProvider>(), AlviVelIoC.Resolve<AlviVel.Mobile.State.IApplicationState>(), AlviVelIoC.Resolve<ITimeNow>());
 
             var dogRepository = new DogEncapsulatedRepositoryAdapter(AlviVelIoC.Resolve<IAlviVelDatabase>().DogRepository, AlviVelIoC.Resolve<IMap>());
             var userRepository = new UserEncapsulatedRepositoryAdapter(AlviVelIoC.Resolve<IAlviVelDatabase>().UserRepository, AlviVelIoC.Resolve<IMap>());

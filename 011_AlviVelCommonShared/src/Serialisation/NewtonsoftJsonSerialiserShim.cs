@@ -25,7 +25,7 @@ namespace AlviVel.Common.Shared.Serialisation
 
             _serializer = JsonSerializer.Create(new JsonSerializerSettings
             {
-                ContractResolver = new ConverterMapContractResolver(converters)
+                ContractResolver = new GenericContractResolver(converters)
             });
         }
 
@@ -40,22 +40,5 @@ namespace AlviVel.Common.Shared.Serialisation
         public void Serialise(TextWriter textWriter, object serialisable) => _serializer.Serialize(textWriter, serialisable);
 
         public JToken JTokenFromObject(object o) => o == null ? JValue.CreateNull() : JToken.FromObject(o, _serializer);
-
-        private class ConverterMapContractResolver : DefaultContractResolver
-        {
-            private readonly Dictionary<Type, JsonConverter> _converters;
-
-            public ConverterMapContractResolver(IDictionary<Type, JsonConverter> converters)
-            {
-                _converters = new Dictionary<Type, JsonConverter>(converters);
-            }
-
-            protected override JsonConverter ResolveContractConverter(Type objectType)
-            {
-                return _converters.TryGetValue(objectType, out var converter)
-                    ? converter
-                    : base.ResolveContractConverter(objectType);
-            }
-        }
     }
 }

@@ -58,7 +58,7 @@ namespace AlviVel.Mobile.Monitor.PostProcessing
 
                 var monitorMessage = new BluetoothMonitorResultMessage
                 {
-                    Dog = dog?.Value,
+                    Dog = (await _valvoLiodk.Domain.Get<AlviVel.Common.Domain.Dog>(dogId))?.Value,
                     Result = BluetoothMonitorResultMessage.Status.Success
                 };
 

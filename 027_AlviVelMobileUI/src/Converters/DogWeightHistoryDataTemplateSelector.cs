@@ -1,4 +1,3 @@
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Xamarin.Forms;
 

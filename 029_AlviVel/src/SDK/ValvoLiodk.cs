@@ -29,6 +29,15 @@ namespace AlviVel.Sdk
         }
 
         /// <summary>
+        /// For a host container that already registers the SDK's parts: they are resolved from
+        /// it exactly as from a built builder.
+        /// </summary>
+        public ValvoLiodk([NotNull] IServiceProvider serviceProvider)
+        {
+            _configurationContainer = serviceProvider ?? throw new ArgumentNullException(nameof(serviceProvider));
+        }
+
+        /// <summary>
         /// Static so login can be wired before a container exists; it builds its own
         /// connected-function handler from the passed dependencies rather than from the container.
         /// </summary>

@@ -1,7 +1,7 @@
 using System;
 using AlviVel.Common.Logging;
 using System.Collections.Generic;
-using AlviVel.Mobile.Services.State;
+using AlviVel.Mobile.State;
 using AlviVel.Common.Time;
 using static AlviVel.Maybe.MaybeReturns;
 

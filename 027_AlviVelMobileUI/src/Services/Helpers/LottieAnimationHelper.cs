@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using AlviVel.Mobile.UI.ViewModels;
 using Lottie.Forms;
 using Xamarin.Forms;
-using AlviVel.Mobile.ViewModels;
 
 namespace AlviVel.Mobile.UI.Services.Helpers
 {

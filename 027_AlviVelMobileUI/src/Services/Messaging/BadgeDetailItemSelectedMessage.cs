@@ -1,6 +1,5 @@
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.UI.ViewModels;
-using AlviVel.Mobile.ViewModels;
 
 namespace AlviVel.Mobile.UI.Services.Messaging {
     /// <summary>

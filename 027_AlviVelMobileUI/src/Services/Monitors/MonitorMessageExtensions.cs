@@ -10,11 +10,11 @@ namespace AlviVel.Mobile.UI.Services.Monitors {
         /// </summary>
         public static string GetMonitorStatusMessage(this Status status) {
             return status switch {
-                Status.Scanning => MonitorResources.BluetoothStatusScanning,
+                Status.Searching => MonitorResources.BluetoothStatusScanning,
                 Status.Connecting => MonitorResources.BluetoothStatusConnecting,
                 Status.Pairing => MonitorResources.BluetoothStatusPairing,
-                Status.Syncing => MonitorResources.BluetoothStatusSyncing,
-                Status.Disconnecting => MonitorResources.BluetoothStatusDisconnecting,
+                Status.Fetching => MonitorResources.BluetoothStatusSyncing,
+                Status.FinishingUp => MonitorResources.BluetoothStatusDisconnecting,
                 _ => MonitorResources.BluetoothStatusScanning
             };
         }

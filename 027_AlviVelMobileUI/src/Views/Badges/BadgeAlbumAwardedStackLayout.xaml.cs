@@ -9,7 +9,6 @@ using AlviVel.Mobile.Models;
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.PageModels.Dogs.Badges;
 using AlviVel.Mobile.UI.Services.Helpers;
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;

@@ -1,6 +1,5 @@
 using AlviVel.Mobile.UI.PageModels.Dogs.Badges;
 using AlviVel.Mobile.UI.Services.Helpers;
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Lottie.Forms;
 using Xamarin.Forms;

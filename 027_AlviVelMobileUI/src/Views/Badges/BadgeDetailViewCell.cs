@@ -1,7 +1,6 @@
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.Services.Helpers;
 using AlviVel.Mobile.UI.Theme;
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Lottie.Forms;
 using Xamarin.Forms;

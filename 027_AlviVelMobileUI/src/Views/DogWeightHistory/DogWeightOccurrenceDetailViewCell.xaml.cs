@@ -1,6 +1,5 @@
 using AlviVel.Common.Enums;
 using AlviVel.Mobile.UI.Controls;
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

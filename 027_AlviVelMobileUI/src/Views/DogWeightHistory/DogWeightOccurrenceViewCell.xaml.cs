@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using AlviVel.Mobile.UI.Services.Helpers;
-using AlviVel.Mobile.ViewModels;
 using AlviVel.Mobile.UI.ViewModels;
 using AlviVel.Common.Enums;
 using Xamarin.Forms;

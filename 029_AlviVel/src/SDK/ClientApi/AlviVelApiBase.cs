@@ -98,6 +98,42 @@ namespace AlviVel.Sdk.ClientApi
             return ExtractResponse<T>(httpResult);
         }
 
+        protected async Task<Result<T>> Post<T>(Func<string> getUrl, object body)
+        {
+            if (!_storedAuthCredentials.HasStoredValue)
+            {
+                return Result<T>.Failure(ApiErrors.UserNotAuthorised);
+            }
+
+            var resource = await MakeResource(getUrl());
+            var httpResult = await _httpClient.Post(resource, JsonBody.From(body, (ISerialise) _serialiser));
+            return ExtractResponse<T>(httpResult);
+        }
+
+        protected async Task<Result<T>> Delete<T>(Func<string> getUrl)
+        {
+            if (!_storedAuthCredentials.HasStoredValue)
+            {
+                return Result<T>.Failure(ApiErrors.UserNotAuthorised);
+            }
+
+            var resource = await MakeResource(getUrl());
+            var httpResult = await _httpClient.Delete(resource);
+            return ExtractResponse<T>(httpResult);
+        }
+
+        protected async Task<Result> Delete(Func<string> getUrl)
+        {
+            if (!_storedAuthCredentials.HasStoredValue)
+            {
+                return Result.Failure(ApiErrors.UserNotAuthorised);
+            }
+
+            var resource = await MakeResource(getUrl());
+            var httpResult = await _httpClient.Delete(resource);
+            return ExtractResponse(httpResult);
+        }
+
         /// <summary>
         /// Deserialisation errors are logged with the raw body and turned into a
         /// DeserialisationFailure result instead of throwing.

@@ -40,7 +40,6 @@ using Xamarin.Forms;
 using AlviVel.Sdk;
 using AlviVel.Sdk.Parts.Deprecated;
 using WeightUnit = AlviVel.Common.Legacy.Enums.WeightUnit;
-using AlviVel.Mobile.ViewModels;
 using Device = Xamarin.Forms.Device;
 using LifeStage = AlviVel.Common.Enums.Physiological.LifeStage;
 using Gender = AlviVel.Common.Enums.Gender;
@@ -167,7 +166,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 // first reading.
                 Common.Domain.ParameterSeries.WeightSeries dogWeightSeries = serverHistoryWeightSdk.Data.HasValue ? new Common.Domain.ParameterSeries.WeightSeries(serverHistoryWeightSdk.Data.Value) : new Common.Domain.ParameterSeries.WeightSeries();
 
-                DogWeightSeriesViewModel weightHistory = new DogWeightSeriesViewModel(domainDog, dogWeightSeries, WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _timeZoneProvider, _timeNow);
+                DogWeightSeriesViewModel weightHistory = new DogWeightSeriesViewModel(domainDog, dogWeightSeries, WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _timeZoneProvider, _timeNow, _mainThreadInvoker);
 
                 // Single throws if the update produced zero or several property updates; it
                 // expects exactly one for the weight.
@@ -178,7 +177,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 // Uses the raw entered value, not the rounded display value, in the selected unit.
                 Occurrence<Weight> occurrence = new Occurrence<Weight>(time, Weight.From(WeightHelper.ConvertLegacyWeightUnitToCommon(WeightUnit), _weightValue));
 
-                weightHistory.AddWeightOccurrence(occurrence);
+                await weightHistory.AddWeightOccurrence(occurrence);
 
                 // The newest entry comes first; only an entry that is a weight occurrence gets
                 // feedback and warnings.

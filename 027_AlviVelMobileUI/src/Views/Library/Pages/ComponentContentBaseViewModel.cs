@@ -31,7 +31,7 @@ namespace AlviVel.Mobile.UI.Views.Library.Pages
 
         protected ComponentContentBaseViewModel()
         {
-            PrimaryCommand = new BaseCommand(async _ => await ComponentService.InvokePrimary());
+            PrimaryCommand = new BaseCommand(async _ => await Primary());
             SecondaryCommand = new BaseCommand(async _ => await ComponentService.InvokeSecondary());
             CancelCommand = new BaseCommand(async _ => await Cancel());
 
@@ -120,6 +120,8 @@ namespace AlviVel.Mobile.UI.Views.Library.Pages
         }
 
         protected virtual Task Init() => Task.CompletedTask;
+
+        protected virtual Task Primary() => ComponentService.InvokePrimary();
 
         protected virtual Task Cancel() => ComponentService.InvokeCancel();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using AutoMapper;
 using NullGuard;
 using AlviVel.Common.Basic;
@@ -58,6 +59,11 @@ namespace AlviVel.Common.Mapping
         {
             return configuration =>
             {
+                // AutoMapper 8 offers every static extension method of Enumerable as a source member,
+                // private ones included; on .NET 10 some private generic helpers cannot be closed over
+                // the app's types and building a map throws, so only the public ones are kept.
+                (typeof(Profile).GetField("_sourceExtensionMethods", BindingFlags.NonPublic | BindingFlags.Instance)
+                    ?.GetValue(configuration) as List<MethodInfo>)?.RemoveAll(method => !method.IsPublic);
                 foreach (var mappingProfile in mappingProfiles)
                     mappingProfile(configuration);
             };

@@ -53,7 +53,7 @@ using AlviVel.Mobile.Connections.API.Pack;
 using AlviVel.Mobile.Connections.API.ServiceMessage;
 using AlviVel.Mobile.Connections.API.Settings;
 using AlviVel.Mobile.Connections.API.UserAccount;
-using AlviVel.Mobile.Services.Connectivity;
+using AlviVel.Mobile.Connections.Connectivity;
 using AlviVel.Mobile.Services.Logger;
 using AlviVel.Mobile.Services.Resources;
 using AlviVel.Mobile.Connections.Version;

@@ -6,9 +6,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Threading.Tasks;
 using AlviVel.Common.Legacy.Client.Auth;
+using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Localisation.Culture;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Mapping;
@@ -35,39 +38,88 @@ namespace AlviVel.Tests.Server
     /// The server stand-in (stubs/AlviVel.Server, run as a child process on a free loopback port) answering the
     /// app's own AlviVelApiService (019), built from the app's classes as 027's Dependencies register them.
     /// </summary>
-    public class ServerStandInTests
+    public class ServerStandInTests : IClassFixture<ServerStandInTests.StandInServer>
     {
-        private const string Email = "walker@example.com";
         private const string Password = "Sausages-42";
 
+        private readonly StandInServer _server;
+
+        public ServerStandInTests(StandInServer server) => _server = server;
+
         [Fact]
-        public async Task AppApiServiceRegistersVerifiesSignsInSavesAndReadsADogAndIsRefusedAWrongPassword()
+        public async Task RegisterVerifySignInAndAWrongPasswordIsRefused()
+        {
+            await WithAppApiService(async api =>
+            {
+                const string email = "walker@example.com";
+                var authId = await api.CreateUserAccount(email, Password);
+                Assert.NotEqual(Guid.Empty, authId);
+
+                Assert.True(await api.VerifyUserAccount(authId, await MailedCode(email, authId)));
+                Assert.True(await api.IsUserVerified(authId));
+
+                var credentials = await api.SignIn(email, Password);
+                Assert.NotNull(credentials);
+                Assert.Equal(authId, credentials.AuthId);
+                Assert.False(string.IsNullOrEmpty(credentials.AccessToken));
+                Assert.False(string.IsNullOrEmpty(credentials.RefreshToken));
+
+                // A wrong password: no credentials, and the client's own CouldNotLogin error for the sign-in page.
+                api.SignOut();
+                Assert.Null(await api.SignIn(email, "not-the-password"));
+                Assert.Equal(AuthErrorCode.CouldNotLogin, Assert.Single(api.AuthErrors).Code);
+            });
+        }
+
+        [Fact]
+        public async Task SignedInOwnerSavesADogAndReadsItBack()
+        {
+            await WithAppApiService(async api =>
+            {
+                const string email = "owner@example.com";
+                var authId = await api.CreateUserAccount(email, Password);
+                Assert.True(await api.VerifyUserAccount(authId, await MailedCode(email, authId)));
+                Assert.NotNull(await api.SignIn(email, Password));
+
+                // A new account has no user yet: the app's about-me step creates it.
+                var user = await api.SaveOrUpdateUser(new User { Id = Guid.NewGuid(), FirstName = "Ada", LastName = "Walker", Email = email, TermsAgreed = true, Culture = "en-GB" });
+                Assert.NotNull(user);
+                Assert.Equal(email, user.Email);
+                Assert.NotEqual(UtcTime.Undefined, user.LastModified);
+
+                var breed = Assert.Single(await api.GetBreeds(), b => b.Name == "Beagle");
+                var dog = new Dog { Id = Guid.NewGuid(), Name = "Biscuit", DogBreed = breed, IsFemale = true, BirthDate = new Date(2019, 5, 17), Weight = 12.5, WeightUnit = LegacyWeightUnit.Kilogram, IanaTimeZoneName = "Europe/London" };
+                var saved = await api.SaveDog(user.Id, dog);
+                Assert.NotNull(saved);
+                Assert.Equal(dog.Id, saved.Id);
+                Assert.NotEqual(UtcTime.Undefined, saved.LastModified);
+
+                var read = await api.GetDog(user.Id, saved.Id);
+                Assert.NotNull(read);
+                Assert.Equal("Biscuit", read.Name);
+                Assert.True(read.IsFemale);
+                Assert.Equal(new Date(2019, 5, 17), read.BirthDate);
+                Assert.Equal(12.5, read.Weight);
+                Assert.Equal(LegacyWeightUnit.Kilogram, read.WeightUnit);
+                Assert.Equal("Europe/London", read.IanaTimeZoneName);
+                Assert.Equal(breed.Id, read.DogBreedId);
+                Assert.Equal(saved.LastModified, read.LastModified);
+                Assert.Equal("Biscuit", (await api.GetDogs(user.Id)).Single().Name);
+            });
+        }
+
+        /// <summary>
+        /// Builds AlviVelApiService as 027's AppServiceCollectionExtensions registers it (device ports are the fakes
+        /// below), runs the calls (at most 120 s) and puts the client log and server output on any failure.
+        /// </summary>
+        private async Task WithAppApiService(Func<AlviVelApiService, Task> calls)
         {
             var folder = Path.Combine(Path.GetTempPath(), "alvivel-standin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            var port = FreePort();
-            var baseUrl = $"http://127.0.0.1:{port}";
-            var serverDll = typeof(AlviVel.Server.Program).Assembly.Location;
-            var server = Process.Start(new ProcessStartInfo("dotnet", $"\"{serverDll}\" --urls {baseUrl}")
-            {
-                WorkingDirectory = Path.GetDirectoryName(serverDll),
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            });
-            var serverOutput = new System.Text.StringBuilder();
-            server.OutputDataReceived += (s, e) => { lock (serverOutput) serverOutput.AppendLine(e.Data); };
-            server.ErrorDataReceived += (s, e) => { lock (serverOutput) serverOutput.AppendLine(e.Data); };
-            server.BeginOutputReadLine();
-            server.BeginErrorReadLine();
             var sqlite = new FileSqliteProvider(Path.Combine(folder, "AlviVelPet.db3"));
             var log = new RecordingLogAdapter();
             try
             {
-                using var http = new HttpClient { BaseAddress = new Uri(baseUrl), Timeout = TimeSpan.FromSeconds(5) };
-                await WaitUntilServing(http, server, serverOutput);
-
-                // As 027's AppServiceCollectionExtensions registers them; device ports are the fakes below.
                 var logger = new Logger(log);
                 var time = new PlatformTime();
                 var state = new ApplicationState(new MemorySettings());
@@ -77,119 +129,112 @@ namespace AlviVel.Tests.Server
                     logger,
                     new FormsMessenger(),
                     state,
-                    new StandInConfig(baseUrl),
+                    new StandInConfig(_server.BaseUrl),
                     database,
                     new OnlineConnectivity(),
                     new FixedVersionTracking(),
                     new CurrentCultureAccessor(),
                     time,
-                    // 027's ModelMappingProfile is out of this test project's reach; 017's (the app's older
-                    // generation, same profile list) is the one below it.
-                    CommonMapper.WithAdditionalProfiles(AlviVel.Mobile.Mapping.ModelMappingProfile.AppModelMappingProfiles),
+                    // The app's mapper as 027 registers it, built at its first use (the identity calls use none).
+                    new MapperOnFirstUse(() => CommonMapper.WithAdditionalProfiles(AlviVel.Mobile.UI.Services.Mapping.ModelMappingProfile.AppModelMappingProfiles)),
                     new AndroidPlatform());
 
-                var flow = RunFlow(api, http);
+                var flow = calls(api);
                 var finished = await Task.WhenAny(flow, Task.Delay(TimeSpan.FromSeconds(120)));
-                Assert.True(finished == flow, "The flow did not finish within 120 s. Log:\n" + log);
+                Assert.True(finished == flow, "The calls did not finish within 120 s. Client log:\n" + log);
                 await flow;
             }
             catch (Exception ex) when (ex is not Xunit.Sdk.XunitException)
             {
-                string output;
-                lock (serverOutput) output = serverOutput.ToString();
-                throw new Exception($"{ex.Message}\nClient log:\n{log}\nServer output:\n{output}", ex);
+                throw new Exception($"{ex.Message}\nClient log:\n{log}\nServer output:\n{_server.Output}", ex);
             }
             finally
             {
-                if (!server.HasExited)
-                    server.Kill(true);
-                server.WaitForExit(10000);
-                server.Dispose();
                 await sqlite.CloseAll();
                 Directory.Delete(folder, true);
             }
         }
 
-        private static async Task RunFlow(AlviVelApiService api, HttpClient http)
+        private async Task<string> MailedCode(string email, Guid authId)
         {
-            var authId = await api.CreateUserAccount(Email, Password);
-            Assert.NotEqual(Guid.Empty, authId);
-
-            var code = await MailedCode(http, authId);
-            Assert.True(await api.VerifyUserAccount(authId, code));
-            Assert.True(await api.IsUserVerified(authId));
-
-            var credentials = await api.SignIn(Email, Password);
-            Assert.NotNull(credentials);
-            Assert.Equal(authId, credentials.AuthId);
-            Assert.False(string.IsNullOrEmpty(credentials.AccessToken));
-            Assert.False(string.IsNullOrEmpty(credentials.RefreshToken));
-
-            // A new account has no user yet: the app's about-me step creates it.
-            var user = await api.SaveOrUpdateUser(new User { Id = Guid.NewGuid(), FirstName = "Ada", LastName = "Walker", Email = Email, TermsAgreed = true, Culture = "en-GB" });
-            Assert.NotNull(user);
-            Assert.Equal(Email, user.Email);
-            Assert.NotEqual(UtcTime.Undefined, user.LastModified);
-
-            var breed = Assert.Single(await api.GetBreeds(), b => b.Name == "Beagle");
-            var dog = new Dog { Id = Guid.NewGuid(), Name = "Biscuit", DogBreed = breed, IsFemale = true, BirthDate = new Date(2019, 5, 17), Weight = 12.5, WeightUnit = LegacyWeightUnit.Kilogram, IanaTimeZoneName = "Europe/London" };
-            var saved = await api.SaveDog(user.Id, dog);
-            Assert.NotNull(saved);
-            Assert.Equal(dog.Id, saved.Id);
-            Assert.NotEqual(UtcTime.Undefined, saved.LastModified);
-
-            var read = await api.GetDog(user.Id, saved.Id);
-            Assert.NotNull(read);
-            Assert.Equal("Biscuit", read.Name);
-            Assert.True(read.IsFemale);
-            Assert.Equal(new Date(2019, 5, 17), read.BirthDate);
-            Assert.Equal(12.5, read.Weight);
-            Assert.Equal(LegacyWeightUnit.Kilogram, read.WeightUnit);
-            Assert.Equal("Europe/London", read.IanaTimeZoneName);
-            Assert.Equal(breed.Id, read.DogBreedId);
-            Assert.Equal(saved.LastModified, read.LastModified);
-            Assert.Equal("Biscuit", (await api.GetDogs(user.Id)).Single().Name);
-
-            // A wrong password: no credentials, and the client's own CouldNotLogin error for the sign-in page.
-            api.SignOut();
-            Assert.Null(await api.SignIn(Email, "not-the-password"));
-            Assert.Equal(AuthErrorCode.CouldNotLogin, Assert.Single(api.AuthErrors).Code);
-        }
-
-        private static async Task<string> MailedCode(HttpClient http, Guid authId)
-        {
-            var mails = JArray.Parse(await http.GetStringAsync("/stand-in/mail/" + Uri.EscapeDataString(Email)));
+            var mails = JArray.Parse(await _server.Http.GetStringAsync("/stand-in/mail/" + Uri.EscapeDataString(email)));
             var body = (string)mails.Last()["Body"];
             Assert.Contains(authId.ToString("D"), body);
             return Regex.Match(body, @"code=(\d{5})").Groups[1].Value;
         }
 
-        private static int FreePort()
+        /// <summary>
+        /// The built server (dotnet AlviVel.Server.dll) on a free loopback port, killed when the tests are done.
+        /// </summary>
+        public sealed class StandInServer : IDisposable
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
+            private readonly Process _process;
+            private readonly StringBuilder _output = new StringBuilder();
 
-        private static async Task WaitUntilServing(HttpClient http, Process server, System.Text.StringBuilder output)
-        {
-            // At most 150 tries of 200 ms: 30 s for the host to start.
-            for (var attempt = 0; attempt < 150 && !server.HasExited; attempt++)
+            public StandInServer()
             {
-                try
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                BaseUrl = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
+                listener.Stop();
+
+                var dll = typeof(AlviVel.Server.Program).Assembly.Location;
+                _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {BaseUrl}")
                 {
-                    if ((await http.GetAsync("/")).IsSuccessStatusCode)
-                        return;
+                    WorkingDirectory = Path.GetDirectoryName(dll),
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false
+                });
+                _process.OutputDataReceived += (s, e) => { lock (_output) _output.AppendLine(e.Data); };
+                _process.ErrorDataReceived += (s, e) => { lock (_output) _output.AppendLine(e.Data); };
+                _process.BeginOutputReadLine();
+                _process.BeginErrorReadLine();
+                Http = new HttpClient { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromSeconds(5) };
+
+                // At most 150 tries 200 ms apart: 30 s for the host to start.
+                for (var attempt = 0; attempt < 150 && !_process.HasExited; attempt++)
+                {
+                    try
+                    {
+                        if (Http.GetAsync("/").GetAwaiter().GetResult().IsSuccessStatusCode)
+                            return;
+                    }
+                    catch (HttpRequestException) { }
+                    catch (TaskCanceledException) { }
+                    Thread.Sleep(200);
                 }
-                catch (HttpRequestException) { }
-                catch (TaskCanceledException) { }
-                await Task.Delay(200);
+
+                Dispose();
+                throw new InvalidOperationException("The server stand-in did not start serving:\n" + Output);
             }
 
-            lock (output)
-                throw new Exception("The server stand-in did not start serving:\n" + output);
+            public string BaseUrl { get; }
+
+            public HttpClient Http { get; }
+
+            public string Output
+            {
+                get { lock (_output) return _output.ToString(); }
+            }
+
+            public void Dispose()
+            {
+                Http.Dispose();
+                if (!_process.HasExited)
+                    _process.Kill(true);
+                _process.WaitForExit(10000);
+                _process.Dispose();
+            }
+        }
+
+        private class MapperOnFirstUse : IMap
+        {
+            private readonly Lazy<IMap> _mapper;
+
+            public MapperOnFirstUse(Func<IMap> create) => _mapper = new Lazy<IMap>(create);
+
+            public TDest MapTo<TDest>(object srcObj) => _mapper.Value.MapTo<TDest>(srcObj);
         }
 
         /// <summary>
@@ -313,7 +358,7 @@ namespace AlviVel.Tests.Server
             public void Send(LogEntry logEntry)
             {
                 lock (_lines)
-                    _lines.Add($"{logEntry.Level}: {logEntry.Data}");
+                    _lines.Add($"{logEntry.Level}: {logEntry.Data?.MessageOrEmpty}");
             }
 
             public override string ToString()

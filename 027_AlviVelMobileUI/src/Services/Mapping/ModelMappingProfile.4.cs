@@ -42,6 +42,8 @@ namespace AlviVel.Mobile.UI.Services.Mapping
                 .ForMember(dest => dest.MembershipType, src => src.MapFrom(source => source.MembershipType))
                 .ForMember(dest => dest.LastSettingsChange, src => src.MapFrom(source => Common.Time.UtcTime.Undefined));
 
+            configuration.CreateMap<DogBreed, AlviVel.Common.Legacy.DTO.DogBreed>();
+
             configuration.CreateMap<Monitor, LegacyMonitor>()
                 .ForMember(dest => dest.CreatedAt, src => src.MapFrom(source => source.CreatedAt))
                 .ForMember(dest => dest.LastModified, src => src.MapFrom(source => source.LastModified))

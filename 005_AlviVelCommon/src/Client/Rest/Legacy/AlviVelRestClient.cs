@@ -114,7 +114,7 @@ namespace AlviVel.Common.Client.Rest.Legacy
 
             // Rebuilt on every call, so API and the Refit proxy always match the current
             // _apiHttpClient.
-            var refitSettings = new RefitSettings { UrlParameterFormatter = new SpecialistUrlParameterFormatter() };
+            var refitSettings = new RefitSettings { UrlParameterFormatter = new SpecialistUrlParameterFormatter(), ContentSerializer = new NewtonsoftJsonContentSerializer() };
             _api = RestService.For<IAlviVelBaseApi>(_apiHttpClient, refitSettings);
             API = new AlviVelApi(_api, _logger, _timeNow);
         }

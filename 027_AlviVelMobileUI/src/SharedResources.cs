@@ -18,7 +18,8 @@ namespace AlviVel.Mobile.UI
     {
         public SharedResources()
         {
-            MergedDictionaries.Add(new Converters.Converters());
+            // Held directly, not merged, so Application.Current.Resources[key] finds a converter.
+            foreach (var converter in new Converters.Converters()) Add(converter.Key, converter.Value);
             MergedDictionaries.Add(new Typography());
             MergedDictionaries.Add(new Styles());
             MergedDictionaries.Add(new Theme.Library.Button());

@@ -27,6 +27,7 @@ namespace AlviVel.Mobile.Headless
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             Ticker.SetDefault(new HeadlessTicker(main));
             DependencyService.Register<ISystemResourcesProvider, HeadlessSystemResources>();
+            DependencyService.Register<IDeserializer, HeadlessPropertyStore>();
         }
     }
 
@@ -231,5 +232,28 @@ namespace AlviVel.Mobile.Headless
 
         public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
             => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+    }
+
+    /// <summary>
+    /// Application.Properties kept in a file under the data folder, as the Android platform keeps them in its own store.
+    /// </summary>
+    internal sealed class HeadlessPropertyStore : IDeserializer
+    {
+        private static string File => Path.Combine(HeadlessOptions.DataFolder, "PropertyStore.forms");
+
+        public Task<System.Collections.Generic.IDictionary<string, object>> DeserializePropertiesAsync()
+        {
+            if (!System.IO.File.Exists(File))
+                return Task.FromResult<System.Collections.Generic.IDictionary<string, object>>(null);
+            using (var stream = System.IO.File.OpenRead(File))
+                return Task.FromResult((System.Collections.Generic.IDictionary<string, object>)new System.Runtime.Serialization.DataContractSerializer(typeof(System.Collections.Generic.Dictionary<string, object>)).ReadObject(stream));
+        }
+
+        public Task SerializePropertiesAsync(System.Collections.Generic.IDictionary<string, object> properties)
+        {
+            using (var stream = System.IO.File.Create(File))
+                new System.Runtime.Serialization.DataContractSerializer(typeof(System.Collections.Generic.Dictionary<string, object>)).WriteObject(stream, new System.Collections.Generic.Dictionary<string, object>(properties));
+            return Task.CompletedTask;
+        }
     }
 }

@@ -345,6 +345,14 @@ namespace AlviVel.Mobile.Headless
                 case SearchBar search:
                     AddInput(into, quiet ? null : "search", search, search.Placeholder, search.Text, SearchBar.TextProperty);
                     break;
+                case Picker picker:
+                    into.Add(new Shown
+                    {
+                        Line = quiet ? null : $"picker [{picker.Title ?? picker.AutomationId}]: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}",
+                        Keys = new[] { picker.Title, picker.AutomationId },
+                        Type = t => { if (picker.Items.IndexOf(t) >= 0) picker.SelectedIndex = picker.Items.IndexOf(t); }
+                    });
+                    break;
                 case ListView list:
                     WalkList(list, into);
                     return;
@@ -387,12 +395,14 @@ namespace AlviVel.Mobile.Headless
         }
 
         /// <summary>
-        /// The tap gesture nearest to the element, on it or its ancestors, within its list item or page.
+        /// The tap gesture nearest to the element, on it or its ancestors, within its list item or page; none while it or an ancestor is disabled.
         /// </summary>
         private static Action GestureTap(Element element)
         {
             for (var e = element; e != null && !(e is Page); e = e.Parent)
             {
+                if (e is VisualElement visual && !visual.IsEnabled)
+                    return null;
                 if (e is View view)
                 {
                     var gesture = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();

@@ -93,11 +93,22 @@ namespace AlviVel.Mobile.Headless
                         else
                             note = "[wait] give the seconds, e.g. wait 2";
                         break;
+#if HEADLESS_APP
+                    case "clock":
+                        if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var hours))
+                        {
+                            var clock = Plugin.BLE.CrossBluetoothLE.SimulatedUtcNow;
+                            Plugin.BLE.CrossBluetoothLE.SimulatedUtcNow = () => clock().AddHours(hours);
+                        }
+                        else
+                            note = "[clock] give the hours the simulated monitor's clock moves ahead, e.g. clock 24";
+                        break;
+#endif
                     case "quit":
                         Quit(main);
                         return 0;
                     default:
-                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | wait <seconds> | quit");
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | wait <seconds> | clock <hours> | quit");
                         continue;
                 }
 

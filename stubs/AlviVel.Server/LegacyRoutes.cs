@@ -74,6 +74,7 @@ namespace AlviVel.Server
                     user.LastModified = now.ToUtcTime();
                     Db.Users[user.Id] = user;
                     account.UserId = user.Id;
+                    KeepUserAddress(user);
                     Db.Touch("settings");
                     return Json.Ok(user);
                 }
@@ -103,6 +104,7 @@ namespace AlviVel.Server
                     user.CreatedAt = stored.CreatedAt;
                     user.LastModified = Db.Touch("user:" + id).ToUtcTime();
                     if (string.IsNullOrWhiteSpace(user.Email)) user.Email = stored.Email;
+                    KeepUserAddress(user);
                     Db.Users[id] = user;
                     return Json.Ok(user);
                 }
@@ -129,16 +131,18 @@ namespace AlviVel.Server
                 if (dog == null || string.IsNullOrWhiteSpace(dog.Name)) return Json.Error(400, "A dog needs a name");
                 lock (Db.Sync)
                 {
-                    dog.Id = dog.Id == Guid.Empty || Db.Dogs.ContainsKey(dog.Id) ? Guid.NewGuid() : dog.Id;
+                    // A dog the owner already has is saved again, not created twice.
+                    var existing = Db.Dogs.TryGetValue(dog.Id, out var known) && Db.DogOwners.TryGetValue(dog.Id, out var owners) && owners.Contains(u) ? known : null;
+                    dog.Id = existing != null ? dog.Id : dog.Id == Guid.Empty || Db.Dogs.ContainsKey(dog.Id) ? Guid.NewGuid() : dog.Id;
                     dog.Breed = ResolveBreed(dog.Breed);
                     var now = Db.Touch("dog:" + dog.Id);
-                    dog.CreatedAt = now.ToUtcTime();
+                    dog.CreatedAt = existing?.CreatedAt ?? now.ToUtcTime();
                     dog.LastModified = now.ToUtcTime();
-                    dog.Monitor = null;
-                    dog.ProfilePhotoId = null;
-                    dog.MembershipId = null;
+                    dog.Monitor = existing?.Monitor;
+                    dog.ProfilePhotoId = existing?.ProfilePhotoId;
+                    dog.MembershipId = existing?.MembershipId;
                     Db.Dogs[dog.Id] = dog;
-                    Db.DogOwners[dog.Id] = new List<Guid> { u };
+                    if (existing == null) Db.DogOwners[dog.Id] = new List<Guid> { u };
                     Db.TouchDog(dog.Id);
                     return Json.Ok(dog);
                 }
@@ -401,7 +405,7 @@ namespace AlviVel.Server
                     // Addresses known for the postal code are those users have saved with it.
                     var known = Db.Addresses.Values.Where(a => NormalisePostalCode(a.PostalCode) == NormalisePostalCode(postalCode))
                         .GroupBy(a => (a.AddressLineOne, a.AddressLineTwo, a.TownOrCity)).Select(group => Copy(group.First())).ToList();
-                    return Json.Ok(known.Count == 0 ? null : new Addresses { AddressesList = known });
+                    return Json.Ok(new Addresses { AddressesList = known });
                 }
             });
             g.MapGet("/users/{u:guid}/addresses/Address/{id:guid}", (HttpContext ctx, Guid u, Guid id) =>
@@ -490,13 +494,30 @@ namespace AlviVel.Server
                    ?? sent;
         }
 
+        // The address sent with a user is kept as one of that user's addresses, with an id of its own.
+        private static void KeepUserAddress(User user)
+        {
+            var address = user.Address;
+            if (address == null) return;
+            if (address.Id == Guid.Empty || (Db.AddressOwners.TryGetValue(address.Id, out var owner) && owner != user.Id))
+            {
+                address.Id = Guid.NewGuid();
+                address.CreatedAt = DateTime.UtcNow.ToUtcTime();
+            }
+
+            address.LastModified = DateTime.UtcNow.ToUtcTime();
+            Db.Addresses[address.Id] = address;
+            Db.AddressOwners[address.Id] = user.Id;
+        }
+
         private static async System.Threading.Tasks.Task<IResult> SaveAddress(HttpContext ctx, Guid u, bool create)
         {
             var denied = Auth.RequireUser(ctx, u, out _);
             if (denied != null) return denied;
             var address = await Json.Read<Address>(ctx.Request);
-            if (address == null || string.IsNullOrWhiteSpace(address.PostalCode)) return Json.Error(400, "An address needs a postal code");
-            if (!ValidPostalCode(address.PostalCode)) return Json.Error(400, "The postal code is not valid");
+            if (address == null) return Json.Error(400, "No address");
+            // The app asks for a postcode only in the UK, so an address elsewhere may come without one.
+            if (!string.IsNullOrWhiteSpace(address.PostalCode) && !ValidPostalCode(address.PostalCode)) return Json.Error(400, "The postal code is not valid");
             lock (Db.Sync)
             {
                 if (create)

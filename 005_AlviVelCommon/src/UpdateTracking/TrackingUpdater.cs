@@ -108,10 +108,12 @@ namespace AlviVel.Common.UpdateTracking
 
         private static void SetValue<TParent, T>(PropertyInfo property, TParent parent, T value)
         {
-            // Only auto-properties declared on TParent itself have this backing field; otherwise
-            // GetField returns null and the call throws.
-            typeof(TParent).GetField("<" + property.Name + ">k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(parent, value);
+            // Auto-properties declared on TParent itself have this backing field; otherwise the
+            // property's setter is used, or else the one private field of the property's type.
+            var field = typeof(TParent).GetField("<" + property.Name + ">k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (field != null) field.SetValue(parent, value);
+            else if (property.CanWrite) property.SetValue(parent, value);
+            else typeof(TParent).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Single(f => f.FieldType == property.PropertyType).SetValue(parent, value);
         }
 
         private static bool TimeSeriesHasRequiredConstructor<TSeries, T>()

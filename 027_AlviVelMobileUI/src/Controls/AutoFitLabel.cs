@@ -19,10 +19,14 @@ namespace AlviVel.Mobile.UI.Controls
             nameof(Command),
             typeof(ICommand),
             typeof(AutoFitLabel),
-            null);
+            null,
+            propertyChanged: (bindable, oldValue, newValue) => ((AutoFitLabel)bindable).TapWhenCommanded());
 
-        public AutoFitLabel()
+        // Only a label with a Command takes taps; a plain caption leaves them to the view it sits on.
+        private void TapWhenCommanded()
         {
+            if (GestureRecognizers.Count > 0)
+                return;
             var tapGesture = new TapGestureRecognizer();
             tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(Command), source: this));
             GestureRecognizers.Add(tapGesture);

@@ -10,6 +10,6 @@ namespace AlviVel.Mobile.UI.Converters
             value?.ToString().ToUpper(culture ?? CultureInfo.CurrentCulture);
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
-            throw new NotSupportedException();
+            Convert(value, targetType, parameter, culture);
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using AlviVel.Mobile.Headless;
+using AlviVel.Tests.App;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
 using Microsoft.Extensions.DependencyInjection;
@@ -90,23 +90,18 @@ namespace AlviVel.Tests.Mobile
     }
 
     /// <summary>
-    /// The headless platform, started once for the process, and the app's MVVM wiring made anew for
-    /// each test: factory over a fresh Application, IoC adapter over a service provider.
+    /// On the headless platform shared by the "Forms" collection (App/HeadlessApp), the app's MVVM wiring made
+    /// anew for each test: factory over a fresh Application, IoC adapter over a service provider.
     /// </summary>
     internal static class HeadlessForms
     {
         public static readonly Greeting Greeting = new Greeting();
 
-        private static readonly Lazy<MainThreadDispatcher> Main = new Lazy<MainThreadDispatcher>(() =>
-        {
-            var main = new MainThreadDispatcher();
-            HeadlessPlatform.Init(main, () => { });
-            XamvvmIoC.Instance = new ServiceProviderIoC(new ServiceCollection().AddSingleton(Greeting).BuildServiceProvider());
-            return main;
-        });
+        private static readonly IXamvvmIoC IoC = new ServiceProviderIoC(new ServiceCollection().AddSingleton(Greeting).BuildServiceProvider());
 
         public static Application NewApp()
         {
+            XamvvmIoC.Instance = IoC;
             var app = new Application();
             var factory = new XamvvmFormsFactory(app, 50, automaticAssembliesDiscovery: true);
             factory.RegisterNavigationPage<StackPageModel>(() => app.GetPageFromCache<FirstPageModel>());
@@ -114,24 +109,8 @@ namespace AlviVel.Tests.Mobile
             return app;
         }
 
-        /// <summary>Runs the work on the main thread; its failures reach the test.</summary>
-        public static Task OnMain(Func<Task> work)
-        {
-            var done = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            Main.Value.Post(async () =>
-            {
-                try
-                {
-                    await work();
-                    done.SetResult(true);
-                }
-                catch (Exception e)
-                {
-                    done.SetException(e);
-                }
-            });
-            return done.Task;
-        }
+        /// <summary>Runs the work on the main thread of the shared headless platform; its failures reach the test.</summary>
+        public static Task OnMain(Func<Task> work) => HeadlessApp.OnMain(work);
 
         private sealed class ServiceProviderIoC : IXamvvmIoC
         {

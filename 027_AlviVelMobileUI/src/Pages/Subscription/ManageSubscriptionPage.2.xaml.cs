@@ -314,7 +314,8 @@ namespace AlviVel.Mobile.UI.Pages.Subscription
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return (T)value;
             // A key found in neither dictionary throws here.
-            return (T)Application.Current.Resources[key];
+            // TryGetValue looks into merged dictionaries at any depth (SharedResources merges the theme's); the indexer does not.
+            return Application.Current.Resources.TryGetValue(key, out value) ? (T)value : throw new System.Collections.Generic.KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
         }
     }
 }

@@ -215,7 +215,7 @@ namespace AlviVel.Mobile.UI.Services.Mapping
                 .ForMember(d => d.Name, ForLegacyToBasicDogName())
                 .ForMember(d => d.BaselineWeight, o => o.MapFrom(s => CreateBaselineWeight(s.BaselineWeightSetAtDate, s.BaselineWeightKg)))
                 .ForMember(d => d.DateOfBirth, ForLegacyToBasicDogDateOfBirth())
-                .ForMember(d => d.Monitor, ForLegacyToBasicDogMonitor())
+                .ForMember(d => d.Monitor, o => o.Ignore())
                 .ForMember(d => d.Activity, o => o.MapFrom(s => CreateEmptyActivity(s)))
                 .ForMember(d => d.Steps, ForLegacyToBasicDogSteps())
                 .ForMember(d => d.IsNeutered, o => o.MapFrom(s => s.Neutered))
@@ -228,7 +228,9 @@ namespace AlviVel.Mobile.UI.Services.Mapping
                 .ForMember(d => d.LastSettingsChange, o => o.MapFrom(s => Common.Time.UtcTime.Undefined))
                 .ForMember(d => d.AddressId, ForLegacyToBasicDogAddressId())
                 .ForMember(d => d.MembershipId, ForLegacyToBasicDogMembershipId())
-                .ForMember(d => d.MembershipType, o => o.MapFrom(s => s.MembershipType));
+                .ForMember(d => d.MembershipType, o => o.MapFrom(s => s.MembershipType))
+                // Set after the map: a resolver with the mapper in hand reads DogBasic.Monitor first, which throws while unset.
+                .AfterMap((s, d, rc) => d.Monitor = s.Monitor != null ? rc.Mapper.Map<MonitorBasic>(s.Monitor).ToMaybe() : Maybe<MonitorBasic>.Nothing);
 
             // ConnectionKeyBytes is ignored, so it is not filled from ConnectionKey by this map.
             // Empty optional voltage and versions become null.

@@ -34,6 +34,11 @@ namespace AlviVel.Mobile.UI.Services.Mapping
                 .ForMember(dest => dest.MarketingConsentedToAt,
                     src => src.MapFrom(source => source.MarketingConsentedToAt ?? UtcTime.Undefined));
 
+            configuration.CreateMap<DTO.Address, Models.Address>()
+                .ForMember(dest => dest.ServerModified, src => src.MapFrom(source => source.LastModified))
+                .ForMember(dest => dest.CreatedAt, src => src.MapFrom(source => source.CreatedAt))
+                .ForMember(dest => dest.LastModified, src => src.MapFrom(source => source.LastModified));
+
             // IsDirty is always false here, because a dog that has just come from the server has
             // no local edits to push back. The source's Breed member fills DogBreed, and that
             // nested value is turned into a model by the DogBreed map below.

@@ -521,7 +521,7 @@ namespace AlviVel.Sdk.Parts
             foreach (var dog in dogs) {
                 // Dogs without a MembershipId are skipped, so only dogs that have one get a
                 // request.
-                if (dog.MembershipId == null) {
+                if (dog.MembershipId == null || !dog.MembershipId.HasValue) {
                     continue;
                 }
 

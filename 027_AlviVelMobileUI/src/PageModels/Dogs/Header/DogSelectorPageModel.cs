@@ -166,7 +166,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
         {
             // Raises PropertyChanged only when the id really differs, so repeated external
             // notifications for the same dog do not refresh the view.
-            if(_selectedDog == null || _selectedDog != dogId)
+            if((object)_selectedDog == null || _selectedDog != dogId)
             {
                 _selectedDog = dogId;
                 OnPropertyChanged(nameof(SelectedDog));
@@ -215,7 +215,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
                     {
                         // With nothing selected there is no header to update, so the refresh is
                         // skipped.
-                        if (SelectedDog == null) break;
+                        if ((object)SelectedDog == null) break;
                         SelectedDogName = message.Dog.Name;
                         await _dogRefreshService.Refresh(false);
                     }
@@ -295,7 +295,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
             }
 
             // The name is refreshed from the sync even when the icon list did not change.
-            if (SelectedDog != null)
+            if ((object)SelectedDog != null)
             {
                 var dogFromFetch = eventArgs.Dogs.FirstOrDefault(dog => dog.Id.Equals(SelectedDog.AsGuid));
                 if (dogFromFetch != null) SelectedDogName = dogFromFetch.Name;

@@ -137,10 +137,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Insurance
                 converter: typeMatchesConverter, converterParameter: typeof(InvalidDog.TooOld)));
             innerColumn.Children.Add(tooOldView);
 
-            var policyActiveView = new PolicyActiveView
-            {
-                AutomationId = "PolicyActiveView"
-            };
+            // The view's own XAML already sets AutomationId "PolicyActiveView"; it may be set only once.
+            var policyActiveView = new PolicyActiveView();
             policyActiveView.SetBinding(BindingContextProperty, new Binding("PolicyActiveViewModel"));
             policyActiveView.VerticalOptions = LayoutOptions.FillAndExpand;
             policyActiveView.SetBinding(IsVisibleProperty, new Binding("BindingContext.InsuranceStatus",

@@ -316,7 +316,7 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation {
 
         private int CalculateDogPos(ICollection<DogIconViewModel> dogIconsCollection, Id<Dog> selectedDog) {
             // Null inputs and an unknown dog both fall back to the first position.
-            if (dogIconsCollection == null || selectedDog == null) return 0;
+            if (dogIconsCollection == null || (object)selectedDog == null) return 0;
 
             var position = 0;
             foreach (var d in dogIconsCollection) {

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using AlviVel.Mobile.Headless;
+using Xamarin.Forms;
+using Xunit;
+
+namespace AlviVel.Tests.App
+{
+    /// <summary>
+    /// The tests that use Xamarin.Forms' global state. They run on their own, after the others: the app they start
+    /// shares process-wide state with those (AlviVelDatabase's static Init guard makes an Init that overlaps another
+    /// return at once, unmigrated, as DatabaseTests and ServerStandInTests would see), and its background work goes on.
+    /// </summary>
+    [CollectionDefinition("Forms", DisableParallelization = true)]
+    public class FormsCollection
+    {
+    }
+
+    /// <summary>
+    /// The headless platform (stubs/AlviVel.Mobile.Headless, Forms.Init's stand-in) and its main thread, made once
+    /// for the test process and shared by the tests of the "Forms" collection; the app started on it as
+    /// Program.Run starts it.
+    /// </summary>
+    internal static class HeadlessApp
+    {
+        private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(150);
+        private static readonly TimeSpan MostSettle = TimeSpan.FromSeconds(3);
+        private static readonly TimeSpan MostWork = TimeSpan.FromMinutes(2);
+
+        private static readonly Lazy<MainThreadDispatcher> LazyMain = new Lazy<MainThreadDispatcher>(() =>
+        {
+            var main = new MainThreadDispatcher();
+            HeadlessPlatform.Init(main, () => { });
+            return main;
+        });
+
+        private static HeadlessScreen _screen;
+
+        public static MainThreadDispatcher Main => LazyMain.Value;
+
+        /// <summary>The renderer stand-in, made with the first app started (it then syncs the pages of each app).</summary>
+        public static HeadlessScreen Screen => _screen ?? throw new InvalidOperationException("No app was started");
+
+        /// <summary>A new empty folder under the temp folder, to play the device's app storage.</summary>
+        public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "alvivel-app-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>
+        /// What Program.Run does before reading commands: reads --data, makes the app through
+        /// Program.CreateApplication (NativeDependencies.Initialise with the headless dependencies, new
+        /// AlviVelApplication) on the main thread, makes it current, sends its start, then waits for the main
+        /// thread to settle.
+        /// </summary>
+        public static async Task<Application> Start(string dataFolder)
+        {
+            if (!HeadlessOptions.Parse(new[] { "--data", dataFolder }))
+                throw new ArgumentException("The data folder option was refused: " + dataFolder);
+            var app = await OnMain(() =>
+            {
+                _screen = _screen ?? new HeadlessScreen(Main);
+                var created = Program.CreateApplication();
+                Application.Current = created;
+                created.SendStart();
+                return Task.FromResult(created);
+            });
+            Settle();
+            return app;
+        }
+
+        /// <summary>Waits until no work has run on the main thread for a moment (at most 3 s), as Program.Run does after each command.</summary>
+        public static void Settle() => Main.WaitUntilQuiet(Quiet, MostSettle);
+
+        /// <summary>The page shown: the top modal or main page, down through navigation, flyout and tabbed pages.</summary>
+        public static Page CurrentPage()
+        {
+            var app = Application.Current;
+            var modals = app?.NavigationProxy.ModalStack;
+            var page = modals != null && modals.Count > 0 ? modals[modals.Count - 1] : app?.MainPage;
+            while (true)
+            {
+                switch (page)
+                {
+                    case NavigationPage navigation:
+                        page = navigation.CurrentPage;
+                        continue;
+                    case FlyoutPage flyout:
+                        page = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
+                        continue;
+                    case IPageContainer<Page> container:
+                        page = container.CurrentPage;
+                        continue;
+                    default:
+                        return page;
+                }
+            }
+        }
+
+        /// <summary>The page's visible elements, depth first, as the screen walks them.</summary>
+        public static IEnumerable<Element> VisibleElements(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is Page || (child is VisualElement visual && !visual.IsVisible))
+                    continue;
+                yield return child;
+                foreach (var inner in VisibleElements(child))
+                    yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// Runs the work on the main thread; its result or failure reaches the caller, and a TimeoutException if it
+        /// has not finished within 2 minutes (a main thread stuck in a loop fails the test instead of the run).
+        /// </summary>
+        public static Task<T> OnMain<T>(Func<Task<T>> work)
+        {
+            var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Main.Post(async () =>
+            {
+                try
+                {
+                    done.SetResult(await work());
+                }
+                catch (Exception e)
+                {
+                    done.SetException(e);
+                }
+            });
+            return done.Task.WaitAsync(MostWork);
+        }
+
+        public static Task OnMain(Func<Task> work) => OnMain(async () =>
+        {
+            await work();
+            return true;
+        });
+    }
+}

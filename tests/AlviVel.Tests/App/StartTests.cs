@@ -1,0 +1,46 @@
+using System.Linq;
+using System.Threading.Tasks;
+using AlviVel.Mobile.UI.Pages.UserAccount;
+using AlviVel.Mobile.UI.Pages.UserAccount.Auth;
+using Xamarin.Forms;
+using Xunit;
+
+namespace AlviVel.Tests.App
+{
+    /// <summary>
+    /// The app started through the headless host as its Program does, on a fresh data folder: a first start with
+    /// nobody signed in. Its start-up calls go to the configured server (127.0.0.1:5080) and may fail quietly; the
+    /// start screen needs none of them.
+    /// </summary>
+    [Collection("Forms")]
+    public class StartTests
+    {
+        [Fact]
+        public async Task AFirstStartShowsTheStartScreenAndSignInOpensAndGoesBack()
+        {
+            await HeadlessApp.Start(HeadlessApp.NewDataFolder());
+            await AssertShown<StartScreenPage>("Create account", "Sign in");
+
+            Assert.Null(await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Tap("Sign in"))));
+            HeadlessApp.Settle();
+            await AssertShown<SignInPage>();
+
+            Assert.Null(await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Back())));
+            HeadlessApp.Settle();
+            await AssertShown<StartScreenPage>("Create account", "Sign in");
+        }
+
+        /// <summary>The page shown is a <typeparamref name="TPage"/> with a visible, enabled button for each text.</summary>
+        private static Task AssertShown<TPage>(params string[] buttons) where TPage : Page => HeadlessApp.OnMain(() =>
+        {
+            var page = HeadlessApp.CurrentPage();
+            var screen = HeadlessApp.Screen.Show();
+            Assert.True(page is TPage, $"Expected {typeof(TPage).Name}, shown {page?.GetType().Name ?? "no page"}:\n{screen}");
+
+            var shownButtons = HeadlessApp.VisibleElements(page).OfType<Button>().Where(b => b.IsEnabled).Select(b => b.Text).ToList();
+            foreach (var button in buttons)
+                Assert.True(shownButtons.Contains(button), $"No '{button}' button on {typeof(TPage).Name}:\n{screen}");
+            return Task.CompletedTask;
+        });
+    }
+}

@@ -44,8 +44,37 @@ namespace AlviVel.Tests.App
         /// <summary>The renderer stand-in, made with the first app started (it then syncs the pages of each app).</summary>
         public static HeadlessScreen Screen => _screen ?? throw new InvalidOperationException("No app was started");
 
-        /// <summary>A new empty folder under the temp folder, to play the device's app storage.</summary>
-        public static string NewDataFolder() => Path.Combine(Path.GetTempPath(), "alvivel-app-" + Guid.NewGuid().ToString("N"));
+        private static readonly List<string> DataFolders = new List<string>();
+
+        /// <summary>
+        /// A new empty folder under the temp folder, to play the device's app storage; removed when the test process
+        /// ends (the app's background work may use it until then).
+        /// </summary>
+        public static string NewDataFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "alvivel-app-" + Guid.NewGuid().ToString("N"));
+            lock (DataFolders)
+            {
+                if (DataFolders.Count == 0)
+                    AppDomain.CurrentDomain.ProcessExit += (s, e) => DeleteDataFolders();
+                DataFolders.Add(folder);
+            }
+            return folder;
+        }
+
+        private static void DeleteDataFolders()
+        {
+            lock (DataFolders)
+                foreach (var folder in DataFolders)
+                {
+                    try
+                    {
+                        Directory.Delete(folder, true);
+                    }
+                    catch (IOException) { }
+                    catch (UnauthorizedAccessException) { }
+                }
+        }
 
         /// <summary>
         /// What Program.Run does before reading commands: reads --data, makes the app through

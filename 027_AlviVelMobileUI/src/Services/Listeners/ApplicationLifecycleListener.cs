@@ -48,8 +48,8 @@ namespace AlviVel.Mobile.UI.Services.Listeners
 
             switch (message.Result)
             {
-                case AppLifecycleMessage.Status.Opening:
-                case AppLifecycleMessage.Status.Resuming:
+                case AppLifecycleMessage.Status.ApplicationStart:
+                case AppLifecycleMessage.Status.ApplicationResume:
                     // The badge is cleared synchronously before the background fetch so it resets
                     // even if the fetch fails.
                     _appIconBadgeManager.ResetToZero();
@@ -63,7 +63,7 @@ namespace AlviVel.Mobile.UI.Services.Listeners
                     });
                     break;
 
-                case AppLifecycleMessage.Status.Closing:
+                case AppLifecycleMessage.Status.ApplicationSleep:
                     // Resets the handler on sleep so outstanding messages can be shown again on
                     // the next resume.
                     _remoteMessageStartupHandler.Reset();

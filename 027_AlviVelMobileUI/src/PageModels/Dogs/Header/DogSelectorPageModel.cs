@@ -182,6 +182,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
             switch (message.Result)
             {
                 case AppLifecycleMessage.Status.Startup:
+                case AppLifecycleMessage.Status.DogPageAppeared:
                     var dogs = await _dogFacade.Get();
                     // The icons are built before the current dog service is initialised and a dog
                     // is selected, so the selection always has a matching icon.

@@ -73,7 +73,6 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Summary
             RetryCommand = new BaseCommand(arg => TrySetLoadingState());
 
             SetupPanelCollection();
-System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] spm ctor\n");
 
             // Registers this page with the pending fetch upload view model so it can take part in
             // pull to refresh.
@@ -140,7 +139,6 @@ System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] spm ctor\n");
         {
             // Shown as Loading until the new dog is looked up and the panels are reset.
             CurrentLoadingState = LoadingState.Loading;
-System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] spm dogchanged " + currentDogId + "\n");
 
             // A refresh still running for the previous dog is cancelled so its results do not land
             // on the new one.
@@ -198,7 +196,6 @@ System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] spm dogchanged " + 
         public async Task RefreshEachPanel(bool forceRefresh)
         {
             // No dog loaded yet: nothing to fetch.
-System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] spm refresh " + _dog.HasValue + "\n");
             if (!_dog.HasValue)
             {
                 return;

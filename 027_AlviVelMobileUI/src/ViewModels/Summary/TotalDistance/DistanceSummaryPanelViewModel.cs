@@ -63,7 +63,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.TotalDistance
         public DistancePanelState State
         {
             get => GetField<DistancePanelState>();
-            set { System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] state " + value + "\n"); SetField(value); }
+            set => SetField(value);
         }
 
         public string DistanceUnitName
@@ -98,7 +98,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.TotalDistance
         public override async Task InitialiseData(Dog dog, bool forceRefresh, CancellationTokenSource dogChangedCancellationTokenSource)
         {
             ResetPanel();
-System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] init\n");
+
             try
             {
                 if (forceRefresh)
@@ -115,9 +115,9 @@ System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] init\n");
             {
                 _logger.Log(LogEntry.Debug(this, LogData.Create(tex)));
             }
-            catch (Exception dbgEx)
+            catch (Exception)
             {
-                System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] " + dbgEx + "\n"); State = DistancePanelState.ServerFail;
+                State = DistancePanelState.ServerFail;
             }
         }
 
@@ -127,8 +127,6 @@ System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] init\n");
 
             // A failed lookup or one with no data is a server failure. A successful lookup holding
             // Nothing for the monitor is still accepted.
-            if (maybeDogMonitorResult.Failed || !maybeDogMonitorResult.Data.HasValue)
-{System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] mon " + maybeDogMonitorResult.Failed + " " + maybeDogMonitorResult.Error + "\n");}
             if (maybeDogMonitorResult.Failed || !maybeDogMonitorResult.Data.HasValue)
             {
                 State = DistancePanelState.ServerFail;
@@ -153,7 +151,6 @@ System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] init\n");
                 // the total.
                 var distanceResult = await _totalDistanceCache.Get(dataFilter.From, dataFilter.To.AddDays(1), _currentDogMaybe.Value.Id.ToId<Dog>());
 
-                System.IO.File.AppendAllText("/tmp/tabs-dbg.txt", "[tabsdbg] dist " + distanceResult.Failed + " " + distanceResult.Error + "\n");
                 if (distanceResult.Failed)
                 {
                     State = DistancePanelState.ServerFail;

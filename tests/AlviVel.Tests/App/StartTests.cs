@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Mobile.UI.Pages.UserAccount;
@@ -30,17 +32,28 @@ namespace AlviVel.Tests.App
             await AssertShown<StartScreenPage>("Create account", "Sign in");
         }
 
-        /// <summary>The page shown is a <typeparamref name="TPage"/> with a visible, enabled button for each text.</summary>
-        private static Task AssertShown<TPage>(params string[] buttons) where TPage : Page => HeadlessApp.OnMain(() =>
+        /// <summary>
+        /// The page shown is a <typeparamref name="TPage"/> with a visible, enabled button for each text; what is shown
+        /// is looked at again each time the main thread settles, for at most 30 s (a busy machine slows the app).
+        /// </summary>
+        private static async Task AssertShown<TPage>(params string[] buttons) where TPage : Page
         {
-            var page = HeadlessApp.CurrentPage();
-            var screen = HeadlessApp.Screen.Show();
-            Assert.True(page is TPage, $"Expected {typeof(TPage).Name}, shown {page?.GetType().Name ?? "no page"}:\n{screen}");
-
-            var shownButtons = HeadlessApp.VisibleElements(page).OfType<Button>().Where(b => b.IsEnabled).Select(b => b.Text).ToList();
-            foreach (var button in buttons)
-                Assert.True(shownButtons.Contains(button), $"No '{button}' button on {typeof(TPage).Name}:\n{screen}");
-            return Task.CompletedTask;
-        });
+            for (var waited = Stopwatch.StartNew(); ; HeadlessApp.Settle())
+            {
+                var (page, missing, screen) = await HeadlessApp.OnMain(() =>
+                {
+                    var current = HeadlessApp.CurrentPage();
+                    var shownButtons = (current == null ? Enumerable.Empty<Element>() : HeadlessApp.VisibleElements(current)).OfType<Button>().Where(b => b.IsEnabled).Select(b => b.Text).ToList();
+                    return Task.FromResult((current, buttons.Where(b => !shownButtons.Contains(b)).ToList(), HeadlessApp.Screen.Show()));
+                });
+                if (page is TPage && missing.Count == 0)
+                    return;
+                if (waited.Elapsed > TimeSpan.FromSeconds(30))
+                {
+                    Assert.True(page is TPage, $"Expected {typeof(TPage).Name}, shown {page?.GetType().Name ?? "no page"}:\n{screen}");
+                    Assert.Fail($"No {string.Join(", ", missing.Select(b => $"'{b}'"))} button on {typeof(TPage).Name}:\n{screen}");
+                }
+            }
+        }
     }
 }

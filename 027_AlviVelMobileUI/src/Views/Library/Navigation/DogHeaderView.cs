@@ -378,7 +378,7 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation {
             var control = (DogHeaderView) bindable;
             var newDog = (Id<Dog>) newValue;
             // Relayouts only when the value differs from the one cached by the setter.
-            if (control._selectedDog == null || !newDog.Equals(control._selectedDog)) {
+            if ((object)control._selectedDog == null || !newDog.Equals(control._selectedDog)) {
                 control._selectedDog = newDog;
                 control.LayoutDogs(control.DogIcons);
             }

@@ -36,6 +36,8 @@ namespace AlviVel.Common.Serialisation
                 .Add<Affiliation>()
                 .Add<Fetch>()
                 .Add<DistanceAdjustment>()
+                .Add<AlviVel.Common.Domain.Badges.Badge>()
+                .Add<AlviVel.Common.Domain.Life.PointsTransactions.PointsTransaction>()
                 .Add<FetchNudgePushNotification>()
                 .Add<TierChangePushNotification>()
                 .Add<LowBatteryPushNotification>()

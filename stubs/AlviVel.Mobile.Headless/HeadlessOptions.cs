@@ -32,6 +32,8 @@ namespace AlviVel.Mobile.Headless
             }
 
             Directory.CreateDirectory(DataFolder);
+            // The app's own files under the local application data folder (LiteDB stores, images) go where the device keeps them: the data folder.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataFolder);
             return true;
         }
     }

@@ -15,8 +15,24 @@ namespace AlviVel.Tests.App
     /// return at once, unmigrated, as DatabaseTests and ServerStandInTests would see), and its background work goes on.
     /// </summary>
     [CollectionDefinition("Forms", DisableParallelization = true)]
-    public class FormsCollection
+    public class FormsCollection : ICollectionFixture<FormsCollection.AppServer>
     {
+        /// <summary>
+        /// The server stand-in on a free port for the apps the tests start: the headless config's ALVIVEL_SERVER
+        /// setting points the app at it.
+        /// </summary>
+        public sealed class AppServer : IDisposable
+        {
+            public AppServer()
+            {
+                Server = new AlviVel.Tests.Server.ServerStandInTests.StandInServer();
+                Environment.SetEnvironmentVariable("ALVIVEL_SERVER", Server.BaseUrl);
+            }
+
+            public AlviVel.Tests.Server.ServerStandInTests.StandInServer Server { get; }
+
+            public void Dispose() => Server.Dispose();
+        }
     }
 
     /// <summary>
@@ -158,6 +174,47 @@ namespace AlviVel.Tests.App
                 }
             });
             return done.Task.WaitAsync(MostWork);
+        }
+
+        /// <summary>
+        /// A command of the headless host (tap, type, back) run on the main thread as Program.Run runs it; fails the
+        /// test with the screen when the host refuses it, then waits for the main thread to settle.
+        /// </summary>
+        public static async Task Do(string command)
+        {
+            var space = command.IndexOf(' ');
+            var rest = space < 0 ? "" : command.Substring(space + 1);
+            var (note, screen) = await OnMain(() =>
+            {
+                var result = command.StartsWith("tap ") ? Screen.Tap(rest)
+                    : command.StartsWith("type ") ? Screen.Type(rest)
+                    : command == "back" ? Screen.Back()
+                    : throw new ArgumentException("Not a command: " + command);
+                return Task.FromResult((result, Screen.Show()));
+            });
+            Assert.True(note == null, $"{command}: {note}\n{screen}");
+            Settle();
+        }
+
+        /// <summary>
+        /// Waits (at most 30 s, looking again each time the main thread settles) until the page shown is a
+        /// <typeparamref name="TPage"/> showing each text (as a line of the screen's text, e.g. a button's or label's);
+        /// returns that page.
+        /// </summary>
+        public static async Task<TPage> AssertShown<TPage>(params string[] texts) where TPage : Page
+        {
+            for (var waited = System.Diagnostics.Stopwatch.StartNew(); ; Settle())
+            {
+                var (page, screen) = await OnMain(() => Task.FromResult((CurrentPage(), Screen.Show())));
+                var missing = texts.Where(t => !screen.Contains(t)).ToList();
+                if (page is TPage shown && missing.Count == 0)
+                    return shown;
+                if (waited.Elapsed > TimeSpan.FromSeconds(30))
+                {
+                    Assert.True(page is TPage, $"Expected {typeof(TPage).Name}, shown {page?.GetType().Name ?? "no page"}:\n{screen}");
+                    Assert.Fail($"No {string.Join(", ", missing.Select(t => $"'{t}'"))} on {typeof(TPage).Name}:\n{screen}");
+                }
+            }
         }
 
         public static Task OnMain(Func<Task> work) => OnMain(async () =>

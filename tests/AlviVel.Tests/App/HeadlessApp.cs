@@ -25,7 +25,9 @@ namespace AlviVel.Tests.App
         {
             public AppServer()
             {
-                Server = new AlviVel.Tests.Server.ServerStandInTests.StandInServer();
+                // A test's own process (HeadlessApp.RanInOwnProcess) uses the server of the run that started it.
+                var running = Environment.GetEnvironmentVariable(HeadlessApp.OwnProcessSetting) == null ? null : Environment.GetEnvironmentVariable("ALVIVEL_SERVER");
+                Server = running == null ? new AlviVel.Tests.Server.ServerStandInTests.StandInServer() : new AlviVel.Tests.Server.ServerStandInTests.StandInServer(running);
                 Environment.SetEnvironmentVariable("ALVIVEL_SERVER", Server.BaseUrl);
             }
 
@@ -54,6 +56,61 @@ namespace AlviVel.Tests.App
         });
 
         private static HeadlessScreen _screen;
+
+        internal const string OwnProcessSetting = "ALVIVEL_TEST_OWN_PROCESS";
+
+        private static readonly Dictionary<string, string> OwnProcessFailures = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Each app test runs in a test process of its own, as the app runs on a device of its own: an app's
+        /// background work and the process-wide state of Forms and the stand-ins (data folder, settings, messaging)
+        /// would otherwise reach into the next test's app. In the test run's process this runs the calling test
+        /// (all its cases) alone through `dotnet test` in a new process that shares this run's server stand-in,
+        /// fails with that run's output if it failed, and returns true: the caller returns. In that process it
+        /// returns false and the test goes on.
+        /// </summary>
+        public static bool RanInOwnProcess(object test, [System.Runtime.CompilerServices.CallerMemberName] string method = null)
+        {
+            if (Environment.GetEnvironmentVariable(OwnProcessSetting) != null)
+                return false;
+            var name = test.GetType().FullName + "." + method;
+            string failure;
+            lock (OwnProcessFailures)
+                if (!OwnProcessFailures.TryGetValue(name, out failure))
+                    OwnProcessFailures[name] = failure = RunInOwnProcess(name);
+            Assert.True(failure == null, failure);
+            return true;
+        }
+
+        private static string RunInOwnProcess(string test)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"test \"{typeof(HeadlessApp).Assembly.Location}\" --filter \"FullyQualifiedName={test}\"")
+            {
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false
+            };
+            start.Environment[OwnProcessSetting] = "1";
+            var output = new System.Text.StringBuilder();
+            using (var run = System.Diagnostics.Process.Start(start))
+            {
+                run.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                run.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                run.BeginOutputReadLine();
+                run.BeginErrorReadLine();
+                if (!run.WaitForExit((int)TimeSpan.FromMinutes(5).TotalMilliseconds))
+                    run.Kill(true);
+                run.WaitForExit();
+                lock (output)
+                {
+                    var text = output.ToString();
+                    var passed = System.Text.RegularExpressions.Regex.Match(text, @"Passed:\s+(\d+)");
+                    if (run.HasExited && run.ExitCode == 0 && passed.Success && passed.Groups[1].Value != "0")
+                        return null;
+                    return $"{test} failed in its own process:\n" + (text.Length > 20000 ? "..." + text.Substring(text.Length - 20000) : text);
+                }
+            }
+        }
 
         public static MainThreadDispatcher Main => LazyMain.Value;
 

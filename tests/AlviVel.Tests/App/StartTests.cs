@@ -15,6 +15,8 @@ namespace AlviVel.Tests.App
         [Fact]
         public async Task AFirstStartShowsTheStartScreenAndSignInOpensAndGoesBack()
         {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
             await HeadlessApp.AssertShown<StartScreenPage>("Create account", "Sign in");
 

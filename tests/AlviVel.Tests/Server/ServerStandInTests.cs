@@ -209,18 +209,27 @@ namespace AlviVel.Tests.Server
                 throw new InvalidOperationException("The server stand-in did not start serving:\n" + Output);
             }
 
+            /// <summary>One already serving at that URL (started by another test process), not stopped by this one.</summary>
+            public StandInServer(string runningAt)
+            {
+                BaseUrl = runningAt;
+                Http = new HttpClient { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromSeconds(5) };
+            }
+
             public string BaseUrl { get; }
 
             public HttpClient Http { get; }
 
             public string Output
             {
-                get { lock (_output) return _output.ToString(); }
+                get { lock (_output) return _process == null ? "(the server of the test run that started this process)" : _output.ToString(); }
             }
 
             public void Dispose()
             {
                 Http.Dispose();
+                if (_process == null)
+                    return;
                 if (!_process.HasExited)
                     _process.Kill(true);
                 _process.WaitForExit(10000);

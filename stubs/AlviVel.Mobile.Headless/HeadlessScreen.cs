@@ -133,6 +133,33 @@ namespace AlviVel.Mobile.Headless
             return "[back] nothing to go back to (the app would close)";
         }
 
+        /// <summary>
+        /// The user swiping to the end of what is shown: each visible vertical scroll view of the pages on screen
+        /// reports the position at the end of its content, as its renderer does when the native view is scrolled.
+        /// </summary>
+        public string Scroll()
+        {
+            var pages = new List<Page>();
+            Chain(Root(), pages, false);
+            var scrolls = pages.Where(p => !IsContainer(p)).SelectMany(p => ScrollViews(p)).ToList();
+            foreach (var scroll in scrolls)
+                ((IScrollViewController)scroll).SetScrolledPosition(scroll.ScrollX, Math.Max(0, scroll.ContentSize.Height - scroll.Height));
+            return scrolls.Count == 0 ? "[scroll] nothing shown scrolls" : null;
+        }
+
+        private static IEnumerable<ScrollView> ScrollViews(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is Page || (child is VisualElement visual && !visual.IsVisible))
+                    continue;
+                if (child is ScrollView scroll && scroll.Orientation != ScrollOrientation.Horizontal)
+                    yield return scroll;
+                foreach (var inner in ScrollViews(child))
+                    yield return inner;
+            }
+        }
+
         private static Page Root()
         {
             var app = Application.Current;
@@ -328,6 +355,10 @@ namespace AlviVel.Mobile.Headless
             {
                 case Label label:
                     Add(into, kind, label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text, label);
+                    // A span with its own tap gesture (a link inside the text) is tapped by its text, as the renderer finds the span under the touch.
+                    foreach (var span in label.FormattedText?.Spans ?? Enumerable.Empty<Span>())
+                        if (label.IsEnabled && span.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer spanTap)
+                            into.Add(new Shown { Keys = new[] { span.Text }, Tap = () => spanTap.SendTapped(label) });
                     break;
                 case Button button:
                     Add(into, quiet ? null : button.IsEnabled ? "button" : "button (disabled)", button.Text, button,

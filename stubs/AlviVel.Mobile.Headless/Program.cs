@@ -8,16 +8,8 @@ namespace AlviVel.Mobile.Headless
 {
     public static class Program
     {
-        // ==== LEAD: the app is wired in here ====================================================
-        // What 021's MainActivity.OnCreate does before LoadApplication, then the app itself, e.g.:
-        //     CreateApplication = () =>
-        //     {
-        //         NativeDependencies.Initialise(sc => sc.AddHeadlessDependencies());
-        //         return new AlviVel.Mobile.UI.AlviVelApplication();
-        //     };
-        // It runs on the main thread, after the platform stand-in is set up and HeadlessOptions are read.
-        // Pages whose Android renderer draws flyout and detail together (StackedFlyoutPageRenderer) go in
-        //     HeadlessScreen.ShowsFlyoutWithDetail = f => f.ShouldShowSplitMode || f is StackedFlyoutPage || f is StackedMasterDetailPage;
+        // What 021's MainActivity.OnCreate does before LoadApplication, then the app itself; runs on the main thread,
+        // after the platform stand-in is set up and HeadlessOptions are read.
 #if HEADLESS_APP
         public static Func<Application> CreateApplication { get; set; } = () =>
         {
@@ -25,13 +17,15 @@ namespace AlviVel.Mobile.Headless
             AlviVel.Mobile.UI.Dependencies.NativeDependencies.Initialise(sc => sc.AddHeadlessDependencies());
             HeadlessScreen.ShowsFlyoutWithDetail = f => f.ShouldShowSplitMode || f is AlviVel.Mobile.UI.Pages.StackedFlyoutPage;
             MR.Gestures.Android.Settings.LicenseKey = new HeadlessConfig().MrGesturesKey;
-            return new AlviVel.Mobile.UI.AlviVelApplication();
+            var app = new AlviVel.Mobile.UI.AlviVelApplication();
+            // Firebase's token for this install (FirebaseNotificationService.OnNewToken), there before the start's push registration.
+            Services.HeadlessNotifications.NewToken().GetAwaiter().GetResult();
+            return app;
         };
 #else
         public static Func<Application> CreateApplication { get; set; }
             = () => throw new InvalidOperationException("No app is wired in yet (Program.CreateApplication).");
 #endif
-        // =========================================================================================
 
         private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(150);
         private static readonly TimeSpan MostSettle = TimeSpan.FromSeconds(3);
@@ -87,6 +81,9 @@ namespace AlviVel.Mobile.Headless
                     case "back":
                         note = main.Invoke(screen.Back);
                         break;
+                    case "scroll":
+                        note = main.Invoke(screen.Scroll);
+                        break;
                     case "wait":
                         if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
                             Thread.Sleep(TimeSpan.FromSeconds(seconds));
@@ -103,12 +100,47 @@ namespace AlviVel.Mobile.Headless
                         else
                             note = "[clock] give the hours the simulated monitor's clock moves ahead, e.g. clock 24";
                         break;
+                    case "resume":
+                        // The app sent to the background and brought back, as the device does.
+                        main.Invoke(() =>
+                        {
+                            Application.Current.SendSleep();
+                            Application.Current.SendResume();
+                            return true;
+                        });
+                        break;
+                    case "push":
+                        // A tapped notification's payload, as MainActivity hands its intent to the app: push <type> <value>.
+                        var pushSpace = rest.IndexOf(' ');
+                        if (rest.Length == 0)
+                            note = "[push] give the type and value, e.g. push FetchNudge {\"Ids\":[\"<dog id>\"]}";
+                        else
+                            main.Invoke(() => Services.HeadlessNotifications.Open(pushSpace < 0 ? rest : rest.Substring(0, pushSpace),
+                                pushSpace < 0 ? null : rest.Substring(pushSpace + 1).Trim()));
+                        break;
+                    case "device":
+                        // The device's settings: device <bluetooth|bluetooth-permission|location|location-permission> <on|off>.
+                        var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        var on = parts.Length == 2 && parts[1] == "on";
+                        if (parts.Length != 2 || (!on && parts[1] != "off"))
+                            note = "[device] give a setting and on or off, e.g. device location-permission off";
+                        else if (parts[0] == "bluetooth")
+                            Services.HeadlessSystemServiceChecker.BluetoothEnabled = on;
+                        else if (parts[0] == "bluetooth-permission")
+                            Services.HeadlessSystemServiceChecker.BluetoothPermissionGranted = on;
+                        else if (parts[0] == "location")
+                            Services.HeadlessSystemServiceChecker.LocationEnabled = on;
+                        else if (parts[0] == "location-permission")
+                            Services.HeadlessSystemServiceChecker.SetLocationPermission(on);
+                        else
+                            note = "[device] settings: bluetooth, bluetooth-permission, location, location-permission";
+                        break;
 #endif
                     case "quit":
                         Quit(main);
                         return 0;
                     default:
-                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | wait <seconds> | clock <hours> | quit");
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
                         continue;
                 }
 

@@ -286,6 +286,14 @@ namespace AlviVel.Server
         public static double StrideMetres(Dog dog) =>
             dog.OverriddenStrideLengthM > 0 ? dog.OverriddenStrideLengthM : Math.Max(0.3, Db.BreedOf(dog).DefaultStrideLengthM);
 
+        /// <summary>
+        /// The owner's distance calibration in force on the dog's local date (the SDK's DistanceAdjustment occurrences
+        /// on the dog: the last one made on or before that day), as DistanceAdjustmentSeries.EffectiveOn picks it; 1 if none.
+        /// </summary>
+        public static double DistanceMultiplier(Dog dog, DateTime localDate) =>
+            (double?) Db.Occurrences.Where(o => o.ParentId == dog.Id && o.DataAlias == "DistanceAdjustment" && !o.Deleted && LocalDate(dog, o.Time) <= localDate.Date)
+                .OrderBy(o => o.Time).LastOrDefault()?.Occurrence?["Value"]?["Multiplier"] ?? 1;
+
         public static double WeightKg(Dog dog) =>
             dog.Weight <= 0 ? 0 : dog.WeightUnit == WeightUnit.Pound ? dog.Weight * 0.45359237 : dog.Weight;
 
@@ -311,7 +319,7 @@ namespace AlviVel.Server
                 TotalPlayMinutes = blocks.Sum(b => b.Playing),
                 TotalRestMinutes = blocks.Sum(b => b.AdjustedResting),
                 TotalPotteringMinutes = blocks.Sum(b => b.Pottering),
-                TotalDistance = Math.Round(steps * StrideMetres(dog), 1),
+                TotalDistance = Math.Round(steps * StrideMetres(dog) * DistanceMultiplier(dog, localDate), 1),
                 AggregatedEffort = blocks.Sum(b => (double) b.Effort),
                 SumOfBlockEffortSquares = blocks.Sum(b => (double) b.Effort * b.Effort),
                 UserGoal = Goal(dog),

@@ -33,16 +33,6 @@ namespace AlviVel.Server
             Tier("Platinum", "Platinum Legend", 3000, 120, 200, 210)
         };
 
-        private static readonly (string Key, string Title, string Description, string Animation)[] Badges =
-        {
-            ("first-steps", "First steps", "Record your first day of activity", "badge_first_steps.json"),
-            ("goal-getter", "Goal getter", "Meet the daily activity goal", "badge_goal_getter.json"),
-            ("three-in-a-row", "Three in a row", "Meet the daily activity goal three days running", "badge_three_in_a_row.json"),
-            ("week-warrior", "Week warrior", "Meet the daily activity goal seven days running", "badge_week_warrior.json"),
-            ("ten-k", "10 km club", "Travel 10 km in total", "badge_ten_k.json"),
-            ("marathon", "Marathon", "Travel a marathon's 42.2 km in total", "badge_marathon.json")
-        };
-
         public static void Map(RouteGroupBuilder g)
         {
             g.MapGet("/api/{u:guid}/points/{d:guid}", (HttpContext ctx, Guid u, Guid d, string locale) =>
@@ -122,7 +112,7 @@ namespace AlviVel.Server
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
-                lock (Db.Sync) return Json.Ok(BadgePage(dog));
+                lock (Db.Sync) return Json.Ok(AwardRules.BadgePage(dog));
             });
         }
 
@@ -161,19 +151,8 @@ namespace AlviVel.Server
             if (!Db.Points.TryGetValue(dog.Id, out var points)) Db.Points[dog.Id] = points = new List<PointsEntry>();
             if (!Db.HasMembership(dog.Id)) return points;
             var before = points.Sum(p => p.Amount);
-            var since = Activity.LocalDate(dog, Db.Memberships[dog.Id].StartedAt);
-            var today = Activity.LocalDate(dog, DateTime.UtcNow);
-            var streak = 0;
-            foreach (var day in Activity.DaysWithData(dog, since, today))
-            {
-                var date = day.Date.ToDateTime();
-                var (_, end) = Activity.DayRange(dog, date);
-                var goalMet = day.Activeness >= day.UserGoal && day.UserGoal > 0;
-                streak = goalMet && points.Any(p => p.Key == "goal:" + date.AddDays(-1).ToString("yyyy-MM-dd")) ? streak + 1 : goalMet ? 1 : 0;
-                if (!goalMet) continue;
-                Add(dog, "goal:" + date.ToString("yyyy-MM-dd"), "Daily activity goal achieved", DailyGoalPoints, end.AddSeconds(-1));
-                if (streak % 7 == 0) Add(dog, "week:" + date.ToString("yyyy-MM-dd"), "Activity goal achieved seven days running", WeekStreakPoints, end.AddSeconds(-1));
-            }
+            foreach (var (key, description, at) in AwardRules.ActivityPoints(dog, Db.Memberships[dog.Id], 7))
+                Add(dog, key, description, key.StartsWith("goal:") ? DailyGoalPoints : WeekStreakPoints, at);
 
             var after = points.Sum(p => p.Amount);
             var newTier = Tiers.Last(t => t.Threshold <= after);
@@ -214,83 +193,16 @@ namespace AlviVel.Server
                 }).ToList();
         }
 
-        private static BadgePageDto BadgePage(Dog dog)
-        {
-            var days = Activity.DaysWithData(dog, DateTime.MinValue.Date, DateTime.MaxValue.Date);
-            var distanceKm = Activity.TotalDistanceMetres(dog) / 1000.0;
-            var page = new BadgePageDto { CompletedBadges = new List<CompletedBadgeDto>(), InProgressBadges = new List<InProgressBadgeDto>() };
-
-            DateTime? firstActive = days.Where(d => d.Activeness > 0).Select(d => (DateTime?) d.Date.ToDateTime()).FirstOrDefault();
-            Result(page, Badges[0], firstActive, firstActive != null ? 1 : 0, 1, "1 active day to go");
-            Streak(page, Badges[1], days, 1);
-            Streak(page, Badges[2], days, 3);
-            Streak(page, Badges[3], days, 7);
-            Distance(page, Badges[4], dog, 10);
-            Distance(page, Badges[5], dog, 42.195);
-            return page;
-
-            void Streak(BadgePageDto p, (string, string, string, string) badge, List<ActivityDay> all, int needed)
-            {
-                int run = 0, best = 0;
-                DateTime? done = null, previous = null;
-                foreach (var day in all)
-                {
-                    var date = day.Date.ToDateTime();
-                    var met = day.UserGoal > 0 && day.Activeness >= day.UserGoal;
-                    run = met ? (previous == date.AddDays(-1) ? run + 1 : 1) : 0;
-                    previous = met ? date : (DateTime?) null;
-                    best = Math.Max(best, run);
-                    if (run >= needed && done == null) done = date;
-                }
-
-                var remaining = needed - Math.Min(best, needed);
-                Result(p, badge, done, Math.Min(best, needed), needed, remaining == 1 ? "1 more day" : $"{remaining} more days");
-            }
-
-            void Distance(BadgePageDto p, (string, string, string, string) badge, Dog d, double km)
-            {
-                DateTime? done = null;
-                if (distanceKm >= km)
-                {
-                    var sum = 0.0;
-                    foreach (var day in days)
-                    {
-                        sum += day.TotalDistance / 1000.0;
-                        if (sum >= km)
-                        {
-                            done = day.Date.ToDateTime();
-                            break;
-                        }
-                    }
-
-                    done ??= days.Last().Date.ToDateTime();
-                }
-
-                Result(p, badge, done, Math.Min(distanceKm, km), km, string.Format(CultureInfo.InvariantCulture, "{0:0.0} km to go", Math.Max(0, km - distanceKm)));
-            }
-        }
-
-        private static void Result(BadgePageDto page, (string Key, string Title, string Description, string Animation) badge, DateTime? completedOn,
-            double progress, double needed, string remainingText)
-        {
-            var animation = new BadgeAnimationDto { FileName = badge.Animation, EndFrame = 120, BuildStart = 0, ProgressStart = 20, ProgressEnd = 90, SparkleStart = 95 };
-            if (completedOn != null)
-                page.CompletedBadges.Add(new CompletedBadgeDto
-                {
-                    BadgeId = NameGuid("badge:" + badge.Key), Title = badge.Title, Description = badge.Description, Animation = animation,
-                    DateCompleted = completedOn.Value.ToDate()
-                });
-            else
-                page.InProgressBadges.Add(new InProgressBadgeDto
-                {
-                    BadgeId = NameGuid("badge:" + badge.Key), Title = badge.Title, Description = badge.Description, Animation = animation,
-                    ProportionalProgress = needed <= 0 ? 0 : Math.Round(progress / needed, 3), ProgressRemainingText = remainingText
-                });
-        }
-
         private static TierDto Tier(string name, string dogTierName, int threshold, int r, int g, int b) => new TierDto
         {
-            Id = NameGuid("tier:" + name),
+            // The tiers' fixed ids, as the app knows them (005 StaticTiers; tier change messages name them).
+            Id = Guid.Parse(name switch
+            {
+                "Bronze" => "a5d7033a-2ffd-46f0-9ae9-248872465272",
+                "Silver" => "822b44a4-1463-40a8-8b46-376ac0b4c96c",
+                "Gold" => "125b29bc-198f-4bd3-9a3a-df786fbc5a89",
+                _ => "9c576292-63a9-4323-9c17-54b3fbddd50c"
+            }),
             Name = name,
             DogTierName = dogTierName,
             Threshold = threshold,

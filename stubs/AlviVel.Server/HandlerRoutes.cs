@@ -17,9 +17,9 @@ namespace AlviVel.Server
     public static class HandlerRoutes
     {
         /// <summary>
-        /// The subscription products on sale; purchases of them are never verified by this stand-in.
+        /// The subscription products on sale; SubscriptionPlans verifies purchases of them.
         /// </summary>
-        private static readonly (Guid Id, string ProductId, int Dogs)[] Products =
+        internal static readonly (Guid Id, string ProductId, int Dogs)[] Products =
         {
             (new Guid("2f6c3c1e-6a51-4c8e-9d0b-5b3d1b7a0001"), "alvivel_life_1_dog", 1),
             (new Guid("2f6c3c1e-6a51-4c8e-9d0b-5b3d1b7a0002"), "alvivel_life_2_dogs", 2),
@@ -104,27 +104,64 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                     return Db.RemoteMessages.TryGetValue(u, out var list) && list.Count > 0 ? Json.Ok(list.Last().Id) : Results.NotFound();
             });
+            // The back office's send (005 RemoteMessageGroup: one payload, a message id per user):
+            // {"UserIds":[...],"Data":{"TypeName":"LostContact","Value":{"DogId":"..."}}}; answers {userId: messageId}.
+            // The back office's own credentials are not modelled.
+            g.MapPost("/RemoteMessage", async (HttpContext ctx) =>
+            {
+                var group = await Json.ReadObject(ctx.Request);
+                var userIds = (group["UserIds"] as JArray)?.Select(id => Guid.TryParse((string)id, out var parsed) ? parsed : Guid.Empty).ToList();
+                var typeName = group["Data"]?.Value<string>("TypeName");
+                if (userIds == null || userIds.Count == 0 || string.IsNullOrEmpty(typeName) || group["Data"]["Value"] is not JObject value)
+                    return Json.Error(400, "UserIds and Data {TypeName, Value} are required");
+                lock (Db.Sync)
+                {
+                    if (userIds.Any(u => !Db.Users.ContainsKey(u))) return Json.Error(404, "Unknown user");
+                    foreach (var u in userIds) AddRemoteMessage(u, typeName, value);
+                    return Json.Ok(userIds.Distinct().ToDictionary(u => u.ToString("D"), u => Db.RemoteMessages[u].Last().Id));
+                }
+            });
 
             g.MapGet("/SubscriptionPlan/Products", (HttpContext ctx) =>
                 Auth.Caller(ctx) == null
                     ? Results.Unauthorized()
                     : Json.Ok(Products.Select(p => new { p.Id, p.ProductId, NumberOfDogs = p.Dogs }).ToList()));
-            // No purchase verifies, so there are no subscription plans to find or change.
             g.MapGet("/SubscriptionPlan/Transaction/{transactionId}", (HttpContext ctx, string transactionId) =>
-                Auth.Caller(ctx) == null ? Results.Unauthorized() : Json.Error(404, "No subscription plan has that transaction"));
+            {
+                if (Auth.Caller(ctx) == null) return Results.Unauthorized();
+                lock (Db.Sync) return SubscriptionPlans.ByTransaction(transactionId);
+            });
             g.MapPost("/SubscriptionPlan/{planId:guid}/Dog/{d:guid}", (HttpContext ctx, Guid planId, Guid d) =>
-                Auth.Caller(ctx) == null ? Results.Unauthorized() : Json.Error(404, "Unknown subscription plan"));
+            {
+                var caller = Auth.Caller(ctx);
+                if (caller?.UserId == null) return Results.Unauthorized();
+                lock (Db.Sync) return SubscriptionPlans.AddDog(caller, planId, d);
+            });
             g.MapDelete("/SubscriptionPlan/Dog/{d:guid}", (HttpContext ctx, Guid d) =>
-                Auth.Caller(ctx) == null ? Results.Unauthorized() : Json.Error(404, "The dog is on no subscription plan"));
+            {
+                var caller = Auth.Caller(ctx);
+                if (caller?.UserId == null) return Results.Unauthorized();
+                lock (Db.Sync) return SubscriptionPlans.RemoveDog(caller, d);
+            });
             g.MapPut("/SubscriptionPlan/{planId:guid}/Dog/{add:guid}/{remove:guid}", (HttpContext ctx, Guid planId, Guid add, Guid remove) =>
-                Auth.Caller(ctx) == null ? Results.Unauthorized() : Json.Error(404, "Unknown subscription plan"));
-            foreach (var route in new[] { "/SubscriptionPlan/MakePurchase", "/SubscriptionPlan/RestoreActivePurchase", "/SubscriptionPlan/CheckAppPurchaseValidity" })
+            {
+                var caller = Auth.Caller(ctx);
+                if (caller?.UserId == null) return Results.Unauthorized();
+                lock (Db.Sync) return SubscriptionPlans.ReplaceDog(caller, planId, add, remove);
+            });
+            g.MapPost("/SubscriptionPlan/MakePurchase", async (HttpContext ctx) =>
+            {
+                var caller = Auth.Caller(ctx);
+                if (caller?.UserId == null) return Results.Unauthorized();
+                var verification = await Json.ReadObject(ctx.Request);
+                lock (Db.Sync) return SubscriptionPlans.MakePurchase(caller, verification);
+            });
+            foreach (var route in new[] { "/SubscriptionPlan/RestoreActivePurchase", "/SubscriptionPlan/CheckAppPurchaseValidity" })
                 g.MapPost(route, async (HttpContext ctx) =>
                 {
                     if (Auth.Caller(ctx) == null) return Results.Unauthorized();
                     var verification = await Json.ReadObject(ctx.Request);
-                    if (string.IsNullOrEmpty(verification.Value<string>("PurchaseToken"))) return Json.Error(400, "A purchase token is required");
-                    return Json.Error(400, "The purchase could not be verified with the store");
+                    lock (Db.Sync) return SubscriptionPlans.Check(verification);
                 });
 
             g.MapGet("/Membership/User/{u:guid}", (HttpContext ctx, Guid u) =>
@@ -165,7 +202,7 @@ namespace AlviVel.Server
                     ["Id"] = m.Id,
                     ["StartedOn"] = JToken.FromObject(m.StartedAt.Date.ToDate()),
                     ["ReferralCode"] = "",
-                    ["Origin"] = new JObject { ["BenefactorEmail"] = benefactor, ["BenefactorId"] = m.UserId, ["Type"] = m.Origin }
+                    ["Origin"] = new JObject { ["BenefactorEmail"] = benefactor, ["BenefactorId"] = m.UserId, ["Type"] = m.Origin, ["TransactionId"] = m.TransactionId }
                 }
             };
         }
@@ -235,7 +272,7 @@ namespace AlviVel.Server
                     var dataAlias = Alias(record["DataTypeQualifier"]) ?? "Weight";
                     var range = record["TimeRange"];
                     var occurrences = Latest(GuidOf(record["ParentId"]), Name(record["PropertyName"]),
-                        Time(range?["Minimum"]) ?? DateTime.MinValue, Time(range?["Maximum"]) ?? DateTime.MaxValue);
+                        Time(range?["Minimum"]) ?? DateTime.MinValue, Time(range?["Maximum"]) ?? DateTime.MaxValue, dataAlias);
                     return Package($"OccurrenceResponse<{dataAlias}>", new JObject { ["Occurrences"] = new JArray(occurrences.Select(o => o.Occurrence)), ["Success"] = true });
                 }
 
@@ -250,12 +287,12 @@ namespace AlviVel.Server
             }
 
             /// <summary>
-            /// Occurrences of a parent's property within a time range (inclusive), the latest record per occurrence
+            /// Occurrences of a parent's property (of the data type asked for) within a time range (inclusive), the latest record per occurrence
             /// time, without deleted ones.
             /// </summary>
-            public static List<OccurrenceEntry> Latest(Guid parentId, string propertyName, DateTime from, DateTime to) =>
+            public static List<OccurrenceEntry> Latest(Guid parentId, string propertyName, DateTime from, DateTime to, string dataAlias = null) =>
                 Db.Occurrences
-                    .Where(o => o.ParentId == parentId && (propertyName == null || o.PropertyName == propertyName) && o.Time >= from && o.Time <= to)
+                    .Where(o => o.ParentId == parentId && (propertyName == null || o.PropertyName == propertyName) && (dataAlias == null || o.DataAlias == dataAlias) && o.Time >= from && o.Time <= to)
                     .GroupBy(o => o.Time)
                     .Select(group => group.OrderBy(o => o.ActionTime).Last())
                     .Where(o => !o.Deleted)

@@ -94,7 +94,34 @@ namespace AlviVel.Server
                     var account = Db.Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase));
                     // The answer is the same whether or not the address has an account.
                     if (account != null)
-                        Db.SendMail(account.Email, "Reset your AlviVel password", $"reset token={Auth.Base64Url(RandomNumberGenerator.GetBytes(16))}");
+                    {
+                        account.ResetToken = Auth.Base64Url(RandomNumberGenerator.GetBytes(16));
+                        Db.SendMail(account.Email, "Reset your AlviVel password", $"reset token={account.ResetToken}");
+                    }
+                }
+
+                return Results.Ok();
+            });
+
+            // The reset page the mailed link opens: the new password replaces the old one and, as the password changed,
+            // the account's refresh tokens stop working (signed-in devices must sign in again once their access token ends).
+            group.MapPost("/accountapi/setpassword", async (HttpContext ctx) =>
+            {
+                var fields = await Fields(ctx.Request);
+                var email = Field(fields, "username")?.Trim();
+                var token = Field(fields, "token");
+                var password = Field(fields, "password");
+                if (string.IsNullOrEmpty(email) || string.IsNullOrEmpty(token) || string.IsNullOrEmpty(password))
+                    return IdentityError("MissingParameter", "username, token and password are required");
+                if (password.Length < MinimumPasswordLength) return IdentityError("PasswordTooShort", $"Passwords must be at least {MinimumPasswordLength} characters.");
+                lock (Db.Sync)
+                {
+                    var account = Db.Accounts.Values.FirstOrDefault(a => string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase));
+                    if (account?.ResetToken == null || account.ResetToken != token) return IdentityError("InvalidToken", "Invalid token.");
+                    account.Password = password;
+                    account.ResetToken = null;
+                    foreach (var revoked in Db.RefreshTokens.Where(t => t.Value == account.AuthId).Select(t => t.Key).ToList())
+                        Db.RefreshTokens.Remove(revoked);
                 }
 
                 return Results.Ok();

@@ -17,7 +17,8 @@
 // Settings: "pp-secret" (client-secret tokens), "UpgradeCheck:MinimumAppVersion" / "UpgradeCheck:MinimumAppBuildNumber"
 // (env UpgradeCheck__MinimumAppVersion, ...) for the forced-upgrade check, "AccessTokenLifetimeSeconds",
 // "ServiceMessage" (initial text of the service-status file). Codes the server would e-mail are written to the console
-// and kept at GET /stand-in/mail/{email}.
+// and kept at GET /stand-in/mail/{email}; push registrations by tag at GET /stand-in/push/{tag}. Remote messages (tier change, low battery, lost contact) are sent to users as the
+// back office sends them: POST /handler/RemoteMessage (HandlerRoutes).
 using System;
 using System.IO;
 using System.Linq;
@@ -50,6 +51,15 @@ namespace AlviVel.Server
             {
                 lock (Db.Sync)
                     return Json.Ok(Db.Outbox.Where(m => string.Equals(m.To, email, StringComparison.OrdinalIgnoreCase)).ToList());
+            });
+            // The push registrations (installation id, token, platform, tags) that carry a tag, e.g. user_{userId}: where the
+            // server would send that tag's notifications.
+            app.MapGet("/stand-in/push/{tag}", (string tag) =>
+            {
+                lock (Db.Sync)
+                    return Json.Ok(Db.PushRegistrations
+                        .Where(r => (r.Value["Tags"] as JArray)?.Any(t => (string)t == tag) == true)
+                        .ToDictionary(r => r.Key.ToString("D"), r => r.Value));
             });
             IdentityRoutes.Map(app.MapGroup("/identity"));
             LegacyRoutes.Map(app.MapGroup("/legacy"));

@@ -21,6 +21,7 @@ namespace AlviVel.Server
         public bool Verified { get; set; }
         public string Code { get; set; }
         public int FailedVerifications { get; set; }
+        public string ResetToken { get; set; }
         public Guid? UserId { get; set; }
     }
 
@@ -76,6 +77,8 @@ namespace AlviVel.Server
         public Guid DogId { get; set; }
         public Guid UserId { get; set; }
         public string Origin { get; set; }
+        /// <summary>The store transaction that pays for an "App" membership.</summary>
+        public string TransactionId { get; set; }
         public DateTime StartedAt { get; set; }
         public DateTime? EndsAt { get; set; }
     }

@@ -4,6 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using AlviVel.Activity.AppService.DataTransfer.Dtos;
 using AlviVel.AwardService.Core.Awarding;
+using AlviVel.Common.Domain.Fetching;
+using AlviVel.Common.Identification;
+using AlviVel.Common.Shared.Serialisation;
+using AlviVel.Common.Support;
 using AlviVel.Common.Time;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -14,6 +18,8 @@ namespace AlviVel.Server
 {
     public static class TypedActivity
     {
+        private static readonly CustomNewtonsoftSerialisation Serialisation = new CustomNewtonsoftSerialisation(new NewtonsoftJsonSerialiserShim());
+
         /// <summary>
         /// A monitor reporting less than this is asked to be charged.
         /// </summary>
@@ -30,7 +36,8 @@ namespace AlviVel.Server
                 var culture = Activity.Culture(locale);
                 lock (Db.Sync)
                 {
-                    var months = Activity.DaysWithData(dog, start, end)
+                    // By month: the whole months from the start date's to the end date's (the app pages back a month apart).
+                    var months = Activity.DaysWithData(dog, new DateTime(start.Year, start.Month, 1), new DateTime(end.Year, end.Month, 1).AddMonths(1).AddDays(-1))
                         .GroupBy(day => new DateTime(day.Date.Year, day.Date.Month, 1))
                         .OrderByDescending(month => month.Key)
                         .Select(month =>
@@ -136,6 +143,13 @@ namespace AlviVel.Server
                         var (activity, steps, usedEpoch) = Activity.Decode(dog.Id, monitor.Id, epoch, fetchedAt, fetch.ActivityData, fetch.StepsData, fetch.TotalStepsAndCurrentHour);
                         Activity.Store(dog.Id, activity, steps);
                         processed.Fetches.Add(new ProcessedFetchDto { DogId = dog.Id, ActivityBlocks = activity, StepBlocks = steps });
+                        // The fetch as the SDK's sync reads the dog's fetch history (Fetches.All), at the fetch's own time.
+                        Db.Occurrences.Add(new OccurrenceEntry
+                        {
+                            UserId = u, ParentId = dog.Id, ParentAlias = "Fetches", PropertyName = "All", DataAlias = "Fetch", Time = fetchedAt, ActionTime = DateTime.UtcNow,
+                            Occurrence = Serialisation.SerialiseToToken(new Occurrence<Fetch>(fetchedAt.ToUtcTime(), new Fetch((int) ((fetchedAt - usedEpoch).TotalSeconds / Activity.SecondsPerStamp),
+                                activity.Count, new MonitorStatus(fetch.MonitorModel, fetch.Status), steps.Count, new Id<AlviVel.Common.Domain.Monitor>(monitor.Id))))
+                        });
 
                         monitor.Epoch = usedEpoch.ToUtcTime();
                         monitor.Model = fetch.MonitorModel;

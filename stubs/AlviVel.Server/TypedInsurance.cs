@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using AlviVel.Common.DataTransferObjects;
 using AlviVel.Common.Time;
@@ -156,7 +157,8 @@ namespace AlviVel.Server
             {
                 if (policy.HolderUserId != userId)
                     return new Policy.NonPolicyHolder(Partner, policy.PolicyNumber, Db.Users.TryGetValue(policy.HolderUserId, out var holder) ? holder.Email : "");
-                Maybe<string> schedule = $"Policy {policy.PolicyNumber}: {ProductName(policy.ProductType)} cover from {policy.StartDate:d MMMM yyyy} to {policy.EndDate:d MMMM yyyy}";
+                Maybe<string> schedule = SchedulePdf($"Policy schedule {policy.PolicyNumber}", $"Dog: {dog.Name}",
+                    $"{ProductName(policy.ProductType)} cover from {policy.StartDate:d MMMM yyyy} to {policy.EndDate:d MMMM yyyy}");
                 return policy.EndDate > DateTime.UtcNow
                     ? new Policy.Detailed.ActivePolicy(Partner, policy.PolicyNumber, policy.ProductType, policy.EndDate.ToUtcTime(), Wording, schedule, true)
                     : new Policy.Detailed.InactivePolicy(Partner, policy.PolicyNumber, policy.ProductType, policy.EndDate.ToUtcTime(), Wording, schedule);
@@ -168,8 +170,8 @@ namespace AlviVel.Server
             if (age.TotalDays / 365.25 >= MaximumEntryAgeYears)
                 return new InvalidDog.TooOld(Partner, $"New policies are for dogs under {MaximumEntryAgeYears} years old.");
 
-            Db.Users.TryGetValue(userId, out var user);
-            var postcode = user?.Address?.PostalCode ?? user?.PostalCode;
+            // The quote is for where the dog lives: the postcode of its home address.
+            var postcode = dog.AddressId != null && Db.Addresses.TryGetValue(dog.AddressId.Value, out var home) ? home.PostalCode : null;
             var factors = new DisplayableRatingFactors(dog.Name, Db.BreedOf(dog).Name,
                 dog.BirthDate != null && dog.BirthDate.IsValid ? dog.BirthDate.ToDateTime().ToString("d MMMM yyyy", Money) : "",
                 dog.IsFemale ? "Female" : "Male", string.IsNullOrEmpty(postcode) ? Maybe<string>.Nothing : postcode);
@@ -178,6 +180,36 @@ namespace AlviVel.Server
                 new MarketingMessage { Title = "Lifetime cover", Text = "Vet fees covered for as long as the policy renews.", Image = "insurance_carousel_1.png", MarketingLink = Maybe<string>.Nothing, DisplayOrder = 0 },
                 new MarketingMessage { Title = "Rewards for activity", Text = "Insured dogs earn AlviVel Life points.", Image = "insurance_carousel_2.png", MarketingLink = Maybe<string>.Nothing, DisplayOrder = 1 }
             }, factors, Partner);
+        }
+
+        /// <summary>
+        /// The policy schedule as the insurer sends it: a one-page PDF of its lines, base-64 encoded.
+        /// </summary>
+        private static string SchedulePdf(params string[] lines)
+        {
+            static string Escape(string line) => line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)");
+            var text = "BT /F1 12 Tf 72 770 Td 16 TL " + string.Concat(lines.Select(l => $"({Escape(l)}) Tj T* ")) + "ET";
+            var objects = new[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
+                $"<< /Length {Encoding.Latin1.GetByteCount(text)} >>\nstream\n{text}\nendstream"
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (var i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(Encoding.Latin1.GetByteCount(pdf.ToString()));
+                pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+            }
+
+            var xref = Encoding.Latin1.GetByteCount(pdf.ToString());
+            pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+            foreach (var offset in offsets) pdf.Append($"{offset:D10} 00000 n \n");
+            pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            return Convert.ToBase64String(Encoding.Latin1.GetBytes(pdf.ToString()));
         }
 
         private static RecognisedQuoteResponse Refusal(LegacyDog dog, DateTime start)

@@ -68,12 +68,14 @@ namespace AlviVel.Server
             // GPS monitors, paired by serial number.
             g.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Monitors", (HttpContext ctx, Guid u, Guid d) =>
             {
-                var denied = Auth.RequireDog(ctx, u, d, out _);
+                var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
                 lock (Db.Sync)
                 {
                     var monitor = TypedLocation.MonitorOf(d);
-                    return Json.Ok(monitor == null ? null : new DogMonitor(d, TypedLocation.ToDto(monitor)));
+                    if (monitor != null) return Json.Ok(new DogMonitor(d, TypedLocation.ToDto(monitor)));
+                    // A Bluetooth monitor is the dog's legacy monitor, paired by the app.
+                    return Json.Ok(dog.Monitor == null ? null : new DogMonitor(d, BluetoothMonitorOf(dog.Monitor)));
                 }
             });
             g.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Monitors", async (HttpContext ctx, Guid u, Guid d) => await Pair(ctx, u, d, false));
@@ -171,6 +173,19 @@ namespace AlviVel.Server
 
         private static PairResponse Paired(Guid dogId, GpsMonitor monitor) =>
             new PairResponse(new DogMonitor(dogId, TypedLocation.ToDto(monitor)), Maybe<PairResponseError>.Nothing);
+
+        /// <summary>The app's view of a Bluetooth monitor, from the monitor kept for it (battery and versions as last fetched).</summary>
+        private static BluetoothMonitor BluetoothMonitorOf(AlviVel.Common.Legacy.DTO.Monitor monitor)
+        {
+            var m = Db.Monitors.TryGetValue(monitor.Id, out var kept) ? kept : monitor;
+            return new BluetoothMonitor(m.Id,
+                new AlviVel.Common.Support.MonitorVersion(m.Model, string.IsNullOrEmpty(m.FirmwareVersion) ? Maybe<string>.Nothing : m.FirmwareVersion.ToMaybe(),
+                    string.IsNullOrEmpty(m.HardwareVersion) ? Maybe<string>.Nothing : m.HardwareVersion.ToMaybe()),
+                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(m.ConnectionKey),
+                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(m.IotHubSymmetricKey),
+                m.Epoch, new AlviVel.Common.Support.IeeeAddress(m.IeeeAddress),
+                m.BatteryVoltage == null ? Maybe<Voltage>.Nothing : Voltage.FromMillivolts(m.BatteryVoltage.Value).ToMaybe());
+        }
 
         private static PairResponse Failed(PairError error) =>
             new PairResponse(Maybe<DogMonitor>.Nothing, new PairResponseError(error));

@@ -127,7 +127,7 @@ namespace AlviVel.Server
                 {
                     var membership = Db.HasMembership(d);
                     var walks = Walks.Where(w => w.DogId == d).ToList();
-                    if (walks.Count == 0) return Json.Ok(new WalkHistoryDto(new WalkHistoryState.NoWalksRecorded(membership, true)));
+                    if (walks.Count == 0) return Json.Ok(new WalkHistoryDto(new WalkHistoryState.NoWalksRecorded(membership, !membership)));
                     var latest = walks.Max(w => w.StartedAt);
                     return Json.Ok(new WalkHistoryDto(new WalkHistoryState.HasWalks(membership, MonthsFrom(d, new DateTime(latest.Year, latest.Month, 1), 3))));
                 }
@@ -240,7 +240,8 @@ namespace AlviVel.Server
                     var point = (body.Value<double>("Latitude"), body.Value<double>("Longitude"), body.Value<double?>("AccuracyMetres") ?? 10, now);
                     if (monitor.Position != null && PathMetres(monitor.Position.Value, point) > 20) monitor.LastActivity = now;
                     monitor.Position = point;
-                    monitor.GpsState = GpsSynchronisationState.Located;
+                    // The GPS stays on (located) only while live tracking; a position sent on the monitor's cadence leaves it idle.
+                    monitor.GpsState = monitor.Reason != LiveTrackingReason.None ? GpsSynchronisationState.Located : GpsSynchronisationState.Idle;
                     foreach (var walk in Walks.Where(w => w.DogId == monitor.DogId && w.EndedAt == null)) walk.Waypoints.Add(point);
                 }
 
@@ -271,7 +272,8 @@ namespace AlviVel.Server
             monitor.Reason = reason;
             monitor.LastSent = DateTime.UtcNow;
             if (monitor.GpsState == GpsSynchronisationState.Idle) monitor.GpsState = GpsSynchronisationState.TurningOn;
-            if (reason == LiveTrackingReason.OnWalk && !Walks.Any(w => w.DogId == dogId && w.EndedAt == null))
+            // Recording walks is a membership feature (the app's record-walks advert): without one the walk is tracked live, not kept.
+            if (reason == LiveTrackingReason.OnWalk && Db.HasMembership(dogId) && !Walks.Any(w => w.DogId == dogId && w.EndedAt == null))
                 Walks.Add(new WalkRecord { DogId = dogId, StartedAt = Db.Seconds(DateTime.UtcNow) });
         }
 

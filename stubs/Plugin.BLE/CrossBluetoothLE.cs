@@ -15,5 +15,11 @@ namespace Plugin.BLE
         /// on so that a fetch finds recorded data.
         /// </summary>
         public static Func<DateTime> SimulatedUtcNow { get; set; } = () => DateTime.UtcNow;
+
+        /// <summary>
+        /// For tests only: the battery voltage, in millivolts, the simulated monitor reports
+        /// (3000 by default, a full battery); a test may lower it to have a fetch find a low battery.
+        /// </summary>
+        public static ushort SimulatedBatteryMillivolts { get; set; } = 3000;
     }
 }

@@ -4,8 +4,8 @@ using AlviVel.Mobile.Messaging;
 namespace AlviVel.Mobile.State
 {
     /// <summary>
-    /// Tracks foreground state from lifecycle messages; it starts false until a Start or Resume
-    /// message arrives.
+    /// Tracks foreground state from lifecycle messages; it starts false until an Opening or Resuming
+    /// message (the app's start and resume) arrives.
     /// </summary>
     public class ApplicationLifecycle : IApplicationLifecycle
     {
@@ -18,13 +18,13 @@ namespace AlviVel.Mobile.State
         {
             switch (message.Result)
             {
-                // Start and Resume both mean visible; any status not listed leaves the flag
+                // Opening and Resuming both mean visible; any status not listed leaves the flag
                 // unchanged.
-                case AppLifecycleMessage.Status.Resume:
-                case AppLifecycleMessage.Status.Start:
+                case AppLifecycleMessage.Status.Resuming:
+                case AppLifecycleMessage.Status.Opening:
                     Foregrounded = true;
                     break;
-                case AppLifecycleMessage.Status.Pause:
+                case AppLifecycleMessage.Status.Closing:
                     Foregrounded = false;
                     break;
             }

@@ -5,6 +5,7 @@ using AlviVel.Activity.AppService.DataTransfer.Dtos;
 using AlviVel.Common.Extensions;
 using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Legacy.Domain;
+using AlviVel.Maybe;
 using AlviVel.Mobile.Messaging;
 using AlviVel.Mobile.Models;
 using AlviVel.Sdk;
@@ -44,7 +45,9 @@ namespace AlviVel.Mobile.Monitor.PostProcessing
                 var activityData = processedFetchDtosForDog.SelectMany(x => x.ActivityBlocks);
                 var stepData = processedFetchDtosForDog.SelectMany(x => x.StepBlocks);
                 // When the dog cannot be found, Dog in both messages is null.
-                var dog = await _valvoLiodk.Domain.Get<Dog>(dogId);
+                // The SDK keeps the domain dog; the message carries the app's model of it, through the basic dog.
+                var dog = (await _valvoLiodk.Domain.Get<AlviVel.Common.Domain.Dog>(dogId))
+                    .Select(domainDog => _mapper.MapTo<Dog>(_mapper.MapTo<AlviVel.Common.Basic.DogBasic>(domainDog)));
 
                 var activityMessage = new ActivityMessage
                 {

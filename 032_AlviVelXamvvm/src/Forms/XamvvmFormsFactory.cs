@@ -278,7 +278,9 @@ namespace AlviVel.Xamvvm.Forms
 
                 var pageModelTypes = type.GetInterfaces()
                     .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IBasePage<>))
-                    .Select(i => i.GetGenericArguments()[0]);
+                    .Select(i => i.GetGenericArguments()[0])
+                    // A page for an abstract page model (a base page of several flows) is never made by its model type.
+                    .Where(t => !t.IsAbstract);
 
                 foreach (var pageModelType in pageModelTypes)
                 {

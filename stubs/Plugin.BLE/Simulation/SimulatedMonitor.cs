@@ -20,7 +20,8 @@ namespace Plugin.BLE.Simulation
     /// activity has one byte per stamp (amplitude code in the low nibble, two activity categories
     /// in bits 4-5 and 6-7), steps one mini-float count per hour (the point after the start stamp
     /// is start + 6). TotalStepsAndCurrentHour is the 4-byte total of the hourly counts and the
-    /// 2-byte count of the hour in progress. Battery is 2 bytes of millivolts. The Device
+    /// 2-byte count of the hour in progress. Battery is 2 bytes of millivolts
+    /// (CrossBluetoothLE.SimulatedBatteryMillivolts). The Device
     /// Information strings give model, serial number (the IEEE address), firmware and hardware.
     /// </summary>
     internal class SimulatedMonitor
@@ -48,7 +49,6 @@ namespace Plugin.BLE.Simulation
         private const string SerialNumberText = "C4:7F:51:0A:11:01";
         private const string FirmwareText = "6.02";
         private const string HardwareText = "6.00";
-        private const ushort BatteryMillivolts = 3000;
 
         private const int SecondsPerStamp = 600;
         private const int StampsPerStepCount = 6;
@@ -106,7 +106,7 @@ namespace Plugin.BLE.Simulation
                 if (characteristic == TotalStepsAndCurrentHour) return StepTotals();
                 if (characteristic == Activity) return ActivityChunk();
                 if (characteristic == Device) return (_deviceReference ?? new byte[0]).ToArray();
-                if (characteristic == BatteryLevel) return UInt16Bytes(BatteryMillivolts);
+                if (characteristic == BatteryLevel) return UInt16Bytes(CrossBluetoothLE.SimulatedBatteryMillivolts);
                 if (characteristic == Steps) return StepsChunk();
                 if (characteristic == ErrorLog) return new byte[0];
                 if (characteristic == ModelNumber) return Encoding.UTF8.GetBytes(ModelNumberText);

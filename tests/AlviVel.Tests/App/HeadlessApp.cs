@@ -65,26 +65,27 @@ namespace AlviVel.Tests.App
         /// Each app test runs in a test process of its own, as the app runs on a device of its own: an app's
         /// background work and the process-wide state of Forms and the stand-ins (data folder, settings, messaging)
         /// would otherwise reach into the next test's app. In the test run's process this runs the calling test
-        /// (all its cases) alone through `dotnet test` in a new process that shares this run's server stand-in,
+        /// (or the case of a theory) alone through `dotnet test` in a new process that shares this run's server stand-in,
         /// fails with that run's output if it failed, and returns true: the caller returns. In that process it
-        /// returns false and the test goes on.
+        /// returns false and the test goes on. A theory names its case as xunit shows it, e.g. "member: False".
         /// </summary>
-        public static bool RanInOwnProcess(object test, [System.Runtime.CompilerServices.CallerMemberName] string method = null)
+        public static bool RanInOwnProcess(object test, string theoryCase = null, [System.Runtime.CompilerServices.CallerMemberName] string method = null)
         {
             if (Environment.GetEnvironmentVariable(OwnProcessSetting) != null)
                 return false;
             var name = test.GetType().FullName + "." + method;
+            var filter = theoryCase == null ? "FullyQualifiedName=" + name : $"DisplayName={name}\\({theoryCase}\\)";
             string failure;
             lock (OwnProcessFailures)
-                if (!OwnProcessFailures.TryGetValue(name, out failure))
-                    OwnProcessFailures[name] = failure = RunInOwnProcess(name);
+                if (!OwnProcessFailures.TryGetValue(filter, out failure))
+                    OwnProcessFailures[filter] = failure = RunInOwnProcess(name, filter);
             Assert.True(failure == null, failure);
             return true;
         }
 
-        private static string RunInOwnProcess(string test)
+        private static string RunInOwnProcess(string test, string filter)
         {
-            var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"test \"{typeof(HeadlessApp).Assembly.Location}\" --filter \"FullyQualifiedName={test}\"")
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"test \"{typeof(HeadlessApp).Assembly.Location}\" --filter \"{filter}\"")
             {
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,

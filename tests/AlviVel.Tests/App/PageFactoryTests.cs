@@ -5,33 +5,17 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using AlviVel.Mobile.UI.Dependencies;
-using AlviVel.Mobile.UI.PageModels.Dogs.Header;
 using AlviVel.Xamvvm;
 using AlviVel.Xamvvm.Core;
 using AlviVel.Xamvvm.Forms;
 using Xamarin.Forms;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace AlviVel.Tests.App
 {
     [Collection("Forms")]
     public class PageFactoryTests
     {
-        /// <summary>
-        /// A known fault, let through only while it fails just so: the page of DogProfilePageModel (the edit-dog-profile
-        /// page, root of the DogProfileNavigationPageModel stack) is not among the sources, so no page implements
-        /// IBasePage&lt;DogProfilePageModel&gt;. Remove the entry once the page is written.
-        /// </summary>
-        private static readonly Dictionary<Type, string> KnownMissing = new Dictionary<Type, string>
-        {
-            [typeof(DogProfileNavigationPageModel)] = $"No page implements IBasePage<{typeof(DogProfilePageModel).FullName}>"
-        };
-
-        private readonly ITestOutputHelper _output;
-
-        public PageFactoryTests(ITestOutputHelper output) => _output = output;
-
         /// <summary>
         /// Every page model type the app's page factory knows (pages it discovered as IBasePage&lt;TPageModel&gt;,
         /// and the navigation and flyout pages the app registers) gets a new page, its page model built through
@@ -40,6 +24,8 @@ namespace AlviVel.Tests.App
         [Fact]
         public async Task EveryPageTheFactoryKnowsIsBuiltWithItsPageModelThroughTheAppsContainer()
         {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
 
             var (count, failures) = await HeadlessApp.OnMain(() =>
@@ -66,10 +52,6 @@ namespace AlviVel.Tests.App
                         var page = (Page)factory.GetPageAsNewInstance(pageModelType);
                         if (!typeof(IBasePage<>).MakeGenericType(pageModelType).IsInstanceOfType(page) || page.BindingContext?.GetType() != pageModelType)
                             failed.Add($"{pageModelType.FullName}: got {page.GetType().FullName} bound to {page.BindingContext?.GetType().FullName ?? "nothing"}");
-                    }
-                    catch (XamvvmException e) when (KnownMissing.TryGetValue(pageModelType, out var known) && e.Message == known)
-                    {
-                        _output.WriteLine($"known fault, let through: {pageModelType.FullName}: {e.Message}");
                     }
                     catch (Exception e)
                     {

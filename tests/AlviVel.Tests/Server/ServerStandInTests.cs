@@ -210,7 +210,7 @@ namespace AlviVel.Tests.Server
             }
 
             /// <summary>One already serving at that URL (started by another test process), not stopped by this one.</summary>
-            public StandInServer(string runningAt)
+            internal StandInServer(string runningAt)
             {
                 BaseUrl = runningAt;
                 Http = new HttpClient { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromSeconds(5) };

@@ -27,7 +27,7 @@ namespace AlviVel.Common.Domain.Fetching
             // Status and monitor id are required at construction even though they are marked
             // [AllowNull].
             if (status == null) throw new ArgumentNullException(nameof(status));
-            if (monitorId == null) throw new ArgumentNullException(nameof(monitorId));
+            if (monitorId is null) throw new ArgumentNullException(nameof(monitorId));
             StartStamp = startStamp;
             NumberOfActivityBlocks = numberOfActivityBlocks;
             this.status = status;

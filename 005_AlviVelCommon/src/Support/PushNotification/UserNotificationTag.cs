@@ -28,7 +28,7 @@ namespace AlviVel.Common.Support.PushNotification
         /// <exception cref="ArgumentNullException">Thrown when param is null.</exception>
         public UserNotificationTag(Id<User> userId)
         {
-            if (userId == null)
+            if (userId is null)
             {
                 throw new ArgumentNullException(nameof(userId));
             }

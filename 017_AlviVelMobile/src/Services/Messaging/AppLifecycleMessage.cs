@@ -77,7 +77,7 @@ namespace AlviVel.Mobile.Messaging
             // The app sends Opening, Resuming and Closing on start, resume and sleep; these other names
             // its listeners switch on stand for the same moments.
             Sleep = Closing,
-            READY = Opening,
+            READY = DogPageAppeared, // sent by DogsTopTabbedPage.TriggerReadyMessage on the signed-in dogs page's first appearance
             RESUME = Resuming,
             FinalisingSlow = Closing,
             StartupFinishedSlow = Opening,

@@ -31,13 +31,9 @@ namespace AlviVel.Mobile.Messaging
         public enum Status
         {
             PopupLoaded,
-            Removed,
-            Changed,
-            Shared,
             Paired,
             Detached,
             Cancelled,
-            Created,
             Done,
             UpdatedFromServer,
             Updated,
@@ -45,7 +41,6 @@ namespace AlviVel.Mobile.Messaging
             CancelProfileModal,
             ChangedByRemove,
             Complete,
-            Completed,
             Create,
             CreateOrUpdate,
             Delete,
@@ -53,7 +48,6 @@ namespace AlviVel.Mobile.Messaging
             Edit,
             EditDogSaved,
             EditFinished,
-            Finished,
             MonitorLinkChanged,
             NOT_SET,
             NewDogSaved,
@@ -64,7 +58,15 @@ namespace AlviVel.Mobile.Messaging
             Start,
             Update,
             UpdatedThroughBluetooth,
-            WeightUnit
+            WeightUnit,
+
+            // The app's profile services send the names above; these names its listeners switch on stand for the same events.
+            Created = NewDogSaved,
+            Changed = EditDogSaved,
+            Removed = ChangedByRemove,
+            Shared = ShareDog,
+            Completed = OnboardedProfile,
+            Finished = OnboardedProfile
         }
     }
 }

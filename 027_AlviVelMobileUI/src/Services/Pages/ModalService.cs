@@ -118,6 +118,8 @@ namespace AlviVel.Mobile.UI.Services.Pages
         /// </summary>
         private bool TypeOfPageCanBePushed(Type typeOfNewPage) => !(
             CurrentlyActiveModal.HasValue && CurrentlyActiveModal.Value.GetType() == typeOfNewPage
+            // A navigation page model's modal is its navigation page, whose model CurrentlyActiveModal looks past.
+            || typeof(IBasePage<>).MakeGenericType(typeOfNewPage).IsInstanceOfType(_currentApplication.Navigation?.ModalStack?.LastOrDefault())
         ) || typeOfNewPage
             .GetInterfaces()
             .Contains(typeof(IChainableWithSameType));

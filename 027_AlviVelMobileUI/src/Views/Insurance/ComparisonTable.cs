@@ -7,8 +7,8 @@ using SegmentedLabelControl = AlviVel.Mobile.UI.Controls.SegmentedLabel.Segmente
 namespace AlviVel.Mobile.UI.Views.Insurance
 {
     /// <summary>
-    /// A two-column table of table line items: names on the left, values on the right, with a
-    /// line between rows.
+    /// A three-column table of table line items: names on the left, then the value and the compared
+    /// value, with a line between rows.
     /// </summary>
     public class ComparisonTable : ContentView
     {
@@ -28,13 +28,17 @@ namespace AlviVel.Mobile.UI.Views.Insurance
                 var value = new SegmentedLabelControl { FontFamily = Brand.UbuntuRegular, TextColor = TextColours.NormalText, HorizontalTextAlignment = TextAlignment.End, VerticalTextAlignment = TextAlignment.Center };
                 value.SetBinding(SegmentedLabelControl.SegmentedStringProperty, nameof(TableLineItem.Value));
 
+                var comparisonValue = new SegmentedLabelControl { FontFamily = Brand.UbuntuRegular, TextColor = TextColours.NormalText, HorizontalTextAlignment = TextAlignment.End, VerticalTextAlignment = TextAlignment.Center };
+                comparisonValue.SetBinding(SegmentedLabelControl.SegmentedStringProperty, nameof(TableLineItem.ComparisonValue));
+
                 var grid = new Grid
                 {
                     Padding = new Thickness(0, 10),
-                    ColumnDefinitions = { new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) }, new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) } }
+                    ColumnDefinitions = { new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) }, new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) }, new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) } }
                 };
                 grid.Children.Add(name, 0, 0);
                 grid.Children.Add(value, 1, 0);
+                grid.Children.Add(comparisonValue, 2, 0);
 
                 var row = new StackLayout
                 {

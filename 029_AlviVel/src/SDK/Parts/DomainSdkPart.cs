@@ -130,9 +130,8 @@ namespace AlviVel.Sdk.Parts
         throw new ArgumentNullException(nameof(parent), $"[NullGuard] {nameof(parent)} is null.");
       if (updater == null)
         throw new ArgumentNullException(nameof(updater), $"[NullGuard] {nameof(updater)} is null.");
-      // Passes the shared tracking updater into the caller's delegate and reuses the
-      // single-argument overload, so both paths record and upload occurrences the same way.
-      var update = await Update(parent, p => updater(p, _trackingUpdater));
+      // Subscribers to the parent hear of the change (the options overload's default).
+      var update = await Update(parent, updater, UpdateOptions.Default);
       if (update == null)
         throw new InvalidOperationException(
           "[NullGuard] Return value of method 'System.Threading.Tasks.Task`1<AlviVel.Common.UpdateTracking.Update`1<TParent>> AlviVel.Sdk.Parts.DomainSdkPart::Update(TParent,System.Func`3<TParent,AlviVel.Common.UpdateTracking.TrackingUpdater,AlviVel.Common.UpdateTracking.Update`1<TParent>>)' is null.");
@@ -142,7 +141,9 @@ namespace AlviVel.Sdk.Parts
     public async Task<Update<TParent>> Update<TParent>(TParent parent,
       Func<TParent, TrackingUpdater, Update<TParent>> updater, UpdateOptions options) where TParent : ISyncable
     {
-      var update = await Update(parent, updater);
+      // Passes the shared tracking updater into the caller's delegate and reuses the
+      // single-argument overload, so both paths record and upload occurrences the same way.
+      var update = await Update(parent, p => updater(p, _trackingUpdater));
       // Subscribers to the parent hear of each changed property unless the caller suppresses it.
       if (options != UpdateOptions.SuppressNotification)
       {

@@ -83,7 +83,8 @@ namespace AlviVel.Common.Client.Rest.Legacy
                 _logger.Log(LogEntry.Debug(this, LogData.Create(e)));
                 return AlviVelApiResponse<T>.Error(code, e);
             }
-            catch (AuthExpiredException expiredException)
+            // Refit hands on an exception of the HttpClient handler (the bearer handler's refused refresh) wrapped in ApiRequestException.
+            catch (Exception expiredException) when (expiredException is AuthExpiredException || expiredException.InnerException is AuthExpiredException)
             {
                 _logger.Log(LogEntry.Debug(this, LogData.Create(expiredException)));
                 return AlviVelApiResponse<T>.Error(ApiCode.ExpiredAuthCredentials, expiredException);

@@ -3,6 +3,7 @@ using AlviVel.Mobile.UI.Converters;
 using AlviVel.Mobile.UI.Theme;
 using AlviVel.Mobile.UI.Views.Insurance.ComponentViews;
 using AlviVel.Mobile.UI.Views.Library.Navigation;
+using AlviVel.Xamvvm.Core;
 using Xamarin.Forms;
 
 namespace AlviVel.Mobile.UI.Views.Library.Pages
@@ -14,7 +15,7 @@ namespace AlviVel.Mobile.UI.Views.Library.Pages
     /// or after a server failure, a spinner, the offline view or the server error view shows
     /// instead of the step.
     /// </summary>
-    public class ComponentPage : ContentPage
+    public class ComponentPage : ContentPage, IBasePage<ComponentPageModel>
     {
         public static readonly BindableProperty UseOrangeBackgroundProperty = BindableProperty.Create(
             nameof(UseOrangeBackground), typeof(bool), typeof(ComponentPage), false,

@@ -295,7 +295,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight.IdealWeight
                 await _awardClientApi.TriggerPointsAwarding(localDog.Value.Id, TriggerType.IdealWeightSet);
 
                 // The rate goes out as a fraction, for example 1.5% becomes 0.015.
-                var message = new DogIdealWeightModalMessage(localDog.Value, idealWeightKg, WeeklyWeightChangeValue / 100, dogWeightKg, WeightUnit, Status.Modified);
+                var message = new DogIdealWeightModalMessage(localDog.Value, idealWeightKg, WeeklyWeightChangeValue / 100, dogWeightKg, WeightUnit, Status.Save);
                 _messenger.Send(message);
 
                 await CancelModal();

@@ -147,6 +147,35 @@ namespace AlviVel.Mobile.Headless
             return scrolls.Count == 0 ? "[scroll] nothing shown scrolls" : null;
         }
 
+        /// <summary>
+        /// The user swiping a finger left or right across what is shown: each visible gesture area (MR.Gestures'
+        /// ContentView, as the dogs header's) reports the pan, as its renderer does.
+        /// </summary>
+        public string Swipe(string direction)
+        {
+            if (direction != "left" && direction != "right")
+                return "[swipe] give left or right, e.g. swipe right";
+            var pages = new List<Page>();
+            Chain(Root(), pages, false);
+            var areas = pages.Where(p => !IsContainer(p)).SelectMany(p => GestureAreas(p)).ToList();
+            foreach (var area in areas)
+                area.Pan(Point.Zero, new Point(direction == "right" ? 30 : -30, 0), true);
+            return areas.Count == 0 ? "[swipe] nothing shown takes a swipe" : null;
+        }
+
+        private static IEnumerable<MR.Gestures.ContentView> GestureAreas(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is Page || (child is VisualElement visual && !visual.IsVisible))
+                    continue;
+                if (child is MR.Gestures.ContentView area)
+                    yield return area;
+                foreach (var inner in GestureAreas(child))
+                    yield return inner;
+            }
+        }
+
         private static IEnumerable<ScrollView> ScrollViews(Element element)
         {
             foreach (var child in ((IElementController)element).LogicalChildren)

@@ -84,6 +84,9 @@ namespace AlviVel.Mobile.Headless
                     case "scroll":
                         note = main.Invoke(screen.Scroll);
                         break;
+                    case "swipe":
+                        note = main.Invoke(() => screen.Swipe(rest));
+                        break;
                     case "wait":
                         if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
                             Thread.Sleep(TimeSpan.FromSeconds(seconds));
@@ -119,7 +122,7 @@ namespace AlviVel.Mobile.Headless
                                 pushSpace < 0 ? null : rest.Substring(pushSpace + 1).Trim()));
                         break;
                     case "device":
-                        // The device's settings: device <bluetooth|bluetooth-permission|location|location-permission> <on|off>.
+                        // The device's settings: device <bluetooth|bluetooth-permission|location|location-permission|network> <on|off>.
                         var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                         var on = parts.Length == 2 && parts[1] == "on";
                         if (parts.Length != 2 || (!on && parts[1] != "off"))
@@ -132,15 +135,17 @@ namespace AlviVel.Mobile.Headless
                             Services.HeadlessSystemServiceChecker.LocationEnabled = on;
                         else if (parts[0] == "location-permission")
                             Services.HeadlessSystemServiceChecker.SetLocationPermission(on);
+                        else if (parts[0] == "network")
+                            Services.HeadlessConnectivity.NetworkEnabled = on;
                         else
-                            note = "[device] settings: bluetooth, bluetooth-permission, location, location-permission";
+                            note = "[device] settings: bluetooth, bluetooth-permission, location, location-permission, network";
                         break;
 #endif
                     case "quit":
                         Quit(main);
                         return 0;
                     default:
-                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | swipe <left|right> | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
                         continue;
                 }
 

@@ -283,6 +283,10 @@ namespace AlviVel.Server
             return total;
         }
 
+        /// <summary>The distance the steps cover by the shared rule (005's DistanceCalculator: a stride spans four steps).</summary>
+        public static double Metres(Dog dog, int steps) =>
+            new AlviVel.Common.DistanceCalculation.Calculators.DistanceCalculator().GetDistance(steps, AlviVel.Common.UnitOfMeasure.Distance.From(AlviVel.Common.UnitOfMeasure.DistanceUnit.Metre, StrideMetres(dog))).In(AlviVel.Common.UnitOfMeasure.DistanceUnit.Metre);
+
         public static double StrideMetres(Dog dog) =>
             dog.OverriddenStrideLengthM > 0 ? dog.OverriddenStrideLengthM : Math.Max(0.3, Db.BreedOf(dog).DefaultStrideLengthM);
 
@@ -319,7 +323,7 @@ namespace AlviVel.Server
                 TotalPlayMinutes = blocks.Sum(b => b.Playing),
                 TotalRestMinutes = blocks.Sum(b => b.AdjustedResting),
                 TotalPotteringMinutes = blocks.Sum(b => b.Pottering),
-                TotalDistance = Math.Round(steps * StrideMetres(dog) * DistanceMultiplier(dog, localDate), 1),
+                TotalDistance = Math.Round(Metres(dog, steps) * DistanceMultiplier(dog, localDate), 1),
                 AggregatedEffort = blocks.Sum(b => (double) b.Effort),
                 SumOfBlockEffortSquares = blocks.Sum(b => (double) b.Effort * b.Effort),
                 UserGoal = Goal(dog),
@@ -375,7 +379,7 @@ namespace AlviVel.Server
                 }).ToList();
         }
 
-        public static double TotalDistanceMetres(Dog dog) => Math.Round(Steps(dog.Id, DateTime.MinValue, DateTime.MaxValue) * StrideMetres(dog), 1);
+        public static double TotalDistanceMetres(Dog dog) => Math.Round(Metres(dog, Steps(dog.Id, DateTime.MinValue, DateTime.MaxValue)), 1);
 
         public static bool HasData(Guid dogId) =>
             (Db.ActivityBlocks.TryGetValue(dogId, out var b) && b.Count > 0) || (Db.StepBlocks.TryGetValue(dogId, out var s) && s.Count > 0);

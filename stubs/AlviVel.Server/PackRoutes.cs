@@ -127,7 +127,7 @@ namespace AlviVel.Server
             {
                 Board(ctx, "Most active", 0, ranked.Select(x => (x.Dog, (double) x.Blocks.Sum(b => b.Walking + b.Running + b.Playing))).ToList(),
                     v => string.Format(culture, "{0:N0} mins", v), userId, refreshedAt, culture),
-                Board(ctx, "Furthest travelled", 1, ranked.Select(x => (x.Dog, x.Steps * Activity.StrideMetres(x.Dog) / 1000.0)).ToList(),
+                Board(ctx, "Furthest travelled", 1, ranked.Select(x => (x.Dog, Activity.Metres(x.Dog, x.Steps) / 1000.0)).ToList(),
                     v => string.Format(culture, "{0:N1} km", v), userId, refreshedAt, culture),
                 Board(ctx, "Most playful", 2, ranked.Select(x => (x.Dog, (double) x.Blocks.Sum(b => b.Playing))).ToList(),
                     v => string.Format(culture, "{0:N0} mins", v), userId, refreshedAt, culture)

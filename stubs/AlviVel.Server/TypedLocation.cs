@@ -165,7 +165,7 @@ namespace AlviVel.Server
                     var minutes = Activity.Blocks(d, walk.StartedAt, ended).Sum(b => b.Walking + b.Running + b.Playing);
                     Maybe<ActivityDuringWalk> activity = steps > 0 || minutes > 0
                         ? new ActivityDuringWalk((int) Math.Round(minutes * Activity.WeightKg(dog) * 0.08), steps,
-                            Distance.From(DistanceUnit.Metre, Math.Max(steps * Activity.StrideMetres(dog), PathMetres(walk))))
+                            Distance.From(DistanceUnit.Metre, Math.Max(Activity.Metres(dog, steps), PathMetres(walk))))
                         : Maybe<ActivityDuringWalk>.Nothing;
                     return Json.Ok(new WalkPageDto(walk.StartedAt.ToUtcTime(), ended.ToUtcTime(),
                         new TimeZoneName(string.IsNullOrEmpty(dog.IanaTimeZoneName) ? "Etc/UTC" : dog.IanaTimeZoneName),

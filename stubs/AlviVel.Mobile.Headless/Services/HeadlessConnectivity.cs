@@ -26,7 +26,10 @@ namespace AlviVel.Mobile.Headless.Services
 
         public event ConnectivityTypeChangedEventHandler ConnectivityTypeChanged;
 
-        public bool IsConnected => UpInterfaces().Any();
+        /// <summary>The device's network switch (the host's `device network on|off`): off, nothing is connected.</summary>
+        public static bool NetworkEnabled { get; set; } = true;
+
+        public bool IsConnected => NetworkEnabled && UpInterfaces().Any();
 
         public IEnumerable<ConnectionType> ConnectionTypes => UpInterfaces().Select(ToConnectionType).Distinct().ToList();
 

@@ -314,12 +314,11 @@ namespace AlviVel.Tests.App
 
             var rex = await HeadlessApp.OnMain(() =>
             {
-                var (header, images) = DogsHeader();
+                var (_, images) = DogsHeader();
                 Assert.Equal(new[] { "Bella", "Rex" }, images.Select(i => ((DogIconViewModel)i.BindingContext).Name));
-                ((MR.Gestures.ContentView)header.FindByName("GestureContainer")).Pan(Point.Zero, new Point(30, 0), true);
                 return Task.FromResult(((DogIconViewModel)images[1].BindingContext).Id);
             });
-            HeadlessApp.Settle();
+            await HeadlessApp.Do("swipe right");
 
             await HeadlessApp.AssertShown<SummaryPage>("Rex");
             var state = StaticServiceProvider.GetRequiredService<IApplicationState>();

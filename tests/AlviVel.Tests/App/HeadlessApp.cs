@@ -59,7 +59,10 @@ namespace AlviVel.Tests.App
 
         internal const string OwnProcessSetting = "ALVIVEL_TEST_OWN_PROCESS";
 
-        private static readonly Dictionary<string, string> OwnProcessFailures = new Dictionary<string, string>();
+        private static readonly Dictionary<string, Task<string>> OwnProcessRuns = new Dictionary<string, Task<string>>();
+
+        /// <summary>At most this many app test processes at once (each a device of its own).</summary>
+        private static readonly System.Threading.SemaphoreSlim OwnProcessSlots = new System.Threading.SemaphoreSlim(Math.Max(1, Environment.ProcessorCount / 2));
 
         /// <summary>
         /// Each app test runs in a test process of its own, as the app runs on a device of its own: an app's
@@ -68,6 +71,7 @@ namespace AlviVel.Tests.App
         /// (or the case of a theory) alone through `dotnet test` in a new process that shares this run's server stand-in,
         /// fails with that run's output if it failed, and returns true: the caller returns. In that process it
         /// returns false and the test goes on. A theory names its case as xunit shows it, e.g. "member: False".
+        /// The first call starts the processes of every app fact here, a few at a time, so that they run side by side.
         /// </summary>
         public static bool RanInOwnProcess(object test, string theoryCase = null, [System.Runtime.CompilerServices.CallerMemberName] string method = null)
         {
@@ -75,15 +79,37 @@ namespace AlviVel.Tests.App
                 return false;
             var name = test.GetType().FullName + "." + method;
             var filter = theoryCase == null ? "FullyQualifiedName=" + name : $"DisplayName={name}\\({theoryCase}\\)";
-            string failure;
-            lock (OwnProcessFailures)
-                if (!OwnProcessFailures.TryGetValue(filter, out failure))
-                    OwnProcessFailures[filter] = failure = RunInOwnProcess(name, filter);
+            Task<string> run;
+            lock (OwnProcessRuns)
+            {
+                if (OwnProcessRuns.Count == 0)
+                    foreach (var fact in typeof(HeadlessApp).Assembly.GetTypes()
+                        .Where(t => t.Namespace == typeof(HeadlessApp).Namespace && t.GetCustomAttributes(typeof(CollectionAttribute), false).Length > 0)
+                        .SelectMany(t => t.GetMethods().Where(m => m.GetCustomAttributes(typeof(FactAttribute), false).Any(a => a.GetType() == typeof(FactAttribute)))
+                            .Select(m => t.FullName + "." + m.Name)))
+                        OwnProcessRuns[$"FullyQualifiedName={fact}"] = Task.Run(() => RunInOwnProcess(fact, $"FullyQualifiedName={fact}"));
+                if (!OwnProcessRuns.TryGetValue(filter, out run))
+                    OwnProcessRuns[filter] = run = Task.Run(() => RunInOwnProcess(name, filter));
+            }
+            var failure = run.GetAwaiter().GetResult();
             Assert.True(failure == null, failure);
             return true;
         }
 
         private static string RunInOwnProcess(string test, string filter)
+        {
+            OwnProcessSlots.Wait();
+            try
+            {
+                return RunAlone(test, filter);
+            }
+            finally
+            {
+                OwnProcessSlots.Release();
+            }
+        }
+
+        private static string RunAlone(string test, string filter)
         {
             var start = new System.Diagnostics.ProcessStartInfo("dotnet", $"test \"{typeof(HeadlessApp).Assembly.Location}\" --filter \"{filter}\"")
             {
@@ -247,6 +273,7 @@ namespace AlviVel.Tests.App
                 var result = command.StartsWith("tap ") ? Screen.Tap(rest)
                     : command.StartsWith("type ") ? Screen.Type(rest)
                     : command == "back" ? Screen.Back()
+                    : command.StartsWith("swipe ") ? Screen.Swipe(rest)
                     : throw new ArgumentException("Not a command: " + command);
                 return Task.FromResult((result, Screen.Show()));
             });

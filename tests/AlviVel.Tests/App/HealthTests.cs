@@ -59,6 +59,25 @@ namespace AlviVel.Tests.App
         }
 
         [Fact]
+        public async Task SummaryWithoutANetworkShowsTheRetryStateAndRetryReloadsOnceBack()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var dog = await SeedOwnerWithDog("Biscuit");
+            await UploadActivity(dog, daysAgo: 3);
+            await HeadlessApp.Start(HeadlessApp.NewDataFolder());
+            await SignIn(dog.Email);
+            await HeadlessApp.Do("tap Activity");
+
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = false;
+            await HeadlessApp.Do("tap Summary");
+            await HeadlessApp.AssertShown<SummaryPage>("No connection", "TRY AGAIN");
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = true;
+            await HeadlessApp.Do("tap TRY AGAIN");
+            await HeadlessApp.AssertShown<SummaryPage>("Total distance", "120 mins");
+        }
+
+        [Fact]
         public async Task ActivityHistoryListsTheDaysLoadsOlderMonthsOnScrollAndOpensADay()
         {
             if (HeadlessApp.RanInOwnProcess(this))
@@ -88,9 +107,13 @@ namespace AlviVel.Tests.App
         {
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
-            var dog = await SeedOwnerWithDog("Biscuit");
-            // A calibration holds from the day it is made: today's walk, in the last two whole hours.
-            await UploadActivity(dog, daysAgo: 1, walkHour: Math.Max(0, DateTime.UtcNow.Hour - 2));
+            // A calibration holds from the day it is made: today's walk, in the last two whole hours. Near midnight UTC
+            // the dog lives in Tokyo, where the day began at 15:00 UTC.
+            var dog = await SeedOwnerWithDog("Biscuit", DateTime.UtcNow.Hour < 2 ? "Asia/Tokyo" : "Europe/London");
+            await UploadActivity(dog, daysAgo: 1, walkHour: (DateTime.UtcNow.Hour + 22) % 24);
+            var today = DateTime.UtcNow.Date.ToString("yyyy-MM-dd");
+            var path = $"/activity/api/Users/{dog.UserId}/Dogs/{dog.DogId}/Activity/Days?startDate={today}&endDate={today}";
+            var uncalibrated = (double)(await Send(HttpMethod.Get, dog.Email, path))[0]["TotalDistance"];
             var culture = CultureInfo.DefaultThreadCurrentCulture;
             try
             {
@@ -99,22 +122,28 @@ namespace AlviVel.Tests.App
                 await SignIn(dog.Email);
 
                 await HeadlessApp.Do("tap Activity");
+                await HeadlessApp.AssertShown<HistoryPage>(DayText(DateTime.UtcNow.Date));
                 await HeadlessApp.Do("tap " + DayText(DateTime.UtcNow.Date));
-                await HeadlessApp.AssertShown<DayPage>("Today", "0.9", "Miles", "Tune distance");
+                await HeadlessApp.AssertShown<DayPage>("Today", "Miles", "Tune distance");
+                var miles = MilesShown(await Screen());
                 await HeadlessApp.Do("tap Tune distance");
                 await HeadlessApp.Do("type DistanceCalibrationPercentagePicker 50");
                 await HeadlessApp.Do("tap Close");
-                // Half as much again: the dog's stride for today, 50% longer.
-                await HeadlessApp.AssertShown<DayPage>("Today", "1.3", "Miles");
+                // Half as much again: the dog's stride for today, 50% longer (each figure shown to a tenth of a mile).
+                var calibrated = miles;
+                for (var tries = 0; tries < 40 && calibrated == miles; tries++, HeadlessApp.Settle())
+                {
+                    await HeadlessApp.AssertShown<DayPage>("Today", "Miles");
+                    calibrated = MilesShown(await Screen());
+                }
+                Assert.InRange(calibrated, 1.5 * miles - 0.13, 1.5 * miles + 0.13);
 
                 // The calibration goes up with the next upload and the server's day total follows it.
                 await HeadlessApp.OnMain(() => { Application.Current.SendSleep(); Application.Current.SendResume(); return Task.CompletedTask; });
-                var today = DateTime.UtcNow.Date.ToString("yyyy-MM-dd");
-                var path = $"/activity/api/Users/{dog.UserId}/Dogs/{dog.DogId}/Activity/Days?startDate={DateTime.UtcNow.Date.AddDays(-1):yyyy-MM-dd}&endDate={today}";
                 JToken days = null;
-                for (var tries = 0; tries < 40 && (days == null || (double)days[1]["TotalDistance"] == (double)days[0]["TotalDistance"]); tries++, await Task.Delay(250))
+                for (var tries = 0; tries < 40 && (days == null || (double)days[0]["TotalDistance"] == uncalibrated); tries++, await Task.Delay(250))
                     days = await Send(HttpMethod.Get, dog.Email, path);
-                Assert.Equal(1.5 * (double)days[0]["TotalDistance"], (double)days[1]["TotalDistance"], 0);
+                Assert.Equal(1.5 * uncalibrated, (double)days[0]["TotalDistance"], 0);
             }
             finally
             {
@@ -210,6 +239,13 @@ namespace AlviVel.Tests.App
 
         private static async Task<string> Screen() => await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Show()));
 
+        /// <summary>The day's distance as the day page shows it: the figure above "Miles".</summary>
+        private static double MilesShown(string screen)
+        {
+            var lines = screen.Split('\n').Select(l => l.Trim()).ToList();
+            return double.Parse(lines[lines.IndexOf("label: Miles") - 1].Substring("label: ".Length), CultureInfo.InvariantCulture);
+        }
+
         /// <summary>A date as the history lists it (en-GB, the server's day text for the app's culture).</summary>
         private static string DayText(DateTime date) => date.ToString("dddd d MMMM", CultureInfo.GetCultureInfo("en-GB"));
 
@@ -234,7 +270,7 @@ namespace AlviVel.Tests.App
         /// A new owner with a dog, made through the server stand-in's routes as the app's sign-up and add-dog steps
         /// make them (register, the mailed code, the owner's details, the dog); returns the e-mail address.
         /// </summary>
-        private async Task<SeededDog> SeedOwnerWithDog(string dogName)
+        private async Task<SeededDog> SeedOwnerWithDog(string dogName, string timeZone = "Europe/London")
         {
             var http = _server.Server.Http;
             var email = $"health-{Guid.NewGuid():N}@example.com";
@@ -244,7 +280,7 @@ namespace AlviVel.Tests.App
             (await http.GetAsync($"/identity/accountapi/verify?userId={authId}&code={code}")).EnsureSuccessStatusCode();
             var user = await Send(HttpMethod.Post, email, "/legacy/Users", new JObject { ["FirstName"] = "Hana", ["LastName"] = "Heal", ["Email"] = email, ["TermsAgreed"] = true, ["Culture"] = "en-GB" });
             var beagle = JArray.Parse(await http.GetStringAsync("/legacy/DogBreeds")).First(b => (string)b["Name"] == "Beagle");
-            var dog = await Send(HttpMethod.Post, email, $"/legacy/Users/{user["Id"]}/Dogs", new JObject { ["Name"] = dogName, ["Breed"] = beagle, ["BirthDate"] = "2019-05-17", ["IsFemale"] = true, ["Weight"] = 20.0, ["IanaTimeZoneName"] = "Europe/London" });
+            var dog = await Send(HttpMethod.Post, email, $"/legacy/Users/{user["Id"]}/Dogs", new JObject { ["Name"] = dogName, ["Breed"] = beagle, ["BirthDate"] = "2019-05-17", ["IsFemale"] = true, ["Weight"] = 20.0, ["IanaTimeZoneName"] = timeZone });
             return new SeededDog { Email = email, UserId = (string)user["Id"], DogId = (string)dog["Id"] };
         }
 
@@ -299,11 +335,7 @@ namespace AlviVel.Tests.App
             await HeadlessApp.Do("type Email Address " + email);
             await HeadlessApp.Do("type Password " + Password);
             await HeadlessApp.Do("tap Sign In");
-            await HeadlessApp.AssertShown<TourPage>();
-            while (!(await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Show()))).Contains("button: Done"))
-                await HeadlessApp.Do("tap Next");
-            await HeadlessApp.Do("tap Done");
-            await HeadlessApp.AssertShown<SummaryPage>();
+            await AccountTests.PastTheTour();
         }
 
         private async Task<JObject> Form(string path, params (string Name, string Value)[] fields)

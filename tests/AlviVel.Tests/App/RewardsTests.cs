@@ -17,7 +17,7 @@ namespace AlviVel.Tests.App
 {
     /// <summary>
     /// Badges and the Life rewards (jobs 22 and 23): a signed-in owner whose dog's monitor uploaded four days of
-    /// activity (the goal met each day, about 24 km walked), the award stand-in awarding from it by the shared rules.
+    /// activity (the goal met each day, about 4.4 km walked), the award stand-in awarding from it by the shared rules.
     /// </summary>
     [Collection("Forms")]
     public class RewardsTests : IDisposable
@@ -39,7 +39,7 @@ namespace AlviVel.Tests.App
             await SignIn(owner);
 
             await HeadlessApp.Do("tap Badges");
-            await HeadlessApp.AssertShown<BadgesAlbumPage>("3 day streak | Stonehenge", "Oxford Street | Snowdon", "Learn more");
+            await HeadlessApp.AssertShown<BadgesAlbumPage>("3 day streak | Stonehenge", "Learn more");
             await HeadlessApp.Do("tap 3 day streak");
             await HeadlessApp.AssertShown<BadgeDetailPage>("3 day streak", "Meet the daily activity goal 3 days running");
             await HeadlessApp.Do("back");
@@ -101,7 +101,9 @@ namespace AlviVel.Tests.App
             var userId = (string)(await Send(token, HttpMethod.Post, "/legacy/Users", new JObject { ["FirstName"] = "Ada", ["LastName"] = "Walker", ["Email"] = email, ["TermsAgreed"] = true, ["Culture"] = "en-GB" }))["Id"];
             var breed = JArray.Parse(await _http.GetStringAsync("/legacy/DogBreeds")).Single(b => (string)b["Name"] == "Beagle");
             var dogId = (string)(await Send(token, HttpMethod.Post, $"/legacy/Users/{userId}/Dogs", new JObject
-                { ["Name"] = "Biscuit", ["Breed"] = breed, ["BirthDate"] = "2019-05-17", ["IsFemale"] = true, ["Weight"] = 12.5, ["IanaTimeZoneName"] = "Europe/London" }))["Id"];
+                { ["Name"] = "Biscuit", ["Breed"] = breed, ["BirthDate"] = "2019-05-17", ["IsFemale"] = true, ["Weight"] = 12.5,
+                    // Near midnight UTC the dog lives in Tokyo, where the day (and the member's first day of points) began at 15:00 UTC.
+                    ["IanaTimeZoneName"] = DateTime.UtcNow.Hour < 2 ? "Asia/Tokyo" : "Europe/London" }))["Id"];
 
             var monitor = await Send(token, HttpMethod.Post, "/legacy/Monitors", new JObject { ["IeeeAddress"] = "00:11:22:33:44:55", ["ConnectionKey"] = "A1B2C3D4E5F60718", ["Model"] = 0 });
             await Send(token, HttpMethod.Post, $"/legacy/Users/{userId}/Dogs/{dogId}/Monitors/{monitor["Id"]}");

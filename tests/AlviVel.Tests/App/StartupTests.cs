@@ -185,14 +185,45 @@ namespace AlviVel.Tests.App
             await SignIn(email);
             var (userId, dogId, _) = await Ids(email);
             // The app's first look only notes the latest message there is (older ones are not replayed).
-            await SendRemoteMessage(userId, dogId, "a5d7033a-2ffd-46f0-9ae9-248872465272");
+            await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "a5d7033a-2ffd-46f0-9ae9-248872465272" });
             await Start(data);
             await AssertShownPastTheTour<SummaryPage>("Rex");
 
-            await SendRemoteMessage(userId, dogId, "125b29bc-198f-4bd3-9a3a-df786fbc5a89");
+            await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "125b29bc-198f-4bd3-9a3a-df786fbc5a89" });
             await Start(data);
 
             await AssertShownPastTheTour<TierChangeNotificationPage>("Points moved tier Rex");
+        }
+
+        [Fact]
+        public async Task ALowBatteryMessageForTheDogsGpsMonitorIsShownOnTheNextStartWhileItNeedsCharging()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await Seed("Rex");
+            var (userId, dogId, token) = await Ids(email);
+            // A GPS monitor attached by its code, whose last report to the IoT hub says its battery is at 10% (the page shows the exact level).
+            var validator = new AlviVel.Common.Location.Utilities.Base26LuhnAlgorithmChecksumValidator();
+            var letters = new string(Guid.NewGuid().ToString("N").Select(h => (char)('A' + h % 26)).Take(7).ToArray());
+            var serial = Enumerable.Range('A', 26).Select(c => letters + (char)c).First(validator.IsValid);
+            var pair = new HttpRequestMessage(HttpMethod.Post, $"/legacy/Users/{userId}/Dogs/{dogId}/Monitors")
+                { Content = new StringContent(new JObject { ["PairRequest"] = new JObject { ["Type"] = "Location", ["SerialNumber"] = serial } }.ToString(), Encoding.UTF8, "application/json") };
+            pair.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+            (await Http.SendAsync(pair)).EnsureSuccessStatusCode();
+            var report = new JObject { ["Latitude"] = 51.501, ["Longitude"] = -0.121, ["AccuracyMetres"] = 8, ["BatteryLevelFraction"] = 0.1 };
+            (await Http.PostAsync($"/devices/{serial}/messages/events", new StringContent(report.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+
+            var data = HeadlessApp.NewDataFolder();
+            await Start(data);
+            await SignIn(email);
+            // The app's first look only notes the latest message there is (older ones are not replayed).
+            await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "a5d7033a-2ffd-46f0-9ae9-248872465272" });
+            await Start(data);
+            await AssertShownPastTheTour<SummaryPage>("Rex");
+
+            await SendRemoteMessage(userId, "LowBattery", new JObject { ["DogId"] = dogId, ["LowBatteryLevel"] = 0.2 });
+            await Start(data);
+            await AssertShownPastTheTour<AlviVel.Mobile.UI.Pages.Dogs.Location.LowBatteryNotificationPage>("Low battery notification subheading known battery level");
         }
 
         [Fact]
@@ -377,12 +408,12 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>The back office's send of a tier change for the dog to its owner.</summary>
-        private async Task SendRemoteMessage(string userId, string dogId, string tierId)
+        private async Task SendRemoteMessage(string userId, string typeName, JObject value)
         {
             var message = new JObject
             {
                 ["UserIds"] = new JArray(userId),
-                ["Data"] = new JObject { ["TypeName"] = "TierChange", ["Value"] = new JObject { ["DogId"] = dogId, ["TierId"] = tierId } }
+                ["Data"] = new JObject { ["TypeName"] = typeName, ["Value"] = value }
             };
             (await Http.PostAsync("/handler/RemoteMessage", new StringContent(message.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
         }

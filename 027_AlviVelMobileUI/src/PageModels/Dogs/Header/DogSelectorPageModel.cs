@@ -85,7 +85,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
             // backing field directly so they are not sent back to the service as internal changes.
             _currentDogService.RegisterForExternalChanges(this, CurrentDogChangedExternally);
             // The handler stays attached for the model's lifetime; Dispose does not detach it.
-            _dogFacade.DogsFetched += async (sender, eventArgs) => await OnDogsSyncedWithCloud(sender, eventArgs);
+            // Handled on the main thread: the bound icon list is read and replaced there, never by two fetches at once.
+            _dogFacade.DogsFetched += (sender, eventArgs) => Device.BeginInvokeOnMainThread(async () => await OnDogsSyncedWithCloud(sender, eventArgs));
         }
 
         internal void SubscribeToMessenger()

@@ -175,7 +175,7 @@ namespace AlviVel.Tests.App
 
                 await HeadlessApp.Do("tap Close");
                 await HeadlessApp.AssertShown<InsuranceStatusPage>("Premium", "Policy number AVP", "Start a claim");
-                Assert.Equal(true, (await Send(HttpMethod.Get, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/ratingFactors")).Value<bool>());
+                Assert.True((await Send(HttpMethod.Get, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/ratingFactors")).Value<bool>());
             });
         }
 

@@ -134,6 +134,14 @@ namespace AlviVel.Tests.App
 
         private static async Task AddDogFromItsName(string name, string breed)
         {
+            await StepsToThePairingOffer(name, breed);
+            await HeadlessApp.Do("tap Grab your AlviVel dont have AlviVel");
+            await OnToSummary(name);
+        }
+
+        /// <summary>The add-dog steps from the name to the offer to pair a monitor, which is shown at the end.</summary>
+        internal static async Task StepsToThePairingOffer(string name, string breed)
+        {
             await HeadlessApp.Do("type DogNameEntryEntry " + name);
             await HeadlessApp.Do("tap NEXT");
             await HeadlessApp.Do("tap Sex neutered girl spayed");
@@ -158,8 +166,6 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<ProfileComponentPage>("Exercise goal keep");
             await HeadlessApp.Do("tap Exercise goal keep");
             await HeadlessApp.AssertShown<ProfileComponentPage>("Grab your AlviVel dont have AlviVel");
-            await HeadlessApp.Do("tap Grab your AlviVel dont have AlviVel");
-            await OnToSummary(name);
         }
 
         /// <summary>

@@ -261,23 +261,31 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
-        /// A command of the headless host (tap, type, back) run on the main thread as Program.Run runs it; fails the
+        /// A command of the headless host (tap, type, back, swipe) run on the main thread as Program.Run runs it; fails the
         /// test with the screen when the host refuses it, then waits for the main thread to settle.
         /// </summary>
         public static async Task Do(string command)
         {
             var space = command.IndexOf(' ');
             var rest = space < 0 ? "" : command.Substring(space + 1);
-            var (note, screen) = await OnMain(() =>
+            // What is to be tapped or typed into may not be shown yet while the page loads: as a user would, it is
+            // looked for again each time the main thread settles, for at most 30 s.
+            for (var waited = System.Diagnostics.Stopwatch.StartNew(); ; Settle())
             {
-                var result = command.StartsWith("tap ") ? Screen.Tap(rest)
-                    : command.StartsWith("type ") ? Screen.Type(rest)
-                    : command == "back" ? Screen.Back()
-                    : command.StartsWith("swipe ") ? Screen.Swipe(rest)
-                    : throw new ArgumentException("Not a command: " + command);
-                return Task.FromResult((result, Screen.Show()));
-            });
-            Assert.True(note == null, $"{command}: {note}\n{screen}");
+                var (note, screen) = await OnMain(() =>
+                {
+                    var result = command.StartsWith("tap ") ? Screen.Tap(rest)
+                        : command.StartsWith("type ") ? Screen.Type(rest)
+                        : command == "back" ? Screen.Back()
+                        : command.StartsWith("swipe ") ? Screen.Swipe(rest)
+                        : throw new ArgumentException("Not a command: " + command);
+                    return Task.FromResult((result, Screen.Show()));
+                });
+                if (note == null)
+                    break;
+                var notShownYet = note.StartsWith("[tap] nothing shown matches") || note.StartsWith("[type] no input");
+                Assert.True(notShownYet && waited.Elapsed < TimeSpan.FromSeconds(30), $"{command}: {note}\n{screen}");
+            }
             Settle();
         }
 

@@ -51,7 +51,7 @@ namespace AlviVel.Tests.App
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
             var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
-            await SignInPastTheTour(email);
+            await PackLocationTests.SignIn(email);
             await AddDogUpToThePairingOffer("Rex");
 
             await HeadlessApp.Do("tap Grab your AlviVel lets do it");
@@ -71,7 +71,7 @@ namespace AlviVel.Tests.App
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
             var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
-            await SignInPastTheTour(email);
+            await PackLocationTests.SignIn(email);
             await HeadlessApp.Do("tap Heading");
             await HeadlessApp.Do("tap Advert activate");
             await HeadlessApp.Do("tap Manual code entry");
@@ -100,7 +100,7 @@ namespace AlviVel.Tests.App
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
             var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
-            await SignInPastTheTour(email);
+            await PackLocationTests.SignIn(email);
 
             await PairAndFetch();
 
@@ -118,7 +118,7 @@ namespace AlviVel.Tests.App
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
             var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
-            await SignInPastTheTour(email);
+            await PackLocationTests.SignIn(email);
             await PairTheShownDog(TimeSpan.FromHours(12));
             var battery = Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts;
             Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts = 2400;
@@ -148,7 +148,7 @@ namespace AlviVel.Tests.App
             Environment.SetEnvironmentVariable("ALVIVEL_SERVER", proxy.BaseUrl);
             try
             {
-                await SignInPastTheTour(email);
+                await PackLocationTests.SignIn(email);
                 await PairTheShownDog(TimeSpan.FromHours(12));
                 await HeadlessApp.Do("tap Activity");
                 await HeadlessApp.Do("tap FetchBannerButton");
@@ -362,30 +362,7 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<ProfileComponentPage>("Guard first time");
             await HeadlessApp.Do("tap Guard first time");
             await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("type DogNameEntryEntry " + name);
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("tap Sex neutered girl spayed");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.AssertShown<ProfileComponentPage>("Beagle");
-            await HeadlessApp.Do("tap Beagle");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("tap Camera");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("type DatePickerStackDay 3");
-            await HeadlessApp.Do("type DatePickerStackMonth March");
-            await HeadlessApp.Do("type DatePickerStackYear 2020");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("type DogWeightEntryEntry 12.5");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.Do("tap Petplan");
-            await HeadlessApp.Do("tap NEXT");
-            await HeadlessApp.AssertShown<ProfileComponentPage>("Ready for goal");
-            await HeadlessApp.Do("tap Ready for goal");
-            await HeadlessApp.AssertShown<ProfileComponentPage>("Exercise goal keep");
-            await HeadlessApp.Do("tap Exercise goal keep");
-            await HeadlessApp.AssertShown<ProfileComponentPage>("Grab your AlviVel dont have AlviVel");
+            await DogTests.StepsToThePairingOffer(name, "Beagle");
         }
 
         /// <summary>
@@ -409,28 +386,6 @@ namespace AlviVel.Tests.App
 
         /// <summary>Signs the owner in from the start screen and waits for the dog's summary (AccountTests.SignIn).</summary>
         internal static Task SignIn(string email) => AccountTests.SignIn(email);
-
-        /// <summary>Starts a new install, signs the owner in from the start screen, then closes the tour a first start shows over the summary.</summary>
-        private static async Task SignInPastTheTour(string email)
-        {
-            // A new install in a new process has no breeds cached; an earlier app of this process left its breeds in
-            // BreedFacade's static cache, which would keep the new app from storing them (as PackLocationTests says).
-            if (Application.Current != null)
-                await HeadlessApp.OnMain(() =>
-                {
-                    new AlviVel.Mobile.UI.Facades.Breeds.BreedFacade().Clear();
-                    return Task.CompletedTask;
-                });
-            await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await HeadlessApp.AssertShown<StartScreenPage>("Sign in");
-            await HeadlessApp.Do("tap Sign in");
-            await HeadlessApp.Do("type Email Address " + email);
-            await HeadlessApp.Do("type Password " + Password);
-            await HeadlessApp.Do("tap Sign In");
-            await HeadlessApp.AssertShown<TourPage>();
-            await HeadlessApp.Do("tap TourSelectorClose");
-            await HeadlessApp.AssertShown<SummaryPage>();
-        }
 
         private static async Task<JObject> Form(HttpClient http, string path, params (string, string)[] fields)
         {

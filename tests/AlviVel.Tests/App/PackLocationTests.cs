@@ -333,7 +333,7 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>Starts the app on a new data folder and signs the owner in, closing the first sign-in's tour.</summary>
-        private static async Task SignIn(string email)
+        internal static async Task SignIn(string email)
         {
             // A new install in a new process starts with no breeds cached; an earlier app in this test process left its
             // breeds in BreedFacade's static cache, which would keep the new app from storing them (its dogs then have no breed).

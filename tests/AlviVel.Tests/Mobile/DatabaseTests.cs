@@ -134,7 +134,8 @@ namespace AlviVel.Tests.Mobile
             Assert.Empty(_logger.Errors);
         }
 
-        private class FileSqliteProvider : ISQLiteProvider
+        /// <summary>The app's SQLite provider on a file of the test's own (also the server stand-in tests' app database).</summary>
+        internal class FileSqliteProvider : ISQLiteProvider
         {
             private readonly string _path;
             private readonly List<SQLiteAsyncConnection> _opened = new List<SQLiteAsyncConnection>();
@@ -163,7 +164,7 @@ namespace AlviVel.Tests.Mobile
             }
         }
 
-        private class MemorySettings : ISettings
+        internal class MemorySettings : ISettings
         {
             private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 

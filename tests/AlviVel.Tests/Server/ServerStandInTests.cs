@@ -116,13 +116,13 @@ namespace AlviVel.Tests.Server
         {
             var folder = Path.Combine(Path.GetTempPath(), "alvivel-standin-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            var sqlite = new FileSqliteProvider(Path.Combine(folder, "AlviVelPet.db3"));
+            var sqlite = new AlviVel.Tests.Mobile.DatabaseTests.FileSqliteProvider(Path.Combine(folder, "AlviVelPet.db3"));
             var log = new RecordingLogAdapter();
             try
             {
                 var logger = new Logger(log);
                 var time = new PlatformTime();
-                var state = new ApplicationState(new MemorySettings());
+                var state = new ApplicationState(new AlviVel.Tests.Mobile.DatabaseTests.MemorySettings());
                 var database = new AlviVelDatabase(logger, sqlite, state, time);
                 await database.Init();
                 var api = new AlviVelApiService(
@@ -277,49 +277,6 @@ namespace AlviVel.Tests.Server
             public string AlviVelPrizesBaseUrl => null;
             public string ValvoLiohopBaseUrl => null;
             public bool TestMode => true;
-        }
-
-        private class FileSqliteProvider : ISQLiteProvider
-        {
-            private readonly string _path;
-            private readonly List<SQLiteAsyncConnection> _opened = new List<SQLiteAsyncConnection>();
-
-            public FileSqliteProvider(string path) => _path = path;
-
-            public SQLiteAsyncConnection Database()
-            {
-                var connection = new SQLiteAsyncConnection(_path, true);
-                _opened.Add(connection);
-                return connection;
-            }
-
-            public SQLiteConnection LegacyDatabase() => throw new NotSupportedException();
-            public void ShareLegacyDatabaseFile() { }
-            public void ShareCurrentDatabaseFile() { }
-
-            public async Task CloseAll()
-            {
-                foreach (var connection in _opened)
-                    await connection.CloseAsync();
-                _opened.Clear();
-            }
-        }
-
-        private class MemorySettings : ISettings
-        {
-            private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-            public T GetValueOrDefault<T>(string key, T defaultValue = default) => _values.TryGetValue(key, out var value) ? (T)value : defaultValue;
-
-            public bool AddOrUpdateValue<T>(string key, T value)
-            {
-                _values[key] = value;
-                return true;
-            }
-
-            public void Remove(string key) => _values.Remove(key);
-            public void Clear() => _values.Clear();
-            public bool Contains(string key) => _values.ContainsKey(key);
         }
 
         private class OnlineConnectivity : IConnectivity

@@ -128,7 +128,7 @@ namespace AlviVel.Server
             foreach (var block in activityBlocks.Where(b => b.DataTime != null && b.DataTime.IsValid))
             {
                 block.DogId = dogId;
-                if (block.UpdateTime == null || block.UpdateTime.IsUndefined) block.UpdateTime = DateTime.UtcNow.ToUtcTime();
+                if (block.UpdateTime == null || block.UpdateTime.IsUndefined) block.UpdateTime = Settings.UtcNow.ToUtcTime();
                 blocks[block.DataTime.ToDateTime()] = block;
             }
 
@@ -183,7 +183,7 @@ namespace AlviVel.Server
             if (endStamp > 0 && epoch.AddSeconds((double) endStamp * SecondsPerStamp) > fetchedAt.AddSeconds(SecondsPerStamp))
                 epoch = fetchedAt.AddSeconds(-(double) endStamp * SecondsPerStamp);
 
-            var now = DateTime.UtcNow.ToUtcTime();
+            var now = Settings.UtcNow.ToUtcTime();
             var activity = points.Select(p => new ActivityBlock
             {
                 DogId = dogId,

@@ -52,7 +52,7 @@ namespace AlviVel.Server
                     {
                         ["CurrentTier"] = JToken.FromObject(current),
                         ["NextTier"] = next == null ? JValue.CreateNull() : JToken.FromObject(next),
-                        ["Months"] = JToken.FromObject(Months(dog, points, DateTime.UtcNow.AddMonths(-2), DateTime.UtcNow, culture)),
+                        ["Months"] = JToken.FromObject(Months(dog, points, Settings.UtcNow.AddMonths(-2), Settings.UtcNow, culture)),
                         ["CurrentPointBalance"] = total,
                         ["TotalPointBalance"] = total,
                         ["MembershipStartDate"] = JToken.FromObject(membershipStart.ToDate())
@@ -102,7 +102,7 @@ namespace AlviVel.Server
                 {
                     if (!Db.Dogs.TryGetValue(trigger.DogId, out var dog) || !Db.DogOwners[trigger.DogId].Contains(account.UserId.Value))
                         return Results.NotFound();
-                    if (Db.HasMembership(dog.Id)) Award(dog, trigger.TriggerType, DateTime.UtcNow);
+                    if (Db.HasMembership(dog.Id)) Award(dog, trigger.TriggerType, Settings.UtcNow);
                 }
 
                 return Results.Ok();

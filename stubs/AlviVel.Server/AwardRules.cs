@@ -63,7 +63,7 @@ namespace AlviVel.Server
             if (!Awarded.TryGetValue(dog.Id, out var awarded)) Awarded[dog.Id] = awarded = new Dictionary<Guid, (Badge, DateTime)>();
             foreach (var badge in recorder.Awarded.Where(b => !awarded.ContainsKey(b.Id)))
             {
-                var at = DateTime.UtcNow;
+                var at = Settings.UtcNow;
                 awarded[badge.Id] = (badge, at);
                 // The award as the SDK's sync reads the dog's awarded badges (an occurrence of the badge).
                 Db.Occurrences.Add(new OccurrenceEntry

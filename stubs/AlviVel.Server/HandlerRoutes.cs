@@ -58,7 +58,7 @@ namespace AlviVel.Server
                         ["Id"] = Guid.NewGuid(),
                         ["DataPackages"] = new JArray(response ?? Sync.Package("AcknowledgeResponse",
                             new JObject { ["Content"] = new JObject { ["RemoteMessages"] = new JArray() }, ["Success"] = true })),
-                        ["TransferTime"] = JToken.FromObject(DateTime.UtcNow.ToUtcTime())
+                        ["TransferTime"] = JToken.FromObject(Settings.UtcNow.ToUtcTime())
                     });
                 }
             });
@@ -224,7 +224,7 @@ namespace AlviVel.Server
         public static void AddRemoteMessage(Guid userId, string typeName, JObject value)
         {
             if (!Db.RemoteMessages.TryGetValue(userId, out var list)) Db.RemoteMessages[userId] = list = new List<RemoteMessageEntry>();
-            list.Add(new RemoteMessageEntry { Id = Guid.NewGuid(), TypeName = typeName, Value = value, CreatedAt = DateTime.UtcNow });
+            list.Add(new RemoteMessageEntry { Id = Guid.NewGuid(), TypeName = typeName, Value = value, CreatedAt = Settings.UtcNow });
         }
 
         private static string Alias(JToken qualifier) =>
@@ -252,7 +252,7 @@ namespace AlviVel.Server
                         PropertyName = Name(record["PropertyName"]),
                         DataAlias = Alias(record["DataQualifier"]),
                         Time = time.Value,
-                        ActionTime = Time(record["ActionTime"]) ?? DateTime.UtcNow,
+                        ActionTime = Time(record["ActionTime"]) ?? Settings.UtcNow,
                         Occurrence = data,
                         Deleted = alias.StartsWith("OccurrenceDeletionRecord<")
                     });

@@ -241,7 +241,7 @@ namespace AlviVel.Server
                         return Json.Error(409, "The monitor belongs to another user");
                     if (string.IsNullOrEmpty(monitor.ConnectionKey)) monitor.ConnectionKey = existing?.ConnectionKey;
                     monitor.IotHubSymmetricKey = existing?.IotHubSymmetricKey ?? Convert.ToBase64String(RandomNumberGenerator.GetBytes(32));
-                    if (monitor.Epoch == null || monitor.Epoch.IsUndefined) monitor.Epoch = existing?.Epoch ?? DateTime.UtcNow.ToUtcTime();
+                    if (monitor.Epoch == null || monitor.Epoch.IsUndefined) monitor.Epoch = existing?.Epoch ?? Settings.UtcNow.ToUtcTime();
                     var now = Db.Touch("monitor:" + monitor.Id);
                     monitor.CreatedAt = existing?.CreatedAt ?? now.ToUtcTime();
                     monitor.LastModified = now.ToUtcTime();
@@ -383,7 +383,7 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                 {
                     if (userEvent.Id == Guid.Empty) userEvent.Id = Guid.NewGuid();
-                    if (userEvent.Timestamp == null || userEvent.Timestamp.IsUndefined) userEvent.Timestamp = DateTime.UtcNow.ToUtcTime();
+                    if (userEvent.Timestamp == null || userEvent.Timestamp.IsUndefined) userEvent.Timestamp = Settings.UtcNow.ToUtcTime();
                     Db.Events.Add(userEvent);
                     return Json.Ok(userEvent);
                 }
@@ -427,7 +427,7 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                 {
                     Db.DeviceSettings.TryGetValue(u, out var previous);
-                    var now = Json.Serialise(DateTime.UtcNow.ToUtcTime()).Trim('"');
+                    var now = Json.Serialise(Settings.UtcNow.ToUtcTime()).Trim('"');
                     settings["Id"] = previous?["Id"] ?? Guid.NewGuid().ToString("D");
                     settings["CreatedAt"] = previous?["CreatedAt"] ?? now;
                     settings["LastModified"] = now;
@@ -502,10 +502,10 @@ namespace AlviVel.Server
             if (address.Id == Guid.Empty || (Db.AddressOwners.TryGetValue(address.Id, out var owner) && owner != user.Id))
             {
                 address.Id = Guid.NewGuid();
-                address.CreatedAt = DateTime.UtcNow.ToUtcTime();
+                address.CreatedAt = Settings.UtcNow.ToUtcTime();
             }
 
-            address.LastModified = DateTime.UtcNow.ToUtcTime();
+            address.LastModified = Settings.UtcNow.ToUtcTime();
             Db.Addresses[address.Id] = address;
             Db.AddressOwners[address.Id] = user.Id;
         }
@@ -523,7 +523,7 @@ namespace AlviVel.Server
                 if (create)
                 {
                     address.Id = address.Id == Guid.Empty || Db.Addresses.ContainsKey(address.Id) ? Guid.NewGuid() : address.Id;
-                    address.CreatedAt = DateTime.UtcNow.ToUtcTime();
+                    address.CreatedAt = Settings.UtcNow.ToUtcTime();
                 }
                 else
                 {
@@ -531,7 +531,7 @@ namespace AlviVel.Server
                     address.CreatedAt = stored.CreatedAt;
                 }
 
-                address.LastModified = DateTime.UtcNow.ToUtcTime();
+                address.LastModified = Settings.UtcNow.ToUtcTime();
                 Db.Addresses[address.Id] = address;
                 Db.AddressOwners[address.Id] = u;
                 return Json.Ok(address);

@@ -98,7 +98,7 @@ namespace AlviVel.Server
 
         private static LeaderboardResponseDto Leaderboards(HttpContext ctx, Guid userId, PackFilterRange range, CultureInfo culture, string deviceTimeZone)
         {
-            var now = DateTime.UtcNow;
+            var now = Settings.UtcNow;
             var from = range switch
             {
                 PackFilterRange.Month => now.AddDays(-30),
@@ -176,6 +176,6 @@ namespace AlviVel.Server
 
         private static string Key(string name) => (name ?? "").Trim().ToLowerInvariant();
 
-        private static UtcTime Now() => DateTime.UtcNow.ToUtcTime();
+        private static UtcTime Now() => Settings.UtcNow.ToUtcTime();
     }
 }

@@ -16,11 +16,13 @@
 //
 // Settings: "pp-secret" (client-secret tokens), "UpgradeCheck:MinimumAppVersion" / "UpgradeCheck:MinimumAppBuildNumber"
 // (env UpgradeCheck__MinimumAppVersion, ...) for the forced-upgrade check, "AccessTokenLifetimeSeconds",
-// "ServiceMessage" (initial text of the service-status file). Codes the server would e-mail are written to the console
+// "ServiceMessage" (initial text of the service-status file), "LostContactMultiplier" (a GPS monitor has lost contact once
+// it has not reported for its cadence times this). POST /stand-in/clock/{hours} moves the stand-in's clock. Codes the server would e-mail are written to the console
 // and kept at GET /stand-in/mail/{email}; push registrations by tag at GET /stand-in/push/{tag}. Remote messages (tier change, low battery, lost contact) are sent to users as the
 // back office sends them: POST /handler/RemoteMessage (HandlerRoutes).
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
@@ -61,6 +63,12 @@ namespace AlviVel.Server
                         .Where(r => (r.Value["Tags"] as JArray)?.Any(t => (string)t == tag) == true)
                         .ToDictionary(r => r.Key.ToString("D"), r => r.Value));
             });
+            // Moves the stand-in's clock on by the given hours (back when negative), as time passing would.
+            app.MapPost("/stand-in/clock/{hours:double}", (double hours) =>
+            {
+                lock (Db.Sync) Settings.ClockOffset += TimeSpan.FromHours(hours);
+                return Json.Ok(Settings.UtcNow);
+            });
             IdentityRoutes.Map(app.MapGroup("/identity"));
             LegacyRoutes.Map(app.MapGroup("/legacy"));
             HandlerRoutes.Map(app.MapGroup("/handler"));
@@ -89,6 +97,14 @@ namespace AlviVel.Server
         public static string MinimumAppVersion { get; private set; }
         public static int MinimumAppBuildNumber { get; private set; }
         public static int AccessTokenLifetimeSeconds { get; private set; } = 3600;
+        public static double LostContactMultiplier { get; private set; } = 1.5;
+        public static TimeSpan ClockOffset { get; set; }
+
+        /// <summary>
+        /// The stand-in's clock, which dates what it stores: the real one moved by /stand-in/clock, so that what the app
+        /// does once time has passed can be tried. Sign-in tokens keep the real clock.
+        /// </summary>
+        public static DateTime UtcNow => DateTime.UtcNow + ClockOffset;
 
         public static void Load(IConfiguration config)
         {
@@ -97,6 +113,8 @@ namespace AlviVel.Server
             MinimumAppBuildNumber = int.TryParse(config["UpgradeCheck:MinimumAppBuildNumber"], out var build) ? build : 0;
             if (int.TryParse(config["AccessTokenLifetimeSeconds"], out var lifetime) && lifetime > 0)
                 AccessTokenLifetimeSeconds = lifetime;
+            if (double.TryParse(config["LostContactMultiplier"], NumberStyles.Float, CultureInfo.InvariantCulture, out var multiplier))
+                LostContactMultiplier = multiplier;
             Db.ServiceMessage = config["ServiceMessage"] ?? "";
             if (string.IsNullOrEmpty(ClientSecret))
                 Console.WriteLine("stand-in: no pp-secret configured; client-secret token requests will be refused");

@@ -28,8 +28,8 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                 {
                     Db.ServiceMessage = text;
-                    Db.ServiceMessageModified = Db.Seconds(DateTime.UtcNow) > Db.ServiceMessageModified
-                        ? Db.Seconds(DateTime.UtcNow)
+                    Db.ServiceMessageModified = Db.Seconds(Settings.UtcNow) > Db.ServiceMessageModified
+                        ? Db.Seconds(Settings.UtcNow)
                         : Db.ServiceMessageModified.AddSeconds(1);
                 }
 

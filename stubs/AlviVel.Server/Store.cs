@@ -113,7 +113,7 @@ namespace AlviVel.Server
         public static readonly Dictionary<string, DateTime> Modified = new Dictionary<string, DateTime>();
 
         public static string ServiceMessage = "";
-        public static DateTime ServiceMessageModified = Seconds(DateTime.UtcNow);
+        public static DateTime ServiceMessageModified = Seconds(Settings.UtcNow);
 
         public static DateTime Seconds(DateTime time) =>
             new DateTime(time.Ticks - time.Ticks % TimeSpan.TicksPerSecond, DateTimeKind.Utc);
@@ -124,7 +124,7 @@ namespace AlviVel.Server
         /// </summary>
         public static DateTime Touch(string key)
         {
-            var now = Seconds(DateTime.UtcNow);
+            var now = Seconds(Settings.UtcNow);
             if (Modified.TryGetValue(key, out var previous) && previous >= now) now = previous.AddSeconds(1);
             Modified[key] = now;
             return now;
@@ -147,7 +147,7 @@ namespace AlviVel.Server
 
         public static void SendMail(string to, string subject, string body)
         {
-            Outbox.Add(new Mail { To = to, Subject = subject, Body = body, SentAt = DateTime.UtcNow });
+            Outbox.Add(new Mail { To = to, Subject = subject, Body = body, SentAt = Settings.UtcNow });
             Console.WriteLine($"stand-in mail to {to}: {subject}: {body}");
         }
 
@@ -169,7 +169,7 @@ namespace AlviVel.Server
             Breeds.FirstOrDefault(b => b.Id == dog?.Breed?.Id) ?? dog?.Breed ?? DogBreed.MixedBreedMedium;
 
         public static bool HasMembership(Guid dogId) =>
-            Memberships.TryGetValue(dogId, out var m) && (m.EndsAt == null || m.EndsAt > DateTime.UtcNow);
+            Memberships.TryGetValue(dogId, out var m) && (m.EndsAt == null || m.EndsAt > Settings.UtcNow);
     }
 
     /// <summary>

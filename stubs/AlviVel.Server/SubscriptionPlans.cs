@@ -68,7 +68,7 @@ namespace AlviVel.Server
             var plan = new Plan
             {
                 Id = Guid.NewGuid(), PayerId = userId, Product = product, PurchaseToken = token, TransactionId = transactionId,
-                Platform = verification["Platform"], StartedAt = DateTime.UtcNow
+                Platform = verification["Platform"], StartedAt = Settings.UtcNow
             };
             if (replaced != null)
             {
@@ -80,8 +80,8 @@ namespace AlviVel.Server
 
             foreach (var dogId in joining)
             {
-                plan.Dogs.Add((dogId, DateTime.UtcNow));
-                Join(plan, dogId, DateTime.UtcNow);
+                plan.Dogs.Add((dogId, Settings.UtcNow));
+                Join(plan, dogId, Settings.UtcNow);
             }
 
             Plans.Add(plan);
@@ -114,8 +114,8 @@ namespace AlviVel.Server
             if (!Db.DogOwners.TryGetValue(dogId, out var owners) || !owners.Contains(plan.PayerId)) return Json.Error(400, "The dog is not the payer's");
             if (Db.HasMembership(dogId)) return Json.Error(400, "The dog is already a member");
             if (plan.Dogs.Count >= plan.Product.Dogs) return Json.Error(400, "The plan is full");
-            plan.Dogs.Add((dogId, DateTime.UtcNow));
-            Join(plan, dogId, DateTime.UtcNow);
+            plan.Dogs.Add((dogId, Settings.UtcNow));
+            Join(plan, dogId, Settings.UtcNow);
             return Json.Ok(Dto(plan));
         }
 
@@ -137,8 +137,8 @@ namespace AlviVel.Server
             if (Db.HasMembership(add)) return Json.Error(400, "The dog is already a member");
             plan.Dogs.RemoveAll(d => d.DogId == remove);
             Leave(remove);
-            plan.Dogs.Add((add, DateTime.UtcNow));
-            Join(plan, add, DateTime.UtcNow);
+            plan.Dogs.Add((add, Settings.UtcNow));
+            Join(plan, add, Settings.UtcNow);
             return Json.Ok(Dto(plan));
         }
 
@@ -164,7 +164,7 @@ namespace AlviVel.Server
         private static void Leave(Guid dogId)
         {
             if (Db.Memberships.TryGetValue(dogId, out var membership))
-                membership.EndsAt = DateTime.UtcNow;
+                membership.EndsAt = Settings.UtcNow;
             Db.TouchDog(dogId);
         }
 
@@ -172,7 +172,7 @@ namespace AlviVel.Server
         private static JObject Dto(Plan plan)
         {
             var renewal = plan.StartedAt;
-            while (renewal <= DateTime.UtcNow)
+            while (renewal <= Settings.UtcNow)
                 renewal = renewal.AddMonths(1);
             return new JObject
             {

@@ -97,7 +97,7 @@ namespace AlviVel.Server
                         StepBlocksForToday = Activity.StepBlocks(d, start, end),
                         StepBlocksForNextDay = Activity.StepBlocks(d, end, endOfNext),
                         // A dog wearing a monitor needs a fetch when its data stops more than an hour before now (or the day's end).
-                        NeedsFetch = dog.Monitor != null && (latest == null || latest.Value.AddHours(1) < (end < DateTime.UtcNow ? end : DateTime.UtcNow))
+                        NeedsFetch = dog.Monitor != null && (latest == null || latest.Value.AddHours(1) < (end < Settings.UtcNow ? end : Settings.UtcNow))
                     });
                 }
             });
@@ -109,7 +109,7 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                     return Json.Ok(new PreLoadDataDto
                     {
-                        CurrentServerTime = DateTime.UtcNow.ToUtcTime(),
+                        CurrentServerTime = Settings.UtcNow.ToUtcTime(),
                         Monitors = Db.DogsOf(u).Where(dog => dog.Monitor != null).Select(dog => new MonitorInfoDto
                         {
                             Id = dog.Monitor.Id,
@@ -138,15 +138,15 @@ namespace AlviVel.Server
                         if (!Db.Dogs.TryGetValue(fetch.DogId, out var dog) || !Db.DogOwners[fetch.DogId].Contains(u)) continue;
                         if (!Db.Monitors.TryGetValue(fetch.MonitorId, out var monitor) || Db.MonitorOwners[fetch.MonitorId] != u) continue;
                         var epoch = fetch.MonitorEpoch != null && fetch.MonitorEpoch.IsValid ? fetch.MonitorEpoch.ToDateTime()
-                            : monitor.Epoch != null && monitor.Epoch.IsValid ? monitor.Epoch.ToDateTime() : DateTime.UtcNow;
-                        var fetchedAt = fetch.Timestamp != null && fetch.Timestamp.IsValid ? fetch.Timestamp.ToDateTime() : DateTime.UtcNow;
+                            : monitor.Epoch != null && monitor.Epoch.IsValid ? monitor.Epoch.ToDateTime() : Settings.UtcNow;
+                        var fetchedAt = fetch.Timestamp != null && fetch.Timestamp.IsValid ? fetch.Timestamp.ToDateTime() : Settings.UtcNow;
                         var (activity, steps, usedEpoch) = Activity.Decode(dog.Id, monitor.Id, epoch, fetchedAt, fetch.ActivityData, fetch.StepsData, fetch.TotalStepsAndCurrentHour);
                         Activity.Store(dog.Id, activity, steps);
                         processed.Fetches.Add(new ProcessedFetchDto { DogId = dog.Id, ActivityBlocks = activity, StepBlocks = steps });
                         // The fetch as the SDK's sync reads the dog's fetch history (Fetches.All), at the fetch's own time.
                         Db.Occurrences.Add(new OccurrenceEntry
                         {
-                            UserId = u, ParentId = dog.Id, ParentAlias = "Fetches", PropertyName = "All", DataAlias = "Fetch", Time = fetchedAt, ActionTime = DateTime.UtcNow,
+                            UserId = u, ParentId = dog.Id, ParentAlias = "Fetches", PropertyName = "All", DataAlias = "Fetch", Time = fetchedAt, ActionTime = Settings.UtcNow,
                             Occurrence = Serialisation.SerialiseToToken(new Occurrence<Fetch>(fetchedAt.ToUtcTime(), new Fetch((int) ((fetchedAt - usedEpoch).TotalSeconds / Activity.SecondsPerStamp),
                                 activity.Count, new MonitorStatus(fetch.MonitorModel, fetch.Status), steps.Count, new Id<AlviVel.Common.Domain.Monitor>(monitor.Id))))
                         });
@@ -169,10 +169,10 @@ namespace AlviVel.Server
 
                         monitor.LastModified = Db.Touch("monitor:" + monitor.Id).ToUtcTime();
                         Db.Touch("monitors:" + u);
-                        dog.LastSyncTime = DateTime.UtcNow.ToUtcTime();
+                        dog.LastSyncTime = Settings.UtcNow.ToUtcTime();
                         dog.LastModified = Db.Touch("dog:" + dog.Id).ToUtcTime();
                         Db.TouchDog(dog.Id);
-                        if (Db.HasMembership(dog.Id)) AwardRoutes.Award(dog, TriggerType.MonitorFetch, DateTime.UtcNow);
+                        if (Db.HasMembership(dog.Id)) AwardRoutes.Award(dog, TriggerType.MonitorFetch, Settings.UtcNow);
                     }
                 }
 

@@ -76,7 +76,7 @@ namespace AlviVel.Server
                 if (denied != null) return denied;
                 lock (Db.Sync)
                 {
-                    var start = DateTime.UtcNow.Date.AddDays(1);
+                    var start = Settings.UtcNow.Date.AddDays(1);
                     var refusal = Refusal(dog, start);
                     if (refusal != null) return Json.Ok(new DogQuoteResponse(d, refusal));
                     var premium = NewQuote(u, dog, ProductType.Premium, start);
@@ -104,7 +104,7 @@ namespace AlviVel.Server
                 var start = request.StartDate.ToDateTime().Date;
                 lock (Db.Sync)
                 {
-                    if (start <= DateTime.UtcNow.Date || start > DateTime.UtcNow.Date.AddDays(QuoteValidDays))
+                    if (start <= Settings.UtcNow.Date || start > Settings.UtcNow.Date.AddDays(QuoteValidDays))
                         return Json.Ok(new DogQuoteResponse(d, new UnableToQuote()));
                     var refusal = Refusal(dog, start);
                     if (refusal != null) return Json.Ok(new DogQuoteResponse(d, refusal));
@@ -129,7 +129,7 @@ namespace AlviVel.Server
                 {
                     var policy = Policies.FirstOrDefault(p => p.DogId == d && p.PolicyNumber == policyNumber);
                     // Only an ended policy can be dismissed.
-                    if (policy == null || policy.EndDate > DateTime.UtcNow) return Json.Ok(false);
+                    if (policy == null || policy.EndDate > Settings.UtcNow) return Json.Ok(false);
                     Policies.Remove(policy);
                     return Json.Ok(true);
                 }
@@ -139,13 +139,13 @@ namespace AlviVel.Server
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
-                lock (Db.Sync) return Json.Ok(Policies.Any(p => p.HolderUserId == u && p.EndDate > DateTime.UtcNow));
+                lock (Db.Sync) return Json.Ok(Policies.Any(p => p.HolderUserId == u && p.EndDate > Settings.UtcNow));
             });
             g.MapGet("/api/user/{u:guid}/dog/{d:guid}/ratingFactors", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
-                lock (Db.Sync) return Json.Ok(Policies.Any(p => p.DogId == d && p.EndDate > DateTime.UtcNow));
+                lock (Db.Sync) return Json.Ok(Policies.Any(p => p.DogId == d && p.EndDate > Settings.UtcNow));
             });
         }
 
@@ -159,12 +159,12 @@ namespace AlviVel.Server
                     return new Policy.NonPolicyHolder(Partner, policy.PolicyNumber, Db.Users.TryGetValue(policy.HolderUserId, out var holder) ? holder.Email : "");
                 Maybe<string> schedule = SchedulePdf($"Policy schedule {policy.PolicyNumber}", $"Dog: {dog.Name}",
                     $"{ProductName(policy.ProductType)} cover from {policy.StartDate:d MMMM yyyy} to {policy.EndDate:d MMMM yyyy}");
-                return policy.EndDate > DateTime.UtcNow
+                return policy.EndDate > Settings.UtcNow
                     ? new Policy.Detailed.ActivePolicy(Partner, policy.PolicyNumber, policy.ProductType, policy.EndDate.ToUtcTime(), Wording, schedule, true)
                     : new Policy.Detailed.InactivePolicy(Partner, policy.PolicyNumber, policy.ProductType, policy.EndDate.ToUtcTime(), Wording, schedule);
             }
 
-            var age = AgeOn(dog, DateTime.UtcNow.Date);
+            var age = AgeOn(dog, Settings.UtcNow.Date);
             if (age < TimeSpan.FromDays(7 * MinimumAgeWeeks))
                 return new InvalidDog.TooYoung(Partner, $"{dog.Name} can be insured from {MinimumAgeWeeks} weeks old.");
             if (age.TotalDays / 365.25 >= MaximumEntryAgeYears)
@@ -238,7 +238,7 @@ namespace AlviVel.Server
             var stored = new StoredQuote
             {
                 QuoteId = "Q" + Guid.NewGuid().ToString("N").Substring(0, 10).ToUpperInvariant(),
-                DogId = dog.Id, UserId = userId, ProductType = product, StartDate = start, CreatedAt = DateTime.UtcNow
+                DogId = dog.Id, UserId = userId, ProductType = product, StartDate = start, CreatedAt = Settings.UtcNow
             };
             Quotes.Add(stored);
             return new Quote(start.ToDate(), stored.QuoteId, monthly.ToString("C", Money), annual.ToString("C", Money), tax.ToString("C", Money),
@@ -250,11 +250,11 @@ namespace AlviVel.Server
             if (purchase == null || string.IsNullOrEmpty(purchase.QuoteId)) return new UnsuccessfulPolicySale("No quote was given.");
             var quote = Quotes.FirstOrDefault(q => q.QuoteId == purchase.QuoteId && q.DogId == dog.Id && q.UserId == userId);
             if (quote == null) return new UnsuccessfulPolicySale("The quote was not found for this dog.");
-            if (quote.CreatedAt.AddDays(QuoteValidDays) < DateTime.UtcNow || quote.StartDate < DateTime.UtcNow.Date)
+            if (quote.CreatedAt.AddDays(QuoteValidDays) < Settings.UtcNow || quote.StartDate < Settings.UtcNow.Date)
                 return new UnsuccessfulPolicySale("The quote has expired; please ask for a new one.");
             if (purchase.DeclarationAgreedToAt == null || purchase.DeclarationAgreedToAt.IsUndefined)
                 return new UnsuccessfulPolicySale("The declaration must be agreed to.");
-            if (Policies.Any(p => p.DogId == dog.Id && p.EndDate > DateTime.UtcNow)) return new UnsuccessfulPolicySale("The dog is already insured.");
+            if (Policies.Any(p => p.DogId == dog.Id && p.EndDate > Settings.UtcNow)) return new UnsuccessfulPolicySale("The dog is already insured.");
             var payment = purchase.PaymentDetails;
             var sortCode = Regex.Replace(payment?.SortCode ?? "", @"[\s-]", "");
             var account = Regex.Replace(payment?.BankAccountNumber ?? "", @"\s", "");
@@ -275,7 +275,7 @@ namespace AlviVel.Server
             Quotes.RemoveAll(q => q.DogId == dog.Id);
             // Insured dogs are AlviVel Life members.
             if (!Db.HasMembership(dog.Id))
-                Db.Memberships[dog.Id] = new MembershipEntry { Id = Guid.NewGuid(), DogId = dog.Id, UserId = userId, Origin = "Insurance", StartedAt = DateTime.UtcNow };
+                Db.Memberships[dog.Id] = new MembershipEntry { Id = Guid.NewGuid(), DogId = dog.Id, UserId = userId, Origin = "Insurance", StartedAt = Settings.UtcNow };
             Db.TouchDog(dog.Id);
             return new SuccessfulPolicySale();
         }

@@ -213,8 +213,8 @@ namespace AlviVel.Server
         private static FoodRecommendationDto Recommendation(LegacyDog dog)
         {
             var breed = Db.BreedOf(dog);
-            var birth = dog.BirthDate != null && dog.BirthDate.IsValid ? dog.BirthDate.ToDateTime() : DateTime.UtcNow.Date;
-            var today = DateTime.UtcNow.Date;
+            var birth = dog.BirthDate != null && dog.BirthDate.IsValid ? dog.BirthDate.ToDateTime() : Settings.UtcNow.Date;
+            var today = Settings.UtcNow.Date;
             var ageMonths = Math.Max(0, (today.Year - birth.Year) * 12 + today.Month - birth.Month - (today.Day < birth.Day ? 1 : 0));
             var lifeStage = ageMonths < breed.AdultFromAgeInMonths ? LifeStage.Puppy
                 : breed.SeniorFromAgeInMonths > 0 && ageMonths >= breed.SeniorFromAgeInMonths ? LifeStage.Senior : LifeStage.Adult;
@@ -253,8 +253,8 @@ namespace AlviVel.Server
             var active = (int) Math.Round(exerciseMinutes * targetKg * 0.08);
             var total = (int) Math.Round(resting * multiplier + active);
             var lastWeighed = Db.Occurrences.Where(o => o.ParentId == dog.Id && o.DataAlias == "Weight" && !o.Deleted).Select(o => (DateTime?) o.Time).Max()
-                              ?? (dog.LastModified != null && dog.LastModified.IsValid ? dog.LastModified.ToDateTime() : DateTime.UtcNow);
-            var daysSinceWeighed = Math.Max(0, (int) (DateTime.UtcNow - lastWeighed).TotalDays);
+                              ?? (dog.LastModified != null && dog.LastModified.IsValid ? dog.LastModified.ToDateTime() : Settings.UtcNow);
+            var daysSinceWeighed = Math.Max(0, (int) (Settings.UtcNow - lastWeighed).TotalDays);
             var unit = dog.WeightUnit == AlviVel.Common.Legacy.Enums.WeightUnit.Pound ? WeightUnit.Pound : WeightUnit.Kilogram;
 
             Maybe<FoodQuantityRecommendation> quantity = weightKg <= 0

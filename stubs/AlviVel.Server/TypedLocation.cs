@@ -5,6 +5,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using AlviVel.Common.Location;
+using AlviVel.Common.Location.Utilities;
+using AlviVel.Common.Location.Utilities.LostContact;
 using AlviVel.Common.Monitors;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.Support;
@@ -91,7 +93,7 @@ namespace AlviVel.Server
             ActivityRoutes.OtherDevice = DeviceMessage;
 
             g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/monitor/keepAlive", (HttpContext ctx, int version, Guid u, Guid d) =>
-                WithMonitor(ctx, u, d, m => m.LastSent = DateTime.UtcNow));
+                WithMonitor(ctx, u, d, m => m.LastSent = Settings.UtcNow));
             g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/livetracking/start/walk", (HttpContext ctx, int version, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => StartTracking(m, d, LiveTrackingReason.OnWalk)));
             g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/start/find", (HttpContext ctx, Guid u, Guid d) =>
@@ -99,7 +101,7 @@ namespace AlviVel.Server
             g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/stop", (HttpContext ctx, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m =>
                 {
-                    foreach (var walk in Walks.Where(w => w.DogId == d && w.EndedAt == null)) walk.EndedAt = DateTime.UtcNow;
+                    foreach (var walk in Walks.Where(w => w.DogId == d && w.EndedAt == null)) walk.EndedAt = Settings.UtcNow;
                     m.Reason = LiveTrackingReason.None;
                     m.GpsState = GpsSynchronisationState.Idle;
                 }));
@@ -160,7 +162,7 @@ namespace AlviVel.Server
                 {
                     var walk = Find(d, started);
                     if (walk == null) return Results.NotFound();
-                    var ended = walk.EndedAt ?? DateTime.UtcNow;
+                    var ended = walk.EndedAt ?? Settings.UtcNow;
                     var steps = Activity.Steps(d, walk.StartedAt, ended);
                     var minutes = Activity.Blocks(d, walk.StartedAt, ended).Sum(b => b.Walking + b.Running + b.Playing);
                     Maybe<ActivityDuringWalk> activity = steps > 0 || minutes > 0
@@ -206,7 +208,7 @@ namespace AlviVel.Server
                 : new ContactTimings((m.LastSent ?? m.LastReceived.Value).ToUtcTime(), m.LastReceived.Value.ToUtcTime(), m.LastReceived.Value.Add(interval).ToUtcTime());
             Maybe<UtcTime> lastActivity = m.LastActivity == null ? Maybe<UtcTime>.Nothing : m.LastActivity.Value.ToUtcTime();
             return new LocationMonitor(m.Id, new MonitorVersion(MonitorModelVersion.PP05, Maybe<string>.Nothing, Maybe<string>.Nothing),
-                new BatteryInfo(m.Charging, m.BatteryFraction), position, m.GpsState, timings, m.Signal, Maybe<LostContactInfo>.Nothing,
+                new BatteryInfo(m.Charging, m.BatteryFraction), position, m.GpsState, timings, m.Signal, LostContact(m),
                 lastActivity, m.CommunicationId, m.SerialNumber, m.Cadence, m.Reason);
         }
 
@@ -230,7 +232,7 @@ namespace AlviVel.Server
             lock (Db.Sync)
             {
                 if (!Monitors.TryGetValue(serialNumber, out var monitor)) return false;
-                var now = DateTime.UtcNow;
+                var now = Settings.UtcNow;
                 monitor.LastReceived = now;
                 if (body["BatteryLevelFraction"] != null) monitor.BatteryFraction = Math.Clamp(body.Value<double>("BatteryLevelFraction"), 0, 1);
                 if (body["IsCharging"] != null) monitor.Charging = body.Value<bool>("IsCharging");
@@ -270,18 +272,43 @@ namespace AlviVel.Server
         private static void StartTracking(GpsMonitor monitor, Guid dogId, LiveTrackingReason reason)
         {
             monitor.Reason = reason;
-            monitor.LastSent = DateTime.UtcNow;
+            monitor.LastSent = Settings.UtcNow;
             if (monitor.GpsState == GpsSynchronisationState.Idle) monitor.GpsState = GpsSynchronisationState.TurningOn;
             // Recording walks is a membership feature (the app's record-walks advert): without one the walk is tracked live, not kept.
             if (reason == LiveTrackingReason.OnWalk && Db.HasMembership(dogId) && !Walks.Any(w => w.DogId == dogId && w.EndedAt == null))
-                Walks.Add(new WalkRecord { DogId = dogId, StartedAt = Db.Seconds(DateTime.UtcNow) });
+                Walks.Add(new WalkRecord { DogId = dogId, StartedAt = Db.Seconds(Settings.UtcNow) });
         }
 
         private static TimeSpan Interval(GpsMonitor m) =>
-            m.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10)
-            : m.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
+            m.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10) : CadenceInterval(m);
+
+        private static TimeSpan CadenceInterval(GpsMonitor m) =>
+            m.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
             : m.Cadence == PhoneHomeCadence.Economy ? TimeSpan.FromMinutes(30)
             : TimeSpan.FromMinutes(10);
+
+        /// <summary>
+        /// Lost once the monitor has not reported for its cadence times the multiplier (005's rule on the stand-in's
+        /// clock); the cut-offs are those the app words the time since contact with by default.
+        /// </summary>
+        private static Maybe<LostContactInfo> LostContact(GpsMonitor m)
+        {
+            if (m.LastReceived == null) return Maybe<LostContactInfo>.Nothing;
+            var last = m.LastReceived.Value;
+            var timings = new ContactTimings(last.ToUtcTime(), last.ToUtcTime(), last.Add(CadenceInterval(m)).ToUtcTime());
+            return new LostContactCalculator(new StandInClock(), new LostContactMultiplierProvider(Settings.LostContactMultiplier)).HasLostContact(timings)
+                ? new LostContactInfo(2, 59, 59, 23)
+                : Maybe<LostContactInfo>.Nothing;
+        }
+
+        private sealed class StandInClock : ITimeNow
+        {
+            public UtcTime UtcNow => Settings.UtcNow.ToUtcTime();
+
+            public LocalTime LocalNow(TimeZoneInfo timeZoneInfo) => new LocalTime(UtcNow, timeZoneInfo);
+
+            public Date DateNow(TimeZoneInfo timeZoneInfo) => LocalNow(timeZoneInfo).Date;
+        }
 
         private static List<MonthOfWalks> MonthsFrom(Guid dogId, DateTime month, int count)
         {

@@ -134,6 +134,27 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
+        /// A fetch made while the server's clock stood three days back is, on the next start, two or more days old: the
+        /// app opens the nudge to fetch again.
+        /// </summary>
+        [Fact]
+        public async Task ADogWhoseLastFetchIsTwoDaysOldGetsTheFetchNudgeOnTheNextStart()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            using var server = new Server.ServerStandInTests.StandInServer();
+            Environment.SetEnvironmentVariable("ALVIVEL_SERVER", server.BaseUrl);
+            (await server.Http.PostAsync("/stand-in/clock/-72", null)).EnsureSuccessStatusCode();
+            var email = await SeedOwnerWithDog(server.Http, "Biscuit");
+            await PackLocationTests.SignIn(email);
+            await PairAndFetch();
+
+            await StartupTests.Start(AlviVel.Mobile.Headless.HeadlessOptions.DataFolder);
+
+            await HeadlessApp.AssertShown<AlviVel.Mobile.UI.Pages.Dogs.Notifications.FetchNudgePage>("Fetch now", "Postpone");
+        }
+
+        /// <summary>
         /// An upload the server does not take (the app's requests pass a proxy that answers 503 to the upload) leaves
         /// the fetched data on the phone: the Activity tab offers to send it, and sends it once the server takes it.
         /// </summary>

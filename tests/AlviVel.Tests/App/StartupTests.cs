@@ -43,7 +43,9 @@ namespace AlviVel.Tests.App
 
         public StartupTests(FormsCollection.AppServer server) => _server = server;
 
-        private HttpClient Http => _server.Server.Http;
+        private Server.ServerStandInTests.StandInServer _ownServer;
+
+        private HttpClient Http => (_ownServer ?? _server.Server).Http;
 
         [Fact]
         public async Task ASecondStartOfAnOwnerWithADogGoesToTheDogsHome()
@@ -196,10 +198,13 @@ namespace AlviVel.Tests.App
         }
 
         [Fact]
-        public async Task ALowBatteryMessageForTheDogsGpsMonitorIsShownOnTheNextStartWhileItNeedsCharging()
+        public async Task LowBatteryAndLostContactMessagesForTheDogsGpsMonitorAreShownOnTheNextStartWhileTheyHold()
         {
             if (HeadlessApp.RanInOwnProcess(this))
                 return;
+            // A server of its own, whose clock is moved on below.
+            using var server = _ownServer = new Server.ServerStandInTests.StandInServer();
+            Environment.SetEnvironmentVariable("ALVIVEL_SERVER", server.BaseUrl);
             var email = await Seed("Rex");
             var (userId, dogId, token) = await Ids(email);
             // A GPS monitor attached by its code, whose last report to the IoT hub says its battery is at 10% (the page shows the exact level).
@@ -224,6 +229,12 @@ namespace AlviVel.Tests.App
             await SendRemoteMessage(userId, "LowBattery", new JObject { ["DogId"] = dogId, ["LowBatteryLevel"] = 0.2 });
             await Start(data);
             await AssertShownPastTheTour<AlviVel.Mobile.UI.Pages.Dogs.Location.LowBatteryNotificationPage>("Low battery notification subheading known battery level");
+
+            // An hour without a report is past the monitor's cadence (ten minutes) times the server's multiplier.
+            await SendRemoteMessage(userId, "LostContact", new JObject { ["DogId"] = dogId });
+            (await Http.PostAsync("/stand-in/clock/1", null)).EnsureSuccessStatusCode();
+            await Start(data);
+            await AssertShownPastTheTour<AlviVel.Mobile.UI.Pages.Dogs.Location.LostContactNotificationPage>("Lost contact notification", "Lost contact notification what should i do");
         }
 
         [Fact]
@@ -332,7 +343,7 @@ namespace AlviVel.Tests.App
         /// left from an app started earlier in this process, it would keep a new install's sign-in from storing the
         /// breeds, and the dogs read back without one crash the mapping.
         /// </summary>
-        private static async Task Start(string data)
+        internal static async Task Start(string data)
         {
             if (StaticServiceProvider.IsInitialised)
                 await HeadlessApp.OnMain(() =>

@@ -188,6 +188,8 @@ namespace AlviVel.Tests.App
             await SignIn(dog.Email);
 
             await HeadlessApp.Do("tap Weight");
+            // Once its (still empty) weights have loaded, the panel asks for the current weight.
+            await HeadlessApp.AssertShown<WeightHistoryPage>("Weight selector update current weight prompt");
             await EnterWeight("21");
             await HeadlessApp.AssertShown<WeightHistoryPage>("21.0");
 
@@ -219,6 +221,8 @@ namespace AlviVel.Tests.App
             await SignIn(dog.Email);
 
             await HeadlessApp.Do("tap Weight");
+            // Once its (still empty) weights have loaded, the panel asks for the current weight.
+            await HeadlessApp.AssertShown<WeightHistoryPage>("Weight selector update current weight prompt");
             // The first weight of an adult dog becomes its baseline; 22 kg is within a tenth of 20 kg.
             await EnterWeight("20");
             await HeadlessApp.AssertShown<WeightHistoryPage>("20.0");

@@ -6,6 +6,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using IGestureAwareControl = MR.Gestures.IGestureAwareControl;
+using AlviVel.Mobile.UI.Controls;
+using Xamarin.Forms.Maps;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -141,10 +143,21 @@ namespace AlviVel.Mobile.Headless
         {
             var pages = new List<Page>();
             Chain(Root(), pages, false);
-            var scrolls = pages.Where(p => !IsContainer(p)).SelectMany(p => ScrollViews(p)).ToList();
+            var scrolls = pages.Where(p => !IsContainer(p)).SelectMany(p => Visible<ScrollView>(p)).Where(v => v.Orientation != ScrollOrientation.Horizontal).ToList();
             foreach (var scroll in scrolls)
                 ((IScrollViewController)scroll).SetScrolledPosition(scroll.ScrollX, Math.Max(0, scroll.ContentSize.Height - scroll.Height));
             return scrolls.Count == 0 ? "[scroll] nothing shown scrolls" : null;
+        }
+
+        /// <summary>The user pulling down what is shown: each visible pull-to-refresh area does what its completed pull does.</summary>
+        public string Pull()
+        {
+            var pages = new List<Page>();
+            Chain(Root(), pages, false);
+            var areas = pages.Where(p => !IsContainer(p)).SelectMany(p => Visible<PullToRefreshLayout>(p)).ToList();
+            foreach (var area in areas)
+                area.Refresh();
+            return areas.Count == 0 ? "[pull] nothing shown refreshes when pulled" : null;
         }
 
         /// <summary>
@@ -157,34 +170,22 @@ namespace AlviVel.Mobile.Headless
                 return "[swipe] give left or right, e.g. swipe right";
             var pages = new List<Page>();
             Chain(Root(), pages, false);
-            var areas = pages.Where(p => !IsContainer(p)).SelectMany(p => GestureAreas(p)).ToList();
+            var areas = pages.Where(p => !IsContainer(p)).SelectMany(p => Visible<MR.Gestures.ContentView>(p)).ToList();
             foreach (var area in areas)
                 area.Pan(Point.Zero, new Point(direction == "right" ? 30 : -30, 0), true);
             return areas.Count == 0 ? "[swipe] nothing shown takes a swipe" : null;
         }
 
-        private static IEnumerable<MR.Gestures.ContentView> GestureAreas(Element element)
+        /// <summary>The visible elements of type T within the element, not looking into other pages.</summary>
+        private static IEnumerable<T> Visible<T>(Element element) where T : Element
         {
             foreach (var child in ((IElementController)element).LogicalChildren)
             {
                 if (child is Page || (child is VisualElement visual && !visual.IsVisible))
                     continue;
-                if (child is MR.Gestures.ContentView area)
-                    yield return area;
-                foreach (var inner in GestureAreas(child))
-                    yield return inner;
-            }
-        }
-
-        private static IEnumerable<ScrollView> ScrollViews(Element element)
-        {
-            foreach (var child in ((IElementController)element).LogicalChildren)
-            {
-                if (child is Page || (child is VisualElement visual && !visual.IsVisible))
-                    continue;
-                if (child is ScrollView scroll && scroll.Orientation != ScrollOrientation.Horizontal)
-                    yield return scroll;
-                foreach (var inner in ScrollViews(child))
+                if (child is T found)
+                    yield return found;
+                foreach (var inner in Visible<T>(child))
                     yield return inner;
             }
         }
@@ -419,9 +420,26 @@ namespace AlviVel.Mobile.Headless
                 case ItemsView items:
                     WalkItems(items, into);
                     return;
+                case Map map:
+                    // Its pins, the centre of what it shows and its route; a tap on it reaches the view holding it.
+                    var route = map.MapElements.OfType<Polyline>().Sum(line => line.Geopath.Count);
+                    into.Add(new Shown
+                    {
+                        Line = quiet ? null : FormattableString.Invariant($"map [{map.MapType}]: ") + string.Join(", ", map.Pins.Select(p => FormattableString.Invariant($"{p.Label} ({p.Position.Latitude:0.0000}, {p.Position.Longitude:0.0000})").TrimStart()))
+                            + (map.VisibleRegion == null ? "" : FormattableString.Invariant($" | centre ({map.VisibleRegion.Center.Latitude:0.0000}, {map.VisibleRegion.Center.Longitude:0.0000})"))
+                            + (route == 0 ? "" : $" | route of {route} points"),
+                        Keys = new[] { "map" },
+                        Tap = GestureTap(map.Parent)
+                    });
+                    return;
                 default:
-                    if (!string.IsNullOrEmpty(element.AutomationId))
-                        into.Add(new Shown { Keys = new[] { element.AutomationId }, Tap = GestureTap(element) });
+                    // An element a screen reader names (a dog's image in the dogs header) is tapped by that name too, as TalkBack
+                    // activates it; a picture the user can tap (a map button) is shown and tapped by its file's name.
+                    var spoken = AutomationProperties.GetIsInAccessibleTree(element) == true ? AutomationProperties.GetName(element) : null;
+                    var tap = GestureTap(element);
+                    var picture = tap != null && element is Image image && image.Source is FileImageSource file ? System.IO.Path.GetFileNameWithoutExtension(file.File) : null;
+                    if (!string.IsNullOrEmpty(element.AutomationId) || !string.IsNullOrEmpty(spoken) || picture != null)
+                        into.Add(new Shown { Line = quiet || picture == null ? null : "image: " + picture, Keys = new[] { element.AutomationId, spoken, picture }, Tap = tap });
                     break;
             }
 

@@ -87,6 +87,9 @@ namespace AlviVel.Mobile.Headless
                     case "swipe":
                         note = main.Invoke(() => screen.Swipe(rest));
                         break;
+                    case "pull":
+                        note = main.Invoke(screen.Pull);
+                        break;
                     case "wait":
                         if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
                             Thread.Sleep(TimeSpan.FromSeconds(seconds));
@@ -145,7 +148,7 @@ namespace AlviVel.Mobile.Headless
                         Quit(main);
                         return 0;
                     default:
-                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | swipe <left|right> | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | swipe <left|right> | pull | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
                         continue;
                 }
 

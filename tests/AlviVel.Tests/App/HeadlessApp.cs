@@ -261,7 +261,7 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
-        /// A command of the headless host (tap, type, back, swipe) run on the main thread as Program.Run runs it; fails the
+        /// A command of the headless host (tap, type, back, swipe, pull) run on the main thread as Program.Run runs it; fails the
         /// test with the screen when the host refuses it, then waits for the main thread to settle.
         /// </summary>
         public static async Task Do(string command)
@@ -278,6 +278,7 @@ namespace AlviVel.Tests.App
                         : command.StartsWith("type ") ? Screen.Type(rest)
                         : command == "back" ? Screen.Back()
                         : command.StartsWith("swipe ") ? Screen.Swipe(rest)
+                        : command == "pull" ? Screen.Pull()
                         : throw new ArgumentException("Not a command: " + command);
                     return Task.FromResult((result, Screen.Show()));
                 });

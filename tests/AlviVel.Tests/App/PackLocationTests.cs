@@ -8,7 +8,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AlviVel.Common.Location.Utilities;
-using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.Pages.Dogs.Header;
 using AlviVel.Mobile.UI.Pages.Dogs.Location;
 using AlviVel.Mobile.UI.Pages.Dogs.Location.Walks;
@@ -18,9 +17,7 @@ using AlviVel.Mobile.UI.Pages.Pack.Statistics;
 using AlviVel.Mobile.UI.Pages.Subscription;
 using AlviVel.Mobile.UI.Pages.UserAccount;
 using AlviVel.Mobile.UI.Pages.UserAccount.Onboarding;
-using AlviVel.Mobile.UI.Views.Location.FindMyDog;
 using AlviVel.Mobile.UI.Views.Location.Maps;
-using AlviVel.Mobile.UI.Views.Location.Tab.Walks.Map;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -61,11 +58,7 @@ namespace AlviVel.Tests.App
             var newcomer = "Newt" + Suffix();
             await SeedOwnerWithDog(newcomer, "Beagle");
             Assert.DoesNotContain(newcomer, await Screen());
-            await HeadlessApp.OnMain(() =>
-            {
-                Only<PullToRefreshLayout>(HeadlessApp.CurrentPage()).Refresh();
-                return Task.CompletedTask;
-            });
+            await HeadlessApp.Do("pull");
             await HeadlessApp.AssertShown<StatisticsPage>("Statistics newest dogs", newcomer);
         }
 
@@ -140,7 +133,7 @@ namespace AlviVel.Tests.App
             await SignIn(owner.Email);
 
             // The dog's picture in the header opens its profile.
-            await HeadlessApp.OnMain(() => Tap(Descendants(Application.Current.MainPage).OfType<CustomCircleImage>().First()));
+            await HeadlessApp.Do("tap Rex");
             await HeadlessApp.AssertShown<DogProfilePage>("Adjust settings");
             await HeadlessApp.Do("tap DogMonitorAdjustSettings");
             await HeadlessApp.AssertShown<AlviVelGpsSettingsPage>();
@@ -182,18 +175,11 @@ namespace AlviVel.Tests.App
             Assert.Equal((dogLongitude + -0.1281) / 2, region.Center.Longitude, 6);
             Assert.Equal(MapType.Street, mapType);
 
-            // The map toolbar's map-type button and the notch's sound button, tapped.
-            var (toggled, soundBefore, soundAfter) = await HeadlessApp.OnMain(() =>
-            {
-                var page = HeadlessApp.CurrentPage();
-                Tap(Descendants(Only<FindMyDogMapView>(page)).OfType<MapToolbarButtonView>().Single(b => SourceOf(b.ButtonImage) == "Location/map_toggle.png"));
-                var soundButton = Descendants(Only<MapNotchView>(page)).OfType<Grid>().First(g => g.GestureRecognizers.Any());
-                var before = SourceOf(Descendants(soundButton).OfType<Image>().Single().Source);
-                Tap(soundButton);
-                return Task.FromResult((Only<DogLocationMap>(page).MapType, before, SourceOf(Descendants(soundButton).OfType<Image>().Single().Source)));
-            });
-            Assert.Equal(MapType.Hybrid, toggled);
-            Assert.NotEqual(soundBefore, soundAfter);
+            // The map toolbar's map-type button and the notch's sound button (its picture: sound on), tapped.
+            await HeadlessApp.Do("tap map_toggle");
+            await HeadlessApp.AssertShown<FindMyDogPage>("map [Hybrid]");
+            await HeadlessApp.Do("tap pinging_button");
+            await HeadlessApp.AssertShown<FindMyDogPage>("image: muted_button");
         }
 
         [Fact]
@@ -240,7 +226,7 @@ namespace AlviVel.Tests.App
                 await HeadlessApp.Do("tap Near 51.501, -0.121");
                 await HeadlessApp.AssertShown<WalkPage>("Today", "Delete");
 
-                await HeadlessApp.OnMain(() => Tap(Only<MapOfWalkView>(HeadlessApp.CurrentPage())));
+                await HeadlessApp.Do("tap map");
                 var detail = await HeadlessApp.AssertShown<WalkDetailPage>();
                 var route = await Eventually(() => Descendants(detail).OfType<DogLocationMap>().SingleOrDefault()?.MapElements.OfType<Polyline>().SingleOrDefault()?.Geopath.ToList());
                 Assert.Equal(new[] { 51.501, 51.502, 51.503 }, route.Select(p => Math.Round(p.Latitude, 3)));
@@ -373,15 +359,6 @@ namespace AlviVel.Tests.App
             ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Descendants(child)));
 
         private static T Only<T>(Element page) where T : Element => Descendants(page).OfType<T>().Single();
-
-        /// <summary>A tap on the view's tap gesture, as the screen sends it.</summary>
-        private static Task Tap(View view)
-        {
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-            return Task.CompletedTask;
-        }
-
-        private static string SourceOf(ImageSource source) => (source as FileImageSource)?.File;
 
         private static string Suffix() => Guid.NewGuid().ToString("N").Substring(0, 6);
 

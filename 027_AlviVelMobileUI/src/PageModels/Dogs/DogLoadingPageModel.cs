@@ -83,7 +83,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs
                 HasDogs = _state.HasDogs;
             }
 
-            _onDogsFetchedHandler = async (e) => await OnDogsFetched(e);
+            // Handled on the main thread, as the dog selector handles the same fetch: the selector's icons are built there only.
+            _onDogsFetchedHandler = (e) => Device.BeginInvokeOnMainThread(async () => await OnDogsFetched(e));
             // Removing before adding keeps at most one registration, since the page model may be
             // constructed more than once. This relies on the delegate from this instance matching
             // the one passed in both calls.

@@ -241,9 +241,6 @@ namespace AlviVel.Tests.App
             await PastTheTour();
         }
 
-        /// <summary>Signs the owner in from the start screen, past the tour, to the dog's summary (as <see cref="SignIn"/>).</summary>
-        internal static Task SignInPastTheTour(string email) => SignIn(email);
-
         /// <summary>
         /// Closes the tour HomePageModel shows over the dog's summary on a first launch of the version (in the test
         /// process, whose version tracking is static, on each start), then waits for the summary.

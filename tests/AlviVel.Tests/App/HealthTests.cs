@@ -47,7 +47,7 @@ namespace AlviVel.Tests.App
             await UploadActivity(dog, daysAgo: 20, days: 1, heavy: true);
             await UploadActivity(dog, daysAgo: 3);
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await SignIn(dog.Email);
+            await AccountTests.SignIn(dog.Email);
 
             // The best day of the last 7 days: two hours' walking and one running, each day.
             await HeadlessApp.AssertShown<SummaryPage>("Total distance", "180 / ", "Walking", "120 mins", "Running", "60 mins");
@@ -66,7 +66,7 @@ namespace AlviVel.Tests.App
             var dog = await SeedOwnerWithDog("Biscuit");
             await UploadActivity(dog, daysAgo: 3);
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await SignIn(dog.Email);
+            await AccountTests.SignIn(dog.Email);
             await HeadlessApp.Do("tap Activity");
 
             AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = false;
@@ -87,7 +87,7 @@ namespace AlviVel.Tests.App
             // A month of days, more than the screen shows.
             await UploadActivity(dog, daysAgo: 30);
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await SignIn(dog.Email);
+            await AccountTests.SignIn(dog.Email);
 
             await HeadlessApp.Do("tap Activity");
             var yesterday = DayText(DateTime.UtcNow.Date.AddDays(-1));
@@ -119,7 +119,7 @@ namespace AlviVel.Tests.App
             {
                 await OnMainInCulture(new CultureInfo("en-GB"));
                 await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-                await SignIn(dog.Email);
+                await AccountTests.SignIn(dog.Email);
 
                 await HeadlessApp.Do("tap Activity");
                 await HeadlessApp.AssertShown<HistoryPage>(DayText(DateTime.UtcNow.Date));
@@ -162,7 +162,7 @@ namespace AlviVel.Tests.App
             {
                 await OnMainInCulture(new CultureInfo("en-GB"));
                 await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-                await SignIn(dog.Email);
+                await AccountTests.SignIn(dog.Email);
 
                 await HeadlessApp.Do("tap Food");
                 await HeadlessApp.AssertShown<FoodPage>("AlviVel Adult", "CALCULATION GRAMS PER DAY", "Why this amount");
@@ -185,7 +185,7 @@ namespace AlviVel.Tests.App
                 return;
             var dog = await SeedOwnerWithDog("Biscuit");
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await SignIn(dog.Email);
+            await AccountTests.SignIn(dog.Email);
 
             await HeadlessApp.Do("tap Weight");
             // Once its (still empty) weights have loaded, the panel asks for the current weight.
@@ -218,7 +218,7 @@ namespace AlviVel.Tests.App
                 return;
             var dog = await SeedOwnerWithDog("Biscuit");
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await SignIn(dog.Email);
+            await AccountTests.SignIn(dog.Email);
 
             await HeadlessApp.Do("tap Weight");
             // Once its (still empty) weights have loaded, the panel asks for the current weight.
@@ -232,7 +232,7 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<WeightChangeWarningPage>();
         }
 
-        private const string Password = "Health-2026";
+        private const string Password = AccountTests.Password;
 
         private sealed class SeededDog
         {
@@ -329,17 +329,6 @@ namespace AlviVel.Tests.App
             };
             var processed = await Send(HttpMethod.Post, dog.Email, $"/activity/api/Fetch/{dog.UserId}", new JObject { ["Fetches"] = new JArray(fetch) });
             Assert.NotEmpty(processed["Fetches"][0]["ActivityBlocks"]);
-        }
-
-        /// <summary>Signs the owner in from the start screen; past the tour a first start shows, on the dog's summary.</summary>
-        private static async Task SignIn(string email)
-        {
-            await HeadlessApp.AssertShown<StartScreenPage>("Sign in");
-            await HeadlessApp.Do("tap Sign in");
-            await HeadlessApp.Do("type Email Address " + email);
-            await HeadlessApp.Do("type Password " + Password);
-            await HeadlessApp.Do("tap Sign In");
-            await AccountTests.PastTheTour();
         }
 
         private async Task<JObject> Form(string path, params (string Name, string Value)[] fields)

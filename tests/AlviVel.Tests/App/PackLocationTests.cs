@@ -33,7 +33,7 @@ namespace AlviVel.Tests.App
     [Collection("Forms")]
     public class PackLocationTests
     {
-        private const string Password = "Sausages-42";
+        private const string Password = AccountTests.Password;
 
         private readonly HttpClient _http;
 
@@ -330,14 +330,7 @@ namespace AlviVel.Tests.App
                     return Task.CompletedTask;
                 });
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
-            await HeadlessApp.AssertShown<StartScreenPage>("Sign in");
-            await HeadlessApp.Do("tap Sign in");
-            await HeadlessApp.Do("type Email Address " + email);
-            await HeadlessApp.Do("type Password " + Password);
-            await HeadlessApp.Do("tap Sign In");
-            await HeadlessApp.AssertShown<TourPage>();
-            await HeadlessApp.Do("tap TourSelectorClose");
-            await HeadlessApp.AssertShown<SummaryPage>();
+            await AccountTests.SignIn(email);
         }
 
         /// <summary>Reads on the main thread until the value is there (at most 10 s, as the page loads it).</summary>

@@ -37,7 +37,7 @@ namespace AlviVel.Tests.App
     [Collection("Forms")]
     public class StartupTests
     {
-        private const string Password = "Biscuits-77";
+        private const string Password = AccountTests.Password;
 
         private readonly FormsCollection.AppServer _server;
 
@@ -55,7 +55,7 @@ namespace AlviVel.Tests.App
             var email = await Seed("Rex");
             var data = HeadlessApp.NewDataFolder();
             await Start(data);
-            await SignIn(email);
+            await AccountTests.SignIn(email);
 
             await Start(data);
 
@@ -135,7 +135,7 @@ namespace AlviVel.Tests.App
                 return;
             var email = await Seed("Rex");
             await Start(HeadlessApp.NewDataFolder());
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             try
             {
                 await HeadlessApp.OnMain(() =>
@@ -165,7 +165,7 @@ namespace AlviVel.Tests.App
                 return;
             var email = await Seed("Rex");
             await Start(HeadlessApp.NewDataFolder());
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             var (userId, dogId, _) = await Ids(email);
 
             var registration = Assert.Single(JObject.Parse(await Http.GetStringAsync("/stand-in/push/user_" + userId)).Properties()).Value;
@@ -184,7 +184,7 @@ namespace AlviVel.Tests.App
             var email = await Seed("Rex");
             var data = HeadlessApp.NewDataFolder();
             await Start(data);
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             var (userId, dogId, _) = await Ids(email);
             // The app's first look only notes the latest message there is (older ones are not replayed).
             await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "a5d7033a-2ffd-46f0-9ae9-248872465272" });
@@ -220,7 +220,7 @@ namespace AlviVel.Tests.App
 
             var data = HeadlessApp.NewDataFolder();
             await Start(data);
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             // The app's first look only notes the latest message there is (older ones are not replayed).
             await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "a5d7033a-2ffd-46f0-9ae9-248872465272" });
             await Start(data);
@@ -245,7 +245,7 @@ namespace AlviVel.Tests.App
             var email = await Seed("Rex");
             var data = HeadlessApp.NewDataFolder();
             await Start(data);
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             await HeadlessApp.Do("tap Weight");
             await HeadlessApp.AssertShown<HistoryPage>("Weight selector update current weight prompt");
             await HeadlessApp.Do("tap Weight selector update current weight prompt");
@@ -278,7 +278,7 @@ namespace AlviVel.Tests.App
                 return;
             var email = await Seed("Rex");
             await Start(HeadlessApp.NewDataFolder());
-            await SignIn(email);
+            await AccountTests.SignIn(email);
             var (_, dogId, _) = await Ids(email);
             try
             {
@@ -309,7 +309,7 @@ namespace AlviVel.Tests.App
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-GB");
             var email = await Seed("Rex");
             await Start(HeadlessApp.NewDataFolder());
-            await SignIn(email);
+            await AccountTests.SignIn(email);
 
             await HeadlessApp.Do("tap Menu");
             var printed = Console.Out;
@@ -382,15 +382,6 @@ namespace AlviVel.Tests.App
             await HeadlessApp.Do("type Email Address " + email);
             await HeadlessApp.Do("type Password " + Password);
             await HeadlessApp.Do("tap Sign In");
-        }
-
-        /// <summary>Signs an owner with a dog in, closes the tour a first sign-in shows, and waits for the dog's summary.</summary>
-        private static async Task SignIn(string email)
-        {
-            await TapSignIn(email);
-            await HeadlessApp.AssertShown<TourPage>();
-            await HeadlessApp.Do("tap TourSelectorClose");
-            await HeadlessApp.AssertShown<SummaryPage>();
         }
 
         /// <summary>

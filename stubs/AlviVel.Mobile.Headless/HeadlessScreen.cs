@@ -118,6 +118,7 @@ namespace AlviVel.Mobile.Headless
                     case AlertArguments a: CloseDialog(a, () => a.SetResult(false)); break;
                     case ActionSheetArguments s: CloseDialog(s, () => s.SetResult(s.Cancel)); break;
                     case PromptArguments p: CloseDialog(p, () => p.SetResult(null)); break;
+                    case Picker p: CloseDialog(p, () => { }); break;
                 }
 
                 return null;
@@ -162,7 +163,8 @@ namespace AlviVel.Mobile.Headless
 
         /// <summary>
         /// The user swiping a finger left or right across what is shown: each visible gesture area (MR.Gestures'
-        /// ContentView, as the dogs header's) reports the pan, as its renderer does.
+        /// ContentView, as the dogs header's) reports the pan, as its renderer does, and each card carousel (PanCardView's,
+        /// as the pack leaderboards') moves to its next card (left) or previous one, round from the end when cyclical.
         /// </summary>
         public string Swipe(string direction)
         {
@@ -173,7 +175,13 @@ namespace AlviVel.Mobile.Headless
             var areas = pages.Where(p => !IsContainer(p)).SelectMany(p => Visible<MR.Gestures.ContentView>(p)).ToList();
             foreach (var area in areas)
                 area.Pan(Point.Zero, new Point(direction == "right" ? 30 : -30, 0), true);
-            return areas.Count == 0 ? "[swipe] nothing shown takes a swipe" : null;
+            var carousels = pages.Where(p => !IsContainer(p)).SelectMany(p => Visible<PanCardView.CarouselView>(p)).Where(c => c.ItemsCount > 0).ToList();
+            foreach (var cards in carousels)
+            {
+                var next = cards.SelectedIndex + (direction == "left" ? 1 : -1);
+                cards.SelectedIndex = cards.IsCyclical ? (next + cards.ItemsCount) % cards.ItemsCount : Math.Clamp(next, 0, cards.ItemsCount - 1);
+            }
+            return areas.Count + carousels.Count == 0 ? "[swipe] nothing shown takes a swipe" : null;
         }
 
         /// <summary>The visible elements of type T within the element, not looking into other pages.</summary>
@@ -239,7 +247,15 @@ namespace AlviVel.Mobile.Headless
                 var live = new List<Page>();
                 Chain(root, live, true);
                 foreach (var page in live)
+                {
                     page.IsPlatformEnabled = true;
+                    // The drawer renderer's part: a back press closes a presented flyout drawn over its detail.
+                    if (page is FlyoutPage flyout)
+                    {
+                        flyout.BackButtonPressed -= CloseFlyout;
+                        flyout.BackButtonPressed += CloseFlyout;
+                    }
+                }
                 CollectPages(new List<Shown>());
 
                 var gone = _appeared.Where(p => !live.Contains(p)).Reverse().ToList();
@@ -260,9 +276,26 @@ namespace AlviVel.Mobile.Headless
             }
         }
 
+        private static void CloseFlyout(object sender, BackButtonPressedEventArgs e)
+        {
+            var flyout = (FlyoutPage)sender;
+            if (!flyout.IsPresented || ShowsFlyoutWithDetail(flyout))
+                return;
+            flyout.IsPresented = false;
+            e.Handled = true;
+        }
+
         private void OpenDialog(object dialog)
         {
             _dialogs.Add(dialog);
+        }
+
+        /// <summary>The picker renderer's part: a picker given focus, shown or hidden, opens its dialog.</summary>
+        private void OpenPicker(object sender, VisualElement.FocusRequestArgs e)
+        {
+            e.Result = true;
+            if (e.Focus)
+                OpenDialog(sender);
         }
 
         private void CloseDialog(object dialog, Action answer)
@@ -316,6 +349,13 @@ namespace AlviVel.Mobile.Headless
                     });
                     Button(p.Cancel, () => p.SetResult(null));
                     Button(p.Accept, () => p.SetResult(_promptTexts[p]));
+                    break;
+                case Picker p:
+                    // Its items on one line, the selected one in brackets, as the tabs are; a tapped item is picked.
+                    into.Add(new Shown { Line = "== picker: " + (p.Title ?? p.AutomationId) });
+                    into.Add(new Shown { Line = "items: " + string.Join(" | ", p.Items.Select((item, i) => i == p.SelectedIndex ? $"[{item}]" : item)) });
+                    foreach (var choice in p.Items.ToList())
+                        into.Add(new Shown { Keys = new[] { choice }, Tap = () => CloseDialog(p, () => p.SetValueFromRenderer(Picker.SelectedIndexProperty, p.Items.IndexOf(choice))) });
                     break;
             }
         }
@@ -373,6 +413,11 @@ namespace AlviVel.Mobile.Headless
         {
             if (element is Page)
                 return;
+            if (element is Picker focusable)
+            {
+                focusable.FocusChangeRequested -= OpenPicker;
+                focusable.FocusChangeRequested += OpenPicker;
+            }
             if (element is VisualElement visual)
             {
                 if (!visual.IsVisible)

@@ -106,6 +106,9 @@ namespace AlviVel.Mobile.Headless
                         else
                             note = "[clock] give the hours the simulated monitor's clock moves ahead, e.g. clock 24";
                         break;
+                    case "battery":
+                        note = Battery(rest);
+                        break;
                     case "resume":
                         // The app sent to the background and brought back, as the device does.
                         main.Invoke(() =>
@@ -148,7 +151,7 @@ namespace AlviVel.Mobile.Headless
                         Quit(main);
                         return 0;
                     default:
-                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | swipe <left|right> | pull | wait <seconds> | clock <hours> | resume | push <type> <value> | device <setting> <on|off> | quit");
+                        Console.Out.WriteLine("commands: show | tap <text> | type <placeholder or AutomationId> <text> | back | scroll | swipe <left|right> | pull | wait <seconds> | clock <hours> | battery <millivolts> | resume | push <type> <value> | device <setting> <on|off> | quit");
                         continue;
                 }
 
@@ -161,6 +164,17 @@ namespace AlviVel.Mobile.Headless
             Quit(main);
             return 0;
         }
+
+#if HEADLESS_APP
+        /// <summary>The battery voltage the simulated monitor reports from its next read on: battery &lt;millivolts&gt;.</summary>
+        public static string Battery(string millivolts)
+        {
+            if (!ushort.TryParse(millivolts, NumberStyles.None, CultureInfo.InvariantCulture, out var value))
+                return "[battery] give the millivolts the simulated monitor reports, e.g. battery 2400 (3000 is full)";
+            Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts = value;
+            return null;
+        }
+#endif
 
         /// <summary>Leaving the app: it is sent to sleep, as when a device closes it, and the process ends.</summary>
         private static void Quit(MainThreadDispatcher main)

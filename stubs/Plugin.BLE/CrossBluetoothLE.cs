@@ -17,8 +17,8 @@ namespace Plugin.BLE
         public static Func<DateTime> SimulatedUtcNow { get; set; } = () => DateTime.UtcNow;
 
         /// <summary>
-        /// For tests only: the battery voltage, in millivolts, the simulated monitor reports
-        /// (3000 by default, a full battery); a test may lower it to have a fetch find a low battery.
+        /// The battery voltage, in millivolts, the simulated monitor reports (3000 by default, a full
+        /// battery); the headless host's battery command lowers it to have a fetch find a low battery.
         /// </summary>
         public static ushort SimulatedBatteryMillivolts { get; set; } = 3000;
     }

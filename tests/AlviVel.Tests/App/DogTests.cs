@@ -132,15 +132,18 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<ProfileComponentPage>("Name");
         }
 
-        private static async Task AddDogFromItsName(string name, string breed)
+        private static async Task AddDogFromItsName(string name, string breed, string goal = null)
         {
-            await StepsToThePairingOffer(name, breed);
+            await StepsToThePairingOffer(name, breed, goal);
             await HeadlessApp.Do("tap Grab your AlviVel dont have AlviVel");
             await OnToSummary(name);
         }
 
-        /// <summary>The add-dog steps from the name to the offer to pair a monitor, which is shown at the end.</summary>
-        internal static async Task StepsToThePairingOffer(string name, string breed)
+        /// <summary>
+        /// The add-dog steps from the name to the offer to pair a monitor, which is shown at the end; the exercise goal is the
+        /// recommended one, or the owner's own <paramref name="goal"/> picked from the goal picker.
+        /// </summary>
+        internal static async Task StepsToThePairingOffer(string name, string breed, string goal = null)
         {
             await HeadlessApp.Do("type DogNameEntryEntry " + name);
             await HeadlessApp.Do("tap NEXT");
@@ -164,6 +167,11 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<ProfileComponentPage>("Ready for goal");
             await HeadlessApp.Do("tap Ready for goal");
             await HeadlessApp.AssertShown<ProfileComponentPage>("Exercise goal keep");
+            if (goal != null)
+            {
+                await HeadlessApp.Do("tap Exercise goal set my own");
+                await HeadlessApp.Do("tap " + goal);
+            }
             await HeadlessApp.Do("tap Exercise goal keep");
             await HeadlessApp.AssertShown<ProfileComponentPage>("Grab your AlviVel dont have AlviVel");
         }
@@ -182,15 +190,7 @@ namespace AlviVel.Tests.App
                     break;
                 var step = shown is TourPage ? "TourSelectorClose" : new[] { "AlviVel life later", "All done finish" }.FirstOrDefault(screen.Contains);
                 if (shown is SideMenuPage)
-                {
-                    // The owner taps beside the menu, which closes it.
-                    await HeadlessApp.OnMain(() =>
-                    {
-                        ((FlyoutPage)Application.Current.MainPage).IsPresented = false;
-                        return Task.CompletedTask;
-                    });
-                    HeadlessApp.Settle();
-                }
+                    await HeadlessApp.Do("back");
                 else if (step != null)
                     await HeadlessApp.Do("tap " + step);
             }
@@ -331,6 +331,21 @@ namespace AlviVel.Tests.App
             for (var tries = 0; tries < 50 && state.SelectedDogId != rex.AsGuid; tries++)
                 HeadlessApp.Settle();
             Assert.Equal(rex.AsGuid, state.SelectedDogId);
+        }
+
+        /// <summary>"Set my own" on the exercise goal step opens the hidden goal picker as the platform's dialog; the goal picked is the dog's.</summary>
+        [Fact]
+        public async Task AnExerciseGoalOfTheOwnersOwnIsPickedWhileAddingADog()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            await StartNewInstall();
+            await SignUpOwner(_server);
+            await StartAddingDog();
+            await AddDogFromItsName("Rex", "Beagle", goal: "45");
+
+            await OpenProfileOfSelectedDog();
+            await HeadlessApp.AssertShown<DogProfilePage>("45", "Exercise goal set by you");
         }
     }
 }

@@ -261,7 +261,7 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
-        /// A command of the headless host (tap, type, back, swipe, pull) run on the main thread as Program.Run runs it; fails the
+        /// A command of the headless host (tap, type, back, swipe, pull, battery) run on the main thread as Program.Run runs it; fails the
         /// test with the screen when the host refuses it, then waits for the main thread to settle.
         /// </summary>
         public static async Task Do(string command)
@@ -279,6 +279,7 @@ namespace AlviVel.Tests.App
                         : command == "back" ? Screen.Back()
                         : command.StartsWith("swipe ") ? Screen.Swipe(rest)
                         : command == "pull" ? Screen.Pull()
+                        : command.StartsWith("battery ") ? Program.Battery(rest)
                         : throw new ArgumentException("Not a command: " + command);
                     return Task.FromResult((result, Screen.Show()));
                 });

@@ -120,17 +120,9 @@ namespace AlviVel.Tests.App
             var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
             await PackLocationTests.SignIn(email);
             await PairTheShownDog(TimeSpan.FromHours(12));
-            var battery = Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts;
-            Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts = 2400;
-            try
-            {
-                await FetchFromTheActivityTab();
-                await HeadlessApp.AssertShown<LowBatteryWarningPage>("Biscuit");
-            }
-            finally
-            {
-                Plugin.BLE.CrossBluetoothLE.SimulatedBatteryMillivolts = battery;
-            }
+            await HeadlessApp.Do("battery 2400");
+            await FetchFromTheActivityTab();
+            await HeadlessApp.AssertShown<LowBatteryWarningPage>("Biscuit");
         }
 
         /// <summary>

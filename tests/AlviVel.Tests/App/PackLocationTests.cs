@@ -64,7 +64,7 @@ namespace AlviVel.Tests.App
 
         /// <summary>
         /// Leaderboards are for members: without a membership the join advert shows instead, and its button opens
-        /// joining; a member (here through an insurance policy) sees the boards.
+        /// joining; a member (here through an insurance policy) sees the boards, one card at a time, the next brought by a swipe.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -84,6 +84,8 @@ namespace AlviVel.Tests.App
             {
                 await HeadlessApp.AssertShown<LeaderboardsPage>("Most active");
                 Assert.DoesNotContain("Leaderboards PPL advert", await Screen());
+                await HeadlessApp.Do("swipe left");
+                await HeadlessApp.AssertShown<LeaderboardsPage>("Furthest travelled");
                 return;
             }
 

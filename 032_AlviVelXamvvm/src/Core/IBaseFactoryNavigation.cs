@@ -43,8 +43,9 @@ namespace AlviVel.Xamvvm.Core
             where TPageModel : class, IBasePageModel;
 
         /// <summary>
-        /// Makes the cached page of the page model type the application's main page; with
-        /// clearCache the cache is emptied first, so that page and every page it holds are new.
+        /// Makes the cached page of the page model type the application's main page, the modals
+        /// over the old one closed; with clearCache the cache is emptied first, so that page and
+        /// every page it holds are new.
         /// </summary>
         Task<bool> SetNewRootAndResetAsync<TPageModel>(bool clearCache = true) where TPageModel : class, IBasePageModel;
     }

@@ -380,13 +380,17 @@ namespace AlviVel.Xamvvm.Forms
             return true;
         }
 
-        public Task<bool> SetNewRootAndResetAsync<TPageModel>(bool clearCache = true) where TPageModel : class, IBasePageModel
+        public async Task<bool> SetNewRootAndResetAsync<TPageModel>(bool clearCache = true) where TPageModel : class, IBasePageModel
         {
+            // The modals shown over the old root go with it, as they do on a device.
+            while (_application.MainPage?.Navigation.ModalStack.Count > 0)
+                await _application.MainPage.Navigation.PopModalAsync(false);
+
             if (clearCache)
                 ClearPageCache();
 
             _application.MainPage = (Page)GetPageFromCache<TPageModel>();
-            return Task.FromResult(true);
+            return true;
         }
 
         private INavigation NavigationOf(Page page)

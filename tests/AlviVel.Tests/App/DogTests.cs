@@ -102,9 +102,9 @@ namespace AlviVel.Tests.App
 
         /// <summary>
         /// Adds a dog through the onboarding steps (ProfileComponentService.Onboard), from the all-done page, the
-        /// no-dogs page or (with dogs) the side menu: name, sex and neutered, breed, a photo from the camera,
-        /// date of birth, weight, pack visibility, home location, insurer, exercise goal, the pairing offer
-        /// (declined), the Life advert; ends on the dog's summary.
+        /// last dog's all-done step, the no-dogs page or (with dogs) the side menu: name, sex and neutered, breed, a
+        /// photo from the camera, date of birth, weight, pack visibility, home location, insurer, exercise goal, the
+        /// pairing offer (declined), the Life advert; ends on the dog's summary.
         /// </summary>
         internal static async Task AddDog(string name, string breed = "Beagle")
         {
@@ -120,6 +120,8 @@ namespace AlviVel.Tests.App
                 await HeadlessApp.Do("tap Add dog");
             else if (page is DogLoadingPage)
                 await HeadlessApp.Do("tap No dogs add my dog");
+            else if (page is ProfileComponentPage)
+                await HeadlessApp.Do("tap All done add another dog");
             else
             {
                 await HeadlessApp.Do("tap Menu");
@@ -243,6 +245,21 @@ namespace AlviVel.Tests.App
 
             await AddDogFromItsName("Rex", "Beagle");
             await HeadlessApp.AssertShown<SummaryPage>("Rex");
+        }
+
+        /// <summary>A new owner adds another dog from the first dog's all-done step; its steps end on its summary.</summary>
+        [Fact]
+        public async Task ANewOwnerAddsAnotherDogFromTheFirstDogsAllDoneStep()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            await StartNewInstall();
+            await SignUpOwner(_server);
+            await StartAddingDog();
+            await StepsToThePairingOffer("Rex", "Beagle");
+            await HeadlessApp.Do("tap Grab your AlviVel dont have AlviVel");
+
+            await AddDog("Bella", "Whippet");
         }
 
         [Fact]

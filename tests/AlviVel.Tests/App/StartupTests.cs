@@ -173,7 +173,7 @@ namespace AlviVel.Tests.App
 
             await OpenNotification("FetchNudge", new JObject { ["Ids"] = new JArray(dogId) });
 
-            await HeadlessApp.AssertShown<FetchNudgePage>("Fetch now", "Postpone");
+            await HeadlessApp.AssertShown<FetchNudgePage>("Description Rex", "Fetch now", "Postpone");
         }
 
         [Fact]

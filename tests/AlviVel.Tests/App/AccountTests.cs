@@ -42,9 +42,12 @@ namespace AlviVel.Tests.App
                 return;
             await HeadlessApp.Start(HeadlessApp.NewDataFolder());
 
-            await SignUp(_server.Server.Http);
+            var email = await SignUp(_server.Server.Http);
 
             await HeadlessApp.AssertShown<DogLoadingPage>("No dogs");
+            // The agreement times AboutMePage takes reach the server with the new user.
+            var user = await ServerUser(_server.Server.Http, email);
+            Assert.DoesNotContain(default(DateTime), new[] { (DateTime)user["TermsOfUseAgreedToAt"], (DateTime)user["PrivacyPolicyUnderstoodAt"] });
         }
 
         [Fact]

@@ -50,6 +50,7 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
         private IEnumerable<Address> _addressOptions;
         private EventHandler _validPostcode;
         private User _savedUser;
+        private User _initUser;
 
         public PersonalDetailsViewModel
         (
@@ -83,6 +84,7 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
         public virtual async Task Init(User user)
         {
             if (user == null) return;
+            _initUser = user;
 
             // Empty values from the user keep whatever the fields already held, so earlier entries
             // are not wiped out.
@@ -365,7 +367,8 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
 
             IsBusy = true;
 
-            var user = new User();
+            // A new user takes the agreement times of the user given to Init (AboutMePageModel sets them).
+            var user = new User { TermsOfUseAgreedToAt = _initUser?.TermsOfUseAgreedToAt, PrivacyPolicyUnderstoodAt = _initUser?.PrivacyPolicyUnderstoodAt };
             var alreadyExists = false;
             if (_applicationState.HasUserId)
             {

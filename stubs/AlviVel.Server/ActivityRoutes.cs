@@ -143,6 +143,29 @@ namespace AlviVel.Server
         }
 
         /// <summary>
+        /// Moves what a monitor counted from an epoch to the epoch a fetch moved it to (the monitor's count ran ahead):
+        /// the same stamp of the same monitor is the same block, whichever fetch brought it. The dog's blocks from
+        /// that epoch on are the monitor's.
+        /// </summary>
+        public static void MoveEpoch(Guid dogId, Guid monitorId, DateTime from, DateTime to)
+        {
+            if (from == to) return;
+            if (Db.ActivityBlocks.TryGetValue(dogId, out var blocks))
+            {
+                var moved = blocks.Where(b => b.Key >= from).ToList();
+                foreach (var block in moved) blocks.Remove(block.Key);
+                foreach (var block in moved) blocks[(block.Value.DataTime = (block.Key + (to - from)).ToUtcTime()).ToDateTime()] = block.Value;
+            }
+
+            if (Db.StepBlocks.TryGetValue(dogId, out var steps))
+            {
+                var moved = steps.Where(s => s.Key >= from && s.Value.MonitorId == monitorId).ToList();
+                foreach (var step in moved) steps.Remove(step.Key);
+                foreach (var step in moved) steps[(step.Value.DataTime = (step.Key + (to - from)).ToUtcTime()).ToDateTime()] = step.Value;
+            }
+        }
+
+        /// <summary>
         /// Decodes one fetch. Activity chunks: a 2-byte little-endian start stamp, then one byte per ten-minute stamp
         /// (amplitude code in the low nibble, two five-minute categories in bits 4-5 and 6-7: resting, walking,
         /// playing, running). Step chunks: a start stamp, then one mini-float hourly count per six stamps, the first

@@ -164,7 +164,7 @@ namespace AlviVel.Server
 
         private static void Add(Dog dog, string key, string description, int amount, DateTime at)
         {
-            var points = Db.Points[dog.Id];
+            if (!Db.Points.TryGetValue(dog.Id, out var points)) Db.Points[dog.Id] = points = new List<PointsEntry>();
             if (points.Any(p => p.Key == key)) return;
             points.Add(new PointsEntry { Key = key, Description = description, Amount = amount, Time = at });
         }

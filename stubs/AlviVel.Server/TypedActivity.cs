@@ -141,6 +141,7 @@ namespace AlviVel.Server
                             : monitor.Epoch != null && monitor.Epoch.IsValid ? monitor.Epoch.ToDateTime() : Settings.UtcNow;
                         var fetchedAt = fetch.Timestamp != null && fetch.Timestamp.IsValid ? fetch.Timestamp.ToDateTime() : Settings.UtcNow;
                         var (activity, steps, usedEpoch) = Activity.Decode(dog.Id, monitor.Id, epoch, fetchedAt, fetch.ActivityData, fetch.StepsData, fetch.TotalStepsAndCurrentHour);
+                        Activity.MoveEpoch(dog.Id, monitor.Id, epoch, usedEpoch);
                         Activity.Store(dog.Id, activity, steps);
                         processed.Fetches.Add(new ProcessedFetchDto { DogId = dog.Id, ActivityBlocks = activity, StepBlocks = steps });
                         // The fetch as the SDK's sync reads the dog's fetch history (Fetches.All), at the fetch's own time.

@@ -134,6 +134,35 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
+        /// A second fetch after another day of wear adds the monitor's new day: each ten-minute stamp of the monitor is
+        /// one block, so the two days counted span two days and no day holds more blocks than a day has.
+        /// </summary>
+        [Fact]
+        public async Task ASecondFetchAddsTheNewDayWithoutCountingADayTwice()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
+            await PackLocationTests.SignIn(email);
+            await PairAndFetch();
+            var clock = Plugin.BLE.CrossBluetoothLE.SimulatedUtcNow;
+            Plugin.BLE.CrossBluetoothLE.SimulatedUtcNow = () => clock().AddHours(24);
+            try
+            {
+                await FetchFromTheActivityTab();
+            }
+            finally
+            {
+                Plugin.BLE.CrossBluetoothLE.SimulatedUtcNow = clock;
+            }
+
+            var dog = (await ServerDogs(_server.Server.Http, email)).Single();
+            var days = JArray.Parse((await ServerGet(_server.Server.Http, email, $"/activity/api/Users/{dog["UserId"]}/Dogs/{dog["Id"]}/AllActivityDays", raw: true)).Value<string>("Raw"));
+            Assert.All(days, day => Assert.InRange((int)day["Blocks"], 1, 144));
+            Assert.InRange(days.Max(day => (DateTime)day["LatestDataTime"]) - days.Min(day => (DateTime)day["EarliestDataTime"]), TimeSpan.FromHours(47), TimeSpan.FromHours(48));
+        }
+
+        /// <summary>
         /// A fetch made while the server's clock stood three days back is, on the next start, two or more days old: the
         /// app opens the nudge to fetch again.
         /// </summary>

@@ -9,6 +9,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using AlviVel.Mobile.UI.PageModels.Subscription;
+using AlviVel.Mobile.UI.Pages.Dogs.Activity;
 using AlviVel.Mobile.UI.Pages.Dogs.Insurance;
 using AlviVel.Mobile.UI.Pages.Dogs.Summary;
 using AlviVel.Mobile.UI.Pages.UserAccount.Onboarding;
@@ -212,12 +213,7 @@ namespace AlviVel.Tests.App
             await OnAUkPhone(async () =>
             {
                 var owner = await SeedOwner("2020-03-01");
-                var quoteId = (string)(await Send(HttpMethod.Get, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/quote")).SelectTokens("$..QuoteId").First();
-                await Send(HttpMethod.Post, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/policy", new JObject
-                {
-                    ["QuoteId"] = quoteId, ["DeclarationAgreedToAt"] = DateTime.UtcNow,
-                    ["PaymentDetails"] = new JObject { ["SortCode"] = "12-34-56", ["BankAccountNumber"] = "12345678", ["HolderName"] = "Ada Walker" }
-                });
+                await BuyPolicy(owner);
                 await SignIn(owner.Email);
                 await HeadlessApp.Do("tap Insurance");
                 await HeadlessApp.AssertShown<InsuranceStatusPage>("Your policy schedule", "Read the full policy wording");
@@ -233,6 +229,27 @@ namespace AlviVel.Tests.App
                 Assert.StartsWith("%PDF-", File.ReadAllText(schedule));
                 Assert.Contains("[open] https://insurer.alvivel.example/policy-wording.pdf", opened);
                 Assert.Matches(@"\[open\] \S+startclaim", opened);
+            });
+        }
+
+        /// <summary>
+        /// A dog insured is a member, whose fetch upload also earns the fetch point: its first fetch is uploaded and
+        /// ends on the Activity tab with the day.
+        /// </summary>
+        [Fact]
+        public async Task AnInsuredDogsFetchIsUploaded()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            await OnAUkPhone(async () =>
+            {
+                var owner = await SeedOwner("2020-03-01");
+                await BuyPolicy(owner);
+                await SignIn(owner.Email);
+
+                await MonitorJobTests.PairAndFetch();
+
+                await HeadlessApp.AssertShown<HistoryPage>(DateTime.UtcNow.ToString("dddd d MMMM", CultureInfo.InvariantCulture));
             });
         }
 
@@ -356,6 +373,17 @@ namespace AlviVel.Tests.App
                 ["Weight"] = 12.5, ["IanaTimeZoneName"] = "Europe/London", ["AddressId"] = home["Id"]
             });
             return owner with { UserId = (string)user["Id"], DogId = (string)dog["Id"] };
+        }
+
+        /// <summary>The dog's policy bought by its quote through the insurance routes, as the purchase journey buys it.</summary>
+        private async Task BuyPolicy(Owner owner)
+        {
+            var quoteId = (string)(await Send(HttpMethod.Get, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/quote")).SelectTokens("$..QuoteId").First();
+            await Send(HttpMethod.Post, owner, $"/insurance/api/user/{owner.UserId}/dog/{owner.DogId}/policy", new JObject
+            {
+                ["QuoteId"] = quoteId, ["DeclarationAgreedToAt"] = DateTime.UtcNow,
+                ["PaymentDetails"] = new JObject { ["SortCode"] = "12-34-56", ["BankAccountNumber"] = "12345678", ["HolderName"] = "Ada Walker" }
+            });
         }
 
         private async Task<JObject> Form(string path, params (string, string)[] fields)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Specialized;
 using System.Linq;
 using Xamarin.Forms;
 
@@ -16,7 +17,7 @@ namespace AlviVel.Mobile.UI.Controls
             typeof(IEnumerable),
             typeof(VirtualisedCarouselView),
             null,
-            propertyChanged: (bindable, oldValue, newValue) => ((VirtualisedCarouselView)bindable).ShowCurrentItem());
+            propertyChanged: (bindable, oldValue, newValue) => ((VirtualisedCarouselView)bindable).ItemsSourceChanged(oldValue, newValue));
 
         public static readonly BindableProperty ItemTemplateProperty = BindableProperty.Create(
             nameof(ItemTemplate),
@@ -124,6 +125,27 @@ namespace AlviVel.Mobile.UI.Controls
 
         public void RaiseScrolled(object sender, double x, double y) =>
             Scrolled?.Invoke(sender, new ScrolledEventArgs(x, y));
+
+        /// <summary>
+        /// A source that tells of its changes is followed, as the platform renderer follows it, so
+        /// a collection filled or emptied in place redraws the shown item.
+        /// </summary>
+        private void ItemsSourceChanged(object oldValue, object newValue)
+        {
+            if (oldValue is INotifyCollectionChanged oldSource)
+            {
+                oldSource.CollectionChanged -= ItemsSourceCollectionChanged;
+            }
+
+            if (newValue is INotifyCollectionChanged newSource)
+            {
+                newSource.CollectionChanged += ItemsSourceCollectionChanged;
+            }
+
+            ShowCurrentItem();
+        }
+
+        private void ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => ShowCurrentItem();
 
         private void ShowCurrentItem()
         {

@@ -14,6 +14,7 @@ using AlviVel.Mobile.UI.Pages.Dogs.Weight.IdealWeight;
 using Xamarin.Forms;
 using WeightChangeWarningPage = AlviVel.Mobile.UI.Pages.Dogs.Weight.WeightChangeWarningPage;
 using WeightHistoryPage = AlviVel.Mobile.UI.Pages.Dogs.Weight.HistoryPage;
+using WeightDetailPage = AlviVel.Mobile.UI.Pages.Dogs.Weight.DetailPage;
 using AlviVel.Mobile.UI.Pages.UserAccount;
 using AlviVel.Mobile.UI.Pages.UserAccount.Onboarding;
 using Newtonsoft.Json.Linq;
@@ -209,6 +210,28 @@ namespace AlviVel.Tests.App
                 saved = (await Send(HttpMethod.Get, dog.Email, $"/legacy/Users/{dog.UserId}/Dogs/{dog.DogId}"));
             Assert.Equal(18, (double)saved["IdealWeightKg"]);
             Assert.Equal(0.01, (double)saved["ProportionalWeeklyChange"], 3);
+        }
+
+        /// <summary>
+        /// A dog with one weight day: the weight tab shows the weight with its unit, and the day's detail (the
+        /// carousel's first and only item) shows them too.
+        /// </summary>
+        [Fact]
+        public async Task ASingleWeightDaysDetailShowsTheWeightWithItsUnit()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var dog = await SeedOwnerWithDog("Biscuit");
+            await HeadlessApp.Start(HeadlessApp.NewDataFolder());
+            await AccountTests.SignIn(dog.Email);
+
+            await HeadlessApp.Do("tap Weight");
+            await HeadlessApp.AssertShown<WeightHistoryPage>("Weight selector update current weight prompt");
+            await EnterWeight("20");
+            // The weight and its unit, a no-break space between.
+            await HeadlessApp.AssertShown<WeightHistoryPage>("20.0\u00a0kg");
+            await HeadlessApp.Do("tap 20.0");
+            await HeadlessApp.AssertShown<WeightDetailPage>("20.0", "kg");
         }
 
         [Fact]

@@ -134,6 +134,30 @@ namespace AlviVel.Tests.App
         }
 
         /// <summary>
+        /// A fetch with the phone offline stops at the gatekeeper's offline view; once the phone is back online,
+        /// the next fetch goes through.
+        /// </summary>
+        [Fact]
+        public async Task AFetchWhileOfflineShowsTheOfflineViewAndTheNextFetchOnlineGoesThrough()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
+            await PackLocationTests.SignIn(email);
+            await PairTheShownDog(TimeSpan.FromDays(1));
+            await HeadlessApp.Do("tap Activity");
+
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = false;
+            await HeadlessApp.Do("tap FetchBannerButton");
+            await HeadlessApp.AssertShown<AlviVel.Mobile.UI.Pages.Monitor.Fetch.FetchPage>("You are offline", "OK");
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = true;
+            await HeadlessApp.Do("tap OK");
+            await FetchFromTheActivityTab();
+
+            Assert.NotNull((string)(await ServerDogs(_server.Server.Http, email)).Single()["LastSyncTime"]);
+        }
+
+        /// <summary>
         /// A fetch made while the server's clock stood three days back is, on the next start, two or more days old: the
         /// app opens the nudge to fetch again.
         /// </summary>

@@ -223,9 +223,9 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
         {
             CurrentPrefetchStatus = newStatus;
 
-            // Relies on the enum order: statuses declared before PhoneOffline count as still in
-            // pre-fetch, and PhoneOffline and any later status leave it.
-            IsInPrefetch = newStatus < PrefetchStatus.PhoneOffline;
+            // Relies on the enum order: every status declared before ChecksPassed (in progress,
+            // phone offline, failed to check the server) keeps the pre-fetch view showing it.
+            IsInPrefetch = newStatus < PrefetchStatus.ChecksPassed;
         }
 
         /// <summary>

@@ -5,7 +5,17 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using AlviVel.Common.Basic;
+using AlviVel.Common.Domain.Life;
+using AlviVel.Common.Identification;
+using AlviVel.Common.Shared;
+using AlviVel.Common.Shared.Serialisation;
+using AlviVel.Common.Support;
+using AlviVel.Common.Support.Life;
+using AlviVel.Common.Support.Naming;
 using AlviVel.Common.Time;
+using AlviVel.Common.Timestamp;
+using AlviVel.Maybe;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -208,6 +218,29 @@ namespace AlviVel.Server
         }
 
         /// <summary>
+        /// The membership as the SDK's sync reads it (WebMembershipBasic, under its alias "MembershipBasic"): paid for from its start
+        /// by what the member bought (an "App" membership's store transaction, else the membership itself), terminated once ended.
+        /// </summary>
+        public static WebMembershipBasic WebMembership(MembershipEntry m)
+        {
+            var ended = m.EndsAt != null && m.EndsAt <= Settings.UtcNow;
+            return new WebMembershipBasic
+            {
+                Id = m.Id,
+                Created = new TraceableTimestamp(ApplicationComponent.Service, m.StartedAt.ToUtcTime()),
+                Modified = new TraceableTimestamp(ApplicationComponent.Service, (m.EndsAt ?? m.StartedAt).ToUtcTime()),
+                DogId = m.DogId,
+                BenefactorId = m.UserId,
+                BenefactorEmail = Db.Users.TryGetValue(m.UserId, out var user) ? user.Email : "",
+                ReferralCode = new ReferralCode(new Id<AlviVel.Common.Domain.User>(m.UserId), new Id<AlviVel.Common.Domain.Dog>(m.DogId)),
+                DisabledMode = new WrappedEnum<MembershipDisabledMode>(ended ? MembershipDisabledMode.Terminated : MembershipDisabledMode.Normal),
+                Transaction = new ShopTransaction(m.StartedAt.Date.ToDate(), Maybe<Coupon>.Nothing,
+                    new ShopOrderDefinition(new NonEmptyString(m.TransactionId ?? m.Id.ToString()), new NonEmptyString(m.Origin), ProductCategory.Renewal)),
+                NextPaymentDue = Maybe<Date>.Nothing
+            };
+        }
+
+        /// <summary>
         /// True when the app is older than the server's minimum version or build number setting.
         /// </summary>
         public static bool UpgradeRequired(string appVersion, int appBuildNumber)
@@ -232,10 +265,12 @@ namespace AlviVel.Server
 
         /// <summary>
         /// The SDK's occurrence sync: records are stored as sent; range requests answer from the latest record per
-        /// occurrence time; single item requests answer from created objects.
+        /// occurrence time; single item requests answer from created objects and the memberships held.
         /// </summary>
         public static class Sync
         {
+            private static readonly CustomNewtonsoftSerialisation Serialisation = new CustomNewtonsoftSerialisation(new NewtonsoftJsonSerialiserShim());
+
             public static JObject Handle(Account account, string alias, JToken payload)
             {
                 if (alias == null || payload is not JObject record) return null;
@@ -279,7 +314,10 @@ namespace AlviVel.Server
                 if (alias == "SingleItemRequest")
                 {
                     var dataAlias = Alias(record["DataTypeQualifier"]);
-                    var found = Db.BasicObjects.TryGetValue(GuidOf(record["Id"]), out var item) ? new JArray(item.Data) : new JArray();
+                    var id = GuidOf(record["Id"]);
+                    var membership = Db.Memberships.Values.FirstOrDefault(m => m.Id == id);
+                    var found = Db.BasicObjects.TryGetValue(id, out var item) ? new JArray(item.Data)
+                        : membership != null ? new JArray(Serialisation.SerialiseToToken(WebMembership(membership))) : new JArray();
                     return Package($"ServerToClientDataResponse<{dataAlias}>", new JObject { ["Data"] = found, ["Success"] = found.Count > 0 });
                 }
 

@@ -115,7 +115,7 @@ namespace AlviVel.Server
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
-                lock (Db.Sync) return Json.Ok(Db.DogsOf(u).ToList());
+                lock (Db.Sync) return Json.Ok(Db.DogsOf(u).Select(WithServerFields).ToList());
             });
             g.MapMethods("/Users/{u:guid}/Dogs", new[] { "HEAD" }, (HttpContext ctx, Guid u) =>
             {

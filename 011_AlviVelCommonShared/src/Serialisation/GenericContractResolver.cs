@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 
 namespace AlviVel.Common.Shared.Serialisation
 {
     /// <summary>
-    /// Takes the converter for a type from the given map, else resolves as usual.
+    /// Takes the converter for a type from the given map, else resolves as usual; a generic type whose attribute names an
+    /// open generic converter (e.g. WrappedEnum's) gets that converter closed over its own type arguments.
     /// </summary>
     public class GenericContractResolver : DefaultContractResolver
     {
@@ -21,7 +23,9 @@ namespace AlviVel.Common.Shared.Serialisation
         {
             return _converters.TryGetValue(objectType, out var converter)
                 ? converter
-                : base.ResolveContractConverter(objectType);
+                : objectType.GetCustomAttribute<JsonConverterAttribute>()?.ConverterType is { IsGenericTypeDefinition: true } open
+                    ? (JsonConverter) Activator.CreateInstance(open.MakeGenericType(objectType.GetGenericArguments()))
+                    : base.ResolveContractConverter(objectType);
         }
     }
 }

@@ -253,6 +253,29 @@ namespace AlviVel.Tests.App
             });
         }
 
+        /// <summary>
+        /// The membership sold with a policy reaches the app's own store through the sync that follows sign-in.
+        /// </summary>
+        [Fact]
+        public async Task AnInsuredDogsMembershipIsSyncedToTheApp()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            await OnAUkPhone(async () =>
+            {
+                var owner = await SeedOwner("2020-03-01");
+                await BuyPolicy(owner);
+                var membershipId = (Guid)(await Send(HttpMethod.Get, owner, $"/handler/Membership/Dog/{owner.DogId}"))["Membership"]["Id"];
+                await SignIn(owner.Email);
+
+                var memberships = AlviVel.Mobile.DependencyInjection.StaticServiceProvider.GetRequiredService<AlviVel.Common.Facade.IRepositoryFacade<AlviVel.Common.Domain.Life.WebMembership>>();
+                AlviVel.Maybe.Maybe<AlviVel.Common.Domain.Life.WebMembership> synced;
+                for (var waited = System.Diagnostics.Stopwatch.StartNew(); !(synced = await memberships.GetById(membershipId)).HasValue; await Task.Delay(500))
+                    Assert.True(waited.Elapsed < TimeSpan.FromSeconds(30), "Waited 30 s for the dog's membership in the app's store");
+                Assert.Equal(Guid.Parse(owner.DogId), synced.Value.DogId);
+            });
+        }
+
         /// <summary>The side menu's membership advert opens the join page; waits for its options.</summary>
         private static async Task<JoinNowPageModel> OpenJoinNow()
         {

@@ -11,7 +11,7 @@ using Common.Shared.Assertions;
 using JetBrains.Annotations;
 using AlviVel.Common.Basic;
 using AlviVel.Common.Client.Auth;
-using AlviVel.Common.Client.Entities;
+using AlviVel.Mobile.Client.Entities;
 using AlviVel.Mobile.Client.Resiliency;
 using AlviVel.Mobile.Client.SqLite;
 using AlviVel.Common.DataSync;
@@ -103,7 +103,7 @@ namespace AlviVel.Sdk.Parts
         private static readonly TypeQualifier PointsTransactionQualifier = new TypeQualifier(typeof(PointsTransaction));
         private static readonly PropertyName PointsTransactionPropertyName = PropertyName.Create((Points e) => e.PointsTransactions);
 
-        private static readonly TypeQualifier MembershipQualifier = new TypeQualifier(typeof(MembershipBasic));
+        private static readonly TypeQualifier MembershipQualifier = new TypeQualifier(typeof(WebMembershipBasic));
         private static readonly PropertyName MembershipPropertyName = PropertyName.Create((Dog dog) => dog.MembershipId);
 
         private static readonly TypeQualifier FetchesTypeQualifier = new TypeQualifier(typeof(Fetches));
@@ -362,7 +362,7 @@ namespace AlviVel.Sdk.Parts
             foreach (var request in singleItemRequests) {
                 var membershipFromRequest = await PullMembership(user, request.Value);
 
-                var repository = _repositorySelector.SelectEncapsulated<MembershipBasic, MembershipSqLiteEntity>();
+                var repository = _repositorySelector.SelectEncapsulated<WebMembershipBasic, WebMembershipSqLiteEntity>();
 
                 // Membership requests are handled one at a time in order. If a pull comes back
                 // empty, the whole method returns, so any dogs after this one get no membership
@@ -476,8 +476,8 @@ namespace AlviVel.Sdk.Parts
         /// <summary>
         /// New membership as well as that of a possibility transfer
         /// </summary>
-        private async Task<Maybe<MembershipBasic>> PullMembership(User user, ItemRequest request) {
-            var response = await _clientSyncProcessor.Pull<MembershipBasic>(request, user, await GetAuthCredentials());
+        private async Task<Maybe<WebMembershipBasic>> PullMembership(User user, ItemRequest request) {
+            var response = await _clientSyncProcessor.Pull<WebMembershipBasic>(request, user, await GetAuthCredentials());
 
             // A successful pull with no items counts as no membership. Only the first item is
             // used.
@@ -487,7 +487,7 @@ namespace AlviVel.Sdk.Parts
                 return result;
             }
 
-            return Maybe<MembershipBasic>.Nothing;
+            return Maybe<WebMembershipBasic>.Nothing;
         }
 
         private IDictionary<DogBasic, OccurrenceRangeRequest> PrepareOccurrenceRequests(

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidConfig (021): reads the buildconfig.xml embedded beside this class.
+// Stands in for the Android head's AndroidConfig (AlviVel.Mobile.Droid): reads the buildconfig.xml embedded beside this class.
 using System;
 using AlviVel.Mobile.DataAccess.Config;
 

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidServiceCollectionExtensions (021): the same registrations, in the same order and lifetimes, with a plain .NET stand-in for each Android service.
+// Stands in for the Android head's AndroidServiceCollectionExtensions (AlviVel.Mobile.Droid): the same registrations, in the same order and lifetimes, with a plain .NET stand-in for each Android service.
 using System;
 using AlviVel.Common.DataSync;
 using AlviVel.Common.Localisation.Culture;
@@ -60,8 +60,8 @@ namespace AlviVel.Mobile.Headless
                 .AddSingleton<IPlatformSpecificAccessor, HeadlessScaleAccessor>()
                 .AddSingleton<ICrossAutofillManager, HeadlessAutofillManager>()
                 .AddSingleton<IAppIconBadgeManager, HeadlessAppIconBadgeManager>()
-                // IIntentReader (021's own interface, over Android intents) has no stand-in: only MainActivity
-                // reads it, for the intent that launched the app; no app code (017-033) does.
+                // IIntentReader (AlviVel.Mobile.Droid's own interface, over Android intents) has no stand-in: only MainActivity
+                // reads it, for the intent that launched the app; no app code under src/ does.
                 .AddSingleton<IHapticFeedback, HeadlessHapticFeedback>()
                 .AddSingleton<INativeSoundPlayer, HeadlessSoundPlayer>()
                 .AddTransient<ICurrentRegionService, HeadlessCurrentRegionService>()

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace AlviVel.Mobile.Headless
 {
-    // With the app built in, Monitor alone would name the namespace AlviVel.Mobile.Monitor (025).
+    // With the app built in, Monitor alone would name the namespace AlviVel.Mobile.Monitor.
     using Monitor = System.Threading.Monitor;
 
     /// <summary>

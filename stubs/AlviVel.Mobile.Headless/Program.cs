@@ -1,4 +1,4 @@
-// Stand-in for the Android head's MainActivity (021): starts Xamarin.Forms and the app without a device, then reads commands from standard input.
+// Stand-in for the Android head's MainActivity (AlviVel.Mobile.Droid): starts Xamarin.Forms and the app without a device, then reads commands from standard input.
 using System;
 using System.Globalization;
 using System.Threading;
@@ -8,7 +8,7 @@ namespace AlviVel.Mobile.Headless
 {
     public static class Program
     {
-        // What 021's MainActivity.OnCreate does before LoadApplication, then the app itself; runs on the main thread,
+        // What AlviVel.Mobile.Droid's MainActivity.OnCreate does before LoadApplication, then the app itself; runs on the main thread,
         // after the platform stand-in is set up and HeadlessOptions are read.
 #if HEADLESS_APP
         public static Func<Application> CreateApplication { get; set; } = () =>

@@ -306,7 +306,7 @@ namespace AlviVel.Server
             return total;
         }
 
-        /// <summary>The distance the steps cover by the shared rule (005's DistanceCalculator: a stride spans four steps).</summary>
+        /// <summary>The distance the steps cover by the shared rule (AlviVel.Common's DistanceCalculator: a stride spans four steps).</summary>
         public static double Metres(Dog dog, int steps) =>
             new AlviVel.Common.DistanceCalculation.Calculators.DistanceCalculator().GetDistance(steps, AlviVel.Common.UnitOfMeasure.Distance.From(AlviVel.Common.UnitOfMeasure.DistanceUnit.Metre, StrideMetres(dog))).In(AlviVel.Common.UnitOfMeasure.DistanceUnit.Metre);
 

@@ -195,7 +195,7 @@ namespace AlviVel.Server
 
         private static TierDto Tier(string name, string dogTierName, int threshold, int r, int g, int b) => new TierDto
         {
-            // The tiers' fixed ids, as the app knows them (005 StaticTiers; tier change messages name them).
+            // The tiers' fixed ids, as the app knows them (AlviVel.Common StaticTiers; tier change messages name them).
             Id = Guid.Parse(name switch
             {
                 "Bronze" => "a5d7033a-2ffd-46f0-9ae9-248872465272",

@@ -1,5 +1,5 @@
 // Stand-in for the award service's rules: badges and activity points worked out by the shared award rules (006,
-// AlviVel.Common.Awards.Awards, with 005's hard-coded badge sequences) from the activity the dog's monitor uploaded.
+// AlviVel.Common.Awards.Awards, with AlviVel.Common's hard-coded badge sequences) from the activity the dog's monitor uploaded.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +41,7 @@ namespace AlviVel.Server
         /// <summary>The badges each dog is working towards, as last submitted.</summary>
         private static readonly Dictionary<Guid, List<BadgeInProgress>> InProgress = new Dictionary<Guid, List<BadgeInProgress>>();
 
-        /// <summary>The default tariff's activity groups take effect from here (005's DefaultTariffFactory).</summary>
+        /// <summary>The default tariff's activity groups take effect from here (AlviVel.Common's DefaultTariffFactory).</summary>
         private static readonly UtcTime TariffValidFrom = new UtcTime(new Date(2019, 5, 11), TimeOfDay.Midday);
 
         private static readonly PlatformTime Time = new PlatformTime();

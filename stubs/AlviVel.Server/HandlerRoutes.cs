@@ -114,7 +114,7 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                     return Db.RemoteMessages.TryGetValue(u, out var list) && list.Count > 0 ? Json.Ok(list.Last().Id) : Results.NotFound();
             });
-            // The back office's send (005 RemoteMessageGroup: one payload, a message id per user):
+            // The back office's send (AlviVel.Common RemoteMessageGroup: one payload, a message id per user):
             // {"UserIds":[...],"Data":{"TypeName":"LostContact","Value":{"DogId":"..."}}}; answers {userId: messageId}.
             // The back office's own credentials are not modelled.
             g.MapPost("/RemoteMessage", async (HttpContext ctx) =>

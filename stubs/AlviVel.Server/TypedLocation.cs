@@ -288,7 +288,7 @@ namespace AlviVel.Server
             : TimeSpan.FromMinutes(10);
 
         /// <summary>
-        /// Lost once the monitor has not reported for its cadence times the multiplier (005's rule on the stand-in's
+        /// Lost once the monitor has not reported for its cadence times the multiplier (AlviVel.Common's rule on the stand-in's
         /// clock); the cut-offs are those the app words the time since contact with by default.
         /// </summary>
         private static Maybe<LostContactInfo> LostContact(GpsMonitor m)

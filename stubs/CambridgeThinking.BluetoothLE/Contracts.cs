@@ -1,4 +1,4 @@
-// Stand-in for the CambridgeThinking.BluetoothLE package (private): the Bluetooth LE contracts 017 compiles against.
+// Stand-in for the CambridgeThinking.BluetoothLE package (private): the Bluetooth LE contracts AlviVel.Mobile compiles against.
 using System;
 using System.Threading.Tasks;
 

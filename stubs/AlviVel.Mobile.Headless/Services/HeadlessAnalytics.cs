@@ -1,4 +1,4 @@
-// Stands in for the Android head's GoogleAnalytics (021): screen views go nowhere.
+// Stands in for the Android head's GoogleAnalytics (AlviVel.Mobile.Droid): screen views go nowhere.
 using AlviVel.Mobile.UI.Services.Analytics;
 
 namespace AlviVel.Mobile.Headless.Services

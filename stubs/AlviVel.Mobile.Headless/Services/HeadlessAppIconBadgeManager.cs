@@ -1,4 +1,4 @@
-// Stands in for the Android head's DroidAppIconBadgeManager (021): there are no posted notifications to cancel.
+// Stands in for the Android head's DroidAppIconBadgeManager (AlviVel.Mobile.Droid): there are no posted notifications to cancel.
 using AlviVel.Mobile.UI.Services.Notification.AppIconBadge;
 
 namespace AlviVel.Mobile.Headless.Services

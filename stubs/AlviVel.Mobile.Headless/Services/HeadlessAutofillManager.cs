@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidAutofillManager (030): there is no autofill service to tell.
+// Stands in for the Android head's AndroidAutofillManager (AlviVel.UI.Droid): there is no autofill service to tell.
 using AlviVel.Mobile.UI.Effects.Autofill;
 
 namespace AlviVel.Mobile.Headless.Services

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidBuildInformation (021): build name and number from this program's assembly version.
+// Stands in for the Android head's AndroidBuildInformation (AlviVel.Mobile.Droid): build name and number from this program's assembly version.
 using System;
 using AlviVel.Mobile.UI.Services.Build;
 

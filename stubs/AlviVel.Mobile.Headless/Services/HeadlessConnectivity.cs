@@ -1,4 +1,4 @@
-// Stands in for the Android head's NetworkConnectivity (021): the machine's network interfaces (System.Net.NetworkInformation); loopback counts, so the server stand-in on 127.0.0.1 is reachable.
+// Stands in for the Android head's NetworkConnectivity (AlviVel.Mobile.Droid): the machine's network interfaces (System.Net.NetworkInformation); loopback counts, so the server stand-in on 127.0.0.1 is reachable.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's NativeAndroidCultureAccessor (021): the machine's current culture (from LANG / LC_ALL).
+// Stands in for the Android head's NativeAndroidCultureAccessor (AlviVel.Mobile.Droid): the machine's current culture (from LANG / LC_ALL).
 using System.Globalization;
 using AlviVel.Common.Localisation.Culture;
 

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidHapticFeedback (021): a device without a vibrator, so no feedback.
+// Stands in for the Android head's AndroidHapticFeedback (AlviVel.Mobile.Droid): a device without a vibrator, so no feedback.
 using AlviVel.Mobile.UI.Services.Haptic;
 
 namespace AlviVel.Mobile.Headless.Services

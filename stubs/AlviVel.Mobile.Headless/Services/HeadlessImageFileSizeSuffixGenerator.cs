@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidImageFileSizeSuffixGenerator (021): the same suffix per Android density bucket.
+// Stands in for the Android head's AndroidImageFileSizeSuffixGenerator (AlviVel.Mobile.Droid): the same suffix per Android density bucket.
 using System.Collections.Generic;
 using AlviVel.Mobile.UI.Services.Images.Locator;
 using AlviVel.Mobile.UI.Services.Images.ScreenDensity;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's ImageResizer (021): no imaging library here, so the photo's bytes are returned unchanged.
+// Stands in for the Android head's ImageResizer (AlviVel.Mobile.Droid): no imaging library here, so the photo's bytes are returned unchanged.
 using System.IO;
 using AlviVel.Mobile.UI.Services.Media;
 using Plugin.Media.Abstractions;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's Keyboard (021): there is no on-screen keyboard to hide.
+// Stands in for the Android head's Keyboard (AlviVel.Mobile.Droid): there is no on-screen keyboard to hide.
 using AlviVel.Mobile.UI.Services.Device;
 
 namespace AlviVel.Mobile.Headless.Services

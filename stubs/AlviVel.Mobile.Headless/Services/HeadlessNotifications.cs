@@ -1,4 +1,4 @@
-// Stands in for the Android head's push plumbing (021): FirebaseNotificationService.OnNewToken (the device token Firebase gives the install) and MainActivity.HandleNotificationFromIntent (a tapped notification's "type" and "value" extras handed to the app).
+// Stands in for the Android head's push plumbing (AlviVel.Mobile.Droid): FirebaseNotificationService.OnNewToken (the device token Firebase gives the install) and MainActivity.HandleNotificationFromIntent (a tapped notification's "type" and "value" extras handed to the app).
 using System;
 using System.Threading.Tasks;
 using AlviVel.Common.Interfaces.Storage;

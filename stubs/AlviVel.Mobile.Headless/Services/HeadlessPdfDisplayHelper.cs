@@ -1,4 +1,4 @@
-// Stands in for the Android head's PdfDisplayHelper (021): instead of opening a PDF viewer, prints the saved PDF's path.
+// Stands in for the Android head's PdfDisplayHelper (AlviVel.Mobile.Droid): instead of opening a PDF viewer, prints the saved PDF's path.
 using System;
 using AlviVel.Mobile.UI.Utilities;
 

@@ -1,4 +1,4 @@
-// Stands in for the Android head's SafeAreaService (021): no insets, so heights and paddings are returned as given.
+// Stands in for the Android head's SafeAreaService (AlviVel.Mobile.Droid): no insets, so heights and paddings are returned as given.
 using AlviVel.Mobile.UI.Services.UI.SafeArea;
 using Xamarin.Forms;
 

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidAccessor (021): the display density of the platform stand-in's screen.
+// Stands in for the Android head's AndroidAccessor (AlviVel.Mobile.Droid): the display density of the platform stand-in's screen.
 using AlviVel.Mobile.UI.Services.Images.ScaleAccessor;
 using Xamarin.Forms;
 

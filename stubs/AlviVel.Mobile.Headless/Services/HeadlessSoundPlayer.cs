@@ -1,4 +1,4 @@
-// Stands in for the Android head's SoundPlayer (021): no notification sound is played.
+// Stands in for the Android head's SoundPlayer (AlviVel.Mobile.Droid): no notification sound is played.
 using AlviVel.Mobile.UI.Services.Sound;
 
 namespace AlviVel.Mobile.Headless.Services

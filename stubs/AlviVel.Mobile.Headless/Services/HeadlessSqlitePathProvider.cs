@@ -1,4 +1,4 @@
-// Stands in for the Android head's DroidSqlitePathProvider (021): database files live in the data folder, beside HeadlessSqliteProvider's.
+// Stands in for the Android head's DroidSqlitePathProvider (AlviVel.Mobile.Droid): database files live in the data folder, beside HeadlessSqliteProvider's.
 using System.IO;
 using AlviVel.Mobile.Client.SqLite;
 

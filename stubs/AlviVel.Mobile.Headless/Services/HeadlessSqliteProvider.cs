@@ -1,4 +1,4 @@
-// Stands in for the Android head's SQLite_Android (021): the same two database files, in the data folder.
+// Stands in for the Android head's SQLite_Android (AlviVel.Mobile.Droid): the same two database files, in the data folder.
 using System.IO;
 using AlviVel.Mobile.DataAccess.Database;
 using SQLite;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's AndroidSystemServiceChecker (030): the Bluetooth and location switches and the Bluetooth permission are what the device's settings say (on until the host changes them); the location permission is what the Plugin.Permissions stand-in says.
+// Stands in for the Android head's AndroidSystemServiceChecker (AlviVel.UI.Droid): the Bluetooth and location switches and the Bluetooth permission are what the device's settings say (on until the host changes them); the location permission is what the Plugin.Permissions stand-in says.
 using System.Threading.Tasks;
 using AlviVel.Mobile.UI.Services.ServiceChecker;
 using Plugin.Permissions;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's TimeZoneProvider (021): the machine's local time zone, by its IANA name.
+// Stands in for the Android head's TimeZoneProvider (AlviVel.Mobile.Droid): the machine's local time zone, by its IANA name.
 using System;
 using AlviVel.Mobile.Utilities.TimeZoneProvider;
 

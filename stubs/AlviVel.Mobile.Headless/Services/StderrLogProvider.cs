@@ -1,4 +1,4 @@
-// Stands in for the Android head's RaygunAndroidLogProvider (021): each entry is written to standard error instead of Raygun.
+// Stands in for the Android head's RaygunAndroidLogProvider (AlviVel.Mobile.Droid): each entry is written to standard error instead of Raygun.
 using System;
 using System.Collections.Generic;
 using System.Linq;

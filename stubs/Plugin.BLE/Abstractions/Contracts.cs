@@ -1,4 +1,4 @@
-// Stand-in for the Plugin.BLE package: the Bluetooth LE contracts 025 uses.
+// Stand-in for the Plugin.BLE package: the Bluetooth LE contracts AlviVel.Mobile.Monitor uses.
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -8,7 +8,7 @@ using System.Text;
 namespace Plugin.BLE.Simulation
 {
     /// <summary>
-    /// One AlviVel collar monitor (model PP06) as the monitor code in 025 talks to it.
+    /// One AlviVel collar monitor (model PP06) as the monitor code in AlviVel.Mobile.Monitor talks to it.
     /// Link: a 6-byte connection key written there is this connection's key; 0x04 ends it. Reading
     /// it gives the link state: without a key, 0 (not linked) or 2 (linked to some device); with a
     /// key, 1 (ready to be linked), 3 (linked with this key) or 4 (linked with another key).

@@ -34,8 +34,8 @@ namespace AlviVel.Tests.App
                 Assert.IsType<XamvvmIoCAdapter>(XamvvmIoC.Instance);
 
                 // Not the app's: the fakes of XamvvmNavigationTests (this assembly references the library too), and the
-                // pages of 017's older app (AlviVel.Mobile, which now references the library as well), whose page
-                // models resolve through 017's own AlviVelIoC, set up only by that app; 027 navigates to none of them.
+                // pages of the older app (AlviVel.Mobile, which now references the library as well), whose page
+                // models resolve through AlviVel.Mobile's own AlviVelIoC, set up only by that app; AlviVel.Mobile.UI navigates to none of them.
                 var notTheApps = new[] { typeof(PageFactoryTests).Assembly, typeof(global::AlviVel.Mobile.AlviVelApplication).Assembly };
                 var pageModelTypes = KeysOf(factory, "_pageTypes").Union(KeysOf(factory, "_pageCreators"))
                     .Where(t => !notTheApps.Contains(t.Assembly))

@@ -36,7 +36,7 @@ namespace AlviVel.Tests.Server
 {
     /// <summary>
     /// The server stand-in (stubs/AlviVel.Server, run as a child process on a free loopback port) answering the
-    /// app's own AlviVelApiService (019), built from the app's classes as 027's Dependencies register them.
+    /// app's own AlviVelApiService (AlviVel.Mobile.Connections), built from the app's classes as AlviVel.Mobile.UI's Dependencies register them.
     /// </summary>
     public class ServerStandInTests : IClassFixture<ServerStandInTests.StandInServer>
     {
@@ -109,7 +109,7 @@ namespace AlviVel.Tests.Server
         }
 
         /// <summary>
-        /// Builds AlviVelApiService as 027's AppServiceCollectionExtensions registers it (device ports are the fakes
+        /// Builds AlviVelApiService as AlviVel.Mobile.UI's AppServiceCollectionExtensions registers it (device ports are the fakes
         /// below), runs the calls (at most 120 s) and puts the client log and server output on any failure.
         /// </summary>
         private async Task WithAppApiService(Func<AlviVelApiService, Task> calls)
@@ -135,7 +135,7 @@ namespace AlviVel.Tests.Server
                     new FixedVersionTracking(),
                     new CurrentCultureAccessor(),
                     time,
-                    // The app's mapper as 027 registers it, built at its first use (the identity calls use none).
+                    // The app's mapper as AlviVel.Mobile.UI registers it, built at its first use (the identity calls use none).
                     new MapperOnFirstUse(() => CommonMapper.WithAdditionalProfiles(AlviVel.Mobile.UI.Services.Mapping.ModelMappingProfile.AppModelMappingProfiles)),
                     new AndroidPlatform());
 

@@ -56,8 +56,7 @@ namespace AlviVel.Mobile.UI.PageModels
 
         private string BaseMessage(string errorMessage)
         {
-            var baseMessage = CommonResources.ErrorPageMessage;
-            return baseMessage;
+            return CommonResources.ErrorPageMessage;
         }
     }
 }

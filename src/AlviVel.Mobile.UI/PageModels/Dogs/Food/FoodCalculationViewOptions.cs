@@ -123,8 +123,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             var rounded = AlviVel.Mobile.Utilities.Utilities.WeightHelper.RoundToOneDecimalPlace(weight.In(unit));
             // Only the unit value is passed. Target type, parameter and culture go in as null.
             var unitText = converter.Convert(unit, null, null, null);
-            var result = $"{rounded.ToString("N1")} {unitText}";
-            return result;
+            return $"{rounded.ToString("N1")} {unitText}";
         }
 
         public string IdealWeightButtonText { get; }

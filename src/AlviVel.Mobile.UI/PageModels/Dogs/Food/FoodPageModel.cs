@@ -378,8 +378,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Food
             // Example: a weight of 12.34 in the chosen unit is rounded and formatted as "12.3"
             // followed by the unit text. N1 uses the current culture, so 1234.5 shows as "1,234.5"
             // in English cultures.
-            var combined = $"{weight.In(weightUnit).RoundToOneDecimalPlace():N1}{nonBreakingSpace}{converterValue}";
-            return combined;
+            return $"{weight.In(weightUnit).RoundToOneDecimalPlace():N1}{nonBreakingSpace}{converterValue}";
         }
 
         public bool HasFoodSelection

@@ -154,8 +154,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
         {
             // Nothing in, nothing out, without touching the domain store.
             if (!maybeDogId.HasValue) return Maybe<Dog>.Nothing;
-            var maybeDog = await _sdk.Domain.Get<Dog>(maybeDogId.Value.AsGuid);
-            return maybeDog;
+            return await _sdk.Domain.Get<Dog>(maybeDogId.Value.AsGuid);
         }
 
         private void ChangeDogName(Dog dog)

@@ -71,8 +71,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight.IdealWeight
             var dog = _currentDogService.Current;
             // This assumes a current dog is set, since Value is read without a check.
             Id<Common.Domain.Dog> id = dog.Value;
-            var modelDog = await _dogFacade.GetDogByIdFromLocal(id.AsGuid);
-            return modelDog;
+            return await _dogFacade.GetDogByIdFromLocal(id.AsGuid);
         }
     }
 }

@@ -159,7 +159,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
 
         private void ChangeDogName(Dog dog)
         {
-            SelectedDogName = (string)dog.Name;
+            SelectedDogName = dog.Name;
         }
 
         private void ChangeDog(Id<Dog> dogId)

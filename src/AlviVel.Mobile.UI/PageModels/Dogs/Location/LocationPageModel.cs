@@ -380,7 +380,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location
 
                 await _currentDogMaybe.SelectOrElse(async currentDog =>
                 {
-                    DogName = (string)currentDog.Name;
+                    DogName = currentDog.Name;
 
                     // LoadMonitorInformation returns true only on failure, after it has already
                     // set Failed. Returning here keeps Complete from overwriting that state.

@@ -153,7 +153,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
 
         void ShowZeroPoints()
         {
-            FetchOverayDisplayedPoints = ((int)0).ToString();
+            FetchOverayDisplayedPoints = 0.ToString();
 
             this.TitleResource = MonitorResources.FetchPageNoPointsAwardedTitle;
             this.BottomButtonText = CommonResources.NavigationClose;

@@ -115,10 +115,10 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                             () => isSelected = SelectedInsurer != null && SelectedInsurer.Equals(insurer));
 
                     return new ListViewItemViewModel(
-                        (string)insurer.DisplayName,
+                        insurer.DisplayName,
                         insurer,
                         isSelected,
-                        (o) => (string)((Affiliate)o).DisplayName);
+                        (o) => ((Affiliate)o).DisplayName);
                 })
                 .OrderByDescending(o => ((Affiliate)o.Item).Id == HardcodedAffiliates.NotInsured.Value.Id)
                 .ThenByDescending(o => ((Affiliate)o.Item).Id == Guid.Parse("818b7c0b-bd78-4f87-b35a-37accb74d6ba")));

@@ -53,7 +53,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                 // insurer.
                 await _sdk.DataSync.SynchroniseDogAffiliationOccurrences(_mapper.MapTo<DomainDog>(dog));
                 var maybeAffiliations = await _sdk.Domain.Get<Affiliations>(dog.Id);
-                Action<Affiliate> ifAffiliation = s => { InsurerDisplayText = (string)s.DisplayName; };
+                Action<Affiliate> ifAffiliation = s => { InsurerDisplayText = s.DisplayName; };
                 // Only affiliations that include an insurer are resolved; otherwise the text falls
                 // back to unknown.
                 if (maybeAffiliations.HasValue && maybeAffiliations.Value.All.Any(a => a.Value.Affiliate.Kind == AffiliateKind.Insurer))
@@ -62,7 +62,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                     // dog's current insurance is shown, or the not-insured entry if there is none.
                     var maybeAffiliation = _insuranceObsoletionDefaulter.DefaultIfObsolete(maybeAffiliations);
                     maybeAffiliation.Match(ifAffiliation,
-                        () => InsurerDisplayText = (string)(maybeAffiliations.Value.Insurance.HasValue ? maybeAffiliations.Value.Insurance.Value.Affiliate.DisplayName : 
+                        () => InsurerDisplayText = (maybeAffiliations.Value.Insurance.HasValue ? maybeAffiliations.Value.Insurance.Value.Affiliate.DisplayName : 
                             HardcodedAffiliates.Insurers.Single(i => i.Id == NotInsured.Value.Id).DisplayName));
                 }
                 else

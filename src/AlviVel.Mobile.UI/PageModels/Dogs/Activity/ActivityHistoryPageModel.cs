@@ -269,7 +269,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
                 {
                     // Resumes within 20 seconds of the last handled one are ignored, so quick
                     // background and foreground switches do not reload each time.
-                    if (_lastResumeTime > _timeNow.UtcNow.AddSeconds(-20))
+                    if (_lastResumeTime > _timeNow.UtcNow.AddSeconds(ResumeAppCoolOffPeriodSeconds))
                     {
                         return;
                     }

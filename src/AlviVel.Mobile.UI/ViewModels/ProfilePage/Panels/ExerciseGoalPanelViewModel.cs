@@ -79,12 +79,12 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             HasExerciseGoal = false;
             // Any positive stored override marks the goal as owner-set; zero or negative counts as
             // none.
-            ExerciseGoalOverridden = dog.OverridenGoal > default(int);
+            ExerciseGoalOverridden = dog.OverridenGoal > 0;
             CalculateRecommendedGoal();
             UpdateGoal();
             // The override is applied after the recommendation is computed, so the recommended
             // index still reflects the guideline.
-            if (_dog.OverridenGoal > default(int))
+            if (_dog.OverridenGoal > 0)
             {
                 ExerciseGoal = dog.OverridenGoal;
                 ExerciseGoalOverridden = true;

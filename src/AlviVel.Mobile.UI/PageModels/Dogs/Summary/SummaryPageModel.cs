@@ -133,7 +133,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Summary
         /// Async void handler: RefreshEachPanel catches its own exceptions, so nothing escapes
         /// here.
         /// </summary>
-        private async void RefreshPage(object sender, ActivityMessage arg2) => await RefreshEachPanel(forceRefresh: true);
+        private async void RefreshPage(object sender, ActivityMessage message) => await RefreshEachPanel(forceRefresh: true);
 
         private async Task HandleCurrentDogChanged(Maybe<Id<Dog>> currentDogId)
         {

@@ -30,8 +30,8 @@ namespace AlviVel.Common.Awards.Awards.Strategies
         protected override async Task<IEnumerable<PointResult>> CalculateWithMembership(Dog dog, Membership membership, RuntimeTypedObject target)
         {
             Date earliestAllowedDate = StartDate(dog, membership);
-            IEnumerable<ActivityDay> source = await _activityDayDataAccessor.GetActivityDays(dog);
-            return source.Where(delegate(ActivityDay ad)
+            IEnumerable<ActivityDay> activityDays = await _activityDayDataAccessor.GetActivityDays(dog);
+            return activityDays.Where(delegate(ActivityDay ad)
             {
                 return ad.Date >= earliestAllowedDate && ad.UserGoalAchieved;
             }).Select(delegate(ActivityDay ad)

@@ -54,11 +54,11 @@ namespace AlviVel.Common.Awards.Awards.Strategies
         /// </summary>
         protected Date StartDate(Dog dog, Membership membership)
         {
-            Date utcTimeAt = _validFrom.ToLocalTime(DogTimeZone(dog)).Date;
+            Date validFromDate = _validFrom.ToLocalTime(DogTimeZone(dog)).Date;
             Date startedOn = membership.StartedOn;
             return new Date[2]
             {
-                utcTimeAt,
+                validFromDate,
                 startedOn
             }.Max();
         }

@@ -91,10 +91,10 @@ namespace AlviVel.Common.Client.SQLite
 
         public async Task<Maybe<T>> FindById(Guid id)
         {
-            Maybe<TStored> ret = await FindByIdInner(id);
+            Maybe<TStored> storedData = await FindByIdInner(id);
 
-            return ret.HasValue
-                ? ToMaybe(_mapper.MapTo<T>(ret.Value))
+            return storedData.HasValue
+                ? ToMaybe(_mapper.MapTo<T>(storedData.Value))
                 : Maybe<T>.None;
         }
 

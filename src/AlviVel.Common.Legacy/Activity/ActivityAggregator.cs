@@ -134,8 +134,8 @@ namespace AlviVel.Common.Legacy.Activity
 
         public ActivityDay UpdateDay(Dog dog, ActivityDay day, AlviVel.Common.Time.Date date)
         {
-            var recFuncInfo = ExerciseGuidelines.GetGuideline(dog, date);
-            day.RecommendedGoal = recFuncInfo.Guideline;
+            var guideline = ExerciseGuidelines.GetGuideline(dog, date);
+            day.RecommendedGoal = guideline.Guideline;
             // An override of zero or less means none, so the guideline goal is used.
             day.UserGoal = dog.OverridenGoal > 0 ? dog.OverridenGoal : day.RecommendedGoal;
             day.WeightKg = dog.Weight;

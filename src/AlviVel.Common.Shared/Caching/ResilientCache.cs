@@ -23,9 +23,9 @@ namespace AlviVel.Common.Shared.Caching
 
             // A hit returns the stored value and never calls the factory, so each key is computed
             // at most once while its value is non-null.
-            if (_cache.TryGetValue(key, out var resiliantValue))
+            if (_cache.TryGetValue(key, out var cachedValue))
             {
-                var value = resiliantValue;
+                var value = cachedValue;
                 if (value == null)
                 {
                     throw new InvalidOperationException("[NullGuard] Return value of method 'TValue AlviVel.Common.Shared.Caching.ResilientCache`2::Get(TKey,System.Func`2<TKey,TValue>)' is null.");
@@ -35,11 +35,11 @@ namespace AlviVel.Common.Shared.Caching
             }
 
             // An exception from the factory leaves the cache unchanged.
-            var num = valueFactory(key);
+            var createdValue = valueFactory(key);
             // The result is stored before the null check, so a null result stays cached and later
             // calls for that key throw without running the factory again.
-            _cache[key] = num;
-            var value2 = num;
+            _cache[key] = createdValue;
+            var value2 = createdValue;
             if (value2 == null)
             {
                 throw new InvalidOperationException("[NullGuard] Return value of method 'TValue AlviVel.Common.Shared.Caching.ResilientCache`2::Get(TKey,System.Func`2<TKey,TValue>)' is null.");

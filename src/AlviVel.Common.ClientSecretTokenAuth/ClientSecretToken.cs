@@ -153,8 +153,7 @@ namespace AlviVel.Common.ClientSecretTokenAuth.Client
       // ASCII encoding turns non-ASCII characters into '?', so secrets differing only in such
       // characters give the same key.
       var clientSecretBytes = Encoding.ASCII.GetBytes(clientSecret);
-      var signingKey = new SymmetricSecurityKey(clientSecretBytes);
-      return signingKey;
+      return new SymmetricSecurityKey(clientSecretBytes);
     }
 
     protected virtual JwtSecurityTokenHandler TokenHandler() => new JwtSecurityTokenHandler();  //protected, because we want to expose it in testing

@@ -315,8 +315,7 @@ namespace AlviVel.Common.Time
 
         public bool Equals(Date other)
         {
-            var dateTime = _dateDateTime;
-            return dateTime == other?._dateDateTime;
+            return _dateDateTime == other?._dateDateTime;
         }
 
         #endregion

@@ -121,8 +121,7 @@ namespace AlviVel.Common.Time
              {
                  // Rebuilding from whole date and time-of-day parts drops the fraction, so
                  // 12:00:05.750 becomes 12:00:05.000.
-                 var logTime = new UtcTime(new Date(time.Year, time.Month, time.Day), new TimeOfDay(time.Hour, time.Minute, time.Second));
-                 return logTime;
+                 return new UtcTime(new Date(time.Year, time.Month, time.Day), new TimeOfDay(time.Hour, time.Minute, time.Second));
              });
 
         public bool IsValid => _isValid;

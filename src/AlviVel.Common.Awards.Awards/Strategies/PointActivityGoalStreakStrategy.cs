@@ -46,8 +46,7 @@ namespace AlviVel.Common.Awards.Awards.Strategies
             Date dateNow = _timeNow.DateNow(dateTimeZone);
             int target = Target(targetValue);
             IGoalStreaks goalStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, firstPossibleCompleteActivityGoalDate, dateNow);
-            IEnumerable<GoalStreak> source = goalStreaks.All;
-            return source.Where(delegate(GoalStreak gs)
+            return goalStreaks.All.Where(delegate(GoalStreak gs)
             {
                 // Each streak long enough for the target yields one point. The point counts only
                 // if the day the target was reached is on or after the start date. The length

@@ -45,8 +45,7 @@ namespace AlviVel.Common.Interfaces.Timestamp
             var by = (ApplicationComponent)jObject["By"].Value<int>();
             var at = jObject["At"].Value<DateTime>().ToUtcTime();
 
-            var trace = new ConverterTraceableTimestamp { At = at, By = @by };
-            return trace;
+            return new ConverterTraceableTimestamp { At = at, By = @by };
         }
 
         public override bool CanConvert(Type objectType)

@@ -25,13 +25,12 @@ namespace AlviVel.Common.Shared.Caching
             // at most once while its value is non-null.
             if (_cache.TryGetValue(key, out var cachedValue))
             {
-                var value = cachedValue;
-                if (value == null)
+                if (cachedValue == null)
                 {
                     throw new InvalidOperationException("[NullGuard] Return value of method 'TValue AlviVel.Common.Shared.Caching.ResilientCache`2::Get(TKey,System.Func`2<TKey,TValue>)' is null.");
                 }
 
-                return value;
+                return cachedValue;
             }
 
             // An exception from the factory leaves the cache unchanged.
@@ -39,13 +38,12 @@ namespace AlviVel.Common.Shared.Caching
             // The result is stored before the null check, so a null result stays cached and later
             // calls for that key throw without running the factory again.
             _cache[key] = createdValue;
-            var value2 = createdValue;
-            if (value2 == null)
+            if (createdValue == null)
             {
                 throw new InvalidOperationException("[NullGuard] Return value of method 'TValue AlviVel.Common.Shared.Caching.ResilientCache`2::Get(TKey,System.Func`2<TKey,TValue>)' is null.");
             }
 
-            return value2;
+            return createdValue;
         }
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()

@@ -68,8 +68,7 @@ namespace AlviVel.Common.Legacy.Storage.TableStorage.Entities
         {
             // WriteEntity and GetEntityProperties return the same dictionary, so callers can get
             // the row without a storage operation.
-            var dictionary = this.GetEntityProperties(operationContext);
-            return dictionary;
+            return this.GetEntityProperties(operationContext);
         }
 
         public IDictionary<string, EntityProperty> GetEntityProperties(OperationContext operationContext)

@@ -81,8 +81,7 @@ namespace AlviVel.Common.Legacy.Storage.TableStorage.Entities
             // NullReferenceException.
             base.PartitionKey = this.Id.DogId.ToString("D");
             this.RowKey = this.Id.DataTime.ToString("s");
-            var dictionary = this.GetEntityProperties(operationContext);
-            return dictionary;
+            return this.GetEntityProperties(operationContext);
         }
 
         public IDictionary<string, EntityProperty> GetEntityProperties(OperationContext operationContext)

@@ -28,7 +28,7 @@ namespace AlviVel.Common.Awards.Awards.Strategies
         {
             UtcTime utcNow = _timeNow.UtcNow;
             UtcTimeRange validRange = new UtcTimeRange(utcNow, utcNow);
-            return Task.FromResult(PointResult.Complete(utcNow, validRange).ToSingleItemEnumerable<PointResult>());
+            return Task.FromResult(PointResult.Complete(utcNow, validRange).ToSingleItemEnumerable());
         }
     }
 }

@@ -83,7 +83,7 @@ namespace AlviVel.Common.Legacy.Algorithms.Exercise
 
             // Twelve months per year, taken from the medium-dog coming-of-age constant, which is
             // also 12.
-            double monthsPerYear = (double)ExerciseGuidelines.COMING_OF_AGE_MEDIUM_DOG;
+            double monthsPerYear = ExerciseGuidelines.COMING_OF_AGE_MEDIUM_DOG;
 
             if (age < comingOfAge)
             {

@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace AlviVel.Mobile.UI.Theme.Library
-{
-    public partial class Button : ResourceDictionary
-    {
-    }
-}

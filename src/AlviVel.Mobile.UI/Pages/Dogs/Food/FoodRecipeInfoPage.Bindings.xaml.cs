@@ -26,11 +26,10 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// binding can use its fallback rather than a real-looking null or false.
         /// </summary>
         static private (System.Windows.Input.ICommand value, bool set) GetCancelCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
             // A null model is a normal state before the page model is attached, so it must not
             // throw.
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.CancelCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.CancelCommand, true);
         }
         /// <summary>
         /// Returns the object that owns CancelCommand, which is the model itself. A change to the
@@ -43,9 +42,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// yields (default, false), not an exception.
         /// </summary>
         static private (string value, bool set) GetRecipeBinomialName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(string), false);
-            var recommendation = obj.RecipeRecommendation;
+            if (model is null) return (default(string), false);
+            var recommendation = model.RecipeRecommendation;
             if (recommendation is null) return (default(string), false);
             var recipe = recommendation.FoodRecipe;
             if (recipe is null) return (default(string), false);
@@ -63,51 +61,44 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// </summary>
         static private object RecipeBinomialNameRecipeSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.RecipeRecommendation.FoodRecipe;
         static private (AlviVel.Mobile.Utilities.Utilities.FastObservableCollection<AlviVel.Mobile.UI.Views.Library.CarouselItem> value, bool set) GetMarketingMessages(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Mobile.Utilities.Utilities.FastObservableCollection<AlviVel.Mobile.UI.Views.Library.CarouselItem>), false);
-            return (obj.MarketingMessages, true);
+            if (model is null) return (default(AlviVel.Mobile.Utilities.Utilities.FastObservableCollection<AlviVel.Mobile.UI.Views.Library.CarouselItem>), false);
+            return (model.MarketingMessages, true);
         }
         /// <summary>
         /// Writes back from the view for a two-way binding. With no model attached, the value is
         /// dropped silently and nothing is stored for later.
         /// </summary>
         static private void SetMarketingMessages(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model, AlviVel.Mobile.Utilities.Utilities.FastObservableCollection<AlviVel.Mobile.UI.Views.Library.CarouselItem> value) {
-            var obj = model;
-            if (obj is null) return;
-            obj.MarketingMessages = value;
+            if (model is null) return;
+            model.MarketingMessages = value;
         }
         static private object MarketingMessagesSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetBuyNowCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.BuyNowCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.BuyNowCommand, true);
         }
         static private object BuyNowCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetBuyOtherCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.BuyOtherCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.BuyOtherCommand, true);
         }
         static private object BuyOtherCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Collections.Generic.List<AlviVel.Mobile.UI.Controls.SegmentedLabel.SegmentDefinition> value, bool set) GetAgeExplanationSegments(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Collections.Generic.List<AlviVel.Mobile.UI.Controls.SegmentedLabel.SegmentDefinition>), false);
-            return (obj.AgeExplanationSegments, true);
+            if (model is null) return (default(System.Collections.Generic.List<AlviVel.Mobile.UI.Controls.SegmentedLabel.SegmentDefinition>), false);
+            return (model.AgeExplanationSegments, true);
         }
         /// <summary>
         /// Two-way write of the age explanation segments. The list reference is assigned as given,
         /// and a null model drops the write.
         /// </summary>
         static private void SetAgeExplanationSegments(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model, System.Collections.Generic.List<AlviVel.Mobile.UI.Controls.SegmentedLabel.SegmentDefinition> value) {
-            var obj = model;
-            if (obj is null) return;
-            obj.AgeExplanationSegments = value;
+            if (model is null) return;
+            model.AgeExplanationSegments = value;
         }
         static private object AgeExplanationSegmentsSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetNavigateToDogProfileCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToDogProfileCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToDogProfileCommand, true);
         }
         static private object NavigateToDogProfileCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         /// <summary>
@@ -115,18 +106,16 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// are shown or hidden separately by their own Visible getters.
         /// </summary>
         static private (bool value, bool set) GetShowWeightExplanation(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            return (obj.ShowWeightExplanation, true);
+            if (model is null) return (default(bool), false);
+            return (model.ShowWeightExplanation, true);
         }
         /// <summary>
         /// Two-way write of the weight explanation flag. As with the other setters, a null model
         /// makes this a no-op.
         /// </summary>
         static private void SetShowWeightExplanation(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model, bool value) {
-            var obj = model;
-            if (obj is null) return;
-            obj.ShowWeightExplanation = value;
+            if (model is null) return;
+            model.ShowWeightExplanation = value;
         }
         static private object ShowWeightExplanationSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
 
@@ -136,9 +125,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// force the section hidden. The binding's fallback decides instead.
         /// </summary>
         static private (bool value, bool set) GetIdealVisible(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            var options = obj.WeightExplanationOptions;
+            if (model is null) return (default(bool), false);
+            var options = model.WeightExplanationOptions;
             if (options is null) return (default(bool), false);
             return (options.Ideal, true);
         }
@@ -154,9 +142,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// with set false and must not be used as a name.
         /// </summary>
         static private (AlviVel.Common.Support.Naming.NonEmptyString value, bool set) GetIdealDogName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
             return (dog.Name, true);
         }
@@ -167,9 +154,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// gender. The same Dog-null rule applies: default gender with set false.
         /// </summary>
         static private (AlviVel.Common.Enums.Gender value, bool set) GetIdealDogGender(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Enums.Gender), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Enums.Gender), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Enums.Gender), false);
             return (dog.Gender, true);
         }
@@ -181,9 +167,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// every section.
         /// </summary>
         static private (System.Windows.Input.ICommand value, bool set) GetIdealNavigateToCurrentWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToCurrentWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToCurrentWeightCommand, true);
         }
         static private object IdealNavigateToCurrentWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         /// <summary>
@@ -191,9 +176,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// NavigateToIdealWeightCommand in the same way.
         /// </summary>
         static private (System.Windows.Input.ICommand value, bool set) GetIdealNavigateToIdealWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToIdealWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToIdealWeightCommand, true);
         }
         static private object IdealNavigateToIdealWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
 
@@ -202,42 +186,37 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// only options.OverIdealButClose and is set false when the options are null.
         /// </summary>
         static private (bool value, bool set) GetOverIdealButCloseVisible(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            var options = obj.WeightExplanationOptions;
+            if (model is null) return (default(bool), false);
+            var options = model.WeightExplanationOptions;
             if (options is null) return (default(bool), false);
             return (options.OverIdealButClose, true);
         }
         static private object OverIdealButCloseVisibleModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButCloseVisibleOptionsSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.WeightExplanationOptions;
         static private (AlviVel.Common.Support.Naming.NonEmptyString value, bool set) GetOverIdealButCloseDogName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
             return (dog.Name, true);
         }
         static private object OverIdealButCloseDogNameModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButCloseDogNameDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (AlviVel.Common.Enums.Gender value, bool set) GetOverIdealButCloseDogGender(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Enums.Gender), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Enums.Gender), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Enums.Gender), false);
             return (dog.Gender, true);
         }
         static private object OverIdealButCloseDogGenderModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButCloseDogGenderDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (System.Windows.Input.ICommand value, bool set) GetOverIdealButCloseNavigateToCurrentWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToCurrentWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToCurrentWeightCommand, true);
         }
         static private object OverIdealButCloseNavigateToCurrentWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetOverIdealButCloseNavigateToIdealWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToIdealWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToIdealWeightCommand, true);
         }
         static private object OverIdealButCloseNavigateToIdealWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
 
@@ -247,42 +226,37 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// one of them is true.
         /// </summary>
         static private (bool value, bool set) GetOverIdealButFarVisible(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            var options = obj.WeightExplanationOptions;
+            if (model is null) return (default(bool), false);
+            var options = model.WeightExplanationOptions;
             if (options is null) return (default(bool), false);
             return (options.OverIdealButFar, true);
         }
         static private object OverIdealButFarVisibleModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButFarVisibleOptionsSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.WeightExplanationOptions;
         static private (AlviVel.Common.Support.Naming.NonEmptyString value, bool set) GetOverIdealButFarDogName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
             return (dog.Name, true);
         }
         static private object OverIdealButFarDogNameModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButFarDogNameDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (AlviVel.Common.Enums.Gender value, bool set) GetOverIdealButFarDogGender(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Enums.Gender), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Enums.Gender), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Enums.Gender), false);
             return (dog.Gender, true);
         }
         static private object OverIdealButFarDogGenderModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object OverIdealButFarDogGenderDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (System.Windows.Input.ICommand value, bool set) GetOverIdealButFarNavigateToCurrentWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToCurrentWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToCurrentWeightCommand, true);
         }
         static private object OverIdealButFarNavigateToCurrentWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetOverIdealButFarNavigateToIdealWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToIdealWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToIdealWeightCommand, true);
         }
         static private object OverIdealButFarNavigateToIdealWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
 
@@ -291,42 +265,37 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// other sections.
         /// </summary>
         static private (bool value, bool set) GetUnderIdealVisible(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            var options = obj.WeightExplanationOptions;
+            if (model is null) return (default(bool), false);
+            var options = model.WeightExplanationOptions;
             if (options is null) return (default(bool), false);
             return (options.UnderIdeal, true);
         }
         static private object UnderIdealVisibleModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object UnderIdealVisibleOptionsSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.WeightExplanationOptions;
         static private (AlviVel.Common.Support.Naming.NonEmptyString value, bool set) GetUnderIdealDogName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
             return (dog.Name, true);
         }
         static private object UnderIdealDogNameModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object UnderIdealDogNameDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (AlviVel.Common.Enums.Gender value, bool set) GetUnderIdealDogGender(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Enums.Gender), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Enums.Gender), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Enums.Gender), false);
             return (dog.Gender, true);
         }
         static private object UnderIdealDogGenderModelSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private object UnderIdealDogGenderDogSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model.Dog;
         static private (System.Windows.Input.ICommand value, bool set) GetUnderIdealNavigateToCurrentWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToCurrentWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToCurrentWeightCommand, true);
         }
         static private object UnderIdealNavigateToCurrentWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         static private (System.Windows.Input.ICommand value, bool set) GetUnderIdealNavigateToIdealWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToIdealWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToIdealWeightCommand, true);
         }
         static private object UnderIdealNavigateToIdealWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
 
@@ -336,9 +305,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// current weight command.
         /// </summary>
         static private (bool value, bool set) GetIdealWeightNotSetVisible(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            var options = obj.WeightExplanationOptions;
+            if (model is null) return (default(bool), false);
+            var options = model.WeightExplanationOptions;
             if (options is null) return (default(bool), false);
             return (options.IdealWeightNotSet, true);
         }
@@ -348,9 +316,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// Same Dog.Name path as the other sections. With no Dog, set is false.
         /// </summary>
         static private (AlviVel.Common.Support.Naming.NonEmptyString value, bool set) GetIdealWeightNotSetDogName(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
-            var dog = obj.Dog;
+            if (model is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
+            var dog = model.Dog;
             if (dog is null) return (default(AlviVel.Common.Support.Naming.NonEmptyString), false);
             return (dog.Name, true);
         }
@@ -360,9 +327,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// This section's only link goes to the ideal weight settings.
         /// </summary>
         static private (System.Windows.Input.ICommand value, bool set) GetIdealWeightNotSetNavigateToIdealWeightCommand(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(System.Windows.Input.ICommand), false);
-            return (obj.NavigateToIdealWeightCommand, true);
+            if (model is null) return (default(System.Windows.Input.ICommand), false);
+            return (model.NavigateToIdealWeightCommand, true);
         }
         static private object IdealWeightNotSetNavigateToIdealWeightCommandSource(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) => model;
         /// <summary>
@@ -370,9 +336,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Food {
         /// than value false.
         /// </summary>
         static private (bool value, bool set) GetShowPreviouslyFed(AlviVel.Mobile.UI.PageModels.Dogs.Food.FoodRecipeInfoPageModel model) {
-            var obj = model;
-            if (obj is null) return (default(bool), false);
-            return (obj.ShowPreviouslyFed, true);
+            if (model is null) return (default(bool), false);
+            return (model.ShowPreviouslyFed, true);
         }
     }
 }

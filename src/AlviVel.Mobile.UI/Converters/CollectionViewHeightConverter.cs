@@ -16,8 +16,7 @@ namespace AlviVel.Mobile.UI.Converters
             if(value is int number &&
                int.Parse((string)parameter) is int barWidth)
             {
-                var totalBars = number * barWidth;
-                return totalBars;
+                return number * barWidth;
             }
 
             return 0;

@@ -53,8 +53,7 @@ namespace AlviVel.Mobile.UI.Converters
             try
             {
                 CultureInfo formatProvider = culture ?? CultureInfo.CurrentCulture ?? CultureInfo.InvariantCulture;
-                double doubleValue = double.Parse(System.Convert.ToString(value), formatProvider);
-                return doubleValue;
+                return double.Parse(System.Convert.ToString(value), formatProvider);
             }
             catch(Exception)
             {

@@ -366,11 +366,11 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation {
             double oldWidth = dogProfileImage.WidthRequest;
 
             Animation animation = new Animation();
-            Animation a = new Animation(d => dogProfileImage.WidthRequest = dogProfileImage.HeightRequest = d, oldWidth, newSize, AnimationEasing);
+            Animation resizeAnimation = new Animation(d => dogProfileImage.WidthRequest = dogProfileImage.HeightRequest = d, oldWidth, newSize, AnimationEasing);
 
             // The size change runs in the first tenth of the 250 ms commit, about 25 ms, while the
             // translation takes 100 ms.
-            animation.Add(0, 0.1, a);
+            animation.Add(0, 0.1, resizeAnimation);
             animation.Commit(dogProfileImage, "ResizeDogProfile", 16, 250, finished: null);
         }
 

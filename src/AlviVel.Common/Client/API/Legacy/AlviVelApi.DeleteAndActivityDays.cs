@@ -18,26 +18,22 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             // The user id in the route is read from userEvent.User, so the event must carry a
             // non-null User or this throws before any request is made.
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.CreateUserEvent(userEvent.User.Id, userEvent));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.CreateUserEvent(userEvent.User.Id, userEvent));
         }
 
         public async Task<AlviVelApiResponse<Dog>> DeleteDog(Guid UserId, Guid Id)
         {
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.DeleteDog(UserId, Id));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.DeleteDog(UserId, Id));
         }
 
         public async Task<AlviVelApiResponse<DogBreed>> DeleteDogBreed(Guid Id)
         {
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.DeleteDogBreed(Id));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.DeleteDogBreed(Id));
         }
 
         public async Task<AlviVelApiResponse<User>> DeleteUser(Guid Id)
         {
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.DeleteUser(Id));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.DeleteUser(Id));
         }
 
         /// <summary>
@@ -46,22 +42,19 @@ namespace AlviVel.Common.Client.API.Legacy
         /// </summary>
         public async Task<AlviVelApiResponse<List<ActivityBlock>>> GetActivityBlocks(Guid userId, Guid dogId, UtcTime startTime, UtcTime endTime)
         {
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.GetActivityBlocks(userId, dogId, startTime, endTime));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetActivityBlocks(userId, dogId, startTime, endTime));
         }
 
         public async Task<AlviVelApiResponse<IEnumerable<ActivityBlock>>> GetActivityDay(Guid userId, Guid dogId, Date date)
         {
             // One date is sent as both start and end of the range, so the remote call covers
             // exactly that single day.
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.GetActivityDay(userId, dogId, date, date));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetActivityDay(userId, dogId, date, date));
         }
 
         public async Task<AlviVelApiResponse<List<ActivityDay>>> GetActivityDays(Guid userId, Guid dogId, Date startDate, Date endDate)
         {
-            var result = await _requestHandler.CallBaseApi(() => _baseApi.GetActivityDays(userId, dogId, startDate, endDate));
-            return result;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetActivityDays(userId, dogId, startDate, endDate));
         }
     }
 }

@@ -18,9 +18,7 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             // The call is passed as a lambda so the request handler decides when to invoke it and
             // wraps the outcome; the methods below follow the same pattern.
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetContracts());
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetContracts());
         }
 
         #endregion
@@ -29,9 +27,7 @@ namespace AlviVel.Common.Client.API.Legacy
 
         public async Task<AlviVelApiResponse<Dog>> GetDog(Guid UserId, Guid Id)
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetDog(UserId, Id));
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetDog(UserId, Id));
         }
 
         #endregion
@@ -40,9 +36,7 @@ namespace AlviVel.Common.Client.API.Legacy
 
         public async Task<AlviVelApiResponse<DogBreed>> GetDogBreed(Guid Id)
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetDogBreed(Id));
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetDogBreed(Id));
         }
 
         #endregion
@@ -51,9 +45,7 @@ namespace AlviVel.Common.Client.API.Legacy
 
         public async Task<AlviVelApiResponse<string>> GetDogName(Guid Id)
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetDogName(Id));
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetDogName(Id));
         }
 
         #endregion
@@ -87,9 +79,7 @@ namespace AlviVel.Common.Client.API.Legacy
         /// </summary>
         public async Task<AlviVelApiResponse<IEnumerable<UserTraceEvent>>> GetEvents(UserTraceEvent.TraceEventType type, Date day)
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetEvents(type, day));
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetEvents(type, day));
         }
 
         #endregion
@@ -98,9 +88,7 @@ namespace AlviVel.Common.Client.API.Legacy
 
         public async Task<AlviVelApiResponse<Dictionary<string, double>>> GetKPIs()
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetKPIs());
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetKPIs());
         }
 
         #endregion
@@ -109,9 +97,7 @@ namespace AlviVel.Common.Client.API.Legacy
 
         public async Task<AlviVelApiResponse<Monitor>> GetMonitor(Guid userId, Guid monitorId)
         {
-            var response = await _requestHandler.CallBaseApi(() => _baseApi.GetMonitor(userId, monitorId));
-
-            return response;
+            return await _requestHandler.CallBaseApi(() => _baseApi.GetMonitor(userId, monitorId));
         }
 
         #endregion

@@ -21,12 +21,10 @@ namespace AlviVel.Common.Client.API.Legacy
             {
                 // The same date is passed as both start and end, so a single-day query is a
                 // one-day range; HeadActivityDays with equal dates should ask the same question.
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() => api._baseApi.HeadActivityDay(userId, dogId, date, date,
                         ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             // The static local function takes the instance as a parameter, so it captures nothing
@@ -46,13 +44,11 @@ namespace AlviVel.Common.Client.API.Legacy
             {
                 // ifModifiedSince is formatted with "R", the RFC 1123 pattern HTTP dates use;
                 // changing the format string would send a header value the service may not parse.
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadActivityDays(userId, dogId, startDate, endDate,
                             ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, dogId, startDate, endDate, ifModifiedSince);
@@ -63,13 +59,11 @@ namespace AlviVel.Common.Client.API.Legacy
             static async Task<HeadResponse> DoRequest(AlviVelApi api, Guid userId, Guid dogId, Date month,
                 UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadActivityMonth(userId, dogId, month,
                             ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, dogId, month, ifModifiedSince);
@@ -83,12 +77,10 @@ namespace AlviVel.Common.Client.API.Legacy
             static async Task<HeadResponse> DoRequest(AlviVelApi api, Guid userId, Guid dogId, 
                 UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadActivityMonths(userId, dogId, ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, dogId, ifModifiedSince);
@@ -101,12 +93,10 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             static async Task<HeadResponse> DoRequest(AlviVelApi api, UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadAllDogBreeds(ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, ifModifiedSince);
@@ -116,12 +106,10 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             static async Task<HeadResponse> DoRequest(AlviVelApi api, Guid userId, UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadAllDogs(userId, ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, ifModifiedSince);
@@ -131,12 +119,10 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             static async Task<HeadResponse> DoRequest(AlviVelApi api, Guid userId, UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadAllEvents(userId, ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, ifModifiedSince);
@@ -146,12 +132,10 @@ namespace AlviVel.Common.Client.API.Legacy
         {
             static async Task<HeadResponse> DoRequest(AlviVelApi api, Guid userId, UtcTime ifModifiedSince)
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallHeadBaseApi(() =>
                         api._baseApi.HeadAllMonitors(userId, ifModifiedSince?.ToString("R")))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, userId, ifModifiedSince);
@@ -172,11 +156,9 @@ namespace AlviVel.Common.Client.API.Legacy
                 UtcTime timeBefore
             )
             {
-                var response = await api._requestHandler
+                return await api._requestHandler
                     .CallBaseApi(() => api._baseApi.GetUsersLastSyncNDaysBefore(daysSinceLastSync, timeBefore))
                     .ConfigureAwait(false);
-
-                return response;
             }
 
             return DoRequest(this, daysSinceLastSync, timeBefore);

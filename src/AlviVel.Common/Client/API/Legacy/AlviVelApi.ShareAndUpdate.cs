@@ -15,54 +15,38 @@ namespace AlviVel.Common.Client.API.Legacy
 		/// </summary>
 		public async Task<AlviVelApiResponse<Dog>> ReplaceMonitor(Guid userId, Guid dogId, Guid monitorId)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.ReplaceMonitor(userId, dogId, monitorId));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.ReplaceMonitor(userId, dogId, monitorId));
 		}
 		public async Task<AlviVelApiResponse<Dog>> ShareDog(Guid userId, Guid dogId, LegacyEmail email)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.ShareDog(userId, dogId, email));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.ShareDog(userId, dogId, email));
 		}
 		/// <summary>
 		/// Unlike ShareDog, this passes the email as a plain string, not a LegacyEmail.
 		/// </summary>
 		public async Task<AlviVelApiResponse<Dog>> ShareDogObsolete(Guid userId, Guid dogId, string email)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.ShareDogObsolete(userId, dogId, email));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.ShareDogObsolete(userId, dogId, email));
 		}
 		public async Task<AlviVelApiResponse<string>> TestException(AlviVelMessage message)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.TestException(message));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.TestException(message));
 		}
 		public async Task<AlviVelApiResponse<Dog>> UpdateDog(Guid UserId, Guid Id, Dog dog)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UpdateDog(UserId, Id, dog));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.UpdateDog(UserId, Id, dog));
 		}
 		public async Task<AlviVelApiResponse<DogBreed>> UpdateDogBreed(Guid Id, DogBreed dogBreed)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UpdateDogBreed(Id, dogBreed));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.UpdateDogBreed(Id, dogBreed));
 		}
 		public async Task<AlviVelApiResponse<Monitor>> UpdateMonitor(Monitor monitor)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UpdateMonitor(monitor));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.UpdateMonitor(monitor));
 		}
 		public async Task<AlviVelApiResponse<User>> UpdateUser(Guid Id, User user)
 		{
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UpdateUser(Id, user));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.UpdateUser(Id, user));
 		}
 		public async Task<AlviVelApiResponse<Dog>> UpdateProfileImage(Guid userId, Guid dogId, System.IO.Stream stream)
 		{
@@ -70,9 +54,7 @@ namespace AlviVel.Common.Client.API.Legacy
 			// StreamPart is made, but every one wraps the same caller stream. The upload name is
 			// "img." plus the GetImageExtension result, and the content type comes from
 			// GetMimeType.
-			var response = await _requestHandler.CallBaseApi(() => _baseApi.UploadDogPhoto(userId, dogId, stream));
-
-			return response;
+			return await _requestHandler.CallBaseApi(() => _baseApi.UploadDogPhoto(userId, dogId, stream));
 		}
 	}
 }

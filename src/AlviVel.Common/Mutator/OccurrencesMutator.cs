@@ -47,8 +47,7 @@ namespace AlviVel.Common.Mutator
             var query = queryCreator(TableName, initial.Id, PropertyName);
             // Each occurrence is cast to T while the sequence is enumerated, so a mismatched value
             // type surfaces then, not here.
-            var occurrences = from o in await OccurrenceRepository.Where(query) select o.CastValue<T>();
-            return occurrences;
+            return from o in await OccurrenceRepository.Where(query) select o.CastValue<T>();
         }
     }
 }

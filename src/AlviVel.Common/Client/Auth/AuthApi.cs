@@ -240,9 +240,7 @@ namespace AlviVel.Common.Client.Auth
                 throw new ArgumentException("Content cannot be null");
             }
             
-            var deserialised = _serialisation.Deserialise<Dictionary<string, string>>(content);
-
-            return deserialised;
+            return _serialisation.Deserialise<Dictionary<string, string>>(content);
         }
         
         private async Task<T> WrappedCall<T>(Func<Task<T>> apiCall, [CallerMemberName] string callerMemberName = "") where T : HttpResult

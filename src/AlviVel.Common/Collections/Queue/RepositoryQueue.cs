@@ -65,8 +65,7 @@ namespace AlviVel.Common.Collections.Queue
 
             // The event fires after the delete, so handlers see the queue without this item.
             OnDequeuedEvent(queueable.Data);
-            var result = queueable.Data ?? throw new InvalidOperationException("[NullGuard] Return value of method 'T AlviVel.Common.Collections.Queue.RepositoryQueue`1::Dequeue()' is null.");
-            return result;
+            return queueable.Data ?? throw new InvalidOperationException("[NullGuard] Return value of method 'T AlviVel.Common.Collections.Queue.RepositoryQueue`1::Dequeue()' is null.");
         }
 
         public Maybe<T> Peek()

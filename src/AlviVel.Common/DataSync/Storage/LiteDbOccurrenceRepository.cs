@@ -88,8 +88,7 @@ namespace AlviVel.Common.DataSync.Storage
             var documents = await WhereInternal(query);
             // The predicate runs on the already filtered list, so deleted entries can never make
             // this true.
-            var exists = documents.Any(predicate);
-            return exists;
+            return documents.Any(predicate);
         }
 
         public async Task UpdateRange(IEnumerable<IOccurrenceRecord<object>> data)

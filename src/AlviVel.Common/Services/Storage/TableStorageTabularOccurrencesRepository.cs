@@ -179,9 +179,7 @@ namespace AlviVel.Common.Services.Storage
                 return Enumerable.Empty<TInternal>();
             }
 
-            var internals = await table.GetItems<TInternal>(query);
-            
-            return internals;
+            return await table.GetItems<TInternal>(query);
         }
     }
 }

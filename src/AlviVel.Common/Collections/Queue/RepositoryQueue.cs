@@ -47,7 +47,7 @@ namespace AlviVel.Common.Collections.Queue
             };
 
             // Add item to tail of queue
-            ((IWritableRepository<QueueItem<T>>)_repository).Add(queueableItem);
+            _repository.Add(queueableItem);
 
             OnEnqueuedEvent(item);
         }
@@ -61,7 +61,7 @@ namespace AlviVel.Common.Collections.Queue
             if (queueable == null) throw new InvalidOperationException();
 
             // Remove head from queue
-            ((IWritableRepository<QueueItem<T>>)_repository).Delete(queueable);
+            _repository.Delete(queueable);
 
             // The event fires after the delete, so handlers see the queue without this item.
             OnDequeuedEvent(queueable.Data);

@@ -52,7 +52,7 @@ namespace AlviVel.Common.Collections.Queue
             var queueableItem = new JsonQueueItem(item, _serialiser, _timeNow);
 
             // Add item to tail of queue
-            ((IWritableRepository<JsonQueueItem>)_repository).Add(queueableItem);
+            _repository.Add(queueableItem);
 
             OnEnqueuedEvent(item);
         }
@@ -70,7 +70,7 @@ namespace AlviVel.Common.Collections.Queue
 
             // Remove head from queue
             JsonQueueItem queueable = maybe.Value;
-            ((IWritableRepository<JsonQueueItem>)_repository).Delete(queueable);
+            _repository.Delete(queueable);
 
             // Deserialised after the delete, so if deserialisation throws, the stored item is
             // already gone.

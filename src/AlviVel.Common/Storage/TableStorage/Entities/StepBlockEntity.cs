@@ -58,29 +58,23 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
             // Counts may have been stored as 64-bit or 32-bit integers; both are read into an int.
             if (properties[TableStorageKeys.CumulativeStepCount].PropertyType == EdmType.Int64)
             {
-                var nullable = properties[TableStorageKeys.CumulativeStepCount].Int64Value;
                 // Convert.ToInt32 throws OverflowException for values beyond int range; a null
                 // boxed value becomes 0.
-                CumulativeStepCount = Convert.ToInt32((object) nullable);
+                CumulativeStepCount = Convert.ToInt32((object) properties[TableStorageKeys.CumulativeStepCount].Int64Value);
             }
             else
             {
-                int? nullable2 = properties[TableStorageKeys.CumulativeStepCount].Int32Value;
                 // A missing 32-bit value reads as 0 rather than throwing.
-                var valueOrDefault = nullable2.GetValueOrDefault();
-                CumulativeStepCount = valueOrDefault;
+                CumulativeStepCount = properties[TableStorageKeys.CumulativeStepCount].Int32Value.GetValueOrDefault();
             }
             
             if (properties[TableStorageKeys.SecondsSinceEpoch].PropertyType == EdmType.Int64)
             {
-                var nullable = properties[TableStorageKeys.SecondsSinceEpoch].Int64Value;
-                SecondsSinceEpoch = Convert.ToInt32((object) nullable);
+                SecondsSinceEpoch = Convert.ToInt32((object) properties[TableStorageKeys.SecondsSinceEpoch].Int64Value);
             }
             else
             {
-                int? nullable2 = properties[TableStorageKeys.SecondsSinceEpoch].Int32Value;
-                var valueOrDefault = nullable2.GetValueOrDefault();
-                SecondsSinceEpoch = valueOrDefault;
+                SecondsSinceEpoch = properties[TableStorageKeys.SecondsSinceEpoch].Int32Value.GetValueOrDefault();
             }
             
             CreatedAt = properties[TableStorageKeys.CreatedAt].DateTime.Value.ToUtcTime();

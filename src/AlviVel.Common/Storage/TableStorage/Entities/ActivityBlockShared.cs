@@ -61,7 +61,7 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
         {
             // The storage client passes the column set here; a null set is rejected before any
             // column is read.
-            if ((object)properties == null)
+            if (properties == null)
             {
                 throw new ArgumentNullException("properties", "[NullGuard] properties is null.");
             }

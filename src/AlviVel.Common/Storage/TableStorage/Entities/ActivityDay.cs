@@ -133,7 +133,7 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
             [AllowNull] IDictionary<string, EntityProperty> properties,
             OperationContext operationContext)
         {
-            if ((object)properties == null)
+            if (properties == null)
             {
                 throw new ArgumentNullException("properties", "[NullGuard] properties is null.");
             }

@@ -29,7 +29,7 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
         /// </summary>
         public override void ReadEntity([AllowNull] IDictionary<string, EntityProperty> properties, OperationContext operationContext)
         {
-            if ((object)properties == null)
+            if (properties == null)
             {
                 throw new ArgumentNullException("properties", "[NullGuard] properties is null.");
             }
@@ -66,12 +66,12 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
             [AllowNull] IDictionary<string, EntityProperty> properties,
             [AllowNull] string param)
         {
-            if ((object)properties == null)
+            if (properties == null)
             {
                 throw new ArgumentNullException("properties", "[NullGuard] properties is null.");
             }
 
-            if ((object)param == null)
+            if (param == null)
             {
                 throw new ArgumentNullException("param", "[NullGuard] param is null.");
             }

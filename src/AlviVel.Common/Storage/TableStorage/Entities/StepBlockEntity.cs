@@ -60,7 +60,7 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
             {
                 // Convert.ToInt32 throws OverflowException for values beyond int range; a null
                 // boxed value becomes 0.
-                CumulativeStepCount = Convert.ToInt32((object) properties[TableStorageKeys.CumulativeStepCount].Int64Value);
+                CumulativeStepCount = Convert.ToInt32(properties[TableStorageKeys.CumulativeStepCount].Int64Value);
             }
             else
             {
@@ -70,7 +70,7 @@ namespace AlviVel.Common.Storage.TableStorage.Entities
             
             if (properties[TableStorageKeys.SecondsSinceEpoch].PropertyType == EdmType.Int64)
             {
-                SecondsSinceEpoch = Convert.ToInt32((object) properties[TableStorageKeys.SecondsSinceEpoch].Int64Value);
+                SecondsSinceEpoch = Convert.ToInt32(properties[TableStorageKeys.SecondsSinceEpoch].Int64Value);
             }
             else
             {

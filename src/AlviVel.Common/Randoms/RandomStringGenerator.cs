@@ -28,8 +28,8 @@ namespace AlviVel.Common.Randoms
                     // Only the first two of the four random bytes are used, so the index is a
                     // 16-bit value reduced modulo the alphabet size; an empty alphabet throws here
                     // on division by zero.
-                    var num = (int) (BitConverter.ToUInt16(uint32Buffer, 0) % (uint) validCharacters.Length);
-                    stringBuilder.Append(validCharacters[num]);
+                    var index = (int) (BitConverter.ToUInt16(uint32Buffer, 0) % (uint) validCharacters.Length);
+                    stringBuilder.Append(validCharacters[index]);
                 }
             }
             // The result goes through NonEmptyString before being returned as a plain string.

@@ -119,11 +119,11 @@ namespace AlviVel.Common.Algorithms.Exercise
                 {
                     // Months into the senior window, from 0 to 23. At 108 months with a 10 year
                     // minimum this is 108 - 120 + 24 = 12.
-                    var sca = ageInMonths -
+                    var monthsIntoSeniorWindow = ageInMonths -
                               breed.LifespanRangeInYears.Minimum * monthsInAYear +
                               SENIOR_MONTHS_BEFORE_EARLY_DEMISE;
 
-                    var gradientCoefficient = sca / (double)SENIOR_MONTHS_BEFORE_EARLY_DEMISE;
+                    var gradientCoefficient = monthsIntoSeniorWindow / (double)SENIOR_MONTHS_BEFORE_EARLY_DEMISE;
 
                     // Moves linearly from the breed goal towards 30 minutes. With a 60 minute goal
                     // and 12 of 24 months gone, 60 + 0.5 × (30 - 60) = 45.

@@ -38,11 +38,11 @@ namespace AlviVel.Common.DataSync
 
 			// Single throws unless the update carries exactly one property update, so this path
 			// only supports updaters that change one property.
-			var sp = update.PropertyUpdates.Single();
+			var propertyUpdate = update.PropertyUpdates.Single();
 
 			// The record's parent is the updated value, not the original object, so the stored
 			// occurrence refers to the object after the change.
-			var record = new OccurrenceCreationRecord<object>(userId, update.UpdatedValue, sp.PropertyName, sp.Occurrence);
+			var record = new OccurrenceCreationRecord<object>(userId, update.UpdatedValue, propertyUpdate.PropertyName, propertyUpdate.Occurrence);
 
 			await _command.ExecuteAsync(record.ToSingleItemEnumerable());
 

@@ -100,13 +100,13 @@ namespace AlviVel.Common.Client.Service
                 _logger.Log(LogEntry.Error(this,
                     LogData.Create("Received more than one data package, selecting first")));
 
-            var obj = input.First().Unpack(_typeConverter, _serialiser);
+            var unpacked = input.First().Unpack(_typeConverter, _serialiser);
             // The unpacked object must implement IResponse<T> for the caller's T, otherwise the
             // call throws.
-            if (obj is IResponse<T> response1) return Result<IResponse<T>>.Success(response1);
+            if (unpacked is IResponse<T> typedResponse) return Result<IResponse<T>>.Success(typedResponse);
             throw Log.ReturnException<InvalidOperationException>(
                 this, _logger, new InvalidOperationException("Could not unpack response (expected OccurrenceResponse<Weight>)"),
-                obj);
+                unpacked);
         }
 
         /// <summary>

@@ -76,7 +76,7 @@ namespace AlviVel.Common.Support
         {
             // The 0.001 kg margin keeps a rate sitting on the lower bound, give or take rounding,
             // from counting as too slow.
-            get { return AbsoluteLatestWeeklyWeightChangeInKg < MinimumAbsoluteIdealWeeklyWeightChangeInKg - 0.001; }
+            get { return AbsoluteLatestWeeklyWeightChangeInKg < MinimumAbsoluteIdealWeeklyWeightChangeInKg - ToleranceOnWeightInKgForComparisons; }
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace AlviVel.Common.Support
         {
             // The 0.001 kg margin keeps a rate sitting on the upper bound, give or take rounding,
             // from counting as too fast.
-            get { return AbsoluteLatestWeeklyWeightChangeInKg > MaximumAbsoluteIdealWeeklyWeightChangeInKg + 0.001; }
+            get { return AbsoluteLatestWeeklyWeightChangeInKg > MaximumAbsoluteIdealWeeklyWeightChangeInKg + ToleranceOnWeightInKgForComparisons; }
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ namespace AlviVel.Common.Collections.Queue
             };
 
             // Add item to tail of queue
-            ((IWritableRepository<QueueItem<T>>)_repository).Add(queueableItem);
+            _repository.Add(queueableItem);
 
             OnEnqueuedEvent(item);
         }
@@ -61,12 +61,11 @@ namespace AlviVel.Common.Collections.Queue
             if (queueable == null) throw new InvalidOperationException();
 
             // Remove head from queue
-            ((IWritableRepository<QueueItem<T>>)_repository).Delete(queueable);
+            _repository.Delete(queueable);
 
             // The event fires after the delete, so handlers see the queue without this item.
             OnDequeuedEvent(queueable.Data);
-            var result = queueable.Data ?? throw new InvalidOperationException("[NullGuard] Return value of method 'T AlviVel.Common.Collections.Queue.RepositoryQueue`1::Dequeue()' is null.");
-            return result;
+            return queueable.Data ?? throw new InvalidOperationException("[NullGuard] Return value of method 'T AlviVel.Common.Collections.Queue.RepositoryQueue`1::Dequeue()' is null.");
         }
 
         public Maybe<T> Peek()

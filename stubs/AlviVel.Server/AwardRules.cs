@@ -1,5 +1,5 @@
-// Stand-in for the award service's rules: badges and activity points worked out by the shared award rules (006,
-// AlviVel.Common.Awards.Awards, with AlviVel.Common's hard-coded badge sequences) from the activity the dog's monitor uploaded.
+// Stand-in for the award service's rules: badges and activity points worked out by the shared award rules (AlviVel.Common.Awards.Awards,
+// with AlviVel.Common's hard-coded badge sequences) from the activity the dog's monitor uploaded.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Stands in for the Android head's Settings (021, shared preferences): the settings are kept in a JSON file in the data folder.
+// Stands in for the Android head's Settings (AlviVel.Mobile.Droid, shared preferences): the settings are kept in a JSON file in the data folder.
 using System.IO;
 using AlviVel.Mobile.Settings;
 using Newtonsoft.Json;

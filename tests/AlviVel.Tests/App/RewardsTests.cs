@@ -16,7 +16,7 @@ using Xunit;
 namespace AlviVel.Tests.App
 {
     /// <summary>
-    /// Badges and the Life rewards (jobs 22 and 23): a signed-in owner whose dog's monitor uploaded four days of
+    /// Badges and the Life rewards: a signed-in owner whose dog's monitor uploaded four days of
     /// activity (the goal met each day, about 4.4 km walked), the award stand-in awarding from it by the shared rules.
     /// </summary>
     [Collection("Forms")]

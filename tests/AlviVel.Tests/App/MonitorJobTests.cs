@@ -34,7 +34,7 @@ namespace AlviVel.Tests.App
     [Collection("Forms")]
     public class MonitorJobTests
     {
-        private const string Password = "Sausages-42";
+        private const string Password = AccountTests.Password;
 
         private readonly FormsCollection.AppServer _server;
         private readonly ITestOutputHelper _output;

@@ -22,7 +22,7 @@ namespace AlviVel.Tests.App
     [Collection("Forms")]
     public class RewardsTests : IDisposable
     {
-        private const string Password = "Sausages-42";
+        private const string Password = AccountTests.Password;
         private readonly HttpClient _http;
         private readonly CultureInfo _culture = CultureInfo.DefaultThreadCurrentCulture;
 

@@ -21,9 +21,9 @@ namespace AlviVel.Server
         /// </summary>
         public static Func<string, JObject, bool> OtherDevice;
 
-        public static void Map(RouteGroupBuilder g, WebApplication app)
+        public static void Map(RouteGroupBuilder routes, WebApplication app)
         {
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/Days", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/Days", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -31,20 +31,20 @@ namespace AlviVel.Server
                     return Json.Error(400, "startDate and endDate are required");
                 lock (Db.Sync) return Json.Ok(Activity.DaysWithData(dog, start, end));
             });
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/AllActivityDays", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/AllActivityDays", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Json.Ok(Activity.DaysWithData(dog, DateTime.MinValue.Date, DateTime.MaxValue.Date));
             });
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/DayBlocks/{date}", (HttpContext ctx, Guid u, Guid d, string date) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/DayBlocks/{date}", (HttpContext ctx, Guid u, Guid d, string date) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
                 if (!TryDate(date, out var day)) return Json.Error(400, "The date is not valid");
                 lock (Db.Sync) return Json.Ok(Activity.BlocksOfDay(dog, day));
             });
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/AverageBlocks", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/AverageBlocks", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -52,7 +52,7 @@ namespace AlviVel.Server
                     return Json.Error(400, "startTime and endTime are required");
                 lock (Db.Sync) return Json.Ok(Activity.AverageBlocks(dog, start, end));
             });
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/StepBlocks", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/Activity/StepBlocks", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;

@@ -33,9 +33,9 @@ namespace AlviVel.Server
             Tier("Platinum", "Platinum Legend", 3000, 120, 200, 210)
         };
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/api/{u:guid}/points/{d:guid}", (HttpContext ctx, Guid u, Guid d, string locale) =>
+            routes.MapGet("/api/{u:guid}/points/{d:guid}", (HttpContext ctx, Guid u, Guid d, string locale) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -60,7 +60,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/{u:guid}/tariffs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/{u:guid}/tariffs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -79,7 +79,7 @@ namespace AlviVel.Server
                 });
             });
 
-            g.MapGet("/api/{u:guid}/points/{d:guid}/transactions", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate, string locale) =>
+            routes.MapGet("/api/{u:guid}/points/{d:guid}/transactions", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate, string locale) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -92,7 +92,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapPost("/api/Points", async (HttpContext ctx) =>
+            routes.MapPost("/api/Points", async (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account?.UserId == null) return Results.Unauthorized();
@@ -108,7 +108,7 @@ namespace AlviVel.Server
                 return Results.Ok();
             });
 
-            g.MapGet("/api/{u:guid}/badges/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/{u:guid}/badges/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;

@@ -44,9 +44,9 @@ namespace AlviVel.Server
             [new Guid("7a1d4c52-0f3e-4b8a-a3c9-11e2d4f50001")] = ("AlviVel Insurance Partner", 0x1E, 0x5A, 0x9C)
         };
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapPost("/Data", async (HttpContext ctx) =>
+            routes.MapPost("/Data", async (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account == null) return Results.Unauthorized();
@@ -73,14 +73,14 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapPost("/AppUpgradeCheck", async (HttpContext ctx) =>
+            routes.MapPost("/AppUpgradeCheck", async (HttpContext ctx) =>
             {
                 if (!Auth.ClientSecretValid(ctx.Request)) return Results.Unauthorized();
                 var info = await Json.ReadObject(ctx.Request);
                 return Json.Ok(new { ForceUpgradeRequired = UpgradeRequired(info.Value<string>("AppVersion"), info.Value<int?>("AppBuildNumber") ?? 0) });
             });
 
-            g.MapPut("/Register/{installationId:guid}", async (HttpContext ctx, Guid installationId) =>
+            routes.MapPut("/Register/{installationId:guid}", async (HttpContext ctx, Guid installationId) =>
             {
                 if (!Auth.ClientSecretValid(ctx.Request)) return Results.Unauthorized();
                 var registration = await Json.ReadObject(ctx.Request);
@@ -88,13 +88,13 @@ namespace AlviVel.Server
                 lock (Db.Sync) Db.PushRegistrations[installationId] = registration;
                 return Results.Ok();
             });
-            g.MapDelete("/Deregister/{installationId:guid}", (HttpContext ctx, Guid installationId) =>
+            routes.MapDelete("/Deregister/{installationId:guid}", (HttpContext ctx, Guid installationId) =>
             {
                 if (!Auth.ClientSecretValid(ctx.Request)) return Results.Unauthorized();
                 lock (Db.Sync) return Db.PushRegistrations.Remove(installationId) ? Results.Ok() : Results.NotFound();
             });
 
-            g.MapGet("/RemoteMessage/User/{u:guid}/GetChangesSince/{lastId:guid}", (HttpContext ctx, Guid u, Guid lastId) =>
+            routes.MapGet("/RemoteMessage/User/{u:guid}/GetChangesSince/{lastId:guid}", (HttpContext ctx, Guid u, Guid lastId) =>
             {
                 if (!Auth.ClientSecretValid(ctx.Request)) return Results.Unauthorized();
                 lock (Db.Sync)
@@ -108,7 +108,7 @@ namespace AlviVel.Server
                     }).ToList());
                 }
             });
-            g.MapGet("/RemoteMessage/User/{u:guid}/GetLast", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/RemoteMessage/User/{u:guid}/GetLast", (HttpContext ctx, Guid u) =>
             {
                 if (!Auth.ClientSecretValid(ctx.Request)) return Results.Unauthorized();
                 lock (Db.Sync)
@@ -117,7 +117,7 @@ namespace AlviVel.Server
             // The back office's send (AlviVel.Common RemoteMessageGroup: one payload, a message id per user):
             // {"UserIds":[...],"Data":{"TypeName":"LostContact","Value":{"DogId":"..."}}}; answers {userId: messageId}.
             // The back office's own credentials are not modelled.
-            g.MapPost("/RemoteMessage", async (HttpContext ctx) =>
+            routes.MapPost("/RemoteMessage", async (HttpContext ctx) =>
             {
                 var group = await Json.ReadObject(ctx.Request);
                 var userIds = (group["UserIds"] as JArray)?.Select(id => Guid.TryParse((string)id, out var parsed) ? parsed : Guid.Empty).ToList();
@@ -132,34 +132,34 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/SubscriptionPlan/Products", (HttpContext ctx) =>
+            routes.MapGet("/SubscriptionPlan/Products", (HttpContext ctx) =>
                 Auth.Caller(ctx) == null
                     ? Results.Unauthorized()
                     : Json.Ok(Products.Select(p => new { p.Id, p.ProductId, NumberOfDogs = p.Dogs }).ToList()));
-            g.MapGet("/SubscriptionPlan/Transaction/{transactionId}", (HttpContext ctx, string transactionId) =>
+            routes.MapGet("/SubscriptionPlan/Transaction/{transactionId}", (HttpContext ctx, string transactionId) =>
             {
                 if (Auth.Caller(ctx) == null) return Results.Unauthorized();
                 lock (Db.Sync) return SubscriptionPlans.ByTransaction(transactionId);
             });
-            g.MapPost("/SubscriptionPlan/{planId:guid}/Dog/{d:guid}", (HttpContext ctx, Guid planId, Guid d) =>
+            routes.MapPost("/SubscriptionPlan/{planId:guid}/Dog/{d:guid}", (HttpContext ctx, Guid planId, Guid d) =>
             {
                 var caller = Auth.Caller(ctx);
                 if (caller?.UserId == null) return Results.Unauthorized();
                 lock (Db.Sync) return SubscriptionPlans.AddDog(caller, planId, d);
             });
-            g.MapDelete("/SubscriptionPlan/Dog/{d:guid}", (HttpContext ctx, Guid d) =>
+            routes.MapDelete("/SubscriptionPlan/Dog/{d:guid}", (HttpContext ctx, Guid d) =>
             {
                 var caller = Auth.Caller(ctx);
                 if (caller?.UserId == null) return Results.Unauthorized();
                 lock (Db.Sync) return SubscriptionPlans.RemoveDog(caller, d);
             });
-            g.MapPut("/SubscriptionPlan/{planId:guid}/Dog/{add:guid}/{remove:guid}", (HttpContext ctx, Guid planId, Guid add, Guid remove) =>
+            routes.MapPut("/SubscriptionPlan/{planId:guid}/Dog/{add:guid}/{remove:guid}", (HttpContext ctx, Guid planId, Guid add, Guid remove) =>
             {
                 var caller = Auth.Caller(ctx);
                 if (caller?.UserId == null) return Results.Unauthorized();
                 lock (Db.Sync) return SubscriptionPlans.ReplaceDog(caller, planId, add, remove);
             });
-            g.MapPost("/SubscriptionPlan/MakePurchase", async (HttpContext ctx) =>
+            routes.MapPost("/SubscriptionPlan/MakePurchase", async (HttpContext ctx) =>
             {
                 var caller = Auth.Caller(ctx);
                 if (caller?.UserId == null) return Results.Unauthorized();
@@ -167,21 +167,21 @@ namespace AlviVel.Server
                 lock (Db.Sync) return SubscriptionPlans.MakePurchase(caller, verification);
             });
             foreach (var route in new[] { "/SubscriptionPlan/RestoreActivePurchase", "/SubscriptionPlan/CheckAppPurchaseValidity" })
-                g.MapPost(route, async (HttpContext ctx) =>
+                routes.MapPost(route, async (HttpContext ctx) =>
                 {
                     if (Auth.Caller(ctx) == null) return Results.Unauthorized();
                     var verification = await Json.ReadObject(ctx.Request);
                     lock (Db.Sync) return SubscriptionPlans.Check(verification);
                 });
 
-            g.MapGet("/Membership/User/{u:guid}", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/Membership/User/{u:guid}", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync)
                     return Json.Ok(Db.DogsOf(u).Where(d => Db.HasMembership(d.Id)).Select(d => DogMembership(Db.Memberships[d.Id])).ToList());
             });
-            g.MapGet("/Membership/Dog/{d:guid}", (HttpContext ctx, Guid d) =>
+            routes.MapGet("/Membership/Dog/{d:guid}", (HttpContext ctx, Guid d) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account?.UserId == null) return Results.Unauthorized();
@@ -192,7 +192,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/Category/{category}/Image/{id:guid}", (string category, Guid id, string size) =>
+            routes.MapGet("/Category/{category}/Image/{id:guid}", (string category, Guid id, string size) =>
             {
                 if (!string.Equals(category, "PartnerLogo", StringComparison.OrdinalIgnoreCase) || !PartnerLogos.TryGetValue(id, out var logo))
                     return Results.NotFound();

@@ -18,14 +18,14 @@ namespace AlviVel.Server
     {
         private const string ApiVersion = "2.0.0";
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/status", () => Results.Ok());
+            routes.MapGet("/status", () => Results.Ok());
 
             // Breeds
-            g.MapGet("/DogBreeds", () => { lock (Db.Sync) return Json.Ok(Db.Breeds); });
-            g.MapMethods("/DogBreeds", new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("breeds")); });
-            g.MapGet("/DogBreeds/{id:guid}", (Guid id) =>
+            routes.MapGet("/DogBreeds", () => { lock (Db.Sync) return Json.Ok(Db.Breeds); });
+            routes.MapMethods("/DogBreeds", new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("breeds")); });
+            routes.MapGet("/DogBreeds/{id:guid}", (Guid id) =>
             {
                 lock (Db.Sync)
                 {
@@ -33,10 +33,10 @@ namespace AlviVel.Server
                     return breed == null ? Results.NotFound() : Json.Ok(breed);
                 }
             });
-            g.MapMethods("/DogBreeds/{id:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid id) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("breeds")); });
+            routes.MapMethods("/DogBreeds/{id:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid id) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("breeds")); });
 
             // Settings: works without a signed-in user; UserId only once the account has a user.
-            g.MapGet("/Settings", (HttpContext ctx) =>
+            routes.MapGet("/Settings", (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 lock (Db.Sync)
@@ -55,10 +55,10 @@ namespace AlviVel.Server
                     return Json.Ok(settings);
                 }
             });
-            g.MapMethods("/Settings", new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("settings")); });
+            routes.MapMethods("/Settings", new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("settings")); });
 
             // Users
-            g.MapPost("/Users", async (HttpContext ctx) =>
+            routes.MapPost("/Users", async (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account == null) return Results.Unauthorized();
@@ -79,19 +79,19 @@ namespace AlviVel.Server
                     return Json.Ok(user);
                 }
             });
-            g.MapGet("/Users/{id:guid}", (HttpContext ctx, Guid id) =>
+            routes.MapGet("/Users/{id:guid}", (HttpContext ctx, Guid id) =>
             {
                 var denied = Auth.RequireUser(ctx, id, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Db.Users.TryGetValue(id, out var user) ? Json.Ok(user) : Results.NotFound();
             });
-            g.MapMethods("/Users/{id:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid id) =>
+            routes.MapMethods("/Users/{id:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid id) =>
             {
                 var denied = Auth.RequireUser(ctx, id, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Db.Users.ContainsKey(id) ? Head.For(ctx, Db.ModifiedAt("user:" + id)) : Results.NotFound();
             });
-            g.MapPut("/Users/{id:guid}", async (HttpContext ctx, Guid id) =>
+            routes.MapPut("/Users/{id:guid}", async (HttpContext ctx, Guid id) =>
             {
                 var denied = Auth.RequireUser(ctx, id, out _);
                 if (denied != null) return denied;
@@ -111,19 +111,19 @@ namespace AlviVel.Server
             });
 
             // Dogs
-            g.MapGet("/Users/{u:guid}/Dogs", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/Users/{u:guid}/Dogs", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Json.Ok(Db.DogsOf(u).Select(WithServerFields).ToList());
             });
-            g.MapMethods("/Users/{u:guid}/Dogs", new[] { "HEAD" }, (HttpContext ctx, Guid u) =>
+            routes.MapMethods("/Users/{u:guid}/Dogs", new[] { "HEAD" }, (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("dogs:" + u));
             });
-            g.MapPost("/Users/{u:guid}/Dogs", async (HttpContext ctx, Guid u) =>
+            routes.MapPost("/Users/{u:guid}/Dogs", async (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -147,18 +147,18 @@ namespace AlviVel.Server
                     return Json.Ok(dog);
                 }
             });
-            g.MapGet("/Users/{u:guid}/Dogs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/Users/{u:guid}/Dogs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 return denied ?? Json.Ok(WithServerFields(dog));
             });
-            g.MapMethods("/Users/{u:guid}/Dogs/{d:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapMethods("/Users/{u:guid}/Dogs/{d:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("dog:" + d));
             });
-            g.MapPut("/Users/{u:guid}/Dogs/{d:guid}", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPut("/Users/{u:guid}/Dogs/{d:guid}", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var stored);
                 if (denied != null) return denied;
@@ -179,7 +179,7 @@ namespace AlviVel.Server
                     return Json.Ok(WithServerFields(dog));
                 }
             });
-            g.MapDelete("/Users/{u:guid}/Dogs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapDelete("/Users/{u:guid}/Dogs/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -200,7 +200,7 @@ namespace AlviVel.Server
             });
 
             // Shared ownership
-            g.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Shares", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Shares", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -208,7 +208,7 @@ namespace AlviVel.Server
                     return Json.Ok(Db.DogOwners[d].Where(o => o != u).Select(o => Db.Users.TryGetValue(o, out var user) ? user.Email : null)
                         .Where(e => e != null).ToList());
             });
-            g.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Shares", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Shares", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -228,7 +228,7 @@ namespace AlviVel.Server
             });
 
             // Bluetooth monitors
-            g.MapPost("/Monitors", async (HttpContext ctx) =>
+            routes.MapPost("/Monitors", async (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account?.UserId == null) return Results.Unauthorized();
@@ -251,7 +251,7 @@ namespace AlviVel.Server
                     return Json.Ok(monitor);
                 }
             });
-            g.MapPut("/Monitors", async (HttpContext ctx) =>
+            routes.MapPut("/Monitors", async (HttpContext ctx) =>
             {
                 var account = Auth.Caller(ctx);
                 if (account?.UserId == null) return Results.Unauthorized();
@@ -274,19 +274,19 @@ namespace AlviVel.Server
                     return Json.Ok(stored);
                 }
             });
-            g.MapGet("/Users/{u:guid}/Monitors", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/Users/{u:guid}/Monitors", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Json.Ok(MonitorsOf(u));
             });
-            g.MapMethods("/Users/{u:guid}/Monitors", new[] { "HEAD" }, (HttpContext ctx, Guid u) =>
+            routes.MapMethods("/Users/{u:guid}/Monitors", new[] { "HEAD" }, (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Head.For(ctx, Db.ModifiedAt("monitors:" + u));
             });
-            g.MapGet("/Users/{u:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid m) =>
+            routes.MapGet("/Users/{u:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid m) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -296,15 +296,15 @@ namespace AlviVel.Server
                     return monitor == null ? Results.NotFound() : Json.Ok(monitor);
                 }
             });
-            g.MapMethods("/Users/{u:guid}/Monitors/{m:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid u, Guid m) =>
+            routes.MapMethods("/Users/{u:guid}/Monitors/{m:guid}", new[] { "HEAD" }, (HttpContext ctx, Guid u, Guid m) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return MonitorsOf(u).Any(x => x.Id == m) ? Head.For(ctx, Db.ModifiedAt("monitor:" + m)) : Results.NotFound();
             });
-            g.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) => SetMonitor(ctx, u, d, m, false));
-            g.MapPut("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) => SetMonitor(ctx, u, d, m, true));
-            g.MapDelete("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) =>
+            routes.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) => SetMonitor(ctx, u, d, m, false));
+            routes.MapPut("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) => SetMonitor(ctx, u, d, m, true));
+            routes.MapDelete("/Users/{u:guid}/Dogs/{d:guid}/Monitors/{m:guid}", (HttpContext ctx, Guid u, Guid d, Guid m) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -320,7 +320,7 @@ namespace AlviVel.Server
             });
 
             // Photos: multipart part "image" (Refit) or a raw image body (SDK).
-            g.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Photos", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Photos", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -363,7 +363,7 @@ namespace AlviVel.Server
                 }
             });
             // Anonymous, so the photo URLs the pack service hands out can be shown as plain image URLs.
-            g.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Photos/{p:guid}", (Guid u, Guid d, Guid p) =>
+            routes.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Photos/{p:guid}", (Guid u, Guid d, Guid p) =>
             {
                 lock (Db.Sync)
                 {
@@ -374,7 +374,7 @@ namespace AlviVel.Server
             });
 
             // Trace events
-            g.MapPost("/Users/{u:guid}/Events", async (HttpContext ctx, Guid u) =>
+            routes.MapPost("/Users/{u:guid}/Events", async (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -390,14 +390,14 @@ namespace AlviVel.Server
             });
 
             // Addresses
-            g.MapGet("/addresses/GetCountries", () => Json.Ok(new Countries { CountriesList = Seed.Countries.ToList() }));
-            g.MapGet("/Country/{code}", (string code) =>
+            routes.MapGet("/addresses/GetCountries", () => Json.Ok(new Countries { CountriesList = Seed.Countries.ToList() }));
+            routes.MapGet("/Country/{code}", (string code) =>
             {
                 var country = Seed.Countries.FirstOrDefault(c => string.Equals(c.Alpha2Code, code, StringComparison.OrdinalIgnoreCase));
                 return country == null ? Results.NotFound() : Json.Ok(country);
             });
-            g.MapGet("/Addresses/ValidatePostalCode/{postalCode}", (string postalCode) => Json.Ok(ValidPostalCode(postalCode)));
-            g.MapGet("/addresses/GetAddresses/{postalCode}", (HttpContext ctx, string postalCode) =>
+            routes.MapGet("/Addresses/ValidatePostalCode/{postalCode}", (string postalCode) => Json.Ok(ValidPostalCode(postalCode)));
+            routes.MapGet("/addresses/GetAddresses/{postalCode}", (HttpContext ctx, string postalCode) =>
             {
                 if (Auth.Caller(ctx) == null) return Results.Unauthorized();
                 lock (Db.Sync)
@@ -408,18 +408,18 @@ namespace AlviVel.Server
                     return Json.Ok(new Addresses { AddressesList = known });
                 }
             });
-            g.MapGet("/users/{u:guid}/addresses/Address/{id:guid}", (HttpContext ctx, Guid u, Guid id) =>
+            routes.MapGet("/users/{u:guid}/addresses/Address/{id:guid}", (HttpContext ctx, Guid u, Guid id) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync)
                     return Db.Addresses.TryGetValue(id, out var address) && Db.AddressOwners[id] == u ? Json.Ok(address) : Results.NotFound();
             });
-            g.MapPost("/users/{u:guid}/addresses", async (HttpContext ctx, Guid u) => await SaveAddress(ctx, u, true));
-            g.MapPut("/users/{u:guid}/addresses", async (HttpContext ctx, Guid u) => await SaveAddress(ctx, u, false));
+            routes.MapPost("/users/{u:guid}/addresses", async (HttpContext ctx, Guid u) => await SaveAddress(ctx, u, true));
+            routes.MapPut("/users/{u:guid}/addresses", async (HttpContext ctx, Guid u) => await SaveAddress(ctx, u, false));
 
             // Device settings and account closure
-            g.MapPut("/users/{u:guid}/DeviceSettings", async (HttpContext ctx, Guid u) =>
+            routes.MapPut("/users/{u:guid}/DeviceSettings", async (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -435,7 +435,7 @@ namespace AlviVel.Server
                     return Json.Ok(settings);
                 }
             });
-            g.MapPost("/users/{u:guid}/SendAccountClosureEmail", (HttpContext ctx, Guid u) =>
+            routes.MapPost("/users/{u:guid}/SendAccountClosureEmail", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out var account);
                 if (denied != null) return denied;

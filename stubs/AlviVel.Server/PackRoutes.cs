@@ -18,9 +18,9 @@ namespace AlviVel.Server
         private const int PopularCount = 5;
         private const int LeaderboardTop = 5;
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/api/statistics/dogs/newest", (HttpContext ctx) =>
+            routes.MapGet("/api/statistics/dogs/newest", (HttpContext ctx) =>
             {
                 if (Auth.Caller(ctx) == null) return Results.Unauthorized();
                 lock (Db.Sync)
@@ -32,7 +32,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/statistics/{u:guid}/dogs/popularnames", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/api/statistics/{u:guid}/dogs/popularnames", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -59,7 +59,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/statistics/{u:guid}/dogs/popularbreeds", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/api/statistics/{u:guid}/dogs/popularbreeds", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -86,7 +86,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/leaderboards/{u:guid}/dogs/leaderboards", (HttpContext ctx, Guid u, string locale, string deviceTimeZone, string range) =>
+            routes.MapGet("/api/leaderboards/{u:guid}/dogs/leaderboards", (HttpContext ctx, Guid u, string locale, string deviceTimeZone, string range) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;

@@ -11,9 +11,9 @@ namespace AlviVel.Server
     {
         private const string ServiceMessagePath = "/service-status/service-status-message.txt";
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet(ServiceMessagePath, (HttpContext ctx) =>
+            routes.MapGet(ServiceMessagePath, (HttpContext ctx) =>
             {
                 lock (Db.Sync)
                 {
@@ -21,8 +21,8 @@ namespace AlviVel.Server
                     return Results.Text(Db.ServiceMessage, "text/plain", Encoding.UTF8);
                 }
             });
-            g.MapMethods(ServiceMessagePath, new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ServiceMessageModified); });
-            g.MapPut(ServiceMessagePath, async (HttpContext ctx) =>
+            routes.MapMethods(ServiceMessagePath, new[] { "HEAD" }, (HttpContext ctx) => { lock (Db.Sync) return Head.For(ctx, Db.ServiceMessageModified); });
+            routes.MapPut(ServiceMessagePath, async (HttpContext ctx) =>
             {
                 var text = await Json.Body(ctx.Request);
                 lock (Db.Sync)

@@ -25,9 +25,9 @@ namespace AlviVel.Server
         /// </summary>
         private const int LowBatteryMillivolts = 2600;
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/ActivityMonthAndDaysByMonth", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate, string locale) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/ActivityMonthAndDaysByMonth", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate, string locale) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -65,7 +65,7 @@ namespace AlviVel.Server
             });
 
             // Called with or without a date range.
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/GetTotalDistance", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/GetTotalDistance", (HttpContext ctx, Guid u, Guid d, string startDate, string endDate) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -80,7 +80,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/CombinedActivity/{date}", (HttpContext ctx, Guid u, Guid d, string date) =>
+            routes.MapGet("/api/Users/{u:guid}/Dogs/{d:guid}/CombinedActivity/{date}", (HttpContext ctx, Guid u, Guid d, string date) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -102,7 +102,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/User/{u:guid}/Fetch/PreLoad", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/api/User/{u:guid}/Fetch/PreLoad", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
@@ -124,7 +124,7 @@ namespace AlviVel.Server
                     });
             });
 
-            g.MapPost("/api/Fetch/{u:guid}", async (HttpContext ctx, Guid u) =>
+            routes.MapPost("/api/Fetch/{u:guid}", async (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;

@@ -61,16 +61,16 @@ namespace AlviVel.Server
         private static PartnerInfo QuotePartner =>
             new PartnerInfo(HandlerRoutes.PartnerLogos.First().Value.Name, HandlerRoutes.PartnerLogos.First().Key.ToString("D"), PartnerDisclaimer, "Europe/London");
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/status", (HttpContext ctx, Guid u, Guid d, string appVersion) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/status", (HttpContext ctx, Guid u, Guid d, string appVersion) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Json.Ok(new DogInsuranceStatus(d, Status(u, dog, appVersion)));
             });
 
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/quote", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/quote", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -85,7 +85,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapPost("/api/user/{u:guid}/dog/{d:guid}/auditPreQuote", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/api/user/{u:guid}/dog/{d:guid}/auditPreQuote", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -95,7 +95,7 @@ namespace AlviVel.Server
                 return Json.Ok(true);
             });
 
-            g.MapPost("/api/user/{u:guid}/dog/{d:guid}/quote/quoteRequest", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/api/user/{u:guid}/dog/{d:guid}/quote/quoteRequest", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -113,7 +113,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapPost("/api/user/{u:guid}/dog/{d:guid}/policy", async (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/api/user/{u:guid}/dog/{d:guid}/policy", async (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -121,7 +121,7 @@ namespace AlviVel.Server
                 lock (Db.Sync) return Json.Ok(new DogPolicySaleResponse(d, Sell(u, dog, purchase)));
             });
 
-            g.MapDelete("/api/user/{u:guid}/dog/{d:guid}/policy/{policyNumber}", (HttpContext ctx, Guid u, Guid d, string policyNumber) =>
+            routes.MapDelete("/api/user/{u:guid}/dog/{d:guid}/policy/{policyNumber}", (HttpContext ctx, Guid u, Guid d, string policyNumber) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -135,13 +135,13 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/user/{u:guid}/ratingFactors", (HttpContext ctx, Guid u) =>
+            routes.MapGet("/api/user/{u:guid}/ratingFactors", (HttpContext ctx, Guid u) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 lock (Db.Sync) return Json.Ok(Policies.Any(p => p.HolderUserId == u && p.EndDate > Settings.UtcNow));
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/ratingFactors", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/ratingFactors", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;

@@ -37,24 +37,24 @@ namespace AlviVel.Server
             Recipe("Light", 3200)
         };
 
-        public static void Map(RouteGroupBuilder g)
+        public static void Map(RouteGroupBuilder routes)
         {
-            g.MapGet("/User/{u:guid}/FoodRange/{range:guid}/FoodRecipes", (HttpContext ctx, Guid u, Guid range) =>
+            routes.MapGet("/User/{u:guid}/FoodRange/{range:guid}/FoodRecipes", (HttpContext ctx, Guid u, Guid range) =>
             {
                 var denied = Auth.RequireUser(ctx, u, out _);
                 if (denied != null) return denied;
                 return range == Range.Id ? Json.Ok(Recipes.ToList()) : Results.NotFound();
             });
-            g.MapGet("/User/{u:guid}/FoodRange/{range:guid}/FoodRecipe/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid range, Guid d) =>
+            routes.MapGet("/User/{u:guid}/FoodRange/{range:guid}/FoodRecipe/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid range, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
                 if (range != Range.Id) return Results.NotFound();
                 lock (Db.Sync) return Json.Ok(Recommendation(dog));
             });
-            g.MapPost("/User/{u:guid}/FoodRecipe/{recipe:guid}/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid recipe, Guid d) => SelectRecipe(ctx, u, d, recipe));
-            g.MapPut("/User/{u:guid}/FoodRecipe/{recipe:guid}/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid recipe, Guid d) => SelectRecipe(ctx, u, d, recipe));
-            g.MapDelete("/User/{u:guid}/FoodRecipe/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/User/{u:guid}/FoodRecipe/{recipe:guid}/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid recipe, Guid d) => SelectRecipe(ctx, u, d, recipe));
+            routes.MapPut("/User/{u:guid}/FoodRecipe/{recipe:guid}/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid recipe, Guid d) => SelectRecipe(ctx, u, d, recipe));
+            routes.MapDelete("/User/{u:guid}/FoodRecipe/Dog/{d:guid}", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -66,7 +66,7 @@ namespace AlviVel.Server
             });
 
             // GPS monitors, paired by serial number.
-            g.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Monitors", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/Users/{u:guid}/Dogs/{d:guid}/Monitors", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -78,9 +78,9 @@ namespace AlviVel.Server
                     return Json.Ok(dog.Monitor == null ? null : new DogMonitor(d, BluetoothMonitorOf(dog.Monitor)));
                 }
             });
-            g.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Monitors", async (HttpContext ctx, Guid u, Guid d) => await Pair(ctx, u, d, false));
-            g.MapPut("/Users/{u:guid}/Dogs/{d:guid}/Monitors/replace", async (HttpContext ctx, Guid u, Guid d) => await Pair(ctx, u, d, true));
-            g.MapDelete("/Users/{u:guid}/Dogs/{d:guid}/Monitors", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPost("/Users/{u:guid}/Dogs/{d:guid}/Monitors", async (HttpContext ctx, Guid u, Guid d) => await Pair(ctx, u, d, false));
+            routes.MapPut("/Users/{u:guid}/Dogs/{d:guid}/Monitors/replace", async (HttpContext ctx, Guid u, Guid d) => await Pair(ctx, u, d, true));
+            routes.MapDelete("/Users/{u:guid}/Dogs/{d:guid}/Monitors", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -96,7 +96,7 @@ namespace AlviVel.Server
                 TypedLocation.Push(d);
                 return Json.Ok(true);
             });
-            g.MapPut("/Users/{u:guid}/Dogs/{from:guid}/Monitors/transfer/{to:guid}", (HttpContext ctx, Guid u, Guid from, Guid to) =>
+            routes.MapPut("/Users/{u:guid}/Dogs/{from:guid}/Monitors/transfer/{to:guid}", (HttpContext ctx, Guid u, Guid from, Guid to) =>
             {
                 var denied = Auth.RequireDog(ctx, u, from, out _) ?? Auth.RequireDog(ctx, u, to, out _);
                 if (denied != null) return denied;

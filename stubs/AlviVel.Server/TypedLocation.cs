@@ -86,31 +86,31 @@ namespace AlviVel.Server
         public static readonly List<WalkRecord> Walks = new List<WalkRecord>();
         private static IHubContext<LocationHub> _hub;
 
-        public static void Map(RouteGroupBuilder g, WebApplication app)
+        public static void Map(RouteGroupBuilder routes, WebApplication app)
         {
             _hub = app.Services.GetRequiredService<IHubContext<LocationHub>>();
-            g.MapHub<LocationHub>("/AlviVelLocationHub");
+            routes.MapHub<LocationHub>("/AlviVelLocationHub");
             ActivityRoutes.OtherDevice = DeviceMessage;
 
-            g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/monitor/keepAlive", (HttpContext ctx, int version, Guid u, Guid d) =>
+            routes.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/monitor/keepAlive", (HttpContext ctx, int version, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => m.LastSent = Settings.UtcNow));
-            g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/livetracking/start/walk", (HttpContext ctx, int version, Guid u, Guid d) =>
+            routes.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/livetracking/start/walk", (HttpContext ctx, int version, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => StartTracking(m, d, LiveTrackingReason.OnWalk)));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/start/find", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/start/find", (HttpContext ctx, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => StartTracking(m, d, LiveTrackingReason.FindMyDog)));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/stop", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/stop", (HttpContext ctx, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m =>
                 {
                     foreach (var walk in Walks.Where(w => w.DogId == d && w.EndedAt == null)) walk.EndedAt = Settings.UtcNow;
                     m.Reason = LiveTrackingReason.None;
                     m.GpsState = GpsSynchronisationState.Idle;
                 }));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/monitor/updatePermanentCadence", (HttpContext ctx, Guid u, Guid d, string cadence) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/monitor/updatePermanentCadence", (HttpContext ctx, Guid u, Guid d, string cadence) =>
             {
                 if (!Enum.TryParse<PhoneHomeCadence>(cadence, true, out var parsed)) return Json.Error(400, "Unknown cadence");
                 return WithMonitor(ctx, u, d, m => m.Cadence = parsed);
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/monitor/batterycheck", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/monitor/batterycheck", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -121,7 +121,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/overview", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/overview", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -134,7 +134,7 @@ namespace AlviVel.Server
                     return Json.Ok(new WalkHistoryDto(new WalkHistoryState.HasWalks(membership, MonthsFrom(d, new DateTime(latest.Year, latest.Month, 1), 3))));
                 }
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/months", (HttpContext ctx, Guid u, Guid d, string lastKnownDate) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/months", (HttpContext ctx, Guid u, Guid d, string lastKnownDate) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -146,14 +146,14 @@ namespace AlviVel.Server
                     return Json.Ok(MonthsFrom(d, new DateTime(last.Year, last.Month, 1).AddMonths(-1), 3));
                 }
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks", (HttpContext ctx, Guid u, Guid d, string month) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks", (HttpContext ctx, Guid u, Guid d, string month) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
                 if (!ActivityRoutes.TryDate(month, out var monthDate)) return Json.Error(400, "month is required");
                 lock (Db.Sync) return Json.Ok(WalksIn(d, new DateTime(monthDate.Year, monthDate.Month, 1)));
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walk", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walk", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -174,7 +174,7 @@ namespace AlviVel.Server
                         walk.Waypoints.Select(GeoPointOf).ToList(), activity));
                 }
             });
-            g.MapDelete("/api/user/{u:guid}/dog/{d:guid}/walk/delete", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
+            routes.MapDelete("/api/user/{u:guid}/dog/{d:guid}/walk/delete", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;

@@ -201,18 +201,18 @@ namespace AlviVel.Server
             });
         }
 
-        public static JObject DogMembership(MembershipEntry m)
+        public static JObject DogMembership(MembershipEntry membership)
         {
-            var benefactor = Db.Users.TryGetValue(m.UserId, out var user) ? user.Email : "";
+            var benefactor = Db.Users.TryGetValue(membership.UserId, out var user) ? user.Email : "";
             return new JObject
             {
-                ["DogId"] = m.DogId,
+                ["DogId"] = membership.DogId,
                 ["Membership"] = new JObject
                 {
-                    ["Id"] = m.Id,
-                    ["StartedOn"] = JToken.FromObject(m.StartedAt.Date.ToDate()),
+                    ["Id"] = membership.Id,
+                    ["StartedOn"] = JToken.FromObject(membership.StartedAt.Date.ToDate()),
                     ["ReferralCode"] = "",
-                    ["Origin"] = new JObject { ["BenefactorEmail"] = benefactor, ["BenefactorId"] = m.UserId, ["Type"] = m.Origin, ["TransactionId"] = m.TransactionId }
+                    ["Origin"] = new JObject { ["BenefactorEmail"] = benefactor, ["BenefactorId"] = membership.UserId, ["Type"] = membership.Origin, ["TransactionId"] = membership.TransactionId }
                 }
             };
         }
@@ -221,21 +221,21 @@ namespace AlviVel.Server
         /// The membership as the SDK's sync reads it (WebMembershipBasic, under its alias "MembershipBasic"): paid for from its start
         /// by what the member bought (an "App" membership's store transaction, else the membership itself), terminated once ended.
         /// </summary>
-        public static WebMembershipBasic WebMembership(MembershipEntry m)
+        public static WebMembershipBasic WebMembership(MembershipEntry membership)
         {
-            var ended = m.EndsAt != null && m.EndsAt <= Settings.UtcNow;
+            var ended = membership.EndsAt != null && membership.EndsAt <= Settings.UtcNow;
             return new WebMembershipBasic
             {
-                Id = m.Id,
-                Created = new TraceableTimestamp(ApplicationComponent.Service, m.StartedAt.ToUtcTime()),
-                Modified = new TraceableTimestamp(ApplicationComponent.Service, (m.EndsAt ?? m.StartedAt).ToUtcTime()),
-                DogId = m.DogId,
-                BenefactorId = m.UserId,
-                BenefactorEmail = Db.Users.TryGetValue(m.UserId, out var user) ? user.Email : "",
-                ReferralCode = new ReferralCode(new Id<AlviVel.Common.Domain.User>(m.UserId), new Id<AlviVel.Common.Domain.Dog>(m.DogId)),
+                Id = membership.Id,
+                Created = new TraceableTimestamp(ApplicationComponent.Service, membership.StartedAt.ToUtcTime()),
+                Modified = new TraceableTimestamp(ApplicationComponent.Service, (membership.EndsAt ?? membership.StartedAt).ToUtcTime()),
+                DogId = membership.DogId,
+                BenefactorId = membership.UserId,
+                BenefactorEmail = Db.Users.TryGetValue(membership.UserId, out var user) ? user.Email : "",
+                ReferralCode = new ReferralCode(new Id<AlviVel.Common.Domain.User>(membership.UserId), new Id<AlviVel.Common.Domain.Dog>(membership.DogId)),
                 DisabledMode = new WrappedEnum<MembershipDisabledMode>(ended ? MembershipDisabledMode.Terminated : MembershipDisabledMode.Normal),
-                Transaction = new ShopTransaction(m.StartedAt.Date.ToDate(), Maybe<Coupon>.Nothing,
-                    new ShopOrderDefinition(new NonEmptyString(m.TransactionId ?? m.Id.ToString()), new NonEmptyString(m.Origin), ProductCategory.Renewal)),
+                Transaction = new ShopTransaction(membership.StartedAt.Date.ToDate(), Maybe<Coupon>.Nothing,
+                    new ShopOrderDefinition(new NonEmptyString(membership.TransactionId ?? membership.Id.ToString()), new NonEmptyString(membership.Origin), ProductCategory.Renewal)),
                 NextPaymentDue = Maybe<Date>.Nothing
             };
         }

@@ -538,10 +538,10 @@ namespace AlviVel.Server
             }
         }
 
-        private static Address Copy(Address a) => new Address
+        private static Address Copy(Address address) => new Address
         {
-            Id = Guid.Empty, AddressLineOne = a.AddressLineOne, AddressLineTwo = a.AddressLineTwo, AddressLineThree = a.AddressLineThree,
-            TownOrCity = a.TownOrCity, CountyOrState = a.CountyOrState, PostalCode = a.PostalCode, CountryAlpha2Code = a.CountryAlpha2Code,
+            Id = Guid.Empty, AddressLineOne = address.AddressLineOne, AddressLineTwo = address.AddressLineTwo, AddressLineThree = address.AddressLineThree,
+            TownOrCity = address.TownOrCity, CountyOrState = address.CountyOrState, PostalCode = address.PostalCode, CountryAlpha2Code = address.CountryAlpha2Code,
             CreatedAt = UtcTime.Undefined, LastModified = UtcTime.Undefined
         };
 

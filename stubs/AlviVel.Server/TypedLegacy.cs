@@ -177,14 +177,14 @@ namespace AlviVel.Server
         /// <summary>The app's view of a Bluetooth monitor, from the monitor kept for it (battery and versions as last fetched).</summary>
         private static BluetoothMonitor BluetoothMonitorOf(AlviVel.Common.Legacy.DTO.Monitor monitor)
         {
-            var m = Db.Monitors.TryGetValue(monitor.Id, out var kept) ? kept : monitor;
-            return new BluetoothMonitor(m.Id,
-                new AlviVel.Common.Support.MonitorVersion(m.Model, string.IsNullOrEmpty(m.FirmwareVersion) ? Maybe<string>.Nothing : m.FirmwareVersion.ToMaybe(),
-                    string.IsNullOrEmpty(m.HardwareVersion) ? Maybe<string>.Nothing : m.HardwareVersion.ToMaybe()),
-                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(m.ConnectionKey),
-                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(m.IotHubSymmetricKey),
-                m.Epoch, new AlviVel.Common.Support.IeeeAddress(m.IeeeAddress),
-                m.BatteryVoltage == null ? Maybe<Voltage>.Nothing : Voltage.FromMillivolts(m.BatteryVoltage.Value).ToMaybe());
+            var stored = Db.Monitors.TryGetValue(monitor.Id, out var kept) ? kept : monitor;
+            return new BluetoothMonitor(stored.Id,
+                new AlviVel.Common.Support.MonitorVersion(stored.Model, string.IsNullOrEmpty(stored.FirmwareVersion) ? Maybe<string>.Nothing : stored.FirmwareVersion.ToMaybe(),
+                    string.IsNullOrEmpty(stored.HardwareVersion) ? Maybe<string>.Nothing : stored.HardwareVersion.ToMaybe()),
+                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(stored.ConnectionKey),
+                AlviVel.Common.Shared.DataTransfer.ConnectionKey.From(stored.IotHubSymmetricKey),
+                stored.Epoch, new AlviVel.Common.Support.IeeeAddress(stored.IeeeAddress),
+                stored.BatteryVoltage == null ? Maybe<Voltage>.Nothing : Voltage.FromMillivolts(stored.BatteryVoltage.Value).ToMaybe());
         }
 
         private static PairResponse Failed(PairError error) =>

@@ -199,17 +199,17 @@ namespace AlviVel.Server
             return new LiveMonitorUpdate(dogId, monitor == null ? null : ToDto(monitor));
         }
 
-        public static LocationMonitor ToDto(GpsMonitor m)
+        public static LocationMonitor ToDto(GpsMonitor monitor)
         {
-            var interval = Interval(m);
-            Maybe<GeoPoint> position = m.Position == null ? Maybe<GeoPoint>.Nothing : GeoPointOf(m.Position.Value);
-            Maybe<ContactTimings> timings = m.LastReceived == null
+            var interval = Interval(monitor);
+            Maybe<GeoPoint> position = monitor.Position == null ? Maybe<GeoPoint>.Nothing : GeoPointOf(monitor.Position.Value);
+            Maybe<ContactTimings> timings = monitor.LastReceived == null
                 ? Maybe<ContactTimings>.Nothing
-                : new ContactTimings((m.LastSent ?? m.LastReceived.Value).ToUtcTime(), m.LastReceived.Value.ToUtcTime(), m.LastReceived.Value.Add(interval).ToUtcTime());
-            Maybe<UtcTime> lastActivity = m.LastActivity == null ? Maybe<UtcTime>.Nothing : m.LastActivity.Value.ToUtcTime();
-            return new LocationMonitor(m.Id, new MonitorVersion(MonitorModelVersion.PP05, Maybe<string>.Nothing, Maybe<string>.Nothing),
-                new BatteryInfo(m.Charging, m.BatteryFraction), position, m.GpsState, timings, m.Signal, LostContact(m),
-                lastActivity, m.CommunicationId, m.SerialNumber, m.Cadence, m.Reason);
+                : new ContactTimings((monitor.LastSent ?? monitor.LastReceived.Value).ToUtcTime(), monitor.LastReceived.Value.ToUtcTime(), monitor.LastReceived.Value.Add(interval).ToUtcTime());
+            Maybe<UtcTime> lastActivity = monitor.LastActivity == null ? Maybe<UtcTime>.Nothing : monitor.LastActivity.Value.ToUtcTime();
+            return new LocationMonitor(monitor.Id, new MonitorVersion(MonitorModelVersion.PP05, Maybe<string>.Nothing, Maybe<string>.Nothing),
+                new BatteryInfo(monitor.Charging, monitor.BatteryFraction), position, monitor.GpsState, timings, monitor.Signal, LostContact(monitor),
+                lastActivity, monitor.CommunicationId, monitor.SerialNumber, monitor.Cadence, monitor.Reason);
         }
 
         /// <summary>
@@ -279,23 +279,23 @@ namespace AlviVel.Server
                 Walks.Add(new WalkRecord { DogId = dogId, StartedAt = Db.Seconds(Settings.UtcNow) });
         }
 
-        private static TimeSpan Interval(GpsMonitor m) =>
-            m.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10) : CadenceInterval(m);
+        private static TimeSpan Interval(GpsMonitor monitor) =>
+            monitor.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10) : CadenceInterval(monitor);
 
-        private static TimeSpan CadenceInterval(GpsMonitor m) =>
-            m.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
-            : m.Cadence == PhoneHomeCadence.Economy ? TimeSpan.FromMinutes(30)
+        private static TimeSpan CadenceInterval(GpsMonitor monitor) =>
+            monitor.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
+            : monitor.Cadence == PhoneHomeCadence.Economy ? TimeSpan.FromMinutes(30)
             : TimeSpan.FromMinutes(10);
 
         /// <summary>
         /// Lost once the monitor has not reported for its cadence times the multiplier (AlviVel.Common's rule on the stand-in's
         /// clock); the cut-offs are those the app words the time since contact with by default.
         /// </summary>
-        private static Maybe<LostContactInfo> LostContact(GpsMonitor m)
+        private static Maybe<LostContactInfo> LostContact(GpsMonitor monitor)
         {
-            if (m.LastReceived == null) return Maybe<LostContactInfo>.Nothing;
-            var last = m.LastReceived.Value;
-            var timings = new ContactTimings(last.ToUtcTime(), last.ToUtcTime(), last.Add(CadenceInterval(m)).ToUtcTime());
+            if (monitor.LastReceived == null) return Maybe<LostContactInfo>.Nothing;
+            var last = monitor.LastReceived.Value;
+            var timings = new ContactTimings(last.ToUtcTime(), last.ToUtcTime(), last.Add(CadenceInterval(monitor)).ToUtcTime());
             return new LostContactCalculator(new StandInClock(), new LostContactMultiplierProvider(Settings.LostContactMultiplier)).HasLostContact(timings)
                 ? new LostContactInfo(2, 59, 59, 23)
                 : Maybe<LostContactInfo>.Nothing;
@@ -336,22 +336,22 @@ namespace AlviVel.Server
         private static WalkRecord Find(Guid dogId, DateTime startedAt) =>
             Walks.FirstOrDefault(w => w.DogId == dogId && Math.Abs((w.StartedAt - startedAt).TotalSeconds) < 1);
 
-        private static GeoPoint GeoPointOf((double Latitude, double Longitude, double Accuracy, DateTime Time) p) =>
-            new GeoPoint(p.Latitude, p.Longitude, Distance.From(DistanceUnit.Metre, p.Accuracy), p.Time.ToUtcTime());
+        private static GeoPoint GeoPointOf((double Latitude, double Longitude, double Accuracy, DateTime Time) point) =>
+            new GeoPoint(point.Latitude, point.Longitude, Distance.From(DistanceUnit.Metre, point.Accuracy), point.Time.ToUtcTime());
 
         private static double PathMetres(WalkRecord walk) =>
-            walk.Waypoints.Zip(walk.Waypoints.Skip(1), (a, b) => PathMetres(a, b)).Sum();
+            walk.Waypoints.Zip(walk.Waypoints.Skip(1), (from, to) => PathMetres(from, to)).Sum();
 
         /// <summary>
         /// Great-circle distance between two points.
         /// </summary>
-        private static double PathMetres((double Latitude, double Longitude, double, DateTime) a, (double Latitude, double Longitude, double, DateTime) b)
+        private static double PathMetres((double Latitude, double Longitude, double, DateTime) from, (double Latitude, double Longitude, double, DateTime) to)
         {
             const double earthRadius = 6371000;
             double Rad(double deg) => deg * Math.PI / 180;
-            var dLat = Rad(b.Latitude - a.Latitude);
-            var dLon = Rad(b.Longitude - a.Longitude);
-            var h = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(Rad(a.Latitude)) * Math.Cos(Rad(b.Latitude)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            var dLat = Rad(to.Latitude - from.Latitude);
+            var dLon = Rad(to.Longitude - from.Longitude);
+            var h = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(Rad(from.Latitude)) * Math.Cos(Rad(to.Latitude)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
             return 2 * earthRadius * Math.Asin(Math.Min(1, Math.Sqrt(h)));
         }
     }

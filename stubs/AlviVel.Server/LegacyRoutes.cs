@@ -260,7 +260,7 @@ namespace AlviVel.Server
                 lock (Db.Sync)
                 {
                     if (!Db.Monitors.TryGetValue(monitor.Id, out var stored)) return Results.NotFound();
-                    if (Db.MonitorOwners[monitor.Id] != account.UserId) return Results.StatusCode(403);
+                    if (Db.MonitorOwners[monitor.Id] != account.UserId) return Results.StatusCode(StatusCodes.Status403Forbidden);
                     if (!string.IsNullOrEmpty(monitor.FirmwareVersion)) stored.FirmwareVersion = monitor.FirmwareVersion;
                     if (!string.IsNullOrEmpty(monitor.HardwareVersion)) stored.HardwareVersion = monitor.HardwareVersion;
                     if (!string.IsNullOrEmpty(monitor.ConnectionKey)) stored.ConnectionKey = monitor.ConnectionKey;

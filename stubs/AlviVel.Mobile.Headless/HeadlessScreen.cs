@@ -556,9 +556,9 @@ namespace AlviVel.Mobile.Headless
                     Row(into, "group", group.HeaderContent, null);
                     for (var i = 0; i < group.Count; i++)
                     {
-                        int gi = g, ii = i;
+                        int groupIndex = g, itemIndex = i;
                         var cell = group[i];
-                        Row(into, "item", cell, () => ((IListViewController)list).NotifyRowTapped(gi, ii, cell));
+                        Row(into, "item", cell, () => ((IListViewController)list).NotifyRowTapped(groupIndex, itemIndex, cell));
                     }
                 }
             }
@@ -566,9 +566,9 @@ namespace AlviVel.Mobile.Headless
             {
                 for (var i = 0; i < cells.Count; i++)
                 {
-                    int ii = i;
+                    int itemIndex = i;
                     var cell = cells[i];
-                    Row(into, "item", cell, () => ((IListViewController)list).NotifyRowTapped(ii, cell));
+                    Row(into, "item", cell, () => ((IListViewController)list).NotifyRowTapped(itemIndex, cell));
                 }
             }
 

@@ -59,12 +59,12 @@ namespace AlviVel.Tests.Mobile
                 var services = new ServiceCollection().AddMonitorBluetooth().AddBluetoothPlugin()
                     .AddSingleton<ITimeNow>(timeNow)
                     .AddSingleton(SerialisationFactory.WithSdkDependencies)
-                    .AddSingleton(Stand.In<ILogger>(("Log", a => { logged.Add(string.Join(" ", a)); return null; })))
+                    .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
                     .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
-                    .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", a => ((Delegate) a[0]).DynamicInvoke() ?? Task.CompletedTask)))
+                    .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
                     .AddSingleton(Stand.In<IDomainMonitorFacade>(
-                        ("CreateMonitor", a => (paired = (MonitorModel) a[0]).ToMaybe()),
-                        ("AttachMonitor", a => ((Dog) a[0]).ToMaybe())))
+                        ("CreateMonitor", args => (paired = (MonitorModel) args[0]).ToMaybe()),
+                        ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))
                     // The server answers the pre-load from what pairing stored, and keeps each upload.
                     .AddSingleton(Stand.In<IFetchDataApi>(
                         ("PreLoad", _ => Result<PreLoadDataDto>.Success(new PreLoadDataDto
@@ -72,9 +72,9 @@ namespace AlviVel.Tests.Mobile
                             CurrentServerTime = TimeConvert.ToUtcTime(clock),
                             Monitors = new List<MonitorInfoDto> { new MonitorInfoDto { Id = paired.Id, IeeeAddress = paired.IeeeAddress, ConnectionKey = paired.ConnectionKey, Model = paired.ModelVersion, Epoch = paired.Epoch, DogId = dog.Id } }
                         })),
-                        ("Upload", a =>
+                        ("Upload", args =>
                         {
-                            uploads.AddRange((List<FetchDto>) a[0]);
+                            uploads.AddRange((List<FetchDto>) args[0]);
                             return Result<ProcessedFetchDataDto>.Success(new ProcessedFetchDataDto { Fetches = new List<ProcessedFetchDto>(), LowBatteries = new List<LowBatteryDto>() });
                         })));
                 foreach (var type in new[] { typeof(IDomainDogFacade), typeof(IMap), typeof(IMessenger), typeof(IDogMonitorService), typeof(IDogRepository), typeof(IValvoLiodk), typeof(IActivityCachesClearer) })

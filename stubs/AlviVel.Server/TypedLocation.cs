@@ -86,31 +86,31 @@ namespace AlviVel.Server
         public static readonly List<WalkRecord> Walks = new List<WalkRecord>();
         private static IHubContext<LocationHub> _hub;
 
-        public static void Map(RouteGroupBuilder g, WebApplication app)
+        public static void Map(RouteGroupBuilder routes, WebApplication app)
         {
             _hub = app.Services.GetRequiredService<IHubContext<LocationHub>>();
-            g.MapHub<LocationHub>("/AlviVelLocationHub");
+            routes.MapHub<LocationHub>("/AlviVelLocationHub");
             ActivityRoutes.OtherDevice = DeviceMessage;
 
-            g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/monitor/keepAlive", (HttpContext ctx, int version, Guid u, Guid d) =>
+            routes.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/monitor/keepAlive", (HttpContext ctx, int version, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => m.LastSent = Settings.UtcNow));
-            g.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/livetracking/start/walk", (HttpContext ctx, int version, Guid u, Guid d) =>
+            routes.MapPut("/api/{version:int}/user/{u:guid}/dog/{d:guid}/livetracking/start/walk", (HttpContext ctx, int version, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => StartTracking(m, d, LiveTrackingReason.OnWalk)));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/start/find", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/start/find", (HttpContext ctx, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m => StartTracking(m, d, LiveTrackingReason.FindMyDog)));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/stop", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/livetracking/stop", (HttpContext ctx, Guid u, Guid d) =>
                 WithMonitor(ctx, u, d, m =>
                 {
                     foreach (var walk in Walks.Where(w => w.DogId == d && w.EndedAt == null)) walk.EndedAt = Settings.UtcNow;
                     m.Reason = LiveTrackingReason.None;
                     m.GpsState = GpsSynchronisationState.Idle;
                 }));
-            g.MapPut("/api/user/{u:guid}/dog/{d:guid}/monitor/updatePermanentCadence", (HttpContext ctx, Guid u, Guid d, string cadence) =>
+            routes.MapPut("/api/user/{u:guid}/dog/{d:guid}/monitor/updatePermanentCadence", (HttpContext ctx, Guid u, Guid d, string cadence) =>
             {
                 if (!Enum.TryParse<PhoneHomeCadence>(cadence, true, out var parsed)) return Json.Error(400, "Unknown cadence");
                 return WithMonitor(ctx, u, d, m => m.Cadence = parsed);
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/monitor/batterycheck", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/monitor/batterycheck", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -121,7 +121,7 @@ namespace AlviVel.Server
                 }
             });
 
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/overview", (HttpContext ctx, Guid u, Guid d) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/overview", (HttpContext ctx, Guid u, Guid d) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -134,7 +134,7 @@ namespace AlviVel.Server
                     return Json.Ok(new WalkHistoryDto(new WalkHistoryState.HasWalks(membership, MonthsFrom(d, new DateTime(latest.Year, latest.Month, 1), 3))));
                 }
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/months", (HttpContext ctx, Guid u, Guid d, string lastKnownDate) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks/months", (HttpContext ctx, Guid u, Guid d, string lastKnownDate) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -146,14 +146,14 @@ namespace AlviVel.Server
                     return Json.Ok(MonthsFrom(d, new DateTime(last.Year, last.Month, 1).AddMonths(-1), 3));
                 }
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks", (HttpContext ctx, Guid u, Guid d, string month) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walks", (HttpContext ctx, Guid u, Guid d, string month) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
                 if (!ActivityRoutes.TryDate(month, out var monthDate)) return Json.Error(400, "month is required");
                 lock (Db.Sync) return Json.Ok(WalksIn(d, new DateTime(monthDate.Year, monthDate.Month, 1)));
             });
-            g.MapGet("/api/user/{u:guid}/dog/{d:guid}/walk", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
+            routes.MapGet("/api/user/{u:guid}/dog/{d:guid}/walk", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out var dog);
                 if (denied != null) return denied;
@@ -174,7 +174,7 @@ namespace AlviVel.Server
                         walk.Waypoints.Select(GeoPointOf).ToList(), activity));
                 }
             });
-            g.MapDelete("/api/user/{u:guid}/dog/{d:guid}/walk/delete", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
+            routes.MapDelete("/api/user/{u:guid}/dog/{d:guid}/walk/delete", (HttpContext ctx, Guid u, Guid d, string startedAt) =>
             {
                 var denied = Auth.RequireDog(ctx, u, d, out _);
                 if (denied != null) return denied;
@@ -199,17 +199,17 @@ namespace AlviVel.Server
             return new LiveMonitorUpdate(dogId, monitor == null ? null : ToDto(monitor));
         }
 
-        public static LocationMonitor ToDto(GpsMonitor m)
+        public static LocationMonitor ToDto(GpsMonitor monitor)
         {
-            var interval = Interval(m);
-            Maybe<GeoPoint> position = m.Position == null ? Maybe<GeoPoint>.Nothing : GeoPointOf(m.Position.Value);
-            Maybe<ContactTimings> timings = m.LastReceived == null
+            var interval = Interval(monitor);
+            Maybe<GeoPoint> position = monitor.Position == null ? Maybe<GeoPoint>.Nothing : GeoPointOf(monitor.Position.Value);
+            Maybe<ContactTimings> timings = monitor.LastReceived == null
                 ? Maybe<ContactTimings>.Nothing
-                : new ContactTimings((m.LastSent ?? m.LastReceived.Value).ToUtcTime(), m.LastReceived.Value.ToUtcTime(), m.LastReceived.Value.Add(interval).ToUtcTime());
-            Maybe<UtcTime> lastActivity = m.LastActivity == null ? Maybe<UtcTime>.Nothing : m.LastActivity.Value.ToUtcTime();
-            return new LocationMonitor(m.Id, new MonitorVersion(MonitorModelVersion.PP05, Maybe<string>.Nothing, Maybe<string>.Nothing),
-                new BatteryInfo(m.Charging, m.BatteryFraction), position, m.GpsState, timings, m.Signal, LostContact(m),
-                lastActivity, m.CommunicationId, m.SerialNumber, m.Cadence, m.Reason);
+                : new ContactTimings((monitor.LastSent ?? monitor.LastReceived.Value).ToUtcTime(), monitor.LastReceived.Value.ToUtcTime(), monitor.LastReceived.Value.Add(interval).ToUtcTime());
+            Maybe<UtcTime> lastActivity = monitor.LastActivity == null ? Maybe<UtcTime>.Nothing : monitor.LastActivity.Value.ToUtcTime();
+            return new LocationMonitor(monitor.Id, new MonitorVersion(MonitorModelVersion.PP05, Maybe<string>.Nothing, Maybe<string>.Nothing),
+                new BatteryInfo(monitor.Charging, monitor.BatteryFraction), position, monitor.GpsState, timings, monitor.Signal, LostContact(monitor),
+                lastActivity, monitor.CommunicationId, monitor.SerialNumber, monitor.Cadence, monitor.Reason);
         }
 
         /// <summary>
@@ -279,23 +279,23 @@ namespace AlviVel.Server
                 Walks.Add(new WalkRecord { DogId = dogId, StartedAt = Db.Seconds(Settings.UtcNow) });
         }
 
-        private static TimeSpan Interval(GpsMonitor m) =>
-            m.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10) : CadenceInterval(m);
+        private static TimeSpan Interval(GpsMonitor monitor) =>
+            monitor.Reason != LiveTrackingReason.None ? TimeSpan.FromSeconds(10) : CadenceInterval(monitor);
 
-        private static TimeSpan CadenceInterval(GpsMonitor m) =>
-            m.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
-            : m.Cadence == PhoneHomeCadence.Economy ? TimeSpan.FromMinutes(30)
+        private static TimeSpan CadenceInterval(GpsMonitor monitor) =>
+            monitor.Cadence == PhoneHomeCadence.Urgent ? TimeSpan.FromMinutes(1)
+            : monitor.Cadence == PhoneHomeCadence.Economy ? TimeSpan.FromMinutes(30)
             : TimeSpan.FromMinutes(10);
 
         /// <summary>
         /// Lost once the monitor has not reported for its cadence times the multiplier (AlviVel.Common's rule on the stand-in's
         /// clock); the cut-offs are those the app words the time since contact with by default.
         /// </summary>
-        private static Maybe<LostContactInfo> LostContact(GpsMonitor m)
+        private static Maybe<LostContactInfo> LostContact(GpsMonitor monitor)
         {
-            if (m.LastReceived == null) return Maybe<LostContactInfo>.Nothing;
-            var last = m.LastReceived.Value;
-            var timings = new ContactTimings(last.ToUtcTime(), last.ToUtcTime(), last.Add(CadenceInterval(m)).ToUtcTime());
+            if (monitor.LastReceived == null) return Maybe<LostContactInfo>.Nothing;
+            var last = monitor.LastReceived.Value;
+            var timings = new ContactTimings(last.ToUtcTime(), last.ToUtcTime(), last.Add(CadenceInterval(monitor)).ToUtcTime());
             return new LostContactCalculator(new StandInClock(), new LostContactMultiplierProvider(Settings.LostContactMultiplier)).HasLostContact(timings)
                 ? new LostContactInfo(2, 59, 59, 23)
                 : Maybe<LostContactInfo>.Nothing;
@@ -336,22 +336,22 @@ namespace AlviVel.Server
         private static WalkRecord Find(Guid dogId, DateTime startedAt) =>
             Walks.FirstOrDefault(w => w.DogId == dogId && Math.Abs((w.StartedAt - startedAt).TotalSeconds) < 1);
 
-        private static GeoPoint GeoPointOf((double Latitude, double Longitude, double Accuracy, DateTime Time) p) =>
-            new GeoPoint(p.Latitude, p.Longitude, Distance.From(DistanceUnit.Metre, p.Accuracy), p.Time.ToUtcTime());
+        private static GeoPoint GeoPointOf((double Latitude, double Longitude, double Accuracy, DateTime Time) point) =>
+            new GeoPoint(point.Latitude, point.Longitude, Distance.From(DistanceUnit.Metre, point.Accuracy), point.Time.ToUtcTime());
 
         private static double PathMetres(WalkRecord walk) =>
-            walk.Waypoints.Zip(walk.Waypoints.Skip(1), (a, b) => PathMetres(a, b)).Sum();
+            walk.Waypoints.Zip(walk.Waypoints.Skip(1), (from, to) => PathMetres(from, to)).Sum();
 
         /// <summary>
         /// Great-circle distance between two points.
         /// </summary>
-        private static double PathMetres((double Latitude, double Longitude, double, DateTime) a, (double Latitude, double Longitude, double, DateTime) b)
+        private static double PathMetres((double Latitude, double Longitude, double, DateTime) from, (double Latitude, double Longitude, double, DateTime) to)
         {
             const double earthRadius = 6371000;
             double Rad(double deg) => deg * Math.PI / 180;
-            var dLat = Rad(b.Latitude - a.Latitude);
-            var dLon = Rad(b.Longitude - a.Longitude);
-            var h = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(Rad(a.Latitude)) * Math.Cos(Rad(b.Latitude)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            var dLat = Rad(to.Latitude - from.Latitude);
+            var dLon = Rad(to.Longitude - from.Longitude);
+            var h = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(Rad(from.Latitude)) * Math.Cos(Rad(to.Latitude)) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
             return 2 * earthRadius * Math.Asin(Math.Min(1, Math.Sqrt(h)));
         }
     }

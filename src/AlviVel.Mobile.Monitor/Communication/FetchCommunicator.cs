@@ -161,9 +161,9 @@ namespace AlviVel.Mobile.Monitor.Communication
 
             // The status is cleared only after all data has been stored, so a failed fetch leaves
             // it set for the next attempt.
-            if (status != 0x00)
+            if (status != CommunicationConstants.MonitorStatusEmpty)
             {
-                await monitorConnection.WriteSingle(Characteristics.Status, 0x00);
+                await monitorConnection.WriteSingle(Characteristics.Status, CommunicationConstants.Clear);
             }
 
             return dogInfo.Id;
@@ -199,7 +199,7 @@ namespace AlviVel.Mobile.Monitor.Communication
                     return;
                 }
 
-                await monitorConnection.WriteSingle(characteristic, 6);
+                await monitorConnection.WriteSingle(characteristic, CommunicationConstants.Acknowledge);
             }
         }
     }

@@ -86,7 +86,7 @@ namespace AlviVel.Mobile.Monitor.Communication
 
                 // Written only on the forced path, before the link key, so it comes ahead of any
                 // link attempt on that monitor.
-                await monitorConnection.WriteSingle(Characteristics.Device, 127);
+                await monitorConnection.WriteSingle(Characteristics.Device, CommunicationConstants.DeviceErase);
             }
             else
             {
@@ -141,9 +141,9 @@ namespace AlviVel.Mobile.Monitor.Communication
                     await _settingsWriter.SaveSettings(monitorConnection, dog.Breed.MonitorSettings, model);
                     // The error log write depends on the model number read above; models below 3
                     // never get it.
-                    if ((int) model >= 3)
+                    if (model >= MonitorModelVersion.V3)
                     {
-                        await monitorConnection.WriteSingle(Characteristics.ErrorLog, 6);
+                        await monitorConnection.WriteSingle(Characteristics.ErrorLog, CommunicationConstants.Acknowledge);
                     }
 
                     return monitor;

@@ -6,6 +6,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Caching;
 using AlviVel.Common.Shared.Extensions;
 using AlviVel.Mobile.Monitor.Bluetooth;
+using AlviVel.Mobile.Monitor.Communication;
 using AlviVel.Sdk.Extensions;
 
 namespace AlviVel.Mobile.Monitor.Connection
@@ -27,7 +28,7 @@ namespace AlviVel.Mobile.Monitor.Connection
         /// </summary>
         private CancellationToken _cancellationToken;
         
-        private static readonly byte[] DeviceDisconnect = ((byte) 0x04).ToSingleItemArray();
+        private static readonly byte[] DeviceDisconnect = CommunicationConstants.DeviceDisconnect.ToSingleItemArray();
 
         public MonitorConnection(
             IConnectedBluetoothDevice device,

@@ -21,7 +21,7 @@ namespace AlviVel.Mobile.Monitor.Metadata
                     var errorLog = await monitorConnection.Read(Characteristics.ErrorLog);
                     // The log is read before this write to the same characteristic, so its
                     // contents are captured before the write.
-                    await monitorConnection.WriteSingle(Characteristics.ErrorLog, 6);
+                    await monitorConnection.WriteSingle(Characteristics.ErrorLog, CommunicationConstants.Acknowledge);
                     return errorLog;
                 }
             }

@@ -123,8 +123,7 @@ namespace AlviVel.Mobile.DataAccess.Config
 					var doc = XDocument.Parse(reader.ReadToEnd());
 					// Looks only at direct children of the root; a key nested deeper is not found
 					// and yields null.
-					var element = doc.Root.Element(key);
-					return element;
+					return doc.Root.Element(key);
 				}
 			}
 		}

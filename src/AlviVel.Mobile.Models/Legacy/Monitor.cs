@@ -64,8 +64,7 @@ namespace AlviVel.Mobile.Models.Legacy
         {
             byte[] connectionKeyByteArray1 = BitConverter.GetBytes(Guid.NewGuid().GetHashCode());
             byte[] connectionKeyByteArray2 = BitConverter.GetBytes(Guid.NewGuid().GetHashCode());
-            byte[] connectionKeyBytes = connectionKeyByteArray1.Concat(connectionKeyByteArray2.Take(2)).ToArray();
-            return connectionKeyBytes;
+            return connectionKeyByteArray1.Concat(connectionKeyByteArray2.Take(2)).ToArray();
         }
 
         public DateTime Epoch

@@ -171,8 +171,7 @@ namespace AlviVel.Mobile.Monitor.Communication
 
         private async Task<LinkState> ReadLinkState(IMonitorConnection monitorConnection)
         {
-            var linkState = await monitorConnection.ReadEnum<LinkState>(Characteristics.Link);
-            return linkState;
+            return await monitorConnection.ReadEnum<LinkState>(Characteristics.Link);
         }
 
         /// <summary>

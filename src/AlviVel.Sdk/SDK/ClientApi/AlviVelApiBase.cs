@@ -37,23 +37,20 @@ namespace AlviVel.Sdk.ClientApi
         {
             var resource = await MakeResource(endpointAddress);
             var jsonBody = JsonBody.From(serialisable, (ISerialise) _serialiser);
-            var result = await _httpClient.Post(resource, jsonBody);
-            return result;
+            return await _httpClient.Post(resource, jsonBody);
         }
 
         protected async Task<HttpResult> PerformPut(string endpointAddress, object serialisable)
         {
             var resource = await MakeResource(endpointAddress);
             var jsonBody = JsonBody.From(serialisable, (ISerialise) _serialiser);
-            var result = await _httpClient.Put(resource, jsonBody);
-            return result;
+            return await _httpClient.Put(resource, jsonBody);
         }
 
         protected async Task<HttpResult> PerformDelete(string endpointAddress)
         {
             var resource = await MakeResource(endpointAddress);
-            var result = await _httpClient.Delete(resource);
-            return result;
+            return await _httpClient.Delete(resource);
         }
 
         protected async Task<Resource> MakeResource(string endpointAddress)
@@ -145,8 +142,7 @@ namespace AlviVel.Sdk.ClientApi
                 try
                 {
                     var responseAsObject = _serialiser.Deserialise<T>(httpResult.ContentAsString());
-                    var result = Result.Success(responseAsObject);
-                    return result;
+                    return Result.Success(responseAsObject);
                 }
                 catch (Exception)
                 {
@@ -168,8 +164,7 @@ namespace AlviVel.Sdk.ClientApi
         {
             if (httpResult.Succeeded)
             {
-                var result = Result.Success();
-                return result;
+                return Result.Success();
             }
 
             return Result.Failure(httpResult.Error.Value);

@@ -87,8 +87,7 @@ namespace AlviVel.Sdk.Parts
     {
       var result = await _contextHandler.Perform(async u =>
       {
-        var r = await _facadeSelector.Get<T>().GetById(id);
-        return r;
+        return await _facadeSelector.Get<T>().GetById(id);
       });
       // A failed lookup gives Nothing rather than an exception, so a missing object and a failed
       // context look alike to the caller.

@@ -55,7 +55,7 @@ namespace AlviVel.Mobile.Droid.Renderers
                 // Without Colors this falls back to black then white; null locations spread the
                 // colours evenly.
                 colors = control.Colors?
-                                 .Select(netColour => (Color) netColour.ToAndroid())
+                                 .Select(netColour => netColour.ToAndroid())
                                  .Select(droidColour => (int) droidColour)
                                  .ToArray() 
                     ?? new [] { (int)Xamarin.Forms.Color.Black.ToAndroid(), (int)Xamarin.Forms.Color.White.ToAndroid() };

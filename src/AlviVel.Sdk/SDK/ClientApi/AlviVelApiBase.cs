@@ -36,14 +36,14 @@ namespace AlviVel.Sdk.ClientApi
         protected async Task<HttpResult> PerformPost(string endpointAddress, object serialisable)
         {
             var resource = await MakeResource(endpointAddress);
-            var jsonBody = JsonBody.From(serialisable, (ISerialise) _serialiser);
+            var jsonBody = JsonBody.From(serialisable, _serialiser);
             return await _httpClient.Post(resource, jsonBody);
         }
 
         protected async Task<HttpResult> PerformPut(string endpointAddress, object serialisable)
         {
             var resource = await MakeResource(endpointAddress);
-            var jsonBody = JsonBody.From(serialisable, (ISerialise) _serialiser);
+            var jsonBody = JsonBody.From(serialisable, _serialiser);
             return await _httpClient.Put(resource, jsonBody);
         }
 
@@ -103,7 +103,7 @@ namespace AlviVel.Sdk.ClientApi
             }
 
             var resource = await MakeResource(getUrl());
-            var httpResult = await _httpClient.Post(resource, JsonBody.From(body, (ISerialise) _serialiser));
+            var httpResult = await _httpClient.Post(resource, JsonBody.From(body, _serialiser));
             return ExtractResponse<T>(httpResult);
         }
 

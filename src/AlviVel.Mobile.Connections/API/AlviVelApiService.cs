@@ -526,7 +526,7 @@ namespace AlviVel.Mobile.Connections.API
 
             // Epoch is stamped with the current UTC time before mapping, so retries send the same
             // timestamp.
-            var tmp = new Monitor
+            var monitor = new Monitor
             {
                 IeeeAddress = ieeeAddress,
                 Epoch = _timeNow.UtcNow
@@ -536,7 +536,7 @@ namespace AlviVel.Mobile.Connections.API
             {
                 var client = PrioritisedClient(priority);
 
-                var requestDto = _mapper.MapTo<Common.Legacy.DTO.Monitor>(tmp);
+                var requestDto = _mapper.MapTo<Common.Legacy.DTO.Monitor>(monitor);
                 var serviceResult = await client.API.CreateMonitor(requestDto);
 
                 result = _responseHandler.HandleWithDefault<Common.Legacy.DTO.Monitor, Monitor>(

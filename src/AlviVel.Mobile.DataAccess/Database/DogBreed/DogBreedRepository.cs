@@ -37,16 +37,16 @@ namespace AlviVel.Mobile.DataAccess.Database.DogBreed
                 await Connection.RunInTransactionAsync(transaction =>
                 {
                     _logger.Log(LogEntry.Debug(this, "Begin transaction before delete/insert dog breeds"));
-                    var d = transaction.DeleteAll<AlviVel.Mobile.Models.DogBreed>();
-                    _logger.Log(LogEntry.Debug(this, "Delete output: " + d));
+                    var deleted = transaction.DeleteAll<AlviVel.Mobile.Models.DogBreed>();
+                    _logger.Log(LogEntry.Debug(this, "Delete output: " + deleted));
 
-                    var i = transaction.InsertAll(dogBreeds);
-                    _logger.Log(LogEntry.Debug(this, "Insert output: " + i));
+                    var inserted = transaction.InsertAll(dogBreeds);
+                    _logger.Log(LogEntry.Debug(this, "Insert output: " + inserted));
                     _logger.Log(LogEntry.Debug(this, "End transaction after delete/insert dog breeds"));
 
                     // A partial insert count makes the method return null while the rows that were
                     // inserted stay committed.
-                    result = i == dogBreeds.Count;
+                    result = inserted == dogBreeds.Count;
                 });
             }
             finally
@@ -66,8 +66,8 @@ namespace AlviVel.Mobile.DataAccess.Database.DogBreed
                 await Connection.RunInTransactionAsync(transaction =>
                 {
                     _logger.Log(LogEntry.Debug(this, "Begin delete all dog breeds"));
-                    var d = transaction.DeleteAll<AlviVel.Mobile.Models.DogBreed>();
-                    _logger.Log(LogEntry.Debug(this, "End delete all output: " + d));
+                    var deleted = transaction.DeleteAll<AlviVel.Mobile.Models.DogBreed>();
+                    _logger.Log(LogEntry.Debug(this, "End delete all output: " + deleted));
                 });
             }
             finally

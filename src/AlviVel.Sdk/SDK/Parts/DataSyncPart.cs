@@ -340,14 +340,14 @@ namespace AlviVel.Sdk.Parts
         }
 
         private async Task SynchroniseInner(User user, IList<DogBasic> dogs, Maybe<AsyncCallback> callback, bool force = false) {
-            var sync1 = SynchroniseOccurrences<Weight>(user, dogs, DogTypeQualifier, WeightQualifier, WeightPropertyName, force);
-            var sync2 = SynchroniseOccurrences<Badge>(user, dogs, DogTypeQualifier, BadgeQualifier, BadgePropertyName, force);
-            var sync3 = SynchroniseOccurrences<PointsTransaction>(user, dogs, PointsTypeQualifier, PointsTransactionQualifier, PointsTransactionPropertyName, force);
-            var sync4 = SynchroniseMemberships(user, dogs);
+            var weightSync = SynchroniseOccurrences<Weight>(user, dogs, DogTypeQualifier, WeightQualifier, WeightPropertyName, force);
+            var badgeSync = SynchroniseOccurrences<Badge>(user, dogs, DogTypeQualifier, BadgeQualifier, BadgePropertyName, force);
+            var pointsTransactionSync = SynchroniseOccurrences<PointsTransaction>(user, dogs, PointsTypeQualifier, PointsTransactionQualifier, PointsTransactionPropertyName, force);
+            var membershipSync = SynchroniseMemberships(user, dogs);
 
             // The three occurrence syncs and the membership sync run at the same time. The
             // callback is reached only if all four complete without throwing.
-            await Task.WhenAll(sync1, sync2, sync3, sync4);
+            await Task.WhenAll(weightSync, badgeSync, pointsTransactionSync, membershipSync);
 
             if (callback.HasValue) {
                 // The callback receives an already finished task that carries the ids of the dogs

@@ -109,9 +109,9 @@ namespace AlviVel.Sdk.Parts
       {
         // The updater runs inside the user context, so it is only called when Perform invokes the
         // delegate; its changes are applied to the parent before any occurrence is recorded.
-        var u = updater(parent);
-        await UploadOccurrences(user, u.PropertyUpdates, parent);
-        return u;
+        var parentUpdate = updater(parent);
+        await UploadOccurrences(user, parentUpdate.PropertyUpdates, parent);
+        return parentUpdate;
       });
       // On failure the parent comes back with an empty update list instead of an exception, so
       // callers cannot tell a failed update from one with no changes.

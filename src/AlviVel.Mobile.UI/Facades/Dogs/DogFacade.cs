@@ -217,8 +217,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
                 if (foundMonitor != null)
                 {
                     var dogs = await GetFromLocal();
-                    var foundDog = dogs.FirstOrDefault(f => f.MonitorId == foundMonitor.Id);
-                    return foundDog;
+                    return dogs.FirstOrDefault(f => f.MonitorId == foundMonitor.Id);
                 }
                 else
                 {
@@ -244,8 +243,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
                 if (foundMonitor != null)
                 {
                     var dogs = await GetValidatedDogsFromRemote();
-                    var foundDog = dogs.FirstOrDefault(f => f.MonitorId == foundMonitor.Id);
-                    return foundDog;
+                    return dogs.FirstOrDefault(f => f.MonitorId == foundMonitor.Id);
                 }
                 else
                 {
@@ -265,8 +263,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
             try
             {
                 var dogs = await GetFromLocal();
-                var foundDog = dogs.FirstOrDefault(f => f.MonitorId == monitorId);
-                return foundDog;
+                return dogs.FirstOrDefault(f => f.MonitorId == monitorId);
             }
             catch (Exception ex)
             {
@@ -280,8 +277,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
             try
             {
                 var dogs = await GetValidatedDogsFromRemote();
-                var foundDog = dogs.FirstOrDefault(f => f.MonitorId == monitorId);
-                return foundDog;
+                return dogs.FirstOrDefault(f => f.MonitorId == monitorId);
             }
             catch (Exception ex)
             {

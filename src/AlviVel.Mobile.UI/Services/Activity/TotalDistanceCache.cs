@@ -32,15 +32,13 @@ namespace AlviVel.Mobile.UI.Services.Activity
 
 		public async Task<Result<TotalDistance>> Get(Date startDate, Date endDate, Id<Dog> dogId)
 		{
-			var result = await _timedCache.Get((startDate, endDate, dogId));
-			return result;
+			return await _timedCache.Get((startDate, endDate, dogId));
 		}
 		
 		private async Task<Result<TotalDistance>> GetInner((Date startDate, Date endDate, Id<Dog> dogId) args)
 		{
 			var (startDate, endDate, dogId) = args;
-			var result = await _activityClientApi.GetTotalDistance(startDate, endDate, dogId);
-			return result;
+			return await _activityClientApi.GetTotalDistance(startDate, endDate, dogId);
 		}
 
 		/// <summary>

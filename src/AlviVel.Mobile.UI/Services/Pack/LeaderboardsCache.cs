@@ -39,8 +39,7 @@ namespace AlviVel.Mobile.UI.Services.Pack {
         }
 
         private async Task<Result<LeaderboardResponseDto>> GetInner(PackFilterRange packFilterRange) {
-            var apiResult = await _packClientApi.GetLeaderboards(packFilterRange);
-            return apiResult;
+            return await _packClientApi.GetLeaderboards(packFilterRange);
         }
     }
 }

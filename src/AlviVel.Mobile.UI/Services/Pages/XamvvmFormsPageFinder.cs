@@ -23,8 +23,7 @@ namespace AlviVel.Mobile.UI.Services.Pages {
         /// </summary>
         public AlviVelBasePage<T> GetPageFromCacheAsAlviVelBasePage<T>() where T : AlviVelPageModel {
             var pageFromCache = ((IBaseFactoryCaching)_factory).GetPageFromCache<T>();
-            var basePage = pageFromCache as AlviVelBasePage<T>;
-            return basePage;
+            return pageFromCache as AlviVelBasePage<T>;
         }
 
         public IBasePage<T> GetPageAsNewInstance<T>(T model) where T : class, IBasePageModel {

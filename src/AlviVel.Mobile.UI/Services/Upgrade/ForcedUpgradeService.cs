@@ -64,9 +64,7 @@ namespace AlviVel.Mobile.UI.Services.Upgrade
                 _logger.Log(LogEntry.Debug(this, LogData.Create("App needs force upgrade")));
             }
 
-            var result = GetForceUpgradePageModelOrNothing(requiresUpgrade);
-            
-            return result;
+            return GetForceUpgradePageModelOrNothing(requiresUpgrade);
         }
 
         private Task<bool> CheckAppNeedsUpgrade(CancellationToken cancellationToken)

@@ -36,8 +36,7 @@ namespace AlviVel.Mobile.UI.Services.Notification.Registration.TagRegistrations 
 
         public IEnumerable<string> GetTags() {
             if (!string.IsNullOrEmpty(_state.RegisteredTags)) {
-                var registeredTags = _serialisation.Deserialise<List<string>>(_state.RegisteredTags);
-                return registeredTags;
+                return _serialisation.Deserialise<List<string>>(_state.RegisteredTags);
             }
             return Enumerable.Empty<string>();
         }

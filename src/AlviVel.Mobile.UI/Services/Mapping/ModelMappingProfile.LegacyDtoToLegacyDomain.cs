@@ -89,7 +89,7 @@ namespace AlviVel.Mobile.UI.Services.Mapping
 			var proportionalWeeklyChange = dog.ProportionalWeeklyChange;
 			var idealWeight = Weight.From(WeightUnit.Kilogram, dog.IdealWeightKg);
 			var initialWeight = Weight.From(WeightUnit.Kilogram, dog.InitialWeightKg);
-			return new AlviVel.Common.Support.IdealWeight(idealWeight, (Date) setAt, initialWeight,
+			return new AlviVel.Common.Support.IdealWeight(idealWeight, setAt, initialWeight,
 				proportionalWeeklyChange).ToMaybe();
 		}
 

@@ -53,11 +53,8 @@ namespace AlviVel.Mobile.UI.Services.Pages {
             return null;
         }
 
-        /// <summary>
-        /// Assumes the factory also implements IBaseFactoryCaching; the cast throws if it does not.
-        /// </summary>
         private Page GetPage<TPageModel>() where TPageModel : class, IBasePageModel {
-            return (Page) ((IBaseFactoryCaching)_baseFactory).GetPageFromCache<TPageModel>();
+            return (Page) _baseFactory.GetPageFromCache<TPageModel>();
         }
     }
 }

@@ -4,8 +4,7 @@ using AlviVel.Xamvvm.Core;
 
 namespace AlviVel.Mobile.UI.Services.Pages {
     /// <summary>
-    /// Thin wrapper over the page factory; the caching calls assume the factory implements
-    /// IBaseFactoryCaching.
+    /// Thin wrapper over the page factory.
     /// </summary>
     public class XamvvmFormsPageFinder : IPageFinder {
         private IBaseFactory _factory;
@@ -15,25 +14,24 @@ namespace AlviVel.Mobile.UI.Services.Pages {
         }
 
         public IBasePage<T> GetPageAsNewInstance<T>() where T : class, IBasePageModel {
-            return ((IBaseFactoryCaching)_factory).GetPageAsNewInstance<T>() ;
+            return _factory.GetPageAsNewInstance<T>() ;
         }
 
         /// <summary>
         /// Returns null when the cached page is not a AlviVelBasePage of the requested model type.
         /// </summary>
         public AlviVelBasePage<T> GetPageFromCacheAsAlviVelBasePage<T>() where T : AlviVelPageModel {
-            var pageFromCache = ((IBaseFactoryCaching)_factory).GetPageFromCache<T>();
+            var pageFromCache = _factory.GetPageFromCache<T>();
             return pageFromCache as AlviVelBasePage<T>;
         }
 
         public IBasePage<T> GetPageAsNewInstance<T>(T model) where T : class, IBasePageModel {
-            return ((IBaseFactoryCaching) _factory).GetPageAsNewInstance(model);
+            return _factory.GetPageAsNewInstance(model);
         }
 
         public IBasePage<T> GetPageAsNewCachedInstance<T>() where T : class, IBasePageModel {
-            var caching = (IBaseFactoryCaching)_factory;
-            caching.RemovePageTypeFromCache<T>();
-            return caching.GetPageFromCache<T>();
+            _factory.RemovePageTypeFromCache<T>();
+            return _factory.GetPageFromCache<T>();
         }
 
         public IBasePage<T> GetPageByModel<T>(T pageModel) where T : class, IBasePageModel {

@@ -21,14 +21,14 @@ namespace AlviVel.Mobile.UI.Services.Profile
             // The cached profile page type is removed first so the page is built for the new page
             // model and not reused with an older one.
             var baseFactory = StaticServiceProvider.GetRequiredService<IBaseFactory>();
-            ((IBaseFactoryCaching)baseFactory).RemovePageTypeFromCache<DogProfilePageModel>();
+            baseFactory.RemovePageTypeFromCache<DogProfilePageModel>();
             
             var dogProfilePageModel = StaticServiceProvider.GetRequiredService<DogProfilePageModel>();
             // The page model is filled from the pet before its page is created and before the
             // profile is pushed.
             await dogProfilePageModel.InitFromDog(modelDog);
 
-            ((IBaseFactoryCaching)baseFactory).GetPageFromCache(dogProfilePageModel);
+            baseFactory.GetPageFromCache(dogProfilePageModel);
 
             await _modalService.Push<DogProfileNavigationPageModel>();
         }
@@ -39,11 +39,11 @@ namespace AlviVel.Mobile.UI.Services.Profile
         public async Task OpenDogProfileOfCurrentDog()
         {
             var baseFactory = StaticServiceProvider.GetRequiredService<IBaseFactory>();
-            ((IBaseFactoryCaching)baseFactory).RemovePageTypeFromCache<DogProfilePageModel>();
+            baseFactory.RemovePageTypeFromCache<DogProfilePageModel>();
             
             var dogProfilePageModel = StaticServiceProvider.GetRequiredService<DogProfilePageModel>();
             
-            ((IBaseFactoryCaching)baseFactory).GetPageFromCache(dogProfilePageModel);
+            baseFactory.GetPageFromCache(dogProfilePageModel);
 
             await _modalService.Push<DogProfileNavigationPageModel>();
         }

@@ -9,7 +9,7 @@ namespace AlviVel.Mobile.UI.Services.Location.DogFinder
             // Each 45-degree sector is centred on its compass point, so adding 0.5 rounds to the
             // nearest point: 100 degrees gives floor(2.72) = 2, East; 350 gives floor(8.28) = 8,
             // which wraps to North.
-            double directionFloor = System.Math.Floor(degrees / (double)45 + 0.5);
+            double directionFloor = System.Math.Floor(degrees / 45 + 0.5);
             string[] rotationStrings =
             {
                 LocationResources.DogFinderInRangeNorth,

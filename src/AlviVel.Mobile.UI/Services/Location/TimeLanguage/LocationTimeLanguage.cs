@@ -47,7 +47,7 @@ namespace AlviVel.Mobile.UI.Services.Location.TimeLanguage
             var untilNextMessageExpected = new TimePeriod(timeNow, nextMessageExpectedAt);
 
             return untilNextMessageExpected.TotalSeconds >= 1
-                ? (GpsTransitionIndicatorHeadingSection) new GpsTransitionIndicatorHeadingSection.CountingDown(
+                ? new GpsTransitionIndicatorHeadingSection.CountingDown(
                     StringExtensions.Format(LocationResources.LostDogModalTurningOnStatus,
                         _naturalLanguageService.GetPreciseTime(untilNextMessageExpected, _useContractedLanguage).ToUpper()))
                 : new GpsTransitionIndicatorHeadingSection.ContactSurpassed();

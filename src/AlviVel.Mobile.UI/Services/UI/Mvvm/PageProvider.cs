@@ -8,9 +8,8 @@ namespace AlviVel.Mobile.UI.Services.UI.Mvvm
     {
         public Page ProvidePage(ViewModel viewModel)
         {
-            // A new page is created on each call, not taken from the cache, and the factory must
-            // implement IBaseFactoryCaching or the cast throws.
-            var page = (Page)((IBaseFactoryCaching)XamvvmCore.CurrentFactory).GetPageAsNewInstance(viewModel.GetType());
+            // A new page is created on each call, not taken from the cache.
+            var page = (Page)XamvvmCore.CurrentFactory.GetPageAsNewInstance(viewModel.GetType());
             page.BindingContext = viewModel;
             return page;
         }

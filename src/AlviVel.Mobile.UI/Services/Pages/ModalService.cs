@@ -247,8 +247,8 @@ namespace AlviVel.Mobile.UI.Services.Pages
                     // The exception's own code wins over externalCode when it is a
                     // AlviVelException.
                     int errorcode = (int)externalCode;
-                    if (unexpected is AlviVelException pittedException)
-                        errorcode = (int)pittedException.Code;
+                    if (unexpected is AlviVelException alviVelException)
+                        errorcode = (int)alviVelException.Code;
 
                     errorModal.Report(unexpected.Message, errorcode, true);
                 },

@@ -75,9 +75,9 @@ namespace AlviVel.Mobile.UI.Services.Refresh
                 });
     }
 
-        private void Callback(IAsyncResult obj)
+        private void Callback(IAsyncResult asyncResult)
         {
-            _logger.Log(LogEntry.Debug(this, LogData.Create("Background sync of occurrence after refresh completed.", obj)));
+            _logger.Log(LogEntry.Debug(this, LogData.Create("Background sync of occurrence after refresh completed.", asyncResult)));
         }
     }
 }

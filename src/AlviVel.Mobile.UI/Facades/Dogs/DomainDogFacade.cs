@@ -39,7 +39,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
 			if (maybeModels.IsNothing())
 				return Maybe<List<Dog>>.Nothing;
 
-			List<Dog> mapped = MapMapMultipleToDomain(maybeModels.Value);
+			List<Dog> mapped = MapMultipleToDomain(maybeModels.Value);
 			return mapped.ToMaybe();
 		}
 
@@ -50,7 +50,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
 		public async Task<List<Dog>> Get()
 		{
 			List<DogModel> models = await _dogFacade.Get();
-			return MapMapMultipleToDomain(models);
+			return MapMultipleToDomain(models);
 		}
 
         public async Task<Maybe<List<Dog>>> GetAndStoreFromRemote()
@@ -59,7 +59,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
 			if (maybeModels.IsNothing())
 				return Maybe<List<Dog>>.Nothing;
 
-			List<Dog> mapped = MapMapMultipleToDomain(maybeModels.Value);
+			List<Dog> mapped = MapMultipleToDomain(maybeModels.Value);
 			return mapped.ToMaybe();
 		}
 
@@ -113,7 +113,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
 		public async Task<List<Dog>> GetFromLocal()
 		{
 			List<DogModel> models = await _dogFacade.GetFromLocal();
-			return MapMapMultipleToDomain(models);
+			return MapMultipleToDomain(models);
 		}
 
 		public event EventHandler<DogsFetchedEventArgs> DogsFetched;
@@ -141,7 +141,7 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
 		/// <summary>
 		/// Keeps input order and returns an empty list for an empty input.
 		/// </summary>
-		private List<Dog> MapMapMultipleToDomain(List<DogModel> models)
+		private List<Dog> MapMultipleToDomain(List<DogModel> models)
 		{
 			List<Dog> domainDogs = new List<Dog>();
 

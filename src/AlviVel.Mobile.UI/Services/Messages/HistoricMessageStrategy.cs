@@ -17,14 +17,14 @@ namespace AlviVel.Mobile.UI.Services.Messages {
         /// Past days use the Past texts for under and nearly, but share the Any texts for optimal
         /// and over with the today strategy.
         /// </summary>
-        public string GetMessage(MotivationalMessageCategory messageCategoryCategory) {
-            var key = messageCategoryCategory == MotivationalMessageCategory.ActivityUnder
+        public string GetMessage(MotivationalMessageCategory messageCategory) {
+            var key = messageCategory == MotivationalMessageCategory.ActivityUnder
                 ? "MotivationalResources.PastUnder"
-                : messageCategoryCategory == MotivationalMessageCategory.ActivityNearly
+                : messageCategory == MotivationalMessageCategory.ActivityNearly
                     ? "MotivationalResources.PastNearly"
-                    : messageCategoryCategory == MotivationalMessageCategory.ActivityOptimal
+                    : messageCategory == MotivationalMessageCategory.ActivityOptimal
                         ? "MotivationalResources.AnyOptimal"
-                        : messageCategoryCategory == MotivationalMessageCategory.ActivityOver
+                        : messageCategory == MotivationalMessageCategory.ActivityOver
                             ? "MotivationalResources.AnyOver" : "";
 
             // Asks the provider for up to 10 values for the key, and picks one using the current

@@ -8,6 +8,6 @@ namespace AlviVel.Mobile.UI.Services.Messages
     public interface IMessageStrategy
     {
         string GetMessage(
-            MotivationalMessageCategory messageCategoryCategory);
+            MotivationalMessageCategory messageCategory);
     }
 }

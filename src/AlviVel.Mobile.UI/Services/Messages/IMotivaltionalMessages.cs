@@ -10,6 +10,6 @@ namespace AlviVel.Mobile.UI.Services.Messages
     public interface IMotivaltionalMessages
     {
         MotivationalMessageCategory GetMessageCategory(ActivityDay day);
-        string GetMessage(ActivityDay day, TimeZoneInfo timeZoneinfo, MotivationalMessageCategory messageCategoryCategory);
+        string GetMessage(ActivityDay day, TimeZoneInfo timeZoneinfo, MotivationalMessageCategory messageCategory);
     }
 }

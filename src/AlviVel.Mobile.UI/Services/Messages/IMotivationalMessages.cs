@@ -13,6 +13,6 @@ namespace AlviVel.Mobile.UI.Services.Messages
         string GetMessage(
             ActivityDay day,
             TimeZoneInfo timeZoneinfo,
-            MotivationalMessageCategory messageCategoryCategory);
+            MotivationalMessageCategory messageCategory);
     }
 }

@@ -39,12 +39,12 @@ namespace AlviVel.Mobile.UI.Services.Messages {
 
         public string GetMessage(
             ActivityDay day, TimeZoneInfo timeZoneInfo, 
-            MotivationalMessageCategory messageCategoryCategory) {
+            MotivationalMessageCategory messageCategory) {
             // A day counts as today when its date equals the local date in the given zone; every
             // other day, including future ones, uses the historic texts.
             return day.Date == _timeNow.LocalNow(timeZoneInfo).Date 
-                ? new TodayMessageStrategy(_localizationProvider, _timeNow, timeZoneInfo).GetMessage(messageCategoryCategory) 
-                : new HistoricMessageStrategy(_localizationProvider, _timeNow).GetMessage(messageCategoryCategory);
+                ? new TodayMessageStrategy(_localizationProvider, _timeNow, timeZoneInfo).GetMessage(messageCategory) 
+                : new HistoricMessageStrategy(_localizationProvider, _timeNow).GetMessage(messageCategory);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace AlviVel.Mobile.UI.Services.Messages {
             }
         };
 
-        public string GetMessage(MotivationalMessageCategory messageCategoryCategory) {
+        public string GetMessage(MotivationalMessageCategory messageCategory) {
 
             // The period is taken from the user's zone, not UTC, so the texts follow the user's
             // own clock.
@@ -69,7 +69,7 @@ namespace AlviVel.Mobile.UI.Services.Messages {
 
             // The lookup throws KeyNotFoundException for Default or any category that is not in
             // the table, unlike the historic strategy, which falls back to an empty key.
-            return _localizationProvider.GetValues(localKeys[messageCategoryCategory], 10).GetRandomOrDefault(_timeNow.UtcNow);
+            return _localizationProvider.GetValues(localKeys[messageCategory], 10).GetRandomOrDefault(_timeNow.UtcNow);
         }
     }
 }

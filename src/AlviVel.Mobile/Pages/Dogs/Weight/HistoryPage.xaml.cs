@@ -35,7 +35,7 @@ namespace AlviVel.Mobile.Pages.Dogs.Weight
 		public HistoryPage(IApplicationState applicationState)
 		{
 			InitializeComponent();
-			//Lines and Boxview Required to fully fill container with colour on Android  Issue #284
+			//Lines and Boxview Required to fully fill container with colour on Android
 			if (Device.RuntimePlatform == Device.Android)
 			{
 				// Clearing these removes the IsRefreshing fade behaviors, so on Android these

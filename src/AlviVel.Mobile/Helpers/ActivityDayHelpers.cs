@@ -41,8 +41,7 @@ namespace AlviVel.Mobile.Helpers
 
             return await Task.Run(() =>
             {
-                SortedSet<ActivityDay> sorted = new SortedSet<ActivityDay>(activityDays, comparer);
-                return sorted;
+                return new SortedSet<ActivityDay>(activityDays, comparer);
             });
         }
 

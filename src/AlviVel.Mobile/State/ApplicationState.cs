@@ -227,8 +227,7 @@ namespace AlviVel.Mobile.State
         {
             get
             {
-                var legacyUserGuid = GetId(LegacyUserIdKey);
-                return legacyUserGuid;
+                return GetId(LegacyUserIdKey);
             }
             set => UpdateSetting(LegacyUserIdKey, value.ToString());
         }
@@ -237,8 +236,7 @@ namespace AlviVel.Mobile.State
         {
             get
             {
-                var authGuid = GetId(AuthIdKey);
-                return authGuid;
+                return GetId(AuthIdKey);
             }
             set => UpdateSetting(AuthIdKey, value.ToString());
         }
@@ -247,8 +245,7 @@ namespace AlviVel.Mobile.State
         {
             get
             {
-                var userGuid = GetId(UserIdKey);
-                return userGuid;
+                return GetId(UserIdKey);
             }
             set => UpdateSetting(UserIdKey, value.ToString());
         }
@@ -260,8 +257,7 @@ namespace AlviVel.Mobile.State
         {
             get
             {
-                var dogGuid = GetId(SelectedDogIdKey);
-                return dogGuid;
+                return GetId(SelectedDogIdKey);
             }
             set => UpdateSetting(SelectedDogIdKey, value.ToString());
         }

@@ -61,8 +61,7 @@ namespace AlviVel.Mobile.Database.Domain
 			var filteredDogsList = predicate == null
 				? (IEnumerable<Mobile.Models.Dog>)encapsulatedDogsList
 				: encapsulatedDogsList.Where(predicate.Compile());
-			var domainDogsList = filteredDogsList.Select(f => _mapper.MapTo<DogBasic>(f)).ToList();
-			return domainDogsList;
+			return filteredDogsList.Select(f => _mapper.MapTo<DogBasic>(f)).ToList();
 		}
 
 		/// <summary>

@@ -45,8 +45,7 @@ namespace AlviVel.Mobile.Database.Domain
 			else
 			{
 				// The predicate must not be null here; it is compiled and applied after mapping.
-				var domainDogs = encapsulatedDogs.Select(d => _mapper.MapTo<Dog>(d)).Where(predicate.Compile()).ToList();
-				return domainDogs;
+				return encapsulatedDogs.Select(d => _mapper.MapTo<Dog>(d)).Where(predicate.Compile()).ToList();
 			}
 		}
 	}

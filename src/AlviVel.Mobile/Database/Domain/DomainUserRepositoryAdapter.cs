@@ -46,8 +46,7 @@ namespace AlviVel.Mobile.Database.Domain
 			{
 				// Every user is loaded and mapped before the predicate is applied, so cost grows
 				// with the full user count; predicate must not be null.
-				var domainUsers = encapsulatedUsers.Select(u => _mapper.MapTo<Common.Domain.User>(u)).Where(predicate.Compile()).ToList();
-				return domainUsers;
+				return encapsulatedUsers.Select(u => _mapper.MapTo<Common.Domain.User>(u)).Where(predicate.Compile()).ToList();
 			}
 		}
 	}

@@ -305,8 +305,7 @@ namespace AlviVel.Mobile.Database.Repositories
             var results = await Get<UtcTime>(block => block.DogId == dogId);
 
             // Max throws InvalidOperationException when the dog has no stored blocks.
-            var latestFetchTime = results.Max((b) => b.ServerTimestamp);
-            return latestFetchTime;
+            return results.Max((b) => b.ServerTimestamp);
         }
     }
 }

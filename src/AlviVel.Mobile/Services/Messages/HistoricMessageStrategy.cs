@@ -46,8 +46,7 @@ namespace AlviVel.Mobile.Services.Messages
 			var messages = _localisationProvider.GetValues(key, 10);
 			// The current UTC time is passed to GetRandomOrDefault to choose which variant is
 			// returned.
-			var message = messages.GetRandomOrDefault(_timeNow.UtcNow);
-			return message;
+			return messages.GetRandomOrDefault(_timeNow.UtcNow);
 		}
 	}
 }

@@ -46,8 +46,7 @@ namespace AlviVel.Mobile.Services.Messages
 
             // Reads up to ten numbered variants of the key. Variants that are absent are skipped.
             var messages =_localizationProvider.GetValues(keys[messageCategoryCategory], 10);
-            var message = messages.GetRandomOrDefault(_timeNow.UtcNow);
-            return message;
+            return messages.GetRandomOrDefault(_timeNow.UtcNow);
         }
 
 

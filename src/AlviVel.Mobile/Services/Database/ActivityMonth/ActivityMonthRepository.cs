@@ -95,8 +95,7 @@ namespace AlviVel.Mobile.Services.Database.ActivityMonth
 
         public async Task<List<Models.ActivityMonth>> FindActivityMonthsForDog(Guid dogId)
         {
-            var results = await Get<List<Models.ActivityMonth>>(day => day.DogId == dogId, null).ConfigureAwait(false);
-            return results;
+            return await Get<List<Models.ActivityMonth>>(day => day.DogId == dogId, null).ConfigureAwait(false);
         }
 
         /// <summary>

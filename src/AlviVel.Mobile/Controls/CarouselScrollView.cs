@@ -51,7 +51,7 @@ namespace AlviVel.Mobile.Controls
             // The default collection is observed so that adding or removing views rebuilds the
             // stack. A collection assigned later is not observed by this handler.
             ItemsSource = new ObservableCollection<View>();
-            ((ObservableCollection<View>)ItemsSource).CollectionChanged += (sender, e) => { ItemsSourceChanged(); };
+            ItemsSource.CollectionChanged += (sender, e) => { ItemsSourceChanged(); };
 
             Content = _stack;
         }

@@ -103,7 +103,7 @@ namespace AlviVel.Mobile.ViewModels
                             effort = block.Effort;
 
                             // The effort is cast to int before it is passed to the calculator.
-                            calories = caloriesCalculator.GetCalories((int)block.Effort);
+                            calories = caloriesCalculator.GetCalories(block.Effort);
                             break;
                         }
                     // multiple occurrences
@@ -124,7 +124,7 @@ namespace AlviVel.Mobile.ViewModels
 
                         // Calories are worked out for each record and then summed. They are not
                         // worked out from the combined effort.
-                        calories = blocksInLocalTimeSpan.Sum(b => caloriesCalculator.GetCalories((int)b.Effort));
+                        calories = blocksInLocalTimeSpan.Sum(b => caloriesCalculator.GetCalories(b.Effort));
                         break;
                 }
 

@@ -44,7 +44,7 @@ namespace AlviVel.Mobile.ViewModels
             _timeZoneProvider = timeZoneProvider;
             // The dog's time zone decides which calendar day each weight falls on, so it is
             // rebuilt whenever the dog changes.
-            _dogTimeZoneInfo = _timeZoneProvider.CreateTimeZoneInfo(((NonEmptyString)_dog.Settings.TimeZoneName).Value);
+            _dogTimeZoneInfo = _timeZoneProvider.CreateTimeZoneInfo(_dog.Settings.TimeZoneName.Value);
             _weightUnit = weightUnit;
             WeightSeries = weightSeries;
             _timeNow = timeNow;
@@ -69,7 +69,7 @@ namespace AlviVel.Mobile.ViewModels
         public void UpdateDog(Dog dog)
         {
             _dog = dog;
-            _dogTimeZoneInfo    = _timeZoneProvider.CreateTimeZoneInfo(((NonEmptyString)_dog.Settings.TimeZoneName).Value);
+            _dogTimeZoneInfo    = _timeZoneProvider.CreateTimeZoneInfo(_dog.Settings.TimeZoneName.Value);
             UpdateCurrentExtendedDogWeightSeries();
         }
 

@@ -436,7 +436,7 @@ namespace AlviVel.Mobile.Views
             nameof(SelectedDog),
             typeof(Dog),
             typeof(DogHeaderView),
-            (object)null,
+            null,
             propertyChanged: OnSelectedDogChanged,
             defaultBindingMode: BindingMode.TwoWay);
         

@@ -59,7 +59,7 @@ namespace AlviVel.Mobile.Database.Domain
 			var encapsulatedDogsList = await _dogRepository.GetDogs();
 			// A null predicate returns all dogs.
 			var filteredDogsList = predicate == null
-				? (IEnumerable<Mobile.Models.Dog>)encapsulatedDogsList
+				? encapsulatedDogsList
 				: encapsulatedDogsList.Where(predicate.Compile());
 			return filteredDogsList.Select(f => _mapper.MapTo<DogBasic>(f)).ToList();
 		}

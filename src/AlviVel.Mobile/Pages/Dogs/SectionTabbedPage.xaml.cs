@@ -87,7 +87,7 @@ namespace AlviVel.Mobile.Pages.Dogs
             {
                 // Any failure here is logged and the tab is skipped, which shifts later tabs to
                 // lower indexes.
-                var theInstanceCreator = (this as IBasePage<IBasePageModel>)
+                var theInstanceCreator = this
                     .GetPageAsNewInstance<T>(null);
 
                 var theInstance = theInstanceCreator as NavigationPage;

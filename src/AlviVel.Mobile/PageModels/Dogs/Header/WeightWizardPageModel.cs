@@ -147,7 +147,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
 		{
 			if (IsValid)
 			{
-				var currentWeightSelectorPage = (WeightSelectorPageModel)Application.Current.GetPageFromCache<WeightSelectorPageModel>().GetPageModel();
+				var currentWeightSelectorPage = Application.Current.GetPageFromCache<WeightSelectorPageModel>().GetPageModel();
 				var originalWeightSelectorWeightValue = currentWeightSelectorPage.WeightValue;
 
 				// Set the selected weight in WeightSelector PageModel's property

@@ -345,7 +345,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
             }
 
             // The cast requires the dog's time zone name to be non-empty.
-            var tzi = _timeZoneProvider.CreateTimeZoneInfo(((NonEmptyString) domainDog.Settings.TimeZoneName).Value);
+            var tzi = _timeZoneProvider.CreateTimeZoneInfo(domainDog.Settings.TimeZoneName.Value);
             
             var lastRecordedWeight = dogWeightSeries.LastWeightInEachDay(tzi).OrderByDescending(x => x.Key)
                 .FirstOrDefault();
@@ -471,7 +471,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                             // selected one.
                             foreach (var dog in dogsResult.Data.Value)
                             {
-                                ((IValvoLiodkPart) _valvoLiodk.Dogs)
+                                _valvoLiodk.Dogs
                                     .Subscribe(DogSubscription.WeightUpdate(this, dog))
                                     .SubscribeOnMainThread(OnBackgroundSyncOfWeight);        
                             }
@@ -514,7 +514,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
         {
             var domainDog = GetDomainDog(_dog);
 
-            var tzi = _timeZoneProvider.CreateTimeZoneInfo(((NonEmptyString) domainDog.Settings.TimeZoneName).Value);
+            var tzi = _timeZoneProvider.CreateTimeZoneInfo(domainDog.Settings.TimeZoneName.Value);
             
             // Every occurrence whose local date in the dog's time zone equals the requested date
             // is removed, which can be several readings on one day.
@@ -550,7 +550,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                 
                 // The occurrence takes its timestamp from the single property update the SDK
                 // returned. Single throws if there is not exactly one update.
-                var weightOccurrence = new Occurrence<Weight>(((PropertyUpdate<object>) updateResult.Data.Value.PropertyUpdates.Single()).Occurrence.Time, CurrentWeight);
+                var weightOccurrence = new Occurrence<Weight>(updateResult.Data.Value.PropertyUpdates.Single().Occurrence.Time, CurrentWeight);
                 WeightHistory.AddWeightOccurrence(weightOccurrence);
                 ModifyItemsDependentOnWeightHistory(domainDog, WeightHistory);
 

@@ -63,7 +63,7 @@ namespace AlviVel.Mobile.Views
 				}
 				catch (Exception e)
 				{
-					var message1 = e.InnerException;
+					var innerException = e.InnerException;
 				}
 			}
 		}

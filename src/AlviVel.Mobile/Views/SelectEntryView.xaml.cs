@@ -168,8 +168,8 @@ namespace AlviVel.Mobile.Views {
         /// </summary>
         static void OnSelectedValueChanged(BindableObject bindable, string oldValue, string newValue)
         {
-            var picker_view = (SelectEntryView) bindable;
-            picker_view.UpdateElements(oldValue, newValue);
+            var selectEntryView = (SelectEntryView) bindable;
+            selectEntryView.UpdateElements(oldValue, newValue);
         }
 
         void UpdateElements(string oldValue, string newValue)

@@ -151,25 +151,25 @@ namespace AlviVel.Mobile.Pages.Monitor
         {
             var dialogs = AlviVelIoC.Resolve<IAlertDialogs>();
 
-            string message1 = null;
+            string alertMessage = null;
 
             if (!message.IsBluetoothAvailable)
             {
-                message1 = MonitorResources.BluetoothNotAvailable;
+                alertMessage = MonitorResources.BluetoothNotAvailable;
             }
 
             // This check runs after the availability check, so when both flags are false the alert
             // shows BluetoothNotActive. No alert is shown when both flags are true.
             if (!message.IsBluetoothEnabled)
             {
-                message1 = MonitorResources.BluetoothNotActive;
+                alertMessage = MonitorResources.BluetoothNotActive;
             }
 
-            if (message1 != null)
+            if (alertMessage != null)
             {
                 dialogs.DisplayAlert(
                     MonitorResources.BluetoothAlertTitle,
-                    message1, CommonResources.DialogOk);
+                    alertMessage, CommonResources.DialogOk);
             }
         }
 

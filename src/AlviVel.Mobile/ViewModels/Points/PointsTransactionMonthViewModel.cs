@@ -40,8 +40,8 @@ namespace AlviVel.Mobile.ViewModels.Points
         {
             var newGroup = CreateNewGroup(item);
 
-            foreach (var obj in group)
-                newGroup.Add(obj);
+            foreach (var transaction in group)
+                newGroup.Add(transaction);
 
             groups.Remove(group);
             groups.Add(newGroup);

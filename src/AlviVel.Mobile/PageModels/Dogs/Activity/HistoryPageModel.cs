@@ -149,14 +149,14 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
 
             // Only successful updates for the dog currently selected are applied; updates for any
             // other dog are ignored.
-            _activityDataFacade.ActivityDataUpdateEvent += async (s, a) =>
+            _activityDataFacade.ActivityDataUpdateEvent += async (s, args) =>
             {
-                if (a.Success)
+                if (args.Success)
                 {
-                    Guid updateDogId = a.DogId;
+                    Guid updateDogId = args.DogId;
                     if (SharedDogSelectorPageModel?.SelectedDog?.Id == updateDogId)
                     {
-                        await UpdateDogHistory(a.Data);
+                        await UpdateDogHistory(args.Data);
                     }
                 }
             };

@@ -62,10 +62,9 @@ namespace AlviVel.Mobile.Mapping
             configuration.CreateMap<Domain.User, User>()
                 .ConstructUsing((d, rc) =>
                 {
-                    // Despite its name this variable holds the basic user, not a dog.
-                    var dogBasic = rc.Mapper.Map<AlviVel.Common.Basic.UserBasic>(d);
+                    var userBasic = rc.Mapper.Map<AlviVel.Common.Basic.UserBasic>(d);
 
-                    return rc.Mapper.Map<User>(dogBasic);
+                    return rc.Mapper.Map<User>(userBasic);
                 });
 
             configuration.CreateMap<User, Domain.User>()

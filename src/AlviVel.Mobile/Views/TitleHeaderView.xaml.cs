@@ -208,14 +208,13 @@ namespace AlviVel.Mobile.Views
 
         static void OnIsSlimHeaderChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            // The variable holds the slim flag despite its name: true selects the slim height and
-            // false the normal one.
-            if (!(newValue is bool barColor)) return;
+            // True selects the slim height and false the normal one.
+            if (!(newValue is bool isSlim)) return;
             if (!(bindable is TitleHeaderView titleHeaderView)) return;
 
             // Slim and normal heights come from the brand theme; the grid has a single row, so
             // this height is the height of the whole bar.
-            titleHeaderView.MainGrid.RowDefinitions[0].Height = barColor ? Theme.Brand.SlimNavBarHeight : Theme.Brand.NavBarHeight;
+            titleHeaderView.MainGrid.RowDefinitions[0].Height = isSlim ? Theme.Brand.SlimNavBarHeight : Theme.Brand.NavBarHeight;
         }
 
         #endregion

@@ -39,8 +39,7 @@ namespace AlviVel.Mobile.Services.Awards
                 await dogsSdkPart.Update(dog,
                     (dog1, trackingUpdater) =>
                     {
-                        var udpate = dog1.AwardBadge(badge, trackingUpdater);
-                        return new Common.Shared.Monad.Result<Common.UpdateTracking.Update<Dog>>(udpate);
+                        return new Common.Shared.Monad.Result<Common.UpdateTracking.Update<Dog>>(dog1.AwardBadge(badge, trackingUpdater));
                     },
                     updateOptions: updateOptions);
             }

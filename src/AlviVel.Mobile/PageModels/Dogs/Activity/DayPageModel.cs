@@ -485,8 +485,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                 if (getResult.Status == ActivityDataStatus.IsLocal || getResult.Status == ActivityDataStatus.NotFoundAtRemote ||
                     getResult.Status == ActivityDataStatus.FailedToContactRemote)
                 {
-                    var r = OverrideUserGoalIfActivityIsToday(getResult.Data, SharedDogSelectorPageModel.SelectedDog);
-                    _day = r;
+                    _day = OverrideUserGoalIfActivityIsToday(getResult.Data, SharedDogSelectorPageModel.SelectedDog);
                     BindData();
                 }
             }
@@ -518,8 +517,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                 }
                 else
                 {
-                    var activityProgress = (double)_day.Activeness / _day.UserGoal;
-                    ActivityProgress = activityProgress;
+                    ActivityProgress = (double)_day.Activeness / _day.UserGoal;
                 }
             }
             else

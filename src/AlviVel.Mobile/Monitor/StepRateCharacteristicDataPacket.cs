@@ -12,7 +12,7 @@ namespace AlviVel.Mobile.Monitor
     public class StepRateCharacteristicDataPacket
     {
         /// <summary>
-        /// Not used by the shown code; the literal 6 below has the same value.
+        /// Stamps between two consecutive measurements of a packet.
         /// </summary>
         public const int StampsPerMeasurement = 6;
 
@@ -35,7 +35,7 @@ namespace AlviVel.Mobile.Monitor
             for (i = 2; i < stepRateCharacteristicValue.Length; i++)
             {
                 // Added before the point is stored, so start stamp 100 gives stamps 106, 112, …
-                stamp += 6;
+                stamp += StampsPerMeasurement;
                 ushort steps = MiniFloat8.ToUInt16(stepRateCharacteristicValue[i]);
 
                 _stepData.Add(new StepPoint(stamp, steps, monitorId));
@@ -58,7 +58,7 @@ namespace AlviVel.Mobile.Monitor
         /// </summary>
         public ushort EndStamp
         {
-            get { return (ushort)(_startStamp + (_stepData.Count - 1) * 6); }
+            get { return (ushort)(_startStamp + (_stepData.Count - 1) * StampsPerMeasurement); }
         }
 
         public override string ToString()

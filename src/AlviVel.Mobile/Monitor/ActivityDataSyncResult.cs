@@ -19,7 +19,7 @@ namespace AlviVel.Mobile.Monitor
         public Status Result { get; set; }
 
         /// <summary>
-        /// Not set by the shown code.
+        /// The activity data read from the monitor during the sync.
         /// </summary>
         public DataSeries DataSeries { get; set; }
 

@@ -55,46 +55,44 @@ namespace AlviVel.Mobile.IoC
             // even when the instance implements one of these interfaces.
             if (typeof(TInterface) == typeof(IConnectivity))
             {
-                // The cast goes through object because the compiler cannot convert a generic type
-                // parameter directly to a specific interface. The type check above makes the cast
-                // succeed.
-                _connectivity = (IConnectivity)(object)instance;
+                // The type check above makes the cast succeed.
+                _connectivity = (IConnectivity)instance;
             }
             else if (typeof(TInterface) == typeof(IAlviVelDatabase))
             {
-                _db = (IAlviVelDatabase)(object)instance;
+                _db = (IAlviVelDatabase)instance;
             }
             else if (typeof(TInterface) == typeof(IAlviVelApiService))
             {
-                _service = (IAlviVelApiService)(object)instance;
+                _service = (IAlviVelApiService)instance;
             }
             else if (typeof(TInterface) == typeof(ILogger))
             {
-                _logger = (ILogger)(object)instance;
+                _logger = (ILogger)instance;
             }
             else if (typeof(TInterface) == typeof(ICTBluetoothProvider))
             {
-                _bluetooth = (ICTBluetoothProvider)(object)instance;
+                _bluetooth = (ICTBluetoothProvider)instance;
             }
             else if (typeof(TInterface) == typeof(IApplicationState))
             {
-                _appState = (IApplicationState)(object)instance;
+                _appState = (IApplicationState)instance;
             }
             else if (typeof(TInterface) == typeof(IMessenger))
             {
-                _messenger = (IMessenger)(object)instance;
+                _messenger = (IMessenger)instance;
             }
             else if (typeof(TInterface) == typeof(ILocalisationProvider))
             {
-                _localisationProvider = (ILocalisationProvider)(object)instance;
+                _localisationProvider = (ILocalisationProvider)instance;
             }
             else if (typeof(TInterface) == typeof(IActivityDataHelper))
             {
-                _activityDataHelper = (IActivityDataHelper)(object)instance;
+                _activityDataHelper = (IActivityDataHelper)instance;
             }
             else if (typeof(TInterface) == typeof(ITimeNow))
             {
-                _dateTimeService = (ITimeNow)(object)instance;
+                _dateTimeService = (ITimeNow)instance;
             }
             else
             {
@@ -127,43 +125,43 @@ namespace AlviVel.Mobile.IoC
         {
             if (typeof(TInterface) == typeof(IConnectivity))
             {
-                return (TInterface)(object)_connectivity;
+                return (TInterface)_connectivity;
             }
             if (typeof(TInterface) == typeof(IAlviVelDatabase))
             {
-                return (TInterface)(object)_db;
+                return (TInterface)_db;
             }
             if (typeof(TInterface) == typeof(IAlviVelApiService))
             {
-                return (TInterface)(object)_service;
+                return (TInterface)_service;
             }
             if (typeof(TInterface) == typeof(ILogger))
             {
-                return (TInterface)(object)_logger;
+                return (TInterface)_logger;
             }
             if (typeof(TInterface) == typeof(ICTBluetoothProvider))
             {
-                return (TInterface)(object)_bluetooth;
+                return (TInterface)_bluetooth;
             }
             if (typeof(TInterface) == typeof(IApplicationState))
             {
-                return (TInterface)(object)_appState;
+                return (TInterface)_appState;
             }
             if (typeof(TInterface) == typeof(IMessenger))
             {
-                return (TInterface)(object)_messenger;
+                return (TInterface)_messenger;
             }
             if (typeof(TInterface) == typeof(ILocalisationProvider))
             {
-                return (TInterface)(object)_localisationProvider;
+                return (TInterface)_localisationProvider;
             }
             if (typeof(TInterface) == typeof(IActivityDataHelper))
             {
-                return (TInterface)(object)_activityDataHelper;
+                return (TInterface)_activityDataHelper;
             }
             if (typeof(TInterface) == typeof(ITimeNow))
             {
-                return (TInterface)(object)_dateTimeService;
+                return (TInterface)_dateTimeService;
             }
 
             // An unsupported type resolves to null rather than throwing, unlike

@@ -62,10 +62,9 @@ namespace AlviVel.Mobile.Mapping
             configuration.CreateMap<Domain.User, User>()
                 .ConstructUsing((d, rc) =>
                 {
-                    // Despite its name this variable holds the basic user, not a dog.
-                    var dogBasic = rc.Mapper.Map<AlviVel.Common.Basic.UserBasic>(d);
+                    var userBasic = rc.Mapper.Map<AlviVel.Common.Basic.UserBasic>(d);
 
-                    return rc.Mapper.Map<User>(dogBasic);
+                    return rc.Mapper.Map<User>(userBasic);
                 });
 
             configuration.CreateMap<User, Domain.User>()
@@ -98,8 +97,8 @@ namespace AlviVel.Mobile.Mapping
                 .ForMember(d => d.LastName, o => o.MapFrom(s => s.FullName.Last))
                 .ForMember(d => d.MarketingConsentedToAt, o => o.MapFrom(s => s.Agreements.MarketingConsentedTo.At))
                 .ForMember(d => d.MarketingConsentedToAtDateTime, o => o.Ignore())
-                .ForMember(d => d.MobileNumber, o => o.MapFrom(s => s.ContactDetails.MobileNumber.HasValue ? s.ContactDetails.MobileNumber.Value.Value : (string)null))
-                .ForMember(d => d.PostalCode, o => o.MapFrom(s => s.ContactDetails.Address.HasValue ? s.ContactDetails.Address.Value.PostalCode : (string)null))
+                .ForMember(d => d.MobileNumber, o => o.MapFrom(s => s.ContactDetails.MobileNumber.HasValue ? s.ContactDetails.MobileNumber.Value.Value : null))
+                .ForMember(d => d.PostalCode, o => o.MapFrom(s => s.ContactDetails.Address.HasValue ? s.ContactDetails.Address.Value.PostalCode : null))
                 .ForMember(d => d.PrivacyPolicyUnderstoodAt, o => o.MapFrom(s => s.Agreements.PrivacyPolicyUnderstood.At))
                 .ForMember(d => d.PrivacyPolicyUnderstoodAtDateTime, o => o.Ignore())
                 .ForMember(d => d.TermsOfUseAgreedToAt, o => o.MapFrom(s => s.Agreements.TermsOfUseAgreedTo.At))
@@ -118,16 +117,16 @@ namespace AlviVel.Mobile.Mapping
                 .ForMember(d => d.DogBreed, o => o.MapFrom(d => d.Breed))
                 .ForMember(d => d.BirthDateGuess, o => o.MapFrom(s => s.DateOfBirth.IsDayGuessed))
                 .ForMember(d => d.BaselineWeightKg, o => o.MapFrom(s => s.BaselineWeight.HasValue ? s.BaselineWeight.Value.Weight.In(WeightUnit.Kilogram) : 0d))
-                .ForMember(d => d.BaselineWeightSetAtDate, o => o.MapFrom(s => s.BaselineWeight.HasValue ? s.BaselineWeight.Value.SetOn : (Date)null))
+                .ForMember(d => d.BaselineWeightSetAtDate, o => o.MapFrom(s => s.BaselineWeight.HasValue ? s.BaselineWeight.Value.SetOn : null))
                 .ForMember(d => d.IanaTimeZoneName, o => o.MapFrom(s => s.Settings.TimeZoneName.Value))
                 .ForMember(d => d.BirthDate, o => o.MapFrom(s => s.DateOfBirth.Date))
-                .ForMember(d => d.Monitor, o => o.MapFrom(s => s.Monitor.HasValue ? s.Monitor.Value : (AlviVel.Common.Basic.MonitorBasic)null))
+                .ForMember(d => d.Monitor, o => o.MapFrom(s => s.Monitor.HasValue ? s.Monitor.Value : null))
                 .ForMember(d => d.Name, o => o.MapFrom(s => s.Name.Value))
                 .ForMember(d => d.Neutered, o => o.MapFrom(s => s.IsNeutered))
                 .ForMember(d => d.IsFemale, o => o.MapFrom(s => s.Gender == Gender.Female))
                 .ForMember(d => d.Weight, o => o.MapFrom(s => CreateLegacyWeight(s)))
                 .ForMember(d => d.OverridenGoal, o => o.MapFrom(s => s.Settings.OverriddenActivityGoalInMinutes.HasValue ? s.Settings.OverriddenActivityGoalInMinutes.Value : 0))
-                .ForMember(d => d.IdealWeightSetAtDate, o => o.MapFrom(s => s.IdealWeight.HasValue ? s.IdealWeight.Value.DateSet : (Date)null))
+                .ForMember(d => d.IdealWeightSetAtDate, o => o.MapFrom(s => s.IdealWeight.HasValue ? s.IdealWeight.Value.DateSet : null))
                 .ForMember(d => d.IdealWeightKg, o => o.MapFrom(s => s.IdealWeight.HasValue ? s.IdealWeight.Value.Weight.In(WeightUnit.Kilogram) : 0d))
                 .ForMember(d => d.InitialWeightKg, o => o.MapFrom(s => s.IdealWeight.HasValue ? s.IdealWeight.Value.InitialWeight.In(WeightUnit.Kilogram) : 0d))
                 .ForMember(d => d.ProportionalWeeklyChange, o => o.MapFrom(s => s.IdealWeight.HasValue ? s.IdealWeight.Value.ProportionalWeeklyChange : 0d))

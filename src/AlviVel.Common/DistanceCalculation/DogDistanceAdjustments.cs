@@ -14,7 +14,7 @@ namespace AlviVel.Common.DistanceCalculation
     public class DogDistanceAdjustments : DomainObject
     {
         /// <summary>
-        /// Nothing in the shown code sets this field, so DistanceAdjustments can return null
+        /// Nothing sets this field, so DistanceAdjustments can return null
         /// despite [NotNull].
         /// </summary>
         [AllowNull] private readonly DistanceAdjustmentSeries distanceAdjustments;

@@ -128,7 +128,7 @@ namespace AlviVel.Mobile.State
         public ILogger? Logger { get; set; }
 
         /// <summary>
-        /// Not read by any member shown; LastRestoredPurchase builds its answer from the three
+        /// Not read by any member; LastRestoredPurchase builds its answer from the three
         /// stored strings instead.
         /// </summary>
         private Maybe<Purchase> LastRestoredPurchaseDefault = Maybe<Purchase>.Nothing;

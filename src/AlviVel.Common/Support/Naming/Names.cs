@@ -8,10 +8,6 @@ namespace AlviVel.Common.Support.Naming
     /// </summary>
     public class Names : NonEmptyString
     {
-        /// <summary>
-        /// No constructor is shown here, so both fields keep their default of null and the
-        /// accessors throw.
-        /// </summary>
         private readonly string _first;
         private readonly string _last;
 

@@ -14,7 +14,7 @@ namespace AlviVel.Common.DataTransfer
         private readonly DataPackageGroup _dataPackageGroup;
 
         /// <summary>
-        /// This is private, so instances come only from JSON. A missing group
+        /// Used when reading from JSON. A missing group
         /// is not rejected here, but reading DataPackageGroup then throws.
         /// </summary>
         [JsonConstructor]

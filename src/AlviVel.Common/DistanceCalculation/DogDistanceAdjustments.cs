@@ -13,10 +13,6 @@ namespace AlviVel.Common.DistanceCalculation
     [TypeQualifierAlias("DogDistanceAdjustments")]
     public class DogDistanceAdjustments : DomainObject
     {
-        /// <summary>
-        /// Nothing sets this field, so DistanceAdjustments can return null
-        /// despite [NotNull].
-        /// </summary>
         [AllowNull] private readonly DistanceAdjustmentSeries distanceAdjustments;
 
         /// <summary>

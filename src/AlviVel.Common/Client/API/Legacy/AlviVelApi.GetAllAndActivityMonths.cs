@@ -28,7 +28,7 @@ public partial class AlviVelApi : IAlviVelApi
 
     public async Task<AlviVelApiResponse<IEnumerable<DogBreed>>> GetAllDogBreeds()
     {
-        // The method group is passed directly because GetAllBreeds takes no arguments; the others
+        // The method group is passed directly because GetAllDogBreeds takes no arguments; the others
         // need a lambda to capture their parameters.
         return await _requestHandler.CallBaseApi(_baseApi.GetAllDogBreeds);
     }

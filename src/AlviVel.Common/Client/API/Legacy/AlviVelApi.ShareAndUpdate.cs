@@ -50,10 +50,6 @@ namespace AlviVel.Common.Client.API.Legacy
 		}
 		public async Task<AlviVelApiResponse<Dog>> UpdateProfileImage(Guid userId, Guid dogId, System.IO.Stream stream)
 		{
-			// The part is built inside the delegate, so each time CallBaseApi invokes it a new
-			// StreamPart is made, but every one wraps the same caller stream. The upload name is
-			// "img." plus the GetImageExtension result, and the content type comes from
-			// GetMimeType.
 			return await _requestHandler.CallBaseApi(() => _baseApi.UploadDogPhoto(userId, dogId, stream));
 		}
 	}

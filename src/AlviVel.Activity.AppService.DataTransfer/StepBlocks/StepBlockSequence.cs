@@ -89,9 +89,9 @@ namespace AlviVel.Activity.AppService.DataTransfer.StepBlocks
 
             var lastResetQuantity = maybeLastResetQuantity.Value;
             var currentResetQuantity = first.CumulativeStepCount - lastResetQuantity.CumulativeStepCount;
-            // Adds the two readings' seconds since epoch and compares the sum with a day's
-            // seconds.
-            var overCalculatedStepsForDay = lastResetQuantity.SecondsSinceEpoch + first.SecondsSinceEpoch > MaxSecondsPerDay &&
+            // Takes the time between the two readings' seconds since epoch and compares it with a
+            // day's seconds.
+            var overCalculatedStepsForDay = first.SecondsSinceEpoch - lastResetQuantity.SecondsSinceEpoch > MaxSecondsPerDay &&
                                                       currentResetQuantity > 0;
             if (overCalculatedStepsForDay) // Tried to reset again the day before. Use current value as reset point
             {

@@ -47,7 +47,7 @@ namespace AlviVel.Common.Algorithms
 			}
 
 			var streakStartDates = StreakStartDates(activityDaysOldestFirst.ToList());
-			return new GoalStreaks(streakStartDates.Select(startDate => GoalStreak(activityDaysOldestFirst, startDate)));
+			return new GoalStreaks(streakStartDates.Select(startDate => GoalStreak(activityDaysOldestFirst, startDate, cutoffDate)));
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace AlviVel.Common.Algorithms
 		/// Walks forward from startDate, counting gap days and unmet days as missed, and ends the
 		/// streak when misses exceed earned cheat days.
 		/// </summary>
-		private GoalStreak GoalStreak([NotNull]IEnumerable<ActivityDay> activityDaysOldestFirst, [NotNull]Date startDate)
+		private GoalStreak GoalStreak([NotNull]IEnumerable<ActivityDay> activityDaysOldestFirst, [NotNull]Date startDate, [NotNull]Date cutoffDate)
 		{
 			var olderActivityDays = activityDaysOldestFirst.SkipWhile(ad => ad.Date < startDate);
 
@@ -121,6 +121,11 @@ namespace AlviVel.Common.Algorithms
 				}
 
 				previousDate = activityDay.Date;
+			}
+
+			if (!StillValidStreak(daysMet, daysMissed + Math.Max(0, cutoffDate.NumberOfDaysSince(previousDate) - 1)))
+			{
+				return new GoalStreak(streakDays, false);
 			}
 
 			return new GoalStreak(streakDays, true);

@@ -27,5 +27,11 @@ namespace AlviVel.Common.Basic
         }
 
         public virtual Guid InsurancePolicyId { get; set; }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(InsurancePolicyId), InsurancePolicyId);
+        }
     }
 }

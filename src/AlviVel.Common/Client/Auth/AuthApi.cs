@@ -204,7 +204,7 @@ namespace AlviVel.Common.Client.Auth
             }
             
             var data = _serialisation.Deserialise<IList<Dictionary<string, string>>>(content);
-            var code = data.Single()["code"];
+            var code = data.First()["code"];
 
             if (!IdentityErrors.IdentityErrorMap.TryGetValue(code, out var errorDefinition))
             {

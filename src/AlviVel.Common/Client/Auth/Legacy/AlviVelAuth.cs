@@ -114,8 +114,10 @@ namespace AlviVel.Common.Client.Auth.Legacy {
                 // A failure body that can't be read as a list of AuthError still yields an error
                 // result, carrying UnexpectedServiceError and the exception text.
                 try {
-                    return AuthResponse.Error(JsonConvert.DeserializeObject<IEnumerable<AuthError>>(resStr));
-                } catch(JsonSerializationException e) {
+                    var errors = JsonConvert.DeserializeObject<IEnumerable<AuthError>>(resStr)
+                        ?? throw new JsonSerializationException("Failure body held no errors.");
+                    return AuthResponse.Error(errors);
+                } catch(JsonException e) {
                     _logger.Log(LogEntry.Debug(this, LogData.Create(e)));
                     return AuthResponse.Error(new List<AuthError> {
                         new AuthError() {

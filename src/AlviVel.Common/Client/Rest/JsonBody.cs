@@ -41,7 +41,7 @@ namespace AlviVel.Common.Client.Rest
         {
             // Passing null throws instead of returning false, unlike the usual Equals contract.
             if (obj == null) throw new ArgumentNullException(paramName: nameof(obj), message: "[NullGuard] obj is null.");
-            return Equals(other: obj as JsonBody);
+            return obj is JsonBody body && Equals(other: body);
         }
 
         public bool Equals(JsonBody other)

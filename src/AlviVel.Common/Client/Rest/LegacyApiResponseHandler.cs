@@ -35,15 +35,16 @@ namespace AlviVel.Common.Client.Rest
             // more than once.
             var lastModOutHeader = response.Headers.SingleOrDefault(h => h.Name.Equals("Last-Modified"));
 
-            // A missing or unparsable header throws before the status is checked, so even failed
-            // HEAD replies need this header.
-            if (lastModOutHeader == null)
+            // A missing or unparsable header throws only for successful or 304 replies; other
+            // failed HEAD replies do not need this header.
+            var needsLastMod = response.IsSuccessful || response.StatusCode == HttpStatusCode.NotModified;
+            if (needsLastMod && lastModOutHeader == null)
             {
                 _logger.Log(LogEntry.Error(this, LogData.Create("No last modified contained in headers", response)));
                 throw new InvalidOperationException("No last modified contained in headers");
             }
 
-            if (!UtcTime.TryParse(lastModOutHeader.Value.ToString(), out var lastMod))
+            if (!UtcTime.TryParse(lastModOutHeader?.Value?.ToString() ?? string.Empty, out var lastMod) && needsLastMod)
             {
                 _logger.Log(LogEntry.Error(this, LogData.Create("Unable to parse utc time from head response", response)));
                 throw new InvalidOperationException("Unable to parse utc time from head response");

@@ -143,9 +143,22 @@ namespace AlviVel.Common.Collections.Queue {
             // two steps.
             await Enqueue(item.Value);
 
-            if (await IsFront(item.Value)) {
-                await Dequeue();
-            }
+            await _semaphoreSlimOperations.TryThenRelease(
+                async () => {
+                    Maybe<JsonQueueItem> front = await GetFirstItem();
+
+                    if (front.HasValue == false) {
+                        return;
+                    }
+
+                    UploadPackage frontPackage = SerialiseUploadPackage(front.Value);
+
+                    if (item.Value.Equals(frontPackage)) {
+                        await _repository.Delete(front.Value);
+                        OnDequeuedEvent(frontPackage);
+                    }
+                }
+            );
         }
 
         public async Task Enqueue([NotNull] UploadPackage package) {

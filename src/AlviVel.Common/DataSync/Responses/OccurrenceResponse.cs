@@ -30,6 +30,6 @@ namespace AlviVel.Common.DataSync.Responses
 
 		/// <summary> Not serialised </summary>
 		[JsonIgnore]
-		public IReadOnlyList<Occurrence<T>> Data => (List<Occurrence<T>>) Occurrences ?? throw new InvalidOperationException("[NullGuard] Return value of property 'System.Collections.Generic.IReadOnlyList`1<AlviVel.Common.Support.Occurrence`1<T>> AlviVel.Common.DataSync.Responses.OccurrenceResponse`1::Data()' is null.");
+		public IReadOnlyList<Occurrence<T>> Data => (Occurrences as IReadOnlyList<Occurrence<T>> ?? new List<Occurrence<T>>((IEnumerable<Occurrence<T>>) Occurrences)) ?? throw new InvalidOperationException("[NullGuard] Return value of property 'System.Collections.Generic.IReadOnlyList`1<AlviVel.Common.Support.Occurrence`1<T>> AlviVel.Common.DataSync.Responses.OccurrenceResponse`1::Data()' is null.");
 	}
 }

@@ -53,10 +53,15 @@ namespace AlviVel.Common.DataSync.Services
                 occ => occ.CastValue<PointsTransaction>()));
             var totalPoints = _pointsTotaller.CalculateTotalPoints(pointsSeries);
 
-            // Takes the first tier whose threshold is above the current total; which tier that is
-            // depends on the order the tier repository returns.
+            var newPointsSeries =
+                new PointsSeries(pointsSeries.AddEntry(pointsTransaction));
+            var newTotalPoints = _pointsTotaller.CalculateTotalPoints(newPointsSeries);
+
+            // Takes the highest tier whose threshold is above the current total and reached by the
+            // new total.
             var nextTier =
-                (await _tierRepository.Where(tier => tier.Threshold > totalPoints)).FirstMaybe();
+                (await _tierRepository.Where(tier => tier.Threshold > totalPoints && tier.Threshold <= newTotalPoints))
+                .OrderByDescending(tier => tier.Threshold).FirstMaybe();
 
             // No tier is reported when no tier lies above the current total, or when the new entry
             // still leaves the total below that tier's threshold. Example: total 90, threshold
@@ -65,9 +70,7 @@ namespace AlviVel.Common.DataSync.Services
             return nextTier.Select(
                 tier =>
                 {
-                    var newPointsSeries =
-                        new PointsSeries(pointsSeries.AddEntry(pointsTransaction));
-                    return (_pointsTotaller.CalculateTotalPoints(newPointsSeries) >= tier.Threshold)
+                    return (newTotalPoints >= tier.Threshold)
                         .Then(() => tier.Id.ToId<Tier>());
                 });
         }

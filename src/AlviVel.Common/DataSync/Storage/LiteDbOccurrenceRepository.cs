@@ -95,24 +95,23 @@ namespace AlviVel.Common.DataSync.Storage
         {
             if (data == null) throw new ArgumentNullException(nameof(data), "[NullGuard] data is null.");
 
-            // Materialised once so the emptiness check, First() and the mapping all see the same
-            // items even if the caller passed a lazy or single-pass sequence.
+            // Materialised once so the emptiness check and the mapping both see the same items
+            // even if the caller passed a lazy or single-pass sequence.
             var list = data.ToList();
 
             if (!list.Any()) return;
 
-            // The mapping is lazy and only runs inside the database action, when Upsert enumerates
-            // it.
-            var mapped = list.Select(d => _map.MapTo<OccurrenceDocument>(d));
+            // The mapping is lazy and only runs inside the database action, when the grouping
+            // enumerates it.
+            var mapped = list.Select(d => new { d.ParentQualifier, Document = _map.MapTo<OccurrenceDocument>(d) });
 
             await PerformDbAction(db =>
             {
-                // The whole batch goes to the table chosen by the first record's parent qualifier;
-                // records with another parent are written there too, so callers should group a
-                // batch by parent.
-                var tableName = _tableNameSelector.SelectUsing(list.First().ParentQualifier);
-
-                OpenCollection(db, tableName).Upsert(mapped);
+                // Each record goes to the table chosen by its own parent qualifier.
+                foreach (var group in mapped.GroupBy(m => _tableNameSelector.SelectUsing(m.ParentQualifier)))
+                {
+                    OpenCollection(db, group.Key).Upsert(group.Select(m => m.Document));
+                }
             });
         }
 

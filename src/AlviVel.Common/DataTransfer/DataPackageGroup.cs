@@ -51,7 +51,7 @@ namespace AlviVel.Common.DataTransfer
             return Equals((DataPackageGroup)obj);
         }
 
-        public override int GetHashCode() => Packages?.GetHashCode() ?? 0;
+        public override int GetHashCode() => Packages.Aggregate(17, (hash, p) => unchecked(hash * 31 + (p?.GetHashCode() ?? 0)));
 
         public bool Equals(DataPackageGroup other)
         {

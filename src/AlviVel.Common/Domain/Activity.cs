@@ -92,6 +92,7 @@ namespace AlviVel.Common.Domain
 
             DogId = dogId;
             _dataTime = dataTime;
+            _date = dataTime;
             BlockCount = blockCount;
             TotalRestingInMinutes = totalRestingInMinutes;
             TotalWalkingInMinutes = totalWalkingInMinutes;
@@ -111,8 +112,7 @@ namespace AlviVel.Common.Domain
         public Guid        DogId { get; }
         public Date        DataTime => _dataTime;
         /// <summary>
-        /// Date is never assigned in this class, so it always returns the default value; DataTime
-        /// holds the day passed to the constructor.
+        /// Date holds the same day as DataTime, the day passed to the constructor.
         /// </summary>
         private readonly Date _date;
         public Date        Date => _date;

@@ -65,10 +65,11 @@ namespace AlviVel.Common.Domain
         {
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
-            // Equality compares time zone, stride override and weight unit; it ignores the
-            // activity goal override and the inherited id and timestamps.
+            // Equality compares time zone, stride override, activity goal override and weight
+            // unit; it ignores the inherited id and timestamps.
             return object.Equals(this.TimeZoneName, other.TimeZoneName) &&
                    this.OverriddenStrideLengthInMetres.Equals(other.OverriddenStrideLengthInMetres)
+                   && this.OverriddenActivityGoalInMinutes.Equals(other.OverriddenActivityGoalInMinutes)
                    && this.WeightUnit == other.WeightUnit;
         }
 
@@ -90,7 +91,7 @@ namespace AlviVel.Common.Domain
         {
             unchecked // Overflow is fine, just wrap
             {
-                // Hashes the same three fields that Equals compares, so equal objects hash alike.
+                // Hashes three of the fields that Equals compares, so equal objects hash alike.
                 int hashCode = (this.TimeZoneName != null ? this.TimeZoneName.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ this.OverriddenStrideLengthInMetres.GetHashCode();
                 hashCode = (hashCode * 397) ^ (this.WeightUnit != null ? this.WeightUnit.GetHashCode() : 0);

@@ -41,16 +41,16 @@ namespace AlviVel.Common.Domain
         /// <inheritdoc />
         public override bool Equals([NotNull] object obj)
         {
-            if (obj == null) throw new ArgumentNullException(nameof(obj));
+            if (obj == null) return false;
             return Equals(obj as UserSettings);
         }
 
         /// <inheritdoc />
         public bool Equals([NotNull] UserSettings other)
         {
-            // A null argument throws, so Equals(object) throws for null or for any object that is
-            // not a UserSettings.
-            if (other == null) throw new ArgumentNullException(nameof(other));
+            // A null argument is not equal, so Equals(object) returns false for null or for any
+            // object that is not a UserSettings.
+            if (other == null) return false;
             return other != null &&
                    base.Equals(other) &&
                    EqualityComparer<CultureInfo>.Default.Equals(this.Culture, other.Culture) &&

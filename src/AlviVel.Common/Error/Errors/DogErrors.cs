@@ -15,10 +15,10 @@ namespace AlviVel.Common.Error.Errors
             E.Define("MonitorAlreadyAttached", "There is no monitor attached to the specified dog");
         
         /// <summary>
-        /// This reuses the same short name as MonitorAlreadyAttached, so the two cannot be told
-        /// apart by short name.
+        /// The short name matches the field name, so it can be told apart from
+        /// MonitorAlreadyAttached by short name.
         /// </summary>
         public static ErrorDefinition WeightOutOfBounds =
-            E.Define("MonitorAlreadyAttached", "The weight provided is out of bounds for the dog's breed");
+            E.Define("WeightOutOfBounds", "The weight provided is out of bounds for the dog's breed");
     }
 }

@@ -29,9 +29,10 @@ namespace AlviVel.Common.Logging
         {
             if (logAdapter == null) throw new ArgumentNullException(nameof(logAdapter));
 
-            // Only the adapter reference changes; a logger already created by an earlier Write
-            // keeps its old adapter until ResetToDefault rebuilds it.
+            // A fresh Lazy is needed so the next Write builds a logger over the new adapter
+            // instead of reusing the old one.
             LogAdapter = logAdapter;
+            _logger = new Lazy<ILogger>(() => new Logger(LogAdapter));
         }
 
         public static void ResetToDefault()

@@ -44,10 +44,10 @@ namespace AlviVel.Common.Mapping
                     Weight.From(WeightUnit.Kilogram, legacyDog.InitialWeightKg),
                     legacyDog.ProportionalWeeklyChange).ToMaybe();
             
-            // The presence check reads IdealWeightSetAtDate, while the constructor is given
-            // BaselineWeightSetAtDate; a baseline weight is only mapped when the ideal-weight date
+            // The presence check and the constructor both read BaselineWeightSetAtDate; a baseline
+            // weight is only mapped when the baseline-weight date
             // is defined and BaselineWeightKg is non-zero.
-            Maybe<BaselineWeight> baselineWeight = legacyDog.IdealWeightSetAtDate == null || legacyDog.IdealWeightSetAtDate.IsUndefined || legacyDog.BaselineWeightKg == 0 
+            Maybe<BaselineWeight> baselineWeight = legacyDog.BaselineWeightSetAtDate == null || legacyDog.BaselineWeightSetAtDate.IsUndefined || legacyDog.BaselineWeightKg == 0 
                 ? Maybe<BaselineWeight>.Nothing 
                 : new BaselineWeight(Weight.From(WeightUnit.Kilogram, legacyDog.BaselineWeightKg), 
                     legacyDog.BaselineWeightSetAtDate).ToMaybe();
@@ -128,7 +128,9 @@ namespace AlviVel.Common.Mapping
                 epoch: legacyMonitor.Epoch,
                 ieeeAddress: new IeeeAddress(legacyMonitor.IeeeAddress),
                 version: MonitorVersion.Unknown,
-                batteryVoltage: Voltage.FromMillivolts(0).ToMaybe());
+                batteryVoltage: legacyMonitor.BatteryVoltage.HasValue
+                    ? Voltage.FromMillivolts(legacyMonitor.BatteryVoltage.Value).ToMaybe()
+                    : Maybe<Voltage>.Nothing);
         }
 
         public DogBreed ToDomainBreed(Common.Legacy.DTO.DogBreed legacyBreed)
@@ -371,15 +373,7 @@ namespace AlviVel.Common.Mapping
                     ? domainUser.ContactDetails.MobileNumber.Value.Value 
                     : null,
                 Address = domainUser.ContactDetails.Address.HasValue
-                    ? new Common.Legacy.DTO.Address
-                    {
-                        AddressLineOne = domainUser.ContactDetails.Address.Value.AddressLineOne,
-                        AddressLineTwo = domainUser.ContactDetails.Address.Value.AddressLineTwo,
-                        CountryAlpha2Code = domainUser.ContactDetails.Address.Value.CountryAlpha2Code,
-                        CountyOrState = domainUser.ContactDetails.Address.Value.CountyOrState,
-                        PostalCode = domainUser.ContactDetails.Address.Value.PostalCode,
-                        TownOrCity = domainUser.ContactDetails.Address.Value.TownOrCity,
-                    }
+                    ? ToLegacyAddress(domainUser.ContactDetails.Address.Value)
                     : null,
                 PostalCode = domainUser.ContactDetails.Address.HasValue 
                     ? domainUser.ContactDetails.Address.Value.PostalCode

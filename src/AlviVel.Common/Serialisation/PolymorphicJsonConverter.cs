@@ -45,6 +45,10 @@ namespace AlviVel.Common.Serialisation
             // Reads the whole token up front so the discriminator can be inspected before choosing
             // the concrete type.
             var token    = JToken.ReadFrom(reader);
+            if (token.Type == JTokenType.Null)
+            {
+                return default(T);
+            }
             // A payload without the discriminator makes the indexer return null and throws here.
             var typeName = token[TypePropertyName].ToString();
 

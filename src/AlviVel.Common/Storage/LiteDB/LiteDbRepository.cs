@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Threading;
 using System.Threading.Tasks;
 using LiteDB;
 using AlviVel.Common.Extensions;
@@ -19,6 +20,8 @@ namespace AlviVel.Common.Storage.LiteDB {
         /// against the database of the most recent connection key.
         /// </summary>
         private static LiteRepository _liteRepository;
+        private static int _instanceCount;
+        private bool _disposed;
         
         private readonly BsonMapper _bsonMapper;
         private readonly LiteDbConnectionKey _connectionKey;
@@ -50,6 +53,7 @@ namespace AlviVel.Common.Storage.LiteDB {
             // Assigned before the other fields and only after all arguments are checked, so a
             // failed check leaves the previous shared repository in place.
             _liteRepository = new LiteRepository(connectionKey.Value, bsonMapper);
+            Interlocked.Increment(ref _instanceCount);
             _connectionKey = connectionKey;
             _logger = logger;
             _fileDeleter = fileDeleter;
@@ -176,7 +180,14 @@ namespace AlviVel.Common.Storage.LiteDB {
         private static string GetCollectionName<T>() => typeof(T).GetSeperatedClassNameFor("_");
 
         public void Dispose() {
-            _liteRepository.Dispose();
+            if (_disposed) {
+                return;
+            }
+
+            _disposed = true;
+            if (Interlocked.Decrement(ref _instanceCount) == 0) {
+                _liteRepository.Dispose();
+            }
         }
     }
 }

@@ -34,13 +34,18 @@ namespace AlviVel.Common.Support
         public bool IsValid => UserValidator.IsValidEmailMatch(Full);
 
         /// <summary>
-        /// Equals is overridden but GetHashCode is not, so equal instances may hash differently.
+        /// Equals and GetHashCode both use Full, so equal instances hash the same.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj == null) { throw new ArgumentNullException(nameof(obj)); }
 
             return obj is Email other && other.Full.Equals(Full);
+        }
+
+        public override int GetHashCode()
+        {
+            return Full.GetHashCode();
         }
     }
 

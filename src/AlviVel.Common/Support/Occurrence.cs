@@ -79,7 +79,7 @@ namespace AlviVel.Common.Support
         public override bool Equals(object obj)
         {
             if (obj == null) {
-                throw new ArgumentNullException(nameof(obj));
+                return false;
             }
             if (obj == this)
                 return true;
@@ -98,7 +98,7 @@ namespace AlviVel.Common.Support
         public bool Equals(Occurrence<T> other)
         {
             if (other == null) {
-                throw new ArgumentNullException(nameof(other));
+                return false;
             }
             // Time and value must both match; the hash code below combines the same two fields so
             // it stays consistent with this.

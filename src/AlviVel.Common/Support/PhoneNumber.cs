@@ -43,9 +43,6 @@ namespace AlviVel.Common.Support
 
         public bool Equals(PhoneNumber other)
         {
-            if (other == null) {
-                throw new ArgumentNullException(nameof(other));
-            }
             if (other == null)
                 return false;
             if (ReferenceEquals(this, other))
@@ -57,9 +54,6 @@ namespace AlviVel.Common.Support
 
         public override bool Equals(object obj)
         {
-            if (obj == null) {
-                throw new ArgumentNullException(nameof(obj));
-            }
             if (obj == null)
                 return false;
             if (ReferenceEquals(this, obj))

@@ -34,7 +34,7 @@ namespace AlviVel.Common.Support
         /// <param name="enumIndex">Enum index to wrap from which to derive the enum value.</param>
         /// <exception cref="ArgumentException">Enum type is not valud.</exception>
         [JsonConstructor]
-        public WrappedEnum(int enumIndex) : this((T) Enum.GetValues(typeof(T)).GetValue(enumIndex))
+        public WrappedEnum(int enumIndex) : this((T) Enum.ToObject(typeof(T), enumIndex))
         {
         }
 
@@ -80,11 +80,10 @@ namespace AlviVel.Common.Support
         /// <returns>True if tne object is equal to this wrapped enum.</returns>
         public override bool Equals(object obj)
         {
-            // Comparing with null throws instead of returning false, so callers must not pass null
-            // here. This includes collection lookups that might.
+            // Comparing with null returns false.
             if (obj == null)
             {
-                throw new ArgumentNullException(nameof(obj));
+                return false;
             }
 
             return obj is WrappedEnum<T> wrappedEnum && Equals(wrappedEnum);

@@ -74,7 +74,7 @@ namespace AlviVel.Common.Awards.Awards.Strategies
                 case TariffGroupStrategy.MembershipAnniversary:
                     return new MembershipAnniversaryPointStrategy(_timeNow, _platformTimeZone, _timeZoneNameConverter, _lifeRetrievalService, validFrom, TriggerType.MembershipAnniversary, _membershipProvider);
                 case TariffGroupStrategy.DogBirthday:
-                    return new DogBirthdayStrategy(_timeNow, _platformTimeZone, _timeZoneNameConverter, _lifeRetrievalService, validFrom, TriggerType.MembershipAnniversary, _membershipProvider);
+                    return new DogBirthdayStrategy(_timeNow, _platformTimeZone, _timeZoneNameConverter, _lifeRetrievalService, validFrom, TriggerType.DogBirthday, _membershipProvider);
                 // A strategy value that is added to the enum but not mapped here fails at runtime,
                 // not at compile time.
                 default:

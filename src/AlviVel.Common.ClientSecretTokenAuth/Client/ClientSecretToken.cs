@@ -94,9 +94,9 @@ namespace AlviVel.Common.ClientSecretTokenAuth.Client
         ClockSkew = TimeConvert.ToTimespan(_allowedClockSkewTimeperiod)
       };
       var tokenHandler = TokenHandler();
-      // ShowPII is a process-wide static, so while it is set, other validations on other threads
-      // also log unmasked details.
-      IdentityModelEventSource.ShowPII = true;
+      // ShowPII is a process-wide static; it is kept off so token and key details stay masked in
+      // logs on every thread.
+      IdentityModelEventSource.ShowPII = false;
       Maybe<SecurityToken> token = Maybe<SecurityToken>.Nothing;
       try
       {

@@ -9,7 +9,7 @@ namespace AlviVel.Common.DataGeneration.Factories
     {
         public static Address FictionalCambridge => GetBuilder.Build();
 
-        public static AddressBuilder GetBuilder = new AddressBuilder()
+        public static AddressBuilder GetBuilder => new AddressBuilder()
                                                  .WithId(Guid.NewGuid())
                                                  .WithAddressLineOne("AlviVel One")
                                                  .WithAddressLineTwo("AlviVel Two")

@@ -34,7 +34,7 @@ namespace AlviVel.Common.DataGeneration.Factories.Domain
                 .WithCreated(TraceableTimestampFactory.ByAppAnHourAgo)
                 .WithModified(TraceableTimestampFactory.ByAppAnHourAgo)
                 .WithDailyExerciseGoalInMinutes(30)
-                .WithDefaultStrideLengthInMetres(10)
+                .WithDefaultStrideLengthInMetres(1)
                 .WithName(new NonEmptyString("Tall"))
                 .WithHeightRangeInCm(new Range<int>(25, 45))
                 .WithLifespanRangeInYears(new Range<int>(10, 20))

@@ -23,13 +23,13 @@ namespace AlviVel.Common.DataGeneration.MonitorData
 
         public static byte[][] GetRawStepsCurrentHourData(byte[] dataBuffer)
         {
-            ushort sum = 0;
+            int sum = 0;
 
             dataBuffer.Select(x => ToUInt16(x))
                       .ToList()
                       .ForEach(x => sum += x);
 
-            var currHourWithStepsAdded = Convert.ToUInt16(DateTime.Now.Hour + 100 + sum);
+            var currHourWithStepsAdded = Convert.ToUInt16(Math.Min(DateTime.Now.Hour + 100 + sum, ushort.MaxValue));
 
             var currentHour = new List<byte>(BitConverter.GetBytes(Convert.ToUInt32(100)));
             currentHour.AddRange(BitConverter.GetBytes(currHourWithStepsAdded));

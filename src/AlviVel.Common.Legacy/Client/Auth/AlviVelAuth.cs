@@ -119,7 +119,7 @@ namespace AlviVel.Common.Legacy.Client.Auth
                 var errors = JsonConvert.DeserializeObject<IEnumerable<AuthError>>(resultContent);
                 return AuthResponse.Error(errors);
             }
-            catch (Newtonsoft.Json.JsonSerializationException e)
+            catch (Newtonsoft.Json.JsonException e)
             {
                 _logger.Log(LogEntry.Debug(this, LogData.Create(e)));
                 var errors = new List<AuthError> { new AuthError { Code = AuthErrorCode.ParseError, Description = e.ToString() } };

@@ -28,8 +28,11 @@ namespace AlviVel.Common.Shared.Caching
         {
             if (key == null) throw new ArgumentNullException(nameof(key));
 
-            if (_existingValues.TryGetValue(key, out var value))
-                return value;
+            lock (_existingValues)
+            {
+                if (_existingValues.TryGetValue(key, out var value))
+                    return value;
+            }
 
             // Two calls for the same key before either finishes both run the factory, and the last
             // one stored wins.
@@ -37,7 +40,10 @@ namespace AlviVel.Common.Shared.Caching
             
             // Stored only once the factory completes, so a faulted task leaves nothing cached and
             // the next call retries.
-            _existingValues[key] = valueFactoryResult;
+            lock (_existingValues)
+            {
+                _existingValues[key] = valueFactoryResult;
+            }
             return valueFactoryResult;
         }
     }

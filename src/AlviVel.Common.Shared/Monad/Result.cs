@@ -65,7 +65,7 @@ namespace AlviVel.Common.Shared.Monad
             if (!(obj is Result<T> o)) return false;
             // Two failures compare by success flag only, so their errors are not compared here.
             return base.Equals(o)
-                   && (Data.HasValue == o.Data.HasValue && Data.Value.Equals(o.Data.Value));
+                   && (Data.HasValue == o.Data.HasValue && (!Data.HasValue || Data.Value.Equals(o.Data.Value)));
         }
 
         public override int GetHashCode()

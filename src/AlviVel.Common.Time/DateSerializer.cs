@@ -51,9 +51,9 @@ namespace AlviVel.Common.Time
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
             var date = value as Date;
-            // Only a null reference is written as JSON null. An Undefined date writes its stored
-            // default DateTime.
-            serializer.Serialize(writer, date?.DateDateTime);
+            // A null reference or an Undefined date is written as JSON null.
+            serializer.Serialize(writer,
+                date == null || date.Equals(Date.Undefined) ? (DateTime?)null : date.DateDateTime);
         }
 
         #endregion

@@ -495,13 +495,15 @@ namespace AlviVel.Mobile
             
             try
             {
-                // Result blocks the calling thread until the check finishes or fails. Failures
-                // arrive wrapped in AggregateException and are logged only at Debug level.
-                appMustUpgrade = Task.Run(async () =>
+                // Wait blocks the calling thread for at most the timeout; a check still running
+                // then leaves appMustUpgrade false. Failures arrive wrapped in AggregateException
+                // and are logged only at Debug level.
+                var checkTask = Task.Run(async () =>
                 {
                     cts.ThrowIfCancellationRequested();
                     return await CheckAppNeedsUpgrade(sdk, appInformation, cts);
-                }, cts).Result;
+                }, cts);
+                appMustUpgrade = checkTask.Wait(timeoutMilliseconds) && checkTask.Result;
             }
             catch (Exception ex)
             {

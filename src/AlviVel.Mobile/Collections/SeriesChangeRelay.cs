@@ -23,7 +23,8 @@ namespace AlviVel.Mobile.Collections
             using (var newSeriesEnumerator = newSeries.GetEnumerator())
             {
                 // no new series, clear all
-                if (!newSeriesEnumerator.MoveNext())
+                bool hasCurrent = newSeriesEnumerator.MoveNext();
+                if (!hasCurrent)
                 {
                     CurrentSeries.Clear();
                     _groupedCollection.Clear();
@@ -39,16 +40,16 @@ namespace AlviVel.Mobile.Collections
 
                     // New items older than this current item belong after it in the newest-first
                     // list, hence index i + 1.
-                    while (newSeriesEnumerator.Current != null && newSeriesEnumerator.Current.Time < current.series.Time)
+                    while (hasCurrent && newSeriesEnumerator.Current != null && newSeriesEnumerator.Current.Time < current.series.Time)
                     {
                         AddItem(i + 1, newSeriesEnumerator, converter);
 
-                        newSeriesEnumerator.MoveNext();
+                        hasCurrent = newSeriesEnumerator.MoveNext();
                     }
 
                     // Same time but unequal content swaps the converted item. Equal content is
                     // left untouched to avoid churn in the grouped collection.
-                    if (newSeriesEnumerator.Current != null && newSeriesEnumerator.Current.Time == current.series.Time)
+                    if (hasCurrent && newSeriesEnumerator.Current != null && newSeriesEnumerator.Current.Time == current.series.Time)
                     {
                         if (!newSeriesEnumerator.Current.Equals(current.series))
                         {
@@ -56,7 +57,7 @@ namespace AlviVel.Mobile.Collections
                             ReplaceItem(i, newSeriesEnumerator, converter);
                         }
 
-                        newSeriesEnumerator.MoveNext();
+                        hasCurrent = newSeriesEnumerator.MoveNext();
                     }
                     else
                     {
@@ -67,12 +68,12 @@ namespace AlviVel.Mobile.Collections
                 }
 
                 // Whatever remains is newer than every kept item, so each goes to the front. The
-                // loop relies on Current being null once the enumerator is exhausted.
-                while (newSeriesEnumerator.Current != null)
+                // loop stops once the enumerator is exhausted.
+                while (hasCurrent && newSeriesEnumerator.Current != null)
                 {
                     AddItem(0, newSeriesEnumerator, converter);
 
-                    newSeriesEnumerator.MoveNext();
+                    hasCurrent = newSeriesEnumerator.MoveNext();
                 }
             }
         }

@@ -122,6 +122,8 @@ namespace AlviVel.Mobile.Controls
         {
             // Rebuilds the stack from scratch each time, and null entries are skipped.
             _stack.Children.Clear();
+            if (ItemsSource == null)
+                return;
             foreach (var view in ItemsSource)
             {
                 if (view == null)

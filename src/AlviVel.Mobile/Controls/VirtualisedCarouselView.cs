@@ -171,12 +171,11 @@ namespace AlviVel.Mobile.Controls
 		}
 
 		/// <summary>
-		/// Returning false rejects the assignment. The check reads the current ItemTemplate, not
-		/// the incoming template.
+		/// Returning false rejects the assignment. The check reads the incoming template.
 		/// </summary>
 		private bool ValidateItemTemplate(DataTemplate template)
 		{
-			if (ItemTemplate is DataTemplateSelector)
+			if (template is DataTemplateSelector)
 			{
 				return false;
 			}

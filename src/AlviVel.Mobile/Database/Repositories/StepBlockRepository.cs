@@ -257,8 +257,8 @@ namespace AlviVel.Mobile.Database.Repositories
 							// uses for DateTime.
 							var createdAtTimestamp = $"{stepBlockModel.CreatedAtDateTime.Ticks}";
 							var dataTimeTimestamp = $"{stepBlockModel.DataTimeDateTime.Ticks}";
-							/// NOTE: An empty monitor id is stored as the text NULL
-							var monitorId = stepBlockModel.MonitorId == Guid.Empty ? "NULL" : $"{stepBlockModel.MonitorId}";
+							/// NOTE: An empty monitor id is stored as a SQL null
+							var monitorId = stepBlockModel.MonitorId == Guid.Empty ? null : $"{stepBlockModel.MonitorId}";
 							var fetchedByLocalDeviceValue = stepBlockModel.FetchedByLocalDevice ? 1 : 0;
 							var serverTimestamp = $"{stepBlockModel.ServerTimestampDateTime.Ticks}";
 							transaction.Execute(sqlStatement,

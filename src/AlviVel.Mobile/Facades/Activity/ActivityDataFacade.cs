@@ -449,8 +449,8 @@ namespace AlviVel.Mobile.Facades.Activity
     }
 
     /// <summary>
-    /// async void: exceptions after the first await aren't caught here and can't be awaited by the
-    /// sender.
+    /// async void: the sender can't await it, so failures while aggregating, merging and saving are
+    /// caught and logged here.
     /// </summary>
     private async void NewActivityReceived(object sender, ActivityMessage activityMessage)
     {
@@ -485,17 +485,29 @@ namespace AlviVel.Mobile.Facades.Activity
         return;
       }
 
-      var local = await GetLocal(activityMessage.Dog, preventLocalAggregation: true);
-      var monthsAndDays = await _activityDataHelper.MergeSyncDataToLocalData(activityMessage.Dog, syncMonths, syncDays, local.Activity);
-      await UpdateLocalDb(monthsAndDays);
+      DogsActivityHistory sorted;
+      try
+      {
+        var local = await GetLocal(activityMessage.Dog, preventLocalAggregation: true);
+        var monthsAndDays = await _activityDataHelper.MergeSyncDataToLocalData(activityMessage.Dog, syncMonths, syncDays, local.Activity);
+        await UpdateLocalDb(monthsAndDays);
 
-      IEnumerable<Guid> dogIds = activityMessage.Dog.Id.ToSingleItemEnumerable();
-      // Award triggers run only after the merged data has been saved.
-      await _monitorFetchTrigger.ManualTriggerForDogs(dogIds);
+        IEnumerable<Guid> dogIds = activityMessage.Dog.Id.ToSingleItemEnumerable();
+        // Award triggers run only after the merged data has been saved.
+        await _monitorFetchTrigger.ManualTriggerForDogs(dogIds);
 
-      _logger.Log(LogEntry.Debug(this, LogData.Create(nameof(NewActivityReceived) + " completed merging sync data with local", monthsAndDays)));
+        _logger.Log(LogEntry.Debug(this, LogData.Create(nameof(NewActivityReceived) + " completed merging sync data with local", monthsAndDays)));
 
-      ActivityDataUpdateEvent.Invoke(this, new ActivityDataEventArgs(activityMessage.Dog, await _activityDataHelper.SortActivityData(activityMessage.Dog, monthsAndDays), ActivityDataEventArgs.EventStatus.SyncDataMerged, _timeNow, _mapper));
+        sorted = await _activityDataHelper.SortActivityData(activityMessage.Dog, monthsAndDays);
+      }
+      catch (Exception exception)
+      {
+        _logger.Log(LogEntry.Warn(this, LogData.Create(exception, $"{nameof(NewActivityReceived)} failed to merge sync data for dog '{activityMessage.Dog?.Id}'")));
+        ActivityDataUpdateEvent.Invoke(this, new ActivityDataEventArgs(activityMessage.Dog, new DogsActivityHistory(activityMessage.Dog, new List<ActivityMonthAndDays>(), _timeNow, _mapper), ActivityDataEventArgs.EventStatus.SyncDataMerged, _timeNow, _mapper));
+        return;
+      }
+
+      ActivityDataUpdateEvent.Invoke(this, new ActivityDataEventArgs(activityMessage.Dog, sorted, ActivityDataEventArgs.EventStatus.SyncDataMerged, _timeNow, _mapper));
     }
 
     private ActivityDayDataResult RaiseAndMessageThenReturnActivityDayResult(ActivityDayDataResult res)

@@ -124,8 +124,8 @@ namespace AlviVel.Mobile.Facades.Dogs
                 var dogs = await GetFromLocal();
                 if (dogs?.Count > 0)
                 {
-                    // This compares the dog Id with the monitor id, not MonitorId.
-                    result = dogs.FirstOrDefault(f => f.Id == monitorId);
+                    // This compares the dog MonitorId with the monitor id.
+                    result = dogs.FirstOrDefault(f => f.MonitorId == monitorId);
                 }
             }
             catch (Exception ex)

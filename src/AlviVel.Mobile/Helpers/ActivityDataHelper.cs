@@ -64,10 +64,10 @@ namespace AlviVel.Mobile.Helpers
                     mergedActvityData.Add(new ActivityMonthAndDays(matchingMonth.Month, matchingMonth.Days));
                 }
 
-                // When the source has no more months than the merged list, the merged list is used
+                // When the source has no months, the merged list is used
                 // alone. For example, 3 source months against 2 remote months gives a merged list
                 // of 2, so the source months are unioned in using ActivityDataEqualityComparer.
-                var historyCanBeUpdated = sourceActivityData.Count() <= mergedActvityData.Count;
+                var historyCanBeUpdated = !sourceActivityData.Any();
                 var mergedListsActivityData = historyCanBeUpdated ? mergedActvityData : mergedActvityData
                     .Union(sourceActivityData, new ActivityDataEqualityComparer());
 

@@ -192,7 +192,7 @@ namespace AlviVel.Mobile.Helpers
                 }
 
                 // 2. finally, any dates the exist on the device without remote data should still be included
-                IEnumerable<ActivityDay> merged = sourceActivityDays.Count() <= reconciliation.Count() ? reconciliation : reconciliation.Union(sourceActivityDays, new ActivityDayEqualityComparer());
+                IEnumerable<ActivityDay> merged = reconciliation.Union(sourceActivityDays, new ActivityDayEqualityComparer());
 
                 _logger.Log(LogEntry.Debug(this, LogData.Create($"{nameof(MergeActivityDays)} final merged result", merged)));
 

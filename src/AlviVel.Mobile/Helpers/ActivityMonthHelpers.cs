@@ -79,8 +79,8 @@ namespace AlviVel.Mobile.Helpers
                     Date beginningOfMonth = now.StartOfMonth();
 
                     // Null, undefined and the platform minimum date all mean "no start given", and
-                    // each falls back to the start of the current month.
-                    dateFrom = dateFrom == null || dateFrom.IsUndefined || dateFrom == PlatformTimes.CSharpUtcTimeMinDate ? beginningOfMonth : dateFrom;
+                    // each falls back to the earliest stored month, or to the start of the current month when none are stored.
+                    dateFrom = dateFrom == null || dateFrom.IsUndefined || dateFrom == PlatformTimes.CSharpUtcTimeMinDate ? (activityMonths.Any() ? activityMonths.Select(e => e.Date).Min() : beginningOfMonth) : dateFrom;
 
                     // makes sure a nonfailing default is provided to insert months
                     // in the case that there are no readings for the dog

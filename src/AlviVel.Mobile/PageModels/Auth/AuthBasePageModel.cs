@@ -169,9 +169,9 @@ namespace AlviVel.Mobile.PageModels.Auth
 
                 // Use the email and the password on CreateAccountPage or the Redirect Password
                 Email = Email.Trim();
-                // When RedirectPassword is null or empty this assigns that empty value to
-                // Password. Password is untrimmed only when RedirectPassword holds a value.
-                Password = string.IsNullOrEmpty(RedirectPassword) ? RedirectPassword : Password.Trim();
+                // When RedirectPassword is null or empty the typed Password is trimmed and kept.
+                // Otherwise RedirectPassword is used, trimmed.
+                Password = string.IsNullOrEmpty(RedirectPassword) ? Password.Trim() : RedirectPassword.Trim();
 
                 // Log the user in
                 IAuthCredentials creds = await SignInToAlviVel();

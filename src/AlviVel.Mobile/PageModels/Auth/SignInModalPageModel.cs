@@ -59,9 +59,9 @@ namespace AlviVel.Mobile.PageModels.Auth
                 IsBusy = true;
 
                 Email cleanedEmail = new Email(Email.Trim());
-                // When RedirectPassword is null or empty that empty value is passed on; the
-                // trimmed Password is used only when RedirectPassword has text.
-                var password = string.IsNullOrEmpty(RedirectPassword) ? RedirectPassword : Password.Trim();
+                // When RedirectPassword is null or empty the trimmed Password is passed on; a
+                // RedirectPassword with text is used instead, trimmed.
+                var password = string.IsNullOrEmpty(RedirectPassword) ? Password.Trim() : RedirectPassword.Trim();
 
                 // Throws if no source was set or the source already has a result; the catch only
                 // logs, so the modal then stays open.

@@ -306,11 +306,12 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                         fetchedDay = OverrideUserGoalIfActivityIsToday(fetchedDay, foundDog);
 
                         _day = fetchedDay;
+                        SharedDogSelectorPageModel.SelectedDog = foundDog;
+                        _dogTimeZone = null;
                         ActivityDate = DefaultDate();
                         ActivityBlocks = new List<ActivityBlock>();
-                        // Mapped from the found dog, not the selected one, because the selection
-                        // has not been switched to this dog here. Calorie and distance
-                        // calculations need the dog whose data is loading.
+                        // Mapped from the found dog, which is now the selected one. Calorie and
+                        // distance calculations need the dog whose data is loading.
                         _dtoDog = _mapper.MapTo<DogDto>(foundDog);
                         CachedCumulativeActivityBlocks = ActivityBlockIncludingCumulativeDayValues.CreateEmptyCacheOfActivityBlocks();
                         await LoadStepBlocksForDay();

@@ -245,8 +245,8 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
         }
 
         /// <summary>
-        /// The flag is not reset if RefreshDogs or LoadActivityDays throws, so a failure here
-        /// blocks any later reload.
+        /// The flag is reset even if RefreshDogs or LoadActivityDays throws, so a failure here
+        /// does not block a later reload.
         /// </summary>
         private async Task ReloadResources(bool pullToRefresh = false)
         {
@@ -255,9 +255,15 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                 return;
             }
             _isReloadingResources = true;
-            await SharedDogSelectorPageModel.RefreshDogs(true, pullToRefresh);
-            await LoadActivityDays();
-            _isReloadingResources = false;
+            try
+            {
+                await SharedDogSelectorPageModel.RefreshDogs(true, pullToRefresh);
+                await LoadActivityDays();
+            }
+            finally
+            {
+                _isReloadingResources = false;
+            }
             // Clears the pull-to-refresh spinner only after both the dogs and the days have been
             // reloaded.
             IsRefreshing = false;

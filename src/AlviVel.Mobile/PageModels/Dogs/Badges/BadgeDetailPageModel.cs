@@ -147,7 +147,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
 						exc);
 
 					L.Log(LogLevel.Error, this, LogData.Create(rootPageDetailsException));
-					tcs.SetException(exc);
+					tcs.SetResult(true);
 				}
 				catch (Exception exc)
 				{

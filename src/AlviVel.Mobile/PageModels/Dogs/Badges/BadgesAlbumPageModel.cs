@@ -209,6 +209,9 @@ namespace AlviVel.Mobile.PageModels.Dogs.Badges
             var dogsPart = GetDogsPart();
 
             var dogs = await dogsPart.Get();
+            if (dogs.Failed)
+                return;
+
             foreach (var dog in dogs.Data.Value)
             {
                 SubscribeDogEvents(dog, dogsPart);

@@ -81,8 +81,8 @@ namespace AlviVel.Mobile.PageModels.Dogs {
             _sdk = sdk;
             _dogSelectorPageModel = dogSelectorPageModel;
 
-            // The check stays active until navigation to the home screen; it is not running yet,
-            // and no add-dog popup is open.
+            // The check stays active until navigation to the home screen or Dispose; it is not
+            // running yet, and no add-dog popup is open.
             _isDogCheckActive = true;
             _isDogCheckRunning = false;
             _isAddNewDogPopupLoaded = false;
@@ -216,6 +216,8 @@ namespace AlviVel.Mobile.PageModels.Dogs {
         /// This override does not call base.Dispose.
         /// </summary>
         protected override void Dispose(bool disposing) {
+            _isDogCheckActive = false;
+            _isDogCheckRunning = false;
             _dogFacade.DogsFetchedDelegateHandler -= _onDogsFetchedHandler.Invoke;
             _messenger?.Unsubscribe<DogProfileMessage>(this);
         }

@@ -135,11 +135,11 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
             set
             {
                 SetField(ref _searchText, value);
-                // A null search brings back the full list, blocking on the facade call; an empty
+                // A null search brings back the full list kept from the last load; an empty
                 // string still goes through the name filter.
                 if (value == null)
                 {
-                    DogBreeds = new List<DogBreed>(_breedFacade.Get().Result);
+                    DogBreeds = _allBreeds;
                 }
                 else
                 {

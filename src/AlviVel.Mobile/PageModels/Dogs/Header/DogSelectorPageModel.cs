@@ -310,7 +310,14 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
                     SelectedDog = null;
                 }
 
-                await SyncOccurrences();
+                try
+                {
+                    await SyncOccurrences();
+                }
+                catch (Exception e)
+                {
+                    L.Log(LogEntry.Error(this, LogData.Create(e)));
+                }
 
                 // The selection is restored after syncing: the same dog if still present, else the
                 // initial dog, else the first.

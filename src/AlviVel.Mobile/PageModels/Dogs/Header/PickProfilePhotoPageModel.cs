@@ -167,11 +167,17 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
                 return;
             }
             IsBusy = true;
-            var file = await _media.PickPhotoAsync();
-            // If the user cancels, file is null and ProcessPhoto does nothing. An exception from
-            // the picker leaves IsBusy set to true.
-            await ProcessPhoto(file);
-            IsBusy = false;
+            try
+            {
+                var file = await _media.PickPhotoAsync();
+                // If the user cancels, file is null and ProcessPhoto does nothing. An exception from
+                // the picker still resets IsBusy.
+                await ProcessPhoto(file);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         public async Task OnCamera()

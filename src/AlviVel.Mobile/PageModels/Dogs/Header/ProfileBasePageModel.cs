@@ -1402,9 +1402,9 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
         {
             if (showErrors)
             {
-                // Only these four errors are cleared at the start. A gender or neutered error
-                // stays until that field is next reported as invalid.
+                // All errors are cleared at the start and set again below for invalid fields.
                 BreedError = NameError = BirthDateError = WeightError = null;
+                GenderError = NeuteredError = null;
             }
 
             int errors = 0;

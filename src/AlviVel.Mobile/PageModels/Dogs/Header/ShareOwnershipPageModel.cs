@@ -94,7 +94,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
 
 				// The API result replaces the dog held here, so later messages and the ShareWith
 				// text use the server's copy.
-				_dog = await _api.ShareDogOwnership(_state.UserId, _dog.Id, Email);
+				_dog = await _api.ShareDogOwnership(_state.UserId, _dog.Id, Email?.Trim());
 
 				_messenger.Send(new DogProfileMessage(_dog, DogProfileMessage.Status.Shared));
 

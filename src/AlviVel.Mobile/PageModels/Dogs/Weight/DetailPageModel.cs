@@ -414,6 +414,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                 catch (ArgumentOutOfRangeException)
                 {
                     // no page to go POP to
+                    tcs.SetResult(false);
                 }
                 catch (Exception exception)
                 {

@@ -119,9 +119,9 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
                 // removes it in its finally block after the first message arrives.
                 _messenger.Subscribe<DogWeightModalMessage>(this, (s, m) =>
                 {
-                    // The work runs on the thread pool so the messenger callback returns straight
+                    // The work is posted to the main thread so the messenger callback returns straight
                     // away. Its exceptions are logged inside the handler.
-                    Task.Run(() => HandleDogWeightModalMessage(s, m));
+                    Xamarin.Forms.Device.BeginInvokeOnMainThread(async () => await HandleDogWeightModalMessage(s, m));
                 });
                 await PushModalPageFromCacheAsync<WeightSelectorNavigationPageModel>();
             }

@@ -87,8 +87,8 @@ namespace AlviVel.Mobile.PageModels.Dogs.Weight
         {
             get
             {
-                var currentWeight = GetField<Common.UnitOfMeasure.Weight>();
-                var currentWeightUnit = GetField<Common.UnitOfMeasure.WeightUnit>();
+                var currentWeight = CurrentWeight;
+                var currentWeightUnit = CurrentWeightUnit;
 
                 if (currentWeight == null || currentWeightUnit == null)
                 {

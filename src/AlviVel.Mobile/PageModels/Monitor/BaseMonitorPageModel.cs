@@ -428,6 +428,7 @@ namespace AlviVel.Mobile.PageModels.Monitor
                         await Task.Delay(1500);
                     }
 
+                    _inProgress = false;
                     break;
                 case BaseMonitorResult.Status.NotFound:
 
@@ -614,12 +615,12 @@ namespace AlviVel.Mobile.PageModels.Monitor
         }
 
         /// <summary>
-        /// Reports adapter state to listeners on every call. The Android permission result is
-        /// ignored; only availability and enabled state decide the outcome.
+        /// Reports adapter state to listeners on every call. The Android permission result,
+        /// availability and enabled state together decide the outcome.
         /// </summary>
         public async Task<bool> CheckForBluetoothCapability()
         {
-            await CheckForAndroidPermissions();
+            var hasPermission = await CheckForAndroidPermissions();
 
             var isAvail = _bluetoothProvider.IsBluetoothAvailable;
 
@@ -631,9 +632,9 @@ namespace AlviVel.Mobile.PageModels.Monitor
 
             _messenger.Send(new BluetoothAdapterMessage( isAvail, isOn));
 
-            // Non-short-circuit AND; both values are already read, so the result is the same as
+            // Non-short-circuit AND; all values are already read, so the result is the same as
             // &&.
-            return isOn & isAvail;
+            return hasPermission & isOn & isAvail;
         }
 
         public Dog Dog

@@ -160,6 +160,10 @@ namespace AlviVel.Mobile.Pages
 
             //attach busy event
             this.GetPageModel().IsBusyChanged += IsBusyChanged;
+
+            // The overlay hidden in OnDisappearing shows again while the model is still busy.
+            if (this.GetPageModel().IsBusy)
+                IsBusyChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -217,9 +221,9 @@ namespace AlviVel.Mobile.Pages
             // subscription and hidden pages do not drive the overlay.
             this.GetPageModel().IsBusyChanged -= IsBusyChanged;
 
-            // This checks the page's own IsBusy, not the page model's IsBusy used in
+            // This checks the page model's IsBusy, the same flag used in
             // IsBusyChanged.
-            if (IsBusy && HasFullScreenOverlay)
+            if (this.GetPageModel().IsBusy && HasFullScreenOverlay)
             {
                 var overlay = AlviVelIoC.Resolve<IOverlayService>();
                 overlay.HideAll();

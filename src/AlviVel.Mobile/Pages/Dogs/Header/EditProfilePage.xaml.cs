@@ -44,6 +44,14 @@ namespace AlviVel.Mobile.Pages.Dogs.Header
 
         #region Overridden Methods.
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            _messenger.Unsubscribe<ScrollMessage>(this);
+            _messenger.Subscribe<ScrollMessage>(this, HandleScrollMessage);
+        }
+
         protected override void OnDisappearing()
         {
             // Unsubscribing here as well as in Dispose stops scroll messages reaching a page that

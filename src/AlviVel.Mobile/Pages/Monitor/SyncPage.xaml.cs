@@ -68,14 +68,14 @@ namespace AlviVel.Mobile.Pages.Monitor
                     MonitorSyncCommandText.IsVisible = false;
                     AnimationView.IsVisible = false;
                     ShadowImage.IsVisible = false;
-                    PointsLoadingAnimationView.IsVisible = false;
+                    PointsLoadingAnimationView.IsVisible = true;
                     SyncCancelButton.Text = CommonResources.DialogSeeLater;
 
                     PointsAwardedValue.Text = message.PointsEarned.ToString();
-                    PointsAwardedValue.IsVisible = false;
-                    PointsAwardedMessage.IsVisible = false;
+                    PointsAwardedValue.IsVisible = true;
+                    PointsAwardedMessage.IsVisible = true;
                     PointsLoadingAnimationView.IsVisible = false;
-                    SyncStatusMessage.IsVisible = false;
+                    SyncStatusMessage.IsVisible = true;
                     SyncCancelButton.Text = CommonResources.NavigationClose;
                 });
             }

@@ -573,7 +573,7 @@ namespace AlviVel.Mobile.Services.API
         /// Unlike the single-item reads, there is no connectivity check before the HEAD. The newest
         /// ServerModified among the local monitors is used for the comparison. A successful fetch
         /// replaces the cached list through InsertMonitors, and the stored result is returned. A
-        /// failed fetch returns null, not the local list.
+        /// failed fetch returns the local list.
         /// </summary>
         public async Task<List<Monitor>> GetMonitors(Guid userId, AlviVelApiServicePriority priority)
         {
@@ -612,6 +612,10 @@ namespace AlviVel.Mobile.Services.API
             if (result != null)
             {
                 local = await _database.MonitorRepository.InsertMonitors(result, true);
+                result = local;
+            }
+            else
+            {
                 result = local;
             }
 
@@ -708,9 +712,8 @@ namespace AlviVel.Mobile.Services.API
         }
         
         /// <summary>
-        /// Same cache-first pattern as GetUser, except that the fetched dog is written to the
-        /// database without a null check, so a failed fetch still reaches InsertOrUpdateDog with
-        /// null.
+        /// Same cache-first pattern as GetUser. If the fetch yields nothing, the local record,
+        /// possibly null, is returned.
         /// </summary>
         public async Task<Dog> GetDog(Guid userId, Guid dogId, AlviVelApiServicePriority priority)
         {
@@ -750,6 +753,11 @@ namespace AlviVel.Mobile.Services.API
 
                 throw new AlviVelResiliencyException("Operation completed, cancelling resiliency");
             }, $"Get dog via API for User: {userId} Dog: {dogId}", true);
+
+            if (remote == null)
+            {
+                return local;
+            }
 
             //update the db
             return await _database.DogRepository.InsertOrUpdateDog(remote);

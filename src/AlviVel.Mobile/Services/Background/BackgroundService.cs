@@ -95,7 +95,14 @@ namespace AlviVel.Mobile.Services.Background
             _messenger
                 .Subscribe<DogSelectedMessage>(this, async (o, message) =>
                 {
-                    await SynchroniseDogOccurrences(message);
+                    try
+                    {
+                        await SynchroniseDogOccurrences(message);
+                    }
+                    catch (Exception e)
+                    {
+                        _logger.Log(LogEntry.Error(this, LogData.Create(e, "Error when synchronising occurrences for the selected dog")));
+                    }
                 });
 
             // The handler is kept in a field so Dispose can detach the same delegate instance it
@@ -220,14 +227,28 @@ namespace AlviVel.Mobile.Services.Background
             if (message.Result == AppLifecycleMessage.Status.Ready)
             {
                 _logger.Log(LogEntry.Debug(this, "READY after ready to upload via background service"));
-                await Download();
+                try
+                {
+                    await Download();
+                }
+                catch (Exception e)
+                {
+                    _logger.Log(LogEntry.Error(this, LogData.Create(e, "Error when starting background data download")));
+                }
                 await Upload();
             }
 
             if (message.Result == AppLifecycleMessage.Status.Resume)
             {
                 _logger.Log(LogEntry.Debug(this, "READY after resume to upload via background service"));
-                await Download();
+                try
+                {
+                    await Download();
+                }
+                catch (Exception e)
+                {
+                    _logger.Log(LogEntry.Error(this, LogData.Create(e, "Error when starting background data download")));
+                }
                 await Upload();
             }
         }

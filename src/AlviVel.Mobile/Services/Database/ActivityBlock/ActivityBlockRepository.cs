@@ -230,7 +230,7 @@ namespace AlviVel.Mobile.Services.Database.ActivityBlock
                 var earliestDataTime = dataSeries.Min(dp => dp.DataTime);
                 _logger.Log(LogEntry.Debug(this, "Deleting any data newer than " + earliestDataTime.ToString("yyyy/MM/dd HH:mm:ss K") + " for this dog"));
                 var sqlStatement = "DELETE FROM ActivityBlock WHERE DogId = ? AND DataTime >= ?";
-                var result = await Connection.ExecuteAsync(sqlStatement, dogId.ToString(), earliestDataTime.ToString());
+                var result = await Connection.ExecuteAsync(sqlStatement, dogId.ToString(), earliestDataTime.ToDateTime());
                 _logger.Log(LogEntry.Debug(this, $"Deleted {result} ActivityBlock rows from local database"));
             }
             finally

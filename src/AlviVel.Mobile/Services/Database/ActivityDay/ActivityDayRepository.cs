@@ -139,13 +139,15 @@ namespace AlviVel.Mobile.Services.Database.ActivityDay
                                     "TotalWalkMinutes = ?, TotalRunMinutes = ?, " +
                                     "TotalPlayMinutes = ?, TotalRestMinutes = ?, " +
                                     "TotalPotteringMinutes = ?, TotalCalories = ?, " +
+                                    "TotalDistance = ?, TotalSteps = ?, WeightKg = ?, " +
                                     "UserGoal = ?, RecommendedGoal = ?, CreatedAt = ?, " +
                                     "LastModified = ?, ServerModified = ? " +
                                     "WHERE DogId = ? AND Date = ?"
                                     , expected.Blocks,
                                     expected.AggregatedEffort, expected.TotalWalkMinutes, expected.TotalRunMinutes,
                                     expected.TotalPlayMinutes, expected.TotalRestMinutes, expected.TotalPotteringMinutes,
-                                    expected.TotalCalories, expected.UserGoal, expected.RecommendedGoal,
+                                    expected.TotalCalories, expected.TotalDistance, expected.TotalSteps,
+                                    expected.WeightKg, expected.UserGoal, expected.RecommendedGoal,
                                     expected.CreatedAtDateTime, expected.LastModifiedDateTime,
                                     expected.ServerModifiedDateTime,
                                     expected.DogId, expected.DateDateTime

@@ -55,8 +55,8 @@ namespace AlviVel.Mobile.Services.Database
         private readonly ITimeZoneProvider _timeZoneProvider;
         private readonly IMap _mapper;
         /// <summary>
-        /// Static, so only one Init runs at a time across instances. A concurrent caller returns at
-        /// once, before initialisation has finished.
+        /// Static, so only one Init runs at a time across instances. A concurrent caller waits until
+        /// the running Init has finished.
         /// </summary>
         private static int _lock;
         private bool _hasInitialised;
@@ -87,9 +87,9 @@ namespace AlviVel.Mobile.Services.Database
 
         public async Task Init()
         {
-            // A caller that loses the race returns without waiting, so it cannot assume the
-            // repositories are ready.
-            if (Interlocked.Exchange(ref _lock, 1) != 0) return;
+            // A caller that loses the race waits for the running Init to finish before
+            // checking whether the repositories are ready.
+            while (Interlocked.Exchange(ref _lock, 1) != 0) await Task.Yield();
 
             try
             {

@@ -95,8 +95,8 @@ namespace AlviVel.Mobile.Services.Database.Monitor
                 _logger.Log(LogEntry.Debug(this, $"Inserting list of {monitors?.Count} Monitors to local database"));
 
                 var didDelete = false;
-                // Rows are inserted only after a delete-all. With deleteAllFirst false the list is
-                // returned and nothing is written.
+                // Existing rows are deleted first only when deleteAllFirst is set; the list is
+                // inserted either way.
                 if (deleteAllFirst)
                 {
                     _logger.Log(LogEntry.Debug(this, "Deleting all Monitors from local database"));
@@ -109,7 +109,7 @@ namespace AlviVel.Mobile.Services.Database.Monitor
                     didDelete = true;
                 }
 
-                if (didDelete)
+                if (didDelete || !deleteAllFirst)
                 {
                     _logger.Log(LogEntry.Debug(this, $"Inserting list of {monitors?.Count} Monitors into local database"));
 

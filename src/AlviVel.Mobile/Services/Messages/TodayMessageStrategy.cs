@@ -45,7 +45,12 @@ namespace AlviVel.Mobile.Services.Messages
             }
 
             // Reads up to ten numbered variants of the key. Variants that are absent are skipped.
-            var messages =_localizationProvider.GetValues(keys[messageCategoryCategory], 10);
+            string key;
+            if (!keys.TryGetValue(messageCategoryCategory, out key))
+            {
+                return null;
+            }
+            var messages =_localizationProvider.GetValues(key, 10);
             return messages.GetRandomOrDefault(_timeNow.UtcNow);
         }
 

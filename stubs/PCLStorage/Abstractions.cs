@@ -19,6 +19,8 @@ namespace PCLStorage
         Task<IFile> GetFileAsync(string name);
 
         Task<IFile> CreateFileAsync(string desiredName, CreationCollisionOption option);
+
+        Task<ExistenceCheckResult> CheckExistsAsync(string name);
     }
 
     public interface IFile
@@ -30,6 +32,13 @@ namespace PCLStorage
     {
         Read,
         ReadAndWrite
+    }
+
+    public enum ExistenceCheckResult
+    {
+        NotFound,
+        FileExists,
+        FolderExists
     }
 
     /// <summary>

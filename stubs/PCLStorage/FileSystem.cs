@@ -96,6 +96,14 @@ namespace PCLStorage
 
             return Task.FromResult<IFile>(new LocalFile(path));
         }
+
+        public Task<ExistenceCheckResult> CheckExistsAsync(string name)
+        {
+            var path = Path.Combine(_path, name);
+            return Task.FromResult(File.Exists(path) ? ExistenceCheckResult.FileExists
+                : Directory.Exists(path) ? ExistenceCheckResult.FolderExists
+                : ExistenceCheckResult.NotFound);
+        }
     }
 
     internal class LocalFile : IFile

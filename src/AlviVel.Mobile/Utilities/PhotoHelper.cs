@@ -63,9 +63,10 @@ namespace AlviVel.Mobile.Utilities
                 }
 
                 var photoFolder = await GetPhotoFolder();
-                // Existence is inferred from creating the file with FailIfExists. Any exception in
+                // Existence is checked without creating the file. Any exception in
                 // this block, including the null-id one above, yields true.
-                await photoFolder.CreateFileAsync(GetPhotoFilename(photoId.Value), CreationCollisionOption.FailIfExists);
+                var existence = await photoFolder.CheckExistsAsync(GetPhotoFilename(photoId.Value));
+                return existence == ExistenceCheckResult.FileExists;
             }
             catch (Exception)
             {

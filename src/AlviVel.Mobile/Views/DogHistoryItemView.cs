@@ -216,11 +216,10 @@ namespace AlviVel.Mobile.Views
                                         IsVisible = false,
                                         VerticalOptions = LayoutOptions.Center
                                 };
-                                // The command is read once, when the template builds a cell.
-                                // Setting SyncTappedCommand after the rows have been made does not
-                                // reach rows already built. The command gets no row-specific
-                                // parameter here.
-                                syncIcon.TappingCommand = SyncTappedCommand;
+                                // The command is bound to this list's SyncTappedCommand, so setting
+                                // it after the rows have been made also reaches rows already built.
+                                // The command gets no row-specific parameter here.
+                                syncIcon.SetBinding(MR.Gestures.ContentView.TappingCommandProperty, new Binding(nameof(SyncTappedCommand), source: this));
                                 syncIcon.SetBinding(VisualElement.IsVisibleProperty, "NeedsSync");
 
                                 // Although these bindings fill the bar's properties, its width

@@ -23,9 +23,9 @@ namespace AlviVel.Mobile.Views.DogPoints {
 		}
 
 		private static void OnTiersPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
-			// Rows are only appended, never cleared, so assigning a second list adds its tiers
-			// below the first.
+			// Rows from an earlier list are cleared before the new list's tiers are added.
 			if (newValue != oldValue && newValue != null) {
+				((TierListView) bindable).TierListPlaceholder.Children.Clear();
 				// Tiers with a target of zero or less get no row.
 				foreach (var tier in ((List<TierViewModel>) newValue).Where(t => t.TargetValue > 0)) {
 					var tierStackLayout = new StackLayout {

@@ -658,9 +658,11 @@ namespace AlviVel.Mobile.Connections.API
 
             List<Monitor> result = null;
 
-            // There is no connectivity check here, unlike the single-item getters. When offline,
-            // the HEAD and GET fail, and after the retries null is returned.
+            // When offline, no network call is made and the local list is returned as is.
             var local = await _database.MonitorRepository.Get();
+
+            if (!_connectivity.IsConnected)
+                return local;
 
             if (local?.Count > 0) {
                 var isModified = true;
@@ -921,9 +923,11 @@ namespace AlviVel.Mobile.Connections.API
                 throw new AlviVelResiliencyException("Operation completed, cancelling resiliency");
             }, $"Get dog via API for User: {userId} Dog: {dogId}");
 
-            // Unlike GetUser and GetMonitor, the result of the GET is written back here without
-            // first checking it for null.
-            var result = await _database.DogRepository.InsertOrUpdateDog(remote);
+            // Only a fresh server copy is persisted. Otherwise the local copy, possibly null, is
+            // returned.
+            var result = remote != null ?
+                await _database.DogRepository.InsertOrUpdateDog(remote) :
+                local;
 
             return result;
         }

@@ -59,10 +59,8 @@ namespace AlviVel.Mobile.Connections.API.Award
 
             // Starts at 0 and is filled in by the main-thread callback below.
             double displayDensity = 0;
-            // BeginInvokeOnMainThread only queues the read of Scale; it does not wait for it. The
-            // request below can therefore still send 0 if the callback has not run by then. Keep
-            // the read on the main thread if this is changed to wait.
-            _mainThreadInvoker.BeginInvokeOnMainThread(() =>
+            // Scale is read on the main thread, and the request below waits until it has been read.
+            await _mainThreadInvoker.InvokeOnMainThreadAsync(() =>
             {
                 displayDensity = _deviceDisplay.Scale;
             });
@@ -77,10 +75,9 @@ namespace AlviVel.Mobile.Connections.API.Award
             if (!_storedAuthCredentials.HasStoredValue)
                 return Result<TariffPageDto>.Failure(ApiErrors.UserNotAuthorised);
 
-            // Same queued main-thread read as in GetPointsPage; 0 is sent if the callback has not
-            // run before the request is built.
+            // Same main-thread read as in GetPointsPage; the request waits until it has run.
             double displayDensity = 0;
-            _mainThreadInvoker.BeginInvokeOnMainThread(() =>
+            await _mainThreadInvoker.InvokeOnMainThreadAsync(() =>
             {
                 displayDensity = _deviceDisplay.Scale;
             });

@@ -14,6 +14,7 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
     {
         private readonly ILogger _logger;
         private readonly HubConnection _connection;
+        private volatile bool _stopRequested;
 
         public event EventHandler OnReconnected;
         public event EventHandler OnReconnecting;
@@ -76,7 +77,8 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
 
                 // If StartAsync throws here, the exception escapes the async handler and nothing
                 // catches it in this class.
-                await TryStartConnection(CancellationToken.None);
+                if (!_stopRequested)
+                    await TryStartConnection(CancellationToken.None);
             };
         }
 
@@ -93,6 +95,8 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
         {
             try
             {
+                _stopRequested = false;
+
                 if (await TryStartConnection(cancellationToken))
                 {
                     // Connected is set here too, because a restart from Invoke raises no
@@ -183,6 +187,7 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
 
         public async Task Stop()
         {
+            _stopRequested = true;
             await _connection.StopAsync();
         }
     }

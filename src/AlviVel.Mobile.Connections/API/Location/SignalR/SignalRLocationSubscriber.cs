@@ -381,6 +381,7 @@ namespace AlviVel.Mobile.Connections.API.Location.SignalR
                 (locationMonitor = dogMonitorRetrievalResult.Data.Value.Value.Monitor as LocationMonitor) != null)
             {
                 var remoteMonitorHasUpdatedSinceLastKnownRecord =
+                    locationMonitor.ContactTimings.IsSomething() &&
                     locationMonitor.ContactTimings.Value.NextMessageExpectedAt > _nextMessageExpectedAtMaybe.Value;
 
                 if (remoteMonitorHasUpdatedSinceLastKnownRecord)

@@ -28,6 +28,8 @@ namespace AlviVel.Mobile.Services.Database.Migrations
             bool success;
             try
             {
+                await connection.ExecuteAsync("BEGIN TRANSACTION;");
+
                 // Added Fields
                 await connection.ExecuteAsync("ALTER TABLE Monitor ADD COLUMN BatteryVoltage INT;");
                 // The two ADD COLUMN statements run before the table rebuild, so the new columns
@@ -35,6 +37,8 @@ namespace AlviVel.Mobile.Services.Database.Migrations
                 await connection.ExecuteAsync("ALTER TABLE Monitor ADD COLUMN HardwareVersion VARCHAR;");
 
                 await RenameFirmwareVersionColumn(connection);
+
+                await connection.ExecuteAsync("COMMIT;");
                 
                 success = true;
             }
@@ -42,6 +46,14 @@ namespace AlviVel.Mobile.Services.Database.Migrations
             {
                 success = false;
                 logger.Log(LogLevel.Error, database, e);
+                try
+                {
+                    await connection.ExecuteAsync("ROLLBACK;");
+                }
+                catch (System.Exception rollbackException)
+                {
+                    logger.Log(LogLevel.Error, database, rollbackException);
+                }
             }
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using AlviVel.Common.Interfaces.Mapping;
 using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.DataAccess.Database.ActivityBlock;
@@ -44,14 +45,17 @@ namespace AlviVel.Mobile.DataAccess.Database
         private readonly ISQLiteProvider _provider;
         private readonly IApplicationState _state;
         private readonly ITimeNow _timeNow;
+        private readonly IMap _mapper;
         private SQLiteAsyncConnection _connection;
 
-        public AlviVelDatabase(ILogger logger, ISQLiteProvider provider, IApplicationState state, ITimeNow timeNow)
+        public AlviVelDatabase(ILogger logger, ISQLiteProvider provider, IApplicationState state, ITimeNow timeNow, IMap mapper = null)
         {
             _provider = provider;
             _logger = logger;
             _state = state;
             _timeNow = timeNow;
+            // Given by the app's container (its IMap is registered); StepBlockRepository maps with it.
+            _mapper = mapper;
         }
 
         public IDogBreedRepository DogBreedRepository { get; set; }
@@ -132,6 +136,8 @@ namespace AlviVel.Mobile.DataAccess.Database
             DogRepository = new DogRepository(_logger, _timeNow, DogBreedRepository, MonitorRepository, _connection);
             UserTraceEventRepository = new UserTraceEventRepository(_logger, _connection);
             UpgradeRepository = new UpgradeRepository(_connection);
+            ActivityBlockRepository = new ActivityBlockRepository(_connection);
+            StepBlockRepository = new StepBlockRepository(_connection, _mapper);
         }
 
         private async Task CreateOrUpdateTables()
@@ -141,6 +147,7 @@ namespace AlviVel.Mobile.DataAccess.Database
             // Create or update normal tables
             await _connection.CreateTablesAsync<Models.Dog, Models.User, Models.DogBreed>(CreateFlags.None);
             await _connection.CreateTablesAsync<Models.UserTraceEvent, Models.Upgrade>(CreateFlags.None);
+            await _connection.CreateTablesAsync<Models.ActivityBlock, StepBlockModel>(CreateFlags.None);
 
             if (MonitorRepository == null)
                 throw new AlviVelDatabaseException("MonitorRepository is null", AlviVelException.ExternalCode.NullMonitorRepository);

@@ -252,9 +252,9 @@ namespace AlviVel.Mobile.DataAccess.Database.Dog
 				if (found != null)
 				{
 					_logger.Log(LogEntry.Debug(this, $"Dog {found.Name} found in DB for Monitor {monitorId}"));
-					// Only the Monitor object is cleared here; the stored MonitorId of the dog is
-					// not changed by this line.
+					// Both the Monitor object and the stored MonitorId of the dog are cleared here.
 					found.Monitor = null;
+					found.MonitorId = null;
 					await Update(found);
 					_logger.Log(LogEntry.Debug(this, $"Dog {found.Name} with Monitor {monitorId} has monitor removed"));
 				}

@@ -82,6 +82,8 @@ namespace AlviVel.Mobile.Droid.Renderers
 			float x = (Width - shortesSide) * 0.5f;
 			float y = (Height - shortesSide) * 0.5f;
 			var rect = new RectF(x, y, x + shortesSide, y + shortesSide);
+			float halfStroke = Math.Max(_backgroundPaint.StrokeWidth, _foregroundPaint.StrokeWidth) * 0.5f;
+			rect.Inset(halfStroke, halfStroke);
 			canvas.DrawArc(rect, 0, 360, false, _backgroundPaint);
 
 			// Progress is a fraction, so 0.25 sweeps 90 degrees, clockwise from the top (-90).

@@ -45,8 +45,11 @@ namespace AlviVel.Mobile.Droid.Renderers
             // runs off the UI thread.
             _scrollStopTimer.Elapsed += (sender, args) =>
             {
-                UpdateSelectedIndex();
-                _motionDown = false;
+                _scrollView.Post(() =>
+                {
+                    UpdateSelectedIndex();
+                    _motionDown = false;
+                });
             };
 
             e.NewElement.PropertyChanged += ElementPropertyChanged;
@@ -99,6 +102,7 @@ namespace AlviVel.Mobile.Droid.Renderers
                     _deltaXResetTimer.Start();
                     break;
                 case MotionEventActions.Up:
+                case MotionEventActions.Cancel:
                     SnapScroll();
                     _scrollStopTimer.Start();
                     break;

@@ -46,6 +46,9 @@ namespace AlviVel.Mobile.Droid.Renderers
 
             else if (e.PropertyName == CustomDatePicker.HideSelectedTextProperty.PropertyName || e.PropertyName == DatePicker.DateProperty.PropertyName)
             {
+                if (e.PropertyName == DatePicker.DateProperty.PropertyName)
+                    base.OnElementPropertyChanged(sender, e);
+
                 // A date change can reset the text colour, so hiding is applied again.
                 UpdateSelectedTextDisplayStatus();
             }

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using Android.Content;
 using Android.Graphics;
@@ -25,17 +26,19 @@ namespace AlviVel.Mobile.Droid.Renderers
         {
             base.OnElementChanged(e);
 
+            if (e.OldElement != null)
+            {
+                e.OldElement.OnInvalidateDisplay -= OnElementInvalidateDisplay;
+            }
+
             if (e.OldElement != null || Element == null)
             {
                 return;
             }
 
-            // This handler is never removed; it reads Control when it runs, so it uses whichever
-            // native view is current.
-            Element.OnInvalidateDisplay += (s, ea) =>
-            {
-                Control.InvalidatePlot();
-            };
+            // This handler is removed when the element changes or the renderer is disposed; it reads
+            // Control when it runs, so it uses whichever native view is current.
+            Element.OnInvalidateDisplay += OnElementInvalidateDisplay;
 
             DetachModelFromView();
 
@@ -91,6 +94,21 @@ namespace AlviVel.Mobile.Droid.Renderers
             {
                 Control.Model = Element.Model;
             }
+        }
+
+        private void OnElementInvalidateDisplay(object sender, EventArgs e)
+        {
+            Control?.InvalidatePlot();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Element != null)
+            {
+                Element.OnInvalidateDisplay -= OnElementInvalidateDisplay;
+            }
+
+            base.Dispose(disposing);
         }
 
         private void DetachModelFromView()

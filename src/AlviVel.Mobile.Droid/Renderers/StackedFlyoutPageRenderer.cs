@@ -183,6 +183,9 @@ namespace AlviVel.Mobile.Droid.Renderers
         {
 			void Update()
 			{
+				if (_detailLayout == null || _page == null)
+					return;
+
 				// Hides the keyboard so it does not stay open when the detail page is replaced.
 				Context.HideKeyboard(this);
 				_detailLayout.ChildView = _page.Detail;

@@ -104,13 +104,11 @@ namespace AlviVel.Mobile.Droid.Renderers.VirtualisedCarouselView
             // Creates the native renderer for the view before the ViewCell check below, so direct
             // View and DataTemplate items also get a renderer.
             var nativeView = Platform.CreateRendererWithContext(view, Context);
-            // Only items built from ItemTemplate reach the binding and layout steps below.
-            if (cell == null)
+            // Only items built from ItemTemplate get a binding context and appearing call.
+            if (cell != null)
             {
-                return;
+                cell.BindingContext = itemAtIndex;
             }
-
-            cell.BindingContext = itemAtIndex;
 
             // Forms layout works in density-independent units, so the pixel size is converted back
             // before laying out the view.
@@ -126,7 +124,7 @@ namespace AlviVel.Mobile.Droid.Renderers.VirtualisedCarouselView
 
             // Raised after the content is attached, so page-style appearing logic sees a view that
             // is already laid out.
-            cell.SendAppearing();
+            cell?.SendAppearing();
         }
 
         int GetItemCount()
@@ -265,13 +263,15 @@ namespace AlviVel.Mobile.Droid.Renderers.VirtualisedCarouselView
         }
 
         /// <summary>
-        /// Only Remove and Reset refresh the adapter. Other actions do not call
-        /// NotifyDataSetChanged here.
+        /// Every collection change refreshes the adapter through NotifyDataSetChanged.
         /// </summary>
         void ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {
+                case NotifyCollectionChangedAction.Add:
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Move:
                 case NotifyCollectionChangedAction.Remove:
                 case NotifyCollectionChangedAction.Reset:
                     if (Element == null)
@@ -476,12 +476,12 @@ namespace AlviVel.Mobile.Droid.Renderers.VirtualisedCarouselView
             {
                 int inVisible = totalInset - (elementWidth / 2);
 
-                int index = (1 / totalInset) * preInset;
+                double index = (1.0 / totalInset) * preInset;
 
-                int amountPerEnd = inVisible * index;
+                int amountPerEnd = (int)(inVisible * index);
 
                 preInset = preInset - amountPerEnd;
-                postInset = postInset - amountPerEnd;
+                postInset = postInset - (inVisible - amountPerEnd);
             }
 
             itemPreInset = preInset;

@@ -164,7 +164,7 @@ namespace AlviVel.Mobile.IoC
 
             public object GetService(Type serviceType)
             {
-                return _context.Kernel.Get(serviceType);
+                return _context.Kernel.TryGet(serviceType);
             }
         }
 

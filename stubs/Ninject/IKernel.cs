@@ -8,5 +8,10 @@ namespace Ninject
         T Get<T>();
 
         object Get(Type service);
+
+        /// <summary>
+        /// As Get, but null when the kernel has no binding for the service and cannot build it.
+        /// </summary>
+        object TryGet(Type service);
     }
 }

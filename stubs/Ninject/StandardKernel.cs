@@ -62,6 +62,16 @@ namespace Ninject
             }
         }
 
+        public object TryGet(Type service)
+        {
+            if (service == null) throw new ArgumentNullException(nameof(service));
+
+            lock (_sync)
+            {
+                return CanResolveType(service) ? Resolve(service) : null;
+            }
+        }
+
         private Binding AddBinding(Type service)
         {
             var binding = new Binding(this, service);

@@ -58,10 +58,10 @@ namespace AlviVel.Mobile.Models
                     {
                         var stamp = sp.Stamp;
                         // A stamp larger than the last one is read as taken before the counter
-                        // wrapped, and is moved back by 65535 stamps.
+                        // wrapped, and is moved back by 65536 stamps.
                         if (stamp > lastStamp)
                         {
-                            stamp -= 65535; // 16 bit unsigned max
+                            stamp -= 65536; // 16 bit unsigned range
                         }
 
                         // Each stamp is 600 seconds after the epoch, so stamp 3 maps to the epoch

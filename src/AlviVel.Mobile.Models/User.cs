@@ -98,7 +98,7 @@ namespace AlviVel.Mobile.Models
         /// </value>
         [Ignore]
         [IgnoreMap]
-        public UtcTime Stored { get => LastModified; set => value = LastModified; }
+        public UtcTime Stored { get => LastModified; set => LastModified = value; }
 
         /// <summary>
         /// Gets or sets the modified at.
@@ -108,7 +108,7 @@ namespace AlviVel.Mobile.Models
         /// </value>
         [Ignore]
         [IgnoreMap]
-        public UtcTime ModifiedAt { get => LastModified; set => value = LastModified; }
+        public UtcTime ModifiedAt { get => LastModified; set => LastModified = value; }
 
         /// <summary>
         /// Gets or sets a value indicating whether this instance is deleted.

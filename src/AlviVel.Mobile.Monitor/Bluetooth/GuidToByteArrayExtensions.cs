@@ -7,13 +7,13 @@ namespace AlviVel.Mobile.Monitor.Bluetooth
     internal static class GuidToByteArrayExtensions
     {
         /// <summary>
-        /// Strips dashes from the standard string form and parses the hex pairs in that order.
+        /// Strips dashes from the standard string form, parses the hex pairs and reverses their order.
         /// </summary>
         public static byte[] ToLittleEndianBytes(this Guid serviceId)
         {
             const char seperator = '-';
-            return HexStringConverter
-                .BytesFromString(serviceId.ToString().Replace($"{seperator}", ""))
+            return Enumerable.Reverse(HexStringConverter
+                .BytesFromString(serviceId.ToString().Replace($"{seperator}", "")))
                 .ToArray();
         }
     }

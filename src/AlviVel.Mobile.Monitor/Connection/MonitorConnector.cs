@@ -55,13 +55,26 @@ namespace AlviVel.Mobile.Monitor.Connection
         /// </summary>
         private async Task<IMonitorConnection> Connect(IFoundBluetoothDevice foundDevice, CancellationToken cancellationToken)
         {
-            var connectedDevice = await ConnectToDevice(foundDevice, cancellationToken)
-                .CancelWith(cancellationToken)
-                .TimeoutAfter(_monitorTimeouts.Connect, "Connecting");
+            using (var connectCancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
+            {
+                IConnectedBluetoothDevice connectedDevice;
+                try
+                {
+                    connectedDevice = await ConnectToDevice(foundDevice, connectCancellation.Token)
+                        .CancelWith(cancellationToken)
+                        .TimeoutAfter(_monitorTimeouts.Connect, "Connecting");
+                }
+                catch
+                {
+                    // Lets a connect still running in the background disconnect when it completes.
+                    connectCancellation.Cancel();
+                    throw;
+                }
 
-            // The connection gets the caller's token, so later characteristic I/O can be cancelled
-            // by the same source.
-            return _monitorConnectionFactory.Invoke(connectedDevice, cancellationToken);
+                // The connection gets the caller's token, so later characteristic I/O can be cancelled
+                // by the same source.
+                return _monitorConnectionFactory.Invoke(connectedDevice, cancellationToken);
+            }
         }
 
         /// <summary>

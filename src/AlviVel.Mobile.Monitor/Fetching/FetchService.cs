@@ -24,10 +24,10 @@ namespace AlviVel.Mobile.Monitor.Fetching
         private readonly IFetchDataProcessor _dataProcessor;
         private readonly ILogger _logger;
         /// <summary>
-        /// One source per service instance, so Cancel stops every fetch that this instance runs,
-        /// and a fetch started after Cancel starts out already cancelled.
+        /// One source per service instance, so Cancel stops every fetch that this instance runs;
+        /// Cancel then replaces it, so a fetch started after Cancel runs normally.
         /// </summary>
-        private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         public FetchService(
             IFetchPreLoader preLoader,
@@ -65,9 +65,10 @@ namespace AlviVel.Mobile.Monitor.Fetching
         {
             // Status order is Prefetching, then whatever the communicator reports, then Uploading;
             // Error is set only by the catch in Fetch.
+            CancellationToken cancellationToken = _cancellationTokenSource.Token;
             statusUpdater.UpdateStatus(Status.Status.Prefetching);
             MonitorResult<IPreLoadServices, FetchPreLoadError> preLoadServicesResult =
-                await _preLoader.Load(_cancellationTokenSource.Token);
+                await _preLoader.Load(cancellationToken);
 
             if (preLoadServicesResult.Failed)
             {
@@ -78,7 +79,7 @@ namespace AlviVel.Mobile.Monitor.Fetching
             IPreLoadServices preLoadServices = preLoadServicesResult.ValueOrThrow();
 
             MonitorResult<Id<Dog>, FetchCommunicationError> communicationResult =
-                await _communicator.StoreFetchData(_cancellationTokenSource.Token, preLoadServices, statusUpdater, target);
+                await _communicator.StoreFetchData(cancellationToken, preLoadServices, statusUpdater, target);
 
             if (communicationResult.Failed)
             {
@@ -131,7 +132,7 @@ namespace AlviVel.Mobile.Monitor.Fetching
 
         public void Cancel()
         {
-            _cancellationTokenSource.Cancel();
+            Interlocked.Exchange(ref _cancellationTokenSource, new CancellationTokenSource()).Cancel();
         }
     }
 }

@@ -106,8 +106,8 @@ namespace AlviVel.Mobile.Monitor.PostProcessing
                     return uploadResult;
                 }
 
-                // A null Fetches list counts as no processed fetches.
-                results.AddRange(processedFetchDataDto.Value.Fetches ?? new List<ProcessedFetchDto>());
+                // No data object, or a null Fetches list, counts as no processed fetches.
+                processedFetchDataDto.Do(dto => results.AddRange(dto.Fetches ?? new List<ProcessedFetchDto>()));
             }
 
             // Resync covers every dog that had stored fetches, including dogs whose upload
@@ -147,8 +147,7 @@ namespace AlviVel.Mobile.Monitor.PostProcessing
                 await _fetchDataDeleter.DeleteRawData(toDelete.Value);
             }
 
-            // Data can be null, and the Maybe then holds nothing. The caller reads Value only when
-            // the result did not fail.
+            // Data can be null, and the Maybe then holds nothing.
             return (MonitorResult.Success, result.Data.ToMaybe());
         }
 

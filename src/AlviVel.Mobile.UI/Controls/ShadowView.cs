@@ -86,6 +86,16 @@ namespace AlviVel.Mobile.UI.Controls
                 Shadow.TranslationY = Convert.ToInt32(margin);
             };
 
+            // The subject may already be laid out, in which case no further resize follows.
+            if (Subject.Width > 0 && Subject.Height > 0)
+            {
+                var (height, width, margin) = _shadowService.GetShadowProperties(Subject.Width, Subject.Height, Elevation);
+
+                Shadow.WidthRequest = width;
+                Shadow.HeightRequest = height;
+                Shadow.TranslationY = Convert.ToInt32(margin);
+            }
+
             // Both children start at the top, so the shadow sits under the subject and is pushed
             // down only by its translation.
             Subject.VerticalOptions = LayoutOptions.Start;

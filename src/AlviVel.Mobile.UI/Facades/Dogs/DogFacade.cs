@@ -113,8 +113,8 @@ namespace AlviVel.Mobile.UI.Facades.Dogs
             try
             {
                 var dogs = await GetFromLocal();
-                // Compares against the dog's own Id, not its MonitorId.
-                if (dogs?.Count > 0) result = dogs.FirstOrDefault(f => f.Id == monitorId);
+                // Compares against the dog's MonitorId.
+                if (dogs?.Count > 0) result = dogs.FirstOrDefault(f => f.MonitorId == monitorId);
             }
             catch (Exception ex)
             {

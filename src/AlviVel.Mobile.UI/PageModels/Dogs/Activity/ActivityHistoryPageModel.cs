@@ -148,9 +148,10 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             
             if (activityDataResult.Failed) 
             {
-                // On failure IsLoadingMoreData stays true, because the reset below is only reached
+                // On failure IsLoadingMoreData is reset here, as the reset below is only reached
                 // on success.
                 CurrentLoadingState = Services.State.LoadingState.Failed; 
+                IsLoadingMoreData = false;
                 return;
             }
             
@@ -379,10 +380,10 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
                     // UpdateDogHistory sets a new start.
                     _timeToFetchDataTo = Maybe<Date>.Nothing;
                     await LoadActivityDays();
-                    _isReloadingResources = false;
                 }
                 finally
                 {
+                    _isReloadingResources = false;
                     IsPullToRefreshing = false;
                 }
             });
@@ -577,7 +578,16 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             // The password check is pushed only while this page is shown and none is pushed
             // already.
             if (!HasPasswordCheckPageBeenPushed() && _canShowPasswordCheckPage)
-                await _modalService.Push<PasswordCheckNavigationPageModel>();
+            {
+                try
+                {
+                    await _modalService.Push<PasswordCheckNavigationPageModel>();
+                }
+                catch (Exception e)
+                {
+                    L.Log(LogLevel.Error, this, LogData.Create(e, "Failed to show password check"));
+                }
+            }
         }
         
         public override void Show()

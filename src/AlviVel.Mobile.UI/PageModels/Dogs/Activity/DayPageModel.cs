@@ -152,6 +152,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             // The cached day is loaded before the location banner is reset. On failure the page
             // stays in Failed and nothing is bound.
             _dog = await GetDomainDog(dogId);
+            _requestedDate = date.ToMaybe();
             var result = await _activityDayPageCache.Get(_dog.Value, date);
             if (result.Failed)
             {
@@ -206,8 +207,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             if (locationMonitorMaybe.IsSomething())
             {
                 // The location banner shows a monitor only when the viewed day is today by the
-                // device's local time zone. Past days always get Nothing.
-                var dayBeingViewedIsToday = _day.Date == _timeNow.DateNow(TimeZoneInfo.Local);
+                // device's local time zone. Past days always get Nothing. Before a day has loaded,
+                // the day Init asked for stands in.
+                var dayBeingViewedIsToday = (_day?.Date ?? _requestedDate.OrElseDefault()) == _timeNow.DateNow(TimeZoneInfo.Local);
                 await LocationActivityStatusViewModel.Init(dayBeingViewedIsToday ? locationMonitorMaybe : Maybe<LocationMonitor>.Nothing);
             }
             else
@@ -257,14 +259,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             IsRefreshing = true;
             IsBusy = true;
 
-            // The dog is fetched again only when the selected id differs from the current one.
-            if (maybeSelectedDogId.Value.AsGuid != _dog.Value.Id)
-            {
-                _dog = await GetDomainDog(maybeSelectedDogId.Value);
-            }
-
             try
             {
+                // The dog is fetched again only when the selected id differs from the current one.
+                if (!_dog.HasValue || maybeSelectedDogId.Value.AsGuid != _dog.Value.Id)
+                {
+                    _dog = await GetDomainDog(maybeSelectedDogId.Value);
+                }
+
                 if (_dog is { HasValue: true, Value: var dog})
                 {
                     // Per-dog state is reset before loading. The time zone is cleared so
@@ -430,6 +432,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
         private async void HandleBluetoothMonitorResultMessage(object sender, BluetoothMonitorResultMessage message)
         {
             if (message.Result != BluetoothMonitorResultMessage.Status.Success) return;
+            if (!_dog.HasValue || message.Dog.Id != _dog.Value.Id) return;
             // A Bluetooth sync loads the dog's current local date, not the day being viewed.
             var currentDogDate = _timeNow.LocalNow(_timeZoneInfoGetter.GetTimeZoneInfoWtihDefaults(message.Dog)).Date;
             await TryLoadDataForDay(message.Dog, currentDogDate, bypassLoadingEffect: false);
@@ -500,19 +503,24 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
 
             IsRefreshing = true;
 
-            // Only a pull refreshes the dog and invalidates the cache. RetryCommand and other
-            // callers reuse cached data when it is present.
-            if (pullToRefresh)
+            try
             {
-                await _refreshDogService.Refresh(pullToRefresh);
-                await _activityDayPageCache.Invalidate();
+                // Only a pull refreshes the dog and invalidates the cache. RetryCommand and other
+                // callers reuse cached data when it is present.
+                if (pullToRefresh)
+                {
+                    await _refreshDogService.Refresh(pullToRefresh);
+                    await _activityDayPageCache.Invalidate();
+                }
+
+                await UpdateForMonitor();
+                await TryLoadDataForDay(maybeDog.Value);
             }
-
-            await UpdateForMonitor();
-            await TryLoadDataForDay(maybeDog.Value);
-
-            IsRefreshing = false;
-            IsPullToRefreshing = false;
+            finally
+            {
+                IsRefreshing = false;
+                IsPullToRefreshing = false;
+            }
         }
 
         public Task OnLiveMonitorUpdate(LiveMonitorUpdate liveMonitorUpdate) => RefreshViewForLiveUpdate(liveMonitorUpdate);
@@ -534,8 +542,11 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
 
         private async Task TryLoadDataForDay(Dog dog, bool bypassLoadingEffect = false)
         {
-            // This reloads the day currently shown, and it needs _day to be set.
-            await TryLoadDataForDay(dog, _day.Date, bypassLoadingEffect);
+            // This reloads the day currently shown, or the day Init asked for when none has loaded.
+            if (_day != null)
+                await TryLoadDataForDay(dog, _day.Date, bypassLoadingEffect);
+            else if (_requestedDate.HasValue)
+                await TryLoadDataForDay(dog, _requestedDate.Value, bypassLoadingEffect);
         }
 
         private async Task TryLoadDataForDay(Dog dog,
@@ -700,6 +711,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
         private Maybe<Dog> _dog;
         private CombinedActivityDay _combinedActivityForDay;
         private ActivityDay _day;
+        private Maybe<Date> _requestedDate = Maybe<Date>.Nothing;
         private Maybe<DogMonitor> MaybeDogMonitor { get; set; }
         private bool _isOxyPlotPanning;
         private readonly IMotivationalMessages _motivationalMessages;

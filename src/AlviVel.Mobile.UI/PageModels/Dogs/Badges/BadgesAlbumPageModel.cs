@@ -70,6 +70,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
         /// </summary>
         private IEnumerable<BadgeViewModel> _inProgressBadges = new List<BadgeViewModel>();
 
+        private bool _badgePageFetchFailed;
+
         public BadgesAlbumPageModel(
             IMessenger messenger,
             IValvoLiodk valvoLiodk,
@@ -178,6 +180,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
             // previously shown badges stay.
             if (badgesResult.Failed)
             {
+                _badgePageFetchFailed = true;
                 CurrentLoadingState = LoadingState.Failed;
                 return Maybe<BadgePageDto>.Nothing;
             }
@@ -249,6 +252,12 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
                 await Task.Delay(TimingConfiguration.Loading.MinimumLoadStateVisibility);
             }
 
+            if (!_currentDogService.Current.HasValue)
+            {
+                CurrentLoadingState = LoadingState.Complete;
+                return;
+            }
+
             await _currentDogService.Current.Do(async (currentDogId) =>
             {
                 Maybe<Dog> dogMaybe = await GetDog(currentDogId.AsGuid);
@@ -276,10 +285,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
                     }
                     // Both reloads call GetBadgePageDto; after an invalidation they may each
                     // request the page.
+                    _badgePageFetchFailed = false;
                     await Task.WhenAll(ReloadInProgress(dogId), ReloadAwarded(dogId));
-                    // Complete is set even if a reload returned early on failure, which may
-                    // overwrite the Failed state it set.
-                    CurrentLoadingState = LoadingState.Complete;
+                    // Complete is set only if no reload returned early on failure, so the Failed
+                    // state it set is kept.
+                    if (!_badgePageFetchFailed)
+                    {
+                        CurrentLoadingState = LoadingState.Complete;
+                    }
                 }
                 catch (Exception ex)
                 {

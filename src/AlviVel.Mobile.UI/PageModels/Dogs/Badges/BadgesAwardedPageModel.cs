@@ -135,8 +135,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
             // Null if the album page was never cached, in which case the calls below fail.
             BadgesAlbumPageModel badgesAlbumPageModel = Application.Current.GetPageFromCache<BadgesAlbumPageModel>()?.GetPageModel();
 
-            // Popping the album's stack is queued on the UI thread and not awaited, so the badge
-            // fetch below may run before it completes.
+            // Popping the album's stack is queued on the UI thread and waited for, so the detail
+            // opened below is not removed by it.
+            var popCompleted = new TaskCompletionSource<bool>();
             Device.BeginInvokeOnMainThread(async () =>
             {
                 try
@@ -150,7 +151,12 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
                     L.Log(LogLevel.Error, this, LogData.Create(exception));
                     throw;
                 }
+                finally
+                {
+                    popCompleted.TrySetResult(true);
+                }
             });
+            await popCompleted.Task;
 
             // The cache may return the page already loaded by the album, avoiding a second fetch.
             Result<BadgePageDto> badgesResult = await _badgesPageCache.GetBadgePage(_dog.Value.Id);

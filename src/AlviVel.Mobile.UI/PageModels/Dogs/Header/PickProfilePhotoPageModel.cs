@@ -200,14 +200,19 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
                 return;
             }
 
-            // IsBusy blocks Cancel until processing ends. It is not reset if picking or processing
+            // IsBusy blocks Cancel until processing ends. It is reset even if picking or processing
             // throws.
             IsBusy = true;
-            var file = await _media.PickPhotoAsync();
+            try
+            {
+                var file = await _media.PickPhotoAsync();
 
-            await ProcessPhoto(file);
-
-            IsBusy = false;
+                await ProcessPhoto(file);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         public async Task OnCamera()
@@ -238,9 +243,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
                 //Did not take a photo
             }
 
-            await ProcessPhoto(file);
-
-            IsBusy = false;  
+            try
+            {
+                await ProcessPhoto(file);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>

@@ -255,8 +255,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
         public async Task TryLoadPage()
         {
             // A fresh token source is created on every load. HandleCurrentDogChanged cancels the
-            // previous one, but no token from it is passed to the status request here.
+            // previous one, and a cancelled load discards its results after each await.
             _dogChangedCancellationTokenSource = new CancellationTokenSource();
+            CancellationToken cancellationToken = _dogChangedCancellationTokenSource.Token;
 
             if (!_connectivity.IsConnected)
             {
@@ -277,6 +278,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
             await _currentDogService.Current.Do(async currentDogId =>
             {
                 Maybe<Dog> dogMaybe = await GetDog(currentDogId.ToMaybe());
+                if (cancellationToken.IsCancellationRequested) return;
                 _currentDogMaybe = dogMaybe;
                 if (dogMaybe.IsNothing())
                 {
@@ -286,7 +288,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
                     return;
                 }
 
-                InsuranceStatus = await GetInsuranceStatus(_currentDogMaybe.Value.Id);
+                InsuranceStatus insuranceStatus = await GetInsuranceStatus(_currentDogMaybe.Value.Id, cancellationToken);
+                if (cancellationToken.IsCancellationRequested) return;
+                InsuranceStatus = insuranceStatus;
                 // PartnerInfo and InvalidDogDescription are only overwritten for recognised
                 // statuses. After a server failure, which returns UnrecognisedInsuranceStatus,
                 // they keep the values from the previous load.
@@ -341,9 +345,10 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Insurance
             return Task.CompletedTask;
         }
 
-        public async Task<InsuranceStatus> GetInsuranceStatus(Guid dogId)
+        public async Task<InsuranceStatus> GetInsuranceStatus(Guid dogId, CancellationToken cancellationToken = default)
         {
             var insuranceStatusResult = await _insuranceClientApi.GetInsuranceStatus(dogId);
+            if (cancellationToken.IsCancellationRequested) return new UnrecognisedInsuranceStatus();
 
             // A failed request still yields a status object rather than null, so the caller's type
             // checks and InitialiseViewModel fall through without matching any panel.

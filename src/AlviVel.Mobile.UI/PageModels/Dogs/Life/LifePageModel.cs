@@ -420,6 +420,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
                 }
                 catch (Exception e)
                 {
+                    loadingComplete = true;
                     CurrentLoadingState = LoadingState.Failed;
                     FailureReason = LoadingFailureReason.ServerUnreachable;
                     L.Log(LogEntry.Error(this, LogData.Create(e)));

@@ -43,8 +43,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
         /// </summary>
         public override async void OnAppearing()
         {
-            // If no dog id was given, or the call fails, the state stays Loading; Complete is only
-            // set on success.
+            // If no dog id was given, or the call fails, the state is still set to Complete so the
+            // loading indicator is cleared.
             CurrentLoadingState = LoadingState.Loading;
 
             if (_dogId.HasValue)
@@ -66,6 +66,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Life
                     CurrentLoadingState = LoadingState.Complete;
                 }
             }
+
+            CurrentLoadingState = LoadingState.Complete;
         }
 
         /// <summary>

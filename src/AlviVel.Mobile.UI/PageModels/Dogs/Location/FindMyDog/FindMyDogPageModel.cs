@@ -438,6 +438,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.FindMyDog
             // before the subscribe is attempted, and any failure, including a monitor that is not
             // a LocationMonitor, shows the server failure state.
             if (monitorRetrievalResult.Succeeded &&
+                monitorRetrievalResult.Data.Value.HasValue &&
                 monitorRetrievalResult.Data.Value.Value.Monitor is LocationMonitor locationMonitor &&
                 UpdateIndicators(locationMonitor) &&
                 await TryWarmupAndSubscribe(

@@ -30,8 +30,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location {
         }
 
         /// <summary>
-        /// If the dog cannot be found, Dog and Info stay null, and IsValid will then dereference a
-        /// null Dog.
+        /// If the dog cannot be found, Dog and Info stay null, and IsValid will then return
+        /// false.
         /// </summary>
         protected override async Task Initialise(LowBatteryRemoteMessageData data) {
             var maybeDog = await _sdk.Domain.Get<Dog>(data.DogId);
@@ -74,6 +74,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location {
         /// result counts as not valid.
         /// </summary>
         public override async Task<bool> IsValid() {
+            if (Dog == null) return false;
             var batteryResult = await _locationClientApi.MonitorRequiresCharging(Dog.Id);
 
             return batteryResult.Succeeded && batteryResult.Data.HasValue && batteryResult.Data.Value;

@@ -89,7 +89,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Location.Walks {
             var monitorRetrievalResult = await _dogMonitorService.GetMonitorFresh(dog.Id);
 
             // Any non-location monitor is shown as a server failure, the same as a failed request.
-            if (monitorRetrievalResult.Failed || !(monitorRetrievalResult.Data.Value.Value.Monitor is LocationMonitor)) {
+            if (monitorRetrievalResult.Failed || !monitorRetrievalResult.Data.Value.HasValue || !(monitorRetrievalResult.Data.Value.Value.Monitor is LocationMonitor)) {
                 DisplayServerConnectionFailure();
                 return;
             }

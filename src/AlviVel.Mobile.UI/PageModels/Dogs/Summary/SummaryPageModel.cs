@@ -201,18 +201,22 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Summary
                 return;
             }
 
+            _dogChangedCancellationTokenSource?.Cancel();
+            var cancellationTokenSource = new CancellationTokenSource();
+            Dog dog = _dog.Value;
+
             try
             {
                 IsBusy = true;
                 // A new source per refresh; a dog change cancels whichever one is current while
                 // IsBusy is set.
-                _dogChangedCancellationTokenSource = new CancellationTokenSource();
+                _dogChangedCancellationTokenSource = cancellationTokenSource;
 
                 // Panels load in parallel; the first failure is caught below, but the other panels
                 // still run to completion.
                 await Task.WhenAll(PanelCollection.Select(async panel =>
                 {
-                    await panel.InitialiseData(_dog.Value, forceRefresh, _dogChangedCancellationTokenSource);
+                    await panel.InitialiseData(dog, forceRefresh, cancellationTokenSource);
                 }));
             }
             catch (TaskCanceledException tce)
@@ -229,10 +233,14 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Summary
             }
             finally
             {
-                // Cleared after every outcome so a later dog change does not cancel a finished
-                // refresh.
-                IsBusy = false;
-                _dogChangedCancellationTokenSource.Dispose();
+                // Cleared after every outcome, unless a newer refresh has taken over, so a later
+                // dog change does not cancel a finished refresh.
+                if (_dogChangedCancellationTokenSource == cancellationTokenSource)
+                {
+                    IsBusy = false;
+                    _dogChangedCancellationTokenSource = null;
+                }
+                cancellationTokenSource.Dispose();
             }
         }
 

@@ -258,7 +258,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                     L.Log(LogEntry.Error(this, LogData.Create("SelectedWeightOccurrenceViewModel had no value")));
                 }
 
-                return maybeViewModel.Value.ToMaybe();
+                return maybeViewModel;
             }
         }
         public int SelectedWeightOccurrenceViewModelIndex

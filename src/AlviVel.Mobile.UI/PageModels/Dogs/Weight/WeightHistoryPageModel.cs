@@ -136,9 +136,11 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
         private async void OnDogsFetched(object sender, DogsFetchedEventArgs e)
         {
             var localDog = _maybeCurrentDog;
-            // The Result's Data is read without checking Succeeded, so a failed fetch throws
-            // inside this async void handler.
-            var dogs = (await _valvoLiodk.Dogs.Get()).Data.Value;
+            // The Result's Data is read only after Succeeded is checked; a failed fetch leaves
+            // the page and its subscriptions as they were.
+            Result<List<Common.Domain.Dog>> dogsResult = await _valvoLiodk.Dogs.Get();
+            if (!dogsResult.Succeeded) return;
+            var dogs = dogsResult.Data.Value;
             if (localDog.HasValue)
             {
                 Common.Domain.Dog newLocalDog = dogs.SingleOrDefault(dog => dog.Id == localDog.Value.Id);

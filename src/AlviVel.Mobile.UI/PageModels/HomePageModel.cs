@@ -78,9 +78,17 @@ namespace AlviVel.Mobile.UI.PageModels
             {
                 // The message may arrive off the UI thread, and pushing a modal has to happen on
                 // the main thread.
-                await _mainThreadInvoker
-                    .InvokeOnMainThreadAsync(async () => 
-                    await _modalService.Push<PasswordCheckNavigationPageModel>());
+                try
+                {
+                    await _mainThreadInvoker
+                        .InvokeOnMainThreadAsync(async () =>
+                        await _modalService.Push<PasswordCheckNavigationPageModel>());
+                }
+                catch (Exception e)
+                {
+                    L.Log(LogLevel.Error, this,
+                        LogData.Create(e, "Failed to show password check"));
+                }
             }
         }
 

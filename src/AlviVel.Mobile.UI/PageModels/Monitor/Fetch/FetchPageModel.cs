@@ -34,6 +34,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
         private readonly PostFetchUploadFailedViewModel _uploadFailedViewModel;
         private readonly IPendingFetchDataService _pendingFetchDataService;
         private readonly IFetchPairingErrorProcessor _fetchPairingErrorProcessor;
+        private bool _modalPoppedByCancel;
 
         /// <summary>
         /// Raised with the post-fetch state and the view model to show, so the listener decides how
@@ -195,9 +196,13 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
                     case FetchError.Upload _:
                         ShowUploadFailedScreen();
                         break;
-                    // A cancelled fetch closes the modal and leaves no error state behind.
+                    // A cancelled fetch closes the modal, unless the cancel command already
+                    // closed it, and leaves no error state behind.
                     case FetchError.Cancelled _:
-                        await _modalService.Pop(true);
+                        if (!_modalPoppedByCancel)
+                        {
+                            await _modalService.Pop(true);
+                        }
                         break;
                     case FetchError.Timeout _:
                     // Timeout and fatal errors end the fetch flow and raise the error flag so the
@@ -277,6 +282,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Fetch
         {
             // Stops the fetch and pairing before popping the modal, so neither keeps running after
             // the page is gone.
+            _modalPoppedByCancel = true;
             Cancel();
             await _modalService.Pop(true);
         }

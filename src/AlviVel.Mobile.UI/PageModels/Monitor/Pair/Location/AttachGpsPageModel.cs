@@ -120,7 +120,7 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Pair.Location
                 }
                 else
                 {
-                    if (result.Data.Value.PairResponseError.HasValue)
+                    if (result.Data.HasValue && result.Data.Value.PairResponseError.HasValue)
                     {
                         // Only recognised error types get dedicated pages. Any other error is
                         // logged and shown on the generic error page.
@@ -141,6 +141,10 @@ namespace AlviVel.Mobile.UI.PageModels.Monitor.Pair.Location
                         {
                             await UnrecognisedPairError();
                         }
+                    }
+                    else
+                    {
+                        await UnrecognisedPairError();
                     }
                 }
             }

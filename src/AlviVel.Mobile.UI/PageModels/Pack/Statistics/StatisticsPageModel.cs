@@ -69,6 +69,7 @@ namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics
         {
             // Clears panel data when hidden, so stale values are not shown on return.
             ResetPanels();
+            CurrentLoadingState = LoadingState.Loading;
             base.Hide();
         }
 
@@ -78,7 +79,11 @@ namespace AlviVel.Mobile.UI.PageModels.Pack.Statistics
             // complete.
             if (CurrentLoadingState == LoadingState.Complete && await _statisticsCache.StatisticsCacheIsComplete()) return;
             // With no connection the state becomes ConnectionError and no panel is called.
-            if (CheckLocalBeforeCall() == false) return;
+            if (CheckLocalBeforeCall() == false)
+            {
+                PullToRefreshStrategy.IsPullToRefreshing = false;
+                return;
+            }
 
             try
             {

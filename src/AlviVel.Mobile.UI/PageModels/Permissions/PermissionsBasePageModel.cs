@@ -91,6 +91,7 @@ namespace AlviVel.Mobile.UI.PageModels.Permissions
                 if (!maybeUnmetPrerequisite.HasValue)
                 {
                     // The modal is hidden before the completion action runs.
+                    _messenger.Unsubscribe<AppLifecycleMessage>(this);
                     await HideModal();
                     await _action();
                     return;

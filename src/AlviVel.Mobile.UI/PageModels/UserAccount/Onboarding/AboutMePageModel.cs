@@ -1,5 +1,7 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using AlviVel.Common.Logging;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.CurrentApplication;
 using AlviVel.Mobile.DataAccess.Database;
@@ -109,8 +111,12 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
 
         private async Task Continue()
         {
-            // The result of the save is ignored; the next page is pushed even when the save fails.
-            await PersonalDetailsViewModel.SaveUser();
+            // The next page is only pushed when the save succeeds.
+            var savedUser = await PersonalDetailsViewModel.SaveUser();
+            if (savedUser.HasNoValue)
+            {
+                return;
+            }
 
             await this.PushPageFromCacheAsync<MarketingConsentPageModel>();
         }
@@ -141,7 +147,14 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
                 // UI thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await _modalService.Push<PasswordCheckNavigationPageModel>();
+                    try
+                    {
+                        await _modalService.Push<PasswordCheckNavigationPageModel>();
+                    }
+                    catch (Exception e)
+                    {
+                        L.Log(LogLevel.Error, this, LogData.Create(e, "Failed to show password check"));
+                    }
                 });
             }
         }

@@ -71,7 +71,7 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount.Onboarding
         {
             base.NavigationPushed();
 
-            await WaitForVerifyAndSignIn(_state.AuthId);
+            await CheckUserStateAndWaitForVerify();
         }
 
         public override void NavigationPopped()

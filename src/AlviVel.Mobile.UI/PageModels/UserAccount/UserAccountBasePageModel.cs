@@ -186,8 +186,10 @@ namespace AlviVel.Mobile.UI.PageModels.UserAccount
             ShowError = false;
 
             // Throws if Email is null, since Trim is called before any validation.
+            bool signInButtonEnabled = SignInButtonEnabled;
             Email = Email.Trim();
-            Password = string.IsNullOrEmpty(RedirectPassword) ? RedirectPassword : Password.Trim();
+            Password = string.IsNullOrEmpty(RedirectPassword) ? Password?.Trim() : RedirectPassword.Trim();
+            SignInButtonEnabled = signInButtonEnabled;
 
             // Leaves before any state is touched, so an invalid email or missing network does not
             // clear the existing session or database.

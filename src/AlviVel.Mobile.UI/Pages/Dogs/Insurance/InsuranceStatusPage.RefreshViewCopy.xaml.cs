@@ -37,7 +37,7 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Insurance
             advertisementView.SetBinding(BindingContextProperty, nameof(InsuranceStatusPageModel.AdvertisementViewModel));
             content.Children.Add(advertisementView);
 
-            for (var i = 0; i < 3; i++)
+            for (var i = 0; i < 1; i++)
             {
                 var statusView = new InsuranceStatusHeaderView();
                 statusView.SetBinding(InsuranceStatusHeaderView.InsuranceStatusProperty, nameof(InsuranceStatusPageModel.InsuranceStatus), BindingMode.TwoWay);

@@ -40,13 +40,15 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Weight
         public void NavigationPopped()
         {
             base.NavigationPopped();
+            Application.Current.GetPageFromCache<DogsTopSectionPageModel>().GetPageModel()
+                .IsBackButtonVisible = false;
             // Clearing the flag here and on hardware back covers both ways of leaving.
             HandleNavigateBack();
         }
 
         /// <summary>
-        /// Hardware back hides the shared top-section back button here, while a popped navigation
-        /// only clears the visibility flag, so the two exits leave the shell in different states.
+        /// Hardware back hides the shared top-section back button here, as a popped navigation
+        /// does, so the two exits leave the shell in the same state.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {

@@ -8,6 +8,8 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Weight
     {
         private HistoryPage.DogWeightHistoryPageVisualStates _currentDogWeightHistoryPageVisualState;
 
+        private bool _visualStateApplied;
+
         private readonly IApplicationState _applicationState;
 
         private WeightHistoryPageModel _viewModel => base.BindingContext as WeightHistoryPageModel;
@@ -53,12 +55,13 @@ namespace AlviVel.Mobile.UI.Pages.Dogs.Weight
         private void SetDogWeightHistoryPageVisualState(HistoryPage.DogWeightHistoryPageVisualStates state)
         {
             // Skips the view updates when the state has not changed.
-            if (state == _currentDogWeightHistoryPageVisualState)
+            if (_visualStateApplied && state == _currentDogWeightHistoryPageVisualState)
             {
                 return;
             }
 
             _currentDogWeightHistoryPageVisualState = state;
+            _visualStateApplied = true;
             // The enum name is passed as the visual state name, so each member must match a
             // VisualState name in the page markup.
             var stateString = state.ToString();

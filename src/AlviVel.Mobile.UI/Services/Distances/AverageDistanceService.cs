@@ -23,9 +23,12 @@ namespace AlviVel.Mobile.UI.Services.Distances
         {
             var total = await _totalDistanceService.GetDistance(dog, dataSource);
 
-            // An empty dataSource makes Count() zero. dataSource is also enumerated again here
-            // after the total has been computed.
-            var averageDistance = Distance.From(DistanceUnit.Metre, total.In(DistanceUnit.Metre) / dataSource.Count());
+            // An empty dataSource makes Count() zero, and the average is then zero. dataSource is
+            // also enumerated again here after the total has been computed.
+            var dayCount = dataSource.Count();
+            var averageDistance = dayCount == 0
+                ? Distance.From(DistanceUnit.Metre, 0)
+                : Distance.From(DistanceUnit.Metre, total.In(DistanceUnit.Metre) / dayCount);
 
             return averageDistance;
         }

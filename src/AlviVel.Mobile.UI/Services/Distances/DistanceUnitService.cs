@@ -23,6 +23,11 @@ namespace AlviVel.Mobile.UI.Services.Distances
             var culture = _cultureAccessor.GetCurrentCulture() ?? CultureInfo.CurrentCulture;
 
             // RegionInfo throws for a neutral culture name such as "en" that carries no region.
+            if (culture.IsNeutralCulture || string.IsNullOrEmpty(culture.Name))
+            {
+                return DistanceUnit.Kilometre;
+            }
+
             var ri = new RegionInfo(culture.Name);
 
             DistanceUnit distanceUnit = DistanceUnit.Kilometre;

@@ -155,11 +155,13 @@ namespace AlviVel.Mobile.UI.Services.IoTHub
                                     
                                     var dog = await _database.DogRepository.GetDogById(group.DogId);
 
-                                    // A missing dog aborts the whole run before any mark is
-                                    // advanced, so every group is retried next time, including
-                                    // ones already sent.
+                                    // A missing dog is logged and its group skipped. The
+                                    // activity mark still advances past its blocks.
                                     if (dog is null)
-                                        throw new Exception("Dog cannot be null");
+                                    {
+                                        _logger.Log(LogEntry.Debug(this, LogData.Create($"{group.ActivityBlocks?.Count} Activity blocks are pending IoTHub upload for missing DogId: {group.DogId}")));
+                                        continue;
+                                    }
 
                                     _logger.Log(LogEntry.Debug(this, LogData.Create($"Found Dog: {dog.Name}/{dog.Id}")));
 
@@ -213,6 +215,7 @@ namespace AlviVel.Mobile.UI.Services.IoTHub
 
                             // Step blocks use their own mark, so an empty activity batch does not
                             // stop steps from uploading.
+                            var stepUploadDateTime = _timeNow.UtcNow;
                             var stepBlocks =
                                 await _database.StepBlockRepository.FindLocalStepBlocks(_state.LastStepBlocksUpload);
 
@@ -229,7 +232,10 @@ namespace AlviVel.Mobile.UI.Services.IoTHub
                                     var dog = await _database.DogRepository.GetDogById(groupStepBlock.DogId);
 
                                     if (dog is null)
-                                        throw new Exception("Dog cannot be null");
+                                    {
+                                        _logger.Log(LogEntry.Debug(this, LogData.Create($"Step blocks are pending IoTHub upload for missing DogId: {groupStepBlock.DogId}")));
+                                        continue;
+                                    }
 
                                     if (string.IsNullOrEmpty(dog.Monitor?.IotHubSymmetricKey))
                                     {
@@ -251,10 +257,10 @@ namespace AlviVel.Mobile.UI.Services.IoTHub
                                     await device.Upload(groupStepBlock.StepBlocks);
                                 }
 
-                                // Unlike the activity mark, this uses the time after the upload.
-                                // Step blocks stored during the upload fall before it and are not
+                                // Like the activity mark, this uses the time before the query.
+                                // Step blocks stored during the upload fall after it and are
                                 // picked up later.
-                                _state.LastStepBlocksUpload = _timeNow.UtcNow;
+                                _state.LastStepBlocksUpload = stepUploadDateTime;
                             }
                             else
                             {
@@ -271,8 +277,8 @@ namespace AlviVel.Mobile.UI.Services.IoTHub
                 }
                 catch (Exception ex)
                 {
-                    // Any failure, including a missing dog, is logged here and not rethrown, so
-                    // the async event handlers never fault.
+                    // Any failure is logged here and not rethrown, so the async event handlers
+                    // never fault.
                     _logger.Log(LogEntry.Error(this,
                         LogData.Create(ex, "Error during IoTHub data interchange")));
                 }

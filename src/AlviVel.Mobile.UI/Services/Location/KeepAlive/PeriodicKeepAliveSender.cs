@@ -18,6 +18,7 @@ namespace AlviVel.Mobile.UI.Services.Location.KeepAlive
         private readonly ILogger _logger;
         private readonly ISimpleTimer _simpleTimer;
         private bool _keepActioning;
+        private int _generation;
 
         public PeriodicKeepAliveSender(ILocationClientApi locationClientApi,
             ILogger logger,
@@ -41,20 +42,22 @@ namespace AlviVel.Mobile.UI.Services.Location.KeepAlive
             }
 
             _keepActioning = true;
+            var generation = ++_generation;
             _logger.Log(LogEntry.Info(this, $"Periodic sending of Keep Alive has been started"));
 
             // The timer waits one full interval before the first send. Returning false from the
             // callback ends the timer.
             _simpleTimer.Start(TimePeriod.FromSeconds(KeepAliveSeconds), () =>
             {
-                if (_keepActioning)
+                var stillCurrent = _keepActioning && generation == _generation;
+                if (stillCurrent)
                 {
                     SendKeepAliveInBackground(dogId);
                 }
 
                 // After StopSending, the next tick sends nothing and stops the timer, so a send
                 // can still be up to 30 seconds late in stopping.
-                return _keepActioning;
+                return stillCurrent;
             });
 
             return Task.CompletedTask;

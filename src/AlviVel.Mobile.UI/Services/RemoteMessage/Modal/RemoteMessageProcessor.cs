@@ -76,11 +76,13 @@ namespace AlviVel.Mobile.UI.Services.RemoteMessage.Modal
                     else
                     {
                         // A message with no page is skipped by moving straight to the next one.
+                        _applicationState.LastHandledRemoteMessageId = currentRemoteMessage.Id;
                         await ShowNextMessage();
+                        return;
                     }
 
-                    // Recorded after the push or skip, so a message that throws before this point
-                    // does not advance the last handled id.
+                    // Recorded after the push, or on skip before moving on, so a message that throws
+                    // before this point does not advance the last handled id.
                     _applicationState.LastHandledRemoteMessageId = currentRemoteMessage.Id;
                 }
                 else
@@ -92,6 +94,7 @@ namespace AlviVel.Mobile.UI.Services.RemoteMessage.Modal
             }
             catch (System.Exception ex)
             {
+                _isAlreadyInProcess = false;
                 _logger.Log(LogEntry.Error(this, 
                     LogData.Create(ex)));
             }

@@ -87,12 +87,12 @@ namespace AlviVel.Mobile.UI.Services.RemoteMessage.StartUp
             var outstandingRemoteMessages = await GetOutstandingMessagesSince(_applicationState.LastHandledRemoteMessageId);
 
             // Drops fetched messages that match the notification message, so it is not shown
-            // twice; a message is kept only when both its type name and its value differ.
+            // twice; a message is kept when either its type name or its value differs.
             var remoteMessages = remoteMessageFromNotification
                 .SelectOrElse(
                     notificationMessage => outstandingRemoteMessages.Where(
                         outstandingRemoteMessage =>
-                            outstandingRemoteMessage.Data.TypeName != notificationMessage.Data.TypeName &&
+                            outstandingRemoteMessage.Data.TypeName != notificationMessage.Data.TypeName ||
                             outstandingRemoteMessage.Data.Value != notificationMessage.Data.Value),
                     () => outstandingRemoteMessages)
                 .ToList();

@@ -107,7 +107,8 @@ namespace AlviVel.Mobile.UI.Theme.Library
             Add("SmallButtonSecondaryWhite", CreateSmallStyle("ButtonSecondaryWhite"));
 
             Add("ButtonTertiaryWhite", CreateStyle(typeof(CustomButton), "TertiaryButtonBase",
-                Set(Xamarin.Forms.Button.BorderWidthProperty, 0d)));
+                Set(Xamarin.Forms.Button.BorderWidthProperty, 0d),
+                Set(Xamarin.Forms.Button.TextColorProperty, TextColours.ReversedNormalText)));
 
             Add("SmallButtonTertiaryWhite", CreateStyle(typeof(CustomButton), "ButtonTertiaryWhite",
                 Set(Xamarin.Forms.Button.FontSizeProperty, this["FontSize12"])));
@@ -118,7 +119,7 @@ namespace AlviVel.Mobile.UI.Theme.Library
                 Set(VisualElement.BackgroundColorProperty, Colours.White)));
 
             Add("LinkButtonSecondaryWhite", CreateStyle(typeof(IconLinkView), "IconButtonBase",
-                Set(IconLinkView.TextColourProperty, Brand.DarkOrange),
+                Set(IconLinkView.TextColourProperty, Colours.White),
                 Set(Frame.BorderColorProperty, Colours.White),
                 Set(VisualElement.BackgroundColorProperty, Color.Transparent),
                 Set(IconLinkView.IconProperty, ExternalLinkIcon)));

@@ -105,7 +105,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.Component
 
             if (response.Failed)
             {
-                ServerErrorMessage = ServerErrorMessage;
+                ServerErrorMessage = CommonResources.ErrorPageMessage;
 
                 ComponentState = ComponentState.Failed;
 

@@ -84,7 +84,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance.Component
             // StartDate is non-null here because IsValid is only true once a date is set.
             var quoteResult = await _insuranceClientApi.RequestQuote(Dog!.Id, new QuoteRequest(Quote?.ProductType, StartDate!));
 
-            var response = quoteResult.Data.Value.QuoteResponse;
+            var response = quoteResult.Data.Select(data => data.QuoteResponse).OrElseDefault();
 
             // TooOldDeclinedToQuote is matched before DeclinedToQuote; if it derives from
             // DeclinedToQuote, swapping them would send too-old pets to the generic decline

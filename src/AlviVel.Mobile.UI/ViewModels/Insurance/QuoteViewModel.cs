@@ -93,6 +93,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance
         {
             // Reset both flags first, because returning to this page means any buy flow or modal
             // has closed.
+            var returningFromFlow = IsLearnMoreModalOpen || IsBuyFlowOpen;
             IsLearnMoreModalOpen = false;
             IsBuyFlowOpen = false;
 
@@ -103,8 +104,13 @@ namespace AlviVel.Mobile.UI.ViewModels.Insurance
                 return;
             }
 
-            // With a connection, every appearance pushes the learn-more modal again, including the
-            // return from that same modal.
+            // With a connection, the learn-more modal is pushed, except on the return from that
+            // modal or from the buy flow.
+            if (returningFromFlow)
+            {
+                return;
+            }
+
             await _modalService.Push<LearnMorePageModel>(pm => pm.Init(
                 QuoteResponse.ProductModel,
                 this is Premium,

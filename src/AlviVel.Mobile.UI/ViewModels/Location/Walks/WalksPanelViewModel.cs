@@ -52,7 +52,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Location.Walks
         public async Task LoadMoreMonths()
         {
             var monthsExist = Months.Any();
-            if (!monthsExist)
+            if (!monthsExist || LoadingMoreMonths)
             {
                 return;
             }

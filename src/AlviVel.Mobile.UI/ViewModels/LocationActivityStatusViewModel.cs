@@ -18,9 +18,10 @@ namespace AlviVel.Mobile.UI.ViewModels {
         public ICommand HelpFixThisCommand { get; set; }
 
         /// <summary>
-        /// Only these modes show elapsed time, so only they need the once-per-second refresh.
+        /// LostContact and LastActivityTime show elapsed time, and RecentContact's tick clears a
+        /// message left from another mode, so only these need the once-per-second refresh.
         /// </summary>
-        private static IEnumerable<DisplayMode> _tickReliantDisplayModes = new[] { DisplayMode.LostContact, DisplayMode.RecentContact };
+        private static IEnumerable<DisplayMode> _tickReliantDisplayModes = new[] { DisplayMode.LostContact, DisplayMode.RecentContact, DisplayMode.LastActivityTime };
 
         private readonly ITimeNow _timeNow;
         private readonly IActionOnInterval _actionOnInterval;
@@ -82,11 +83,13 @@ namespace AlviVel.Mobile.UI.ViewModels {
         }
 
         /// <summary>
-        /// Stops the per-second timer whenever the page appears. Init is the only place that starts
-        /// it.
+        /// Restarts the per-second timer whenever the page appears, for tick-reliant modes. Init also
+        /// starts it.
         /// </summary>
         public override void OnAppearing() {
             _actionOnInterval.Stop();
+            if(DisplayModeIsTickReliant(DisplayMode))
+                _actionOnInterval.Begin(SetTickBasedMessage, TimeSpan.FromSeconds(1));
         }
 
         /// <summary>

@@ -189,9 +189,10 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
             if (countryListRetrievalResult.Succeeded)
             {
                 AllCountries = SortCountries(countryListRetrievalResult.Data.Value.CountriesList);
-                // On failure CountrySelectionInProgress stays true and AllCountries stays empty.
-                CountrySelectionInProgress = false;
+                // On failure AllCountries stays empty.
             }
+
+            CountrySelectionInProgress = false;
         }
 
         private async Task CheckForExistingDogAddress()
@@ -321,7 +322,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                 DogAddress.CountryAlpha2Code = DogCountry.Alpha2Code;
 
                 var updatedAddressResult = await _addressClientApi.UpdateAddress(DogAddress);
-                DogAddress = updatedAddressResult.Data.HasValue ? updatedAddressResult.Data.Value : new Address();
+                DogAddress = updatedAddressResult.Data.HasValue ? updatedAddressResult.Data.Value : DogAddress;
             }
 
             Dog.AddressId = DogAddress.Id;

@@ -93,6 +93,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                     ? ImageSource.FromStream(() => new MemoryStream(Photo))
                     :  ImageSource.FromFile("Profile/No_Dog_Photo.png"); 
                 OpenCameraCommand.RaiseCanExecuteChanged();
+                (RemovePhotoCommand as BaseCommand)?.RaiseCanExecuteChanged();
             }
         }
 

@@ -57,8 +57,8 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
         {
             base.Reset();
 
-            // The old option's IsSelected flag is cleared first, because the SelectedOption setter
-            // only sets the flag and never clears it.
+            // The old option's IsSelected flag is cleared first, because clearing SelectedOption
+            // to null leaves the flag set.
             if (SelectedOption != null)
             {
                 SelectedOption.IsSelected = false;
@@ -101,6 +101,7 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
             get => GetField<Option>();
             set
             {
+                var previous = SelectedOption;
                 // The setter only acts when the value actually changes, and clearing to null
                 // leaves IsValid and the option flags unchanged.
                 if (SetField(value))
@@ -108,6 +109,11 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
                     if (value == null)
                     {
                         return;
+                    }
+
+                    if (previous != null)
+                    {
+                        previous.IsSelected = false;
                     }
 
                     IsValid = true;

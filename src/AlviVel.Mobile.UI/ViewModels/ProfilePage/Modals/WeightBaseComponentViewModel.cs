@@ -129,13 +129,15 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Modals
 
         public async Task SaveChanges(IProfileComponentService profileComponentService)
         {
-            // The domain copy is taken before the time zone and baseline fixes below, so those
-            // changes land on Dog and not on domainDog.
+            // The domain copy is taken again after the time zone and baseline fixes below, so
+            // those changes reach domainDog as well as Dog.
             var domainDog = _mapper.MapTo<Common.Domain.Dog>(Dog);
 
             CheckAndSetNullIanaTimeZone();
 
             SetEmptyBaselineWeightIfAdult(domainDog);
+
+            domainDog = _mapper.MapTo<Common.Domain.Dog>(Dog);
 
             ClearTargetWeightIfPuppy(domainDog);
 

@@ -165,8 +165,13 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
         {
             var goal = GoalFromIndex(val);
                 
-            // Picking the recommended step or the current goal does not count as an override, so
-            // nothing is stored.
+            // Picking the recommended step clears any override; picking it or the current goal
+            // does not count as an override, so nothing is stored.
+            if (val == _recommendedIndex && ExerciseGoalOverridden)
+            {
+                ResetExerciseGoal();
+                return;
+            }
             if (val == _recommendedIndex || ExerciseGoal == goal) 
                 return;
             ChangeGoal(goal);

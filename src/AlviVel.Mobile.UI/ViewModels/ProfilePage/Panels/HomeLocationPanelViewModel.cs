@@ -53,9 +53,12 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
                     if (_dogAddress.CountryAlpha2Code != null)
                     {
                         var countryResult = await _addressClientApi.GetCountryByAlpha2Code(_dogAddress.CountryAlpha2Code);
-                        // Country is read without a check on the result, so a failed lookup here
+                        // Country is only set when the lookup returns a result, so a failed lookup here
                         // leaves the country unresolved.
-                        Country = countryResult.Data.Value;
+                        if (countryResult.Data.HasValue)
+                        {
+                            Country = countryResult.Data.Value;
+                        }
                     }
                     // Blank postcodes are kept as they are; only non-blank ones go to the UK
                     // formatter.

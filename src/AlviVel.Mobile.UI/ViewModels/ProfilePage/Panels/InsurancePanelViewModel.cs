@@ -49,27 +49,33 @@ namespace AlviVel.Mobile.UI.ViewModels.ProfilePage.Panels
             await new BackgroundTasks(L).StartInBackground(async () =>
             {
                 PanelLoading = true;
-                // Affiliations are synchronised before being read so the lookup sees the latest
-                // insurer.
-                await _sdk.DataSync.SynchroniseDogAffiliationOccurrences(_mapper.MapTo<DomainDog>(dog));
-                var maybeAffiliations = await _sdk.Domain.Get<Affiliations>(dog.Id);
-                Action<Affiliate> ifAffiliation = s => { InsurerDisplayText = s.DisplayName; };
-                // Only affiliations that include an insurer are resolved; otherwise the text falls
-                // back to unknown.
-                if (maybeAffiliations.HasValue && maybeAffiliations.Value.All.Any(a => a.Value.Affiliate.Kind == AffiliateKind.Insurer))
+                try
                 {
-                    // An obsolete insurer may be replaced by a default; when none results, the
-                    // dog's current insurance is shown, or the not-insured entry if there is none.
-                    var maybeAffiliation = _insuranceObsoletionDefaulter.DefaultIfObsolete(maybeAffiliations);
-                    maybeAffiliation.Match(ifAffiliation,
-                        () => InsurerDisplayText = (maybeAffiliations.Value.Insurance.HasValue ? maybeAffiliations.Value.Insurance.Value.Affiliate.DisplayName : 
-                            HardcodedAffiliates.Insurers.Single(i => i.Id == NotInsured.Value.Id).DisplayName));
+                    // Affiliations are synchronised before being read so the lookup sees the latest
+                    // insurer.
+                    await _sdk.DataSync.SynchroniseDogAffiliationOccurrences(_mapper.MapTo<DomainDog>(dog));
+                    var maybeAffiliations = await _sdk.Domain.Get<Affiliations>(dog.Id);
+                    Action<Affiliate> ifAffiliation = s => { InsurerDisplayText = s.DisplayName; };
+                    // Only affiliations that include an insurer are resolved; otherwise the text falls
+                    // back to unknown.
+                    if (maybeAffiliations.HasValue && maybeAffiliations.Value.All.Any(a => a.Value.Affiliate.Kind == AffiliateKind.Insurer))
+                    {
+                        // An obsolete insurer may be replaced by a default; when none results, the
+                        // dog's current insurance is shown, or the not-insured entry if there is none.
+                        var maybeAffiliation = _insuranceObsoletionDefaulter.DefaultIfObsolete(maybeAffiliations);
+                        maybeAffiliation.Match(ifAffiliation,
+                            () => InsurerDisplayText = (maybeAffiliations.Value.Insurance.HasValue ? maybeAffiliations.Value.Insurance.Value.Affiliate.DisplayName : 
+                                HardcodedAffiliates.Insurers.Single(i => i.Id == NotInsured.Value.Id).DisplayName));
+                    }
+                    else
+                    {
+                        InsurerDisplayText = CommonResources.Unknown;
+                    }
                 }
-                else
+                finally
                 {
-                    InsurerDisplayText = CommonResources.Unknown;
+                    PanelLoading = false;
                 }
-                PanelLoading = false;
             });
         }
         

@@ -180,6 +180,7 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.Activity
             if (!_currentDogMaybe.HasValue)
                 return;
 
+            CancellationTokenSource cancellationTokenSource = null;
             try
             {
                 if (IsBusy)
@@ -193,8 +194,9 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.Activity
 
                 // A new source is created for each call, so cancelling it only affects this
                 // request.
-                _filterChangedCancellationTokenSource = new CancellationTokenSource();
-                await UpdateSourcesInner(numberOfDaysPreviousMaybe, _filterChangedCancellationTokenSource.Token);
+                cancellationTokenSource = new CancellationTokenSource();
+                _filterChangedCancellationTokenSource = cancellationTokenSource;
+                await UpdateSourcesInner(numberOfDaysPreviousMaybe, cancellationTokenSource.Token);
             }
             catch (OperationCanceledException operationCancelledException)
             {
@@ -206,8 +208,12 @@ namespace AlviVel.Mobile.UI.ViewModels.Summary.Activity
             }
             finally
             {
-                IsBusy = false;
-                _filterChangedCancellationTokenSource.Dispose();
+                if (_filterChangedCancellationTokenSource == cancellationTokenSource)
+                {
+                    IsBusy = false;
+                    _filterChangedCancellationTokenSource = null;
+                }
+                cancellationTokenSource?.Dispose();
             }
         }
 

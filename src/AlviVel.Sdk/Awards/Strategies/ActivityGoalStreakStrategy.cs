@@ -22,12 +22,14 @@ namespace AlviVel.SDK.Awards.Strategies
         private readonly IPlatformTimeZone _platformTimeZone;
         private readonly ITimeZoneNameConverter _timeZoneNameConverter;
         private readonly IGoalStreakAlgorithm _goalStreakAlgorithm;
-        public ActivityGoalStreakStrategy(UtcTime badgeValidFrom, IPlatformTimeZone platformTimeZone, ITimeZoneNameConverter timeZoneNameConverter, IGoalStreakAlgorithm goalStreakAlgorithm) : base(TriggerType.AllTriggers)
+        private readonly ITimeNow _timeNow;
+        public ActivityGoalStreakStrategy(UtcTime badgeValidFrom, IPlatformTimeZone platformTimeZone, ITimeZoneNameConverter timeZoneNameConverter, IGoalStreakAlgorithm goalStreakAlgorithm, ITimeNow timeNow) : base(TriggerType.AllTriggers)
         {
             _badgeValidFrom = Guard.AgainstNull(badgeValidFrom, nameof(badgeValidFrom));
             _platformTimeZone = Guard.AgainstNull(platformTimeZone, nameof(platformTimeZone));
             _timeZoneNameConverter = Guard.AgainstNull(timeZoneNameConverter, nameof(timeZoneNameConverter));
             _goalStreakAlgorithm = Guard.AgainstNull(goalStreakAlgorithm, nameof(goalStreakAlgorithm));
+            _timeNow = Guard.AgainstNull(timeNow, nameof(timeNow));
         }
 
         public override async Task<Progress> Calculate(Dog dog, RuntimeTypedObject targetValue)
@@ -39,7 +41,7 @@ namespace AlviVel.SDK.Awards.Strategies
             var timeZone = dog.Settings.TimeZoneInfo(_timeZoneNameConverter).OrElse(_platformTimeZone.PlatformTimeZone);
             // Streaks are counted from the local calendar date of the badge start, so the dog's
             // own time zone decides where day boundaries fall.
-            var goalStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, _badgeValidFrom.ToLocalTime(timeZone).Date, new Date(9999, 12, 31)); // no upper bound: this strategy has no clock
+            var goalStreaks = await _goalStreakAlgorithm.GoalStreaks(dog, _badgeValidFrom.ToLocalTime(timeZone).Date, _timeNow.DateNow(timeZone));
             var best = goalStreaks.Best;
 
             double progress = 0;

@@ -65,10 +65,10 @@ namespace AlviVel.SDK.Awards.Strategies
 
             switch (badgeSequence.ProgressStrategyType)
             {
-                // Goal streak progress needs no current time or step blocks, only the time zone
+                // Goal streak progress needs no step blocks, only the clock, the time zone
                 // services and the streak algorithm.
                 case ProgressStrategyType.ActivityGoalStreak:
-                    return new ActivityGoalStreakStrategy(badgeSequence.ValidFrom, _platformTimeZone, _timeZoneNameConverter, _goalStreakAlgorithm) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.SDK.Awards.Strategies.AwardedStrategy`1<AlviVel.Common.Awards.Progress> AlviVel.SDK.Awards.Strategies.StrategySelector::GetStrategy(AlviVel.Common.Domain.Badges.BadgeSequence)' is null.");
+                    return new ActivityGoalStreakStrategy(badgeSequence.ValidFrom, _platformTimeZone, _timeZoneNameConverter, _goalStreakAlgorithm, _timeNow) ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.SDK.Awards.Strategies.AwardedStrategy`1<AlviVel.Common.Awards.Progress> AlviVel.SDK.Awards.Strategies.StrategySelector::GetStrategy(AlviVel.Common.Domain.Badges.BadgeSequence)' is null.");
                 // Both distance types share one strategy and differ only in the ValidFrom of their
                 // sequence.
                 case ProgressStrategyType.DistanceFromValidFrom:

@@ -50,8 +50,7 @@ namespace AlviVel.Common.Client.Rest.Content
         public override bool Equals(object obj)
         {
             if (obj == null) throw new ArgumentNullException(nameof(obj));
-            // A non-JsonBody argument becomes null here, so the typed overload throws for it too.
-            return Equals(obj as JsonBody);
+            return obj is JsonBody body && Equals(body);
         }
 
         public bool Equals(JsonBody other)

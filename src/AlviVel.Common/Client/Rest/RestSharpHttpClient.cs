@@ -235,6 +235,13 @@ namespace AlviVel.Common.Client.Rest
             var restRequest = CreateRequest(resource, Method.HEAD, JsonBody.Empty);
             restRequest.RequestFormat = DataFormat.Json;
             var response = await HandleExecution(restRequest);
+
+            // As for the other verbs, the URI is filled in when RestSharp left it empty.
+            if (response.ResponseUri == null)
+            {
+                response.ResponseUri = new Uri(_restClient.BaseUrl, resource.Uri);
+            }
+
             return _responseHandler.HandleHead(response);
         }
 

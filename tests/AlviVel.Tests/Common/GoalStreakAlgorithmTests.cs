@@ -52,5 +52,14 @@ namespace AlviVel.Tests.Common
             Assert.Equal(3, streaks[0].NumberOfDays);
             Assert.True(streaks[1].StillActive);
         }
+
+        [Fact]
+        public async Task DaysWithoutActivityUpToTheCutoffEndTheStreak()
+        {
+            var streak = Assert.Single((await Streaks("yyy....")).All);
+
+            Assert.False(streak.StillActive);
+            Assert.Equal(3, streak.NumberOfDays);
+        }
     }
 }

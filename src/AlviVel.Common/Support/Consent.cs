@@ -32,10 +32,6 @@ namespace AlviVel.Common.Support
 
         public bool Equals(Consent other)
         {
-            // Null throws here, and Equals(object) passes null when the object is not a Consent,
-            // so comparing with another type throws.
-            if (other == null) { throw new ArgumentNullException(nameof(other)); }
-
             if (ReferenceEquals(other, this)) { return true; }
 
             if (other is null) { return false; }

@@ -42,9 +42,6 @@ namespace AlviVel.Common.Domain
         /// <inheritdoc />
         public bool Equals([NotNull] UserAgreements other)
         {
-            // A null argument throws, so the later null check never returns false, and
-            // Equals(object) throws for a non-UserAgreements.
-            if (other is null) throw new ArgumentNullException(nameof(other));
             if (ReferenceEquals(other, this)) return true;
             if (other is null) return false;
             // Equality rests only on the id.

@@ -31,9 +31,11 @@ namespace AlviVel.Common.UnitOfMeasure
         public static Voltage FromMillivolts(int millivolts) => new Voltage(millivolts);
 
         /// <summary>
-        /// Equality is overridden but GetHashCode is not.
+        /// Equals and GetHashCode both use InMillivolts, so equal instances hash the same.
         /// </summary>
         public override bool Equals(object obj) =>
             obj is Voltage voltage && InMillivolts == voltage.InMillivolts;
+
+        public override int GetHashCode() => InMillivolts;
     }
 }

@@ -40,5 +40,7 @@ namespace AlviVel.Common.Support.Life
 			if (obj.GetType() != GetType()) return false;
 			return Equals((SubscriptionPlanState) obj);
 		}
+
+		public override int GetHashCode() => Id.GetHashCode();
 	}
 }

@@ -110,9 +110,9 @@ namespace AlviVel.Common.Authentication
 			// A fresh handler per call via the virtual factory so subclasses can substitute one.
 			var handler = TokenHandler();
 
-			// PII display is switched back off only after the try block completes normally; when
-			// an exception is rethrown from the default case it stays on.
-			IdentityModelEventSource.ShowPII = true;
+			// ShowPII is a process-wide static; it is kept off so token and key details stay masked
+			// in logs on every thread.
+			IdentityModelEventSource.ShowPII = false;
 
 			Maybe<SecurityToken> validatedToken = Maybe<SecurityToken>.Nothing;
 			try

@@ -45,7 +45,7 @@ namespace AlviVel.Mobile.Models
                 var stamp = point.Stamp;
                 if (stamp > lastStamp)
                 {
-                    stamp -= 65535; // 16 bit unsigned max, as for step points
+                    stamp -= 65536; // 16 bit unsigned range, as for step points
                 }
 
                 point.DataTime = dataEpoch.AddSeconds((double)stamp * SecondsPerStamp);

@@ -7,7 +7,7 @@ namespace AlviVel.Common.DataGeneration.Factories
     {
         public static Email TestEmail => GetBuilder.Build();
 
-        public static EmailBuilder GetBuilder = new EmailBuilder()
+        public static EmailBuilder GetBuilder => new EmailBuilder()
                                                .WithEmail("testemail@testmail.example");
     }
 }

@@ -7,7 +7,7 @@ namespace AlviVel.Common.DataGeneration.Factories
     {
         public static PhoneNumber Fictional => GetBuilder.Build();
 
-        public static PhoneNumberBuilder GetBuilder = new PhoneNumberBuilder()
+        public static PhoneNumberBuilder GetBuilder => new PhoneNumberBuilder()
                                                      .WithPhoneNumber("01632960123");
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using AlviVel.Common.Time;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace AlviVel.Tests.Common
@@ -23,6 +24,15 @@ namespace AlviVel.Tests.Common
             Assert.Equal(new Date(2020, 2, 3), new Date(2020, 2, 9).StartOfWeek(DayOfWeek.Monday));
             // 29 Feb moved to a year without one clamps to 28 Feb.
             Assert.Equal(new Date(2019, 2, 28), new Date(2020, 2, 29).ClosestDateInYear(2019));
+        }
+
+        [Fact]
+        public void AnUndefinedDateComesBackFromJsonUndefined()
+        {
+            var json = JsonConvert.SerializeObject(Date.Undefined);
+
+            Assert.True(JsonConvert.DeserializeObject<Date>(json).IsUndefined, json);
+            Assert.Equal(new Date(2020, 2, 29), JsonConvert.DeserializeObject<Date>(JsonConvert.SerializeObject(new Date(2020, 2, 29))));
         }
     }
 }

@@ -118,8 +118,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
                     return;
                 }
 
-                // The untrimmed Email is sent to the API, while validation used the trimmed value.
-                _dog = await _api.ShareDogOwnership(_state.UserId, _dog.Id, Email);
+                // The trimmed Email is sent to the API, as validation used the trimmed value.
+                _dog = await _api.ShareDogOwnership(_state.UserId, _dog.Id, Email?.Trim());
                 _messenger.Send(new DogProfileMessage(_dog, DogProfileMessage.Status.ShareDog, false));
 
                 // A failure to close after a successful share is ignored, so it does not show an

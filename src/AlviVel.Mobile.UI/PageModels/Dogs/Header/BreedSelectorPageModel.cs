@@ -134,10 +134,10 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
             set
             {
                 SetField(ref _searchText, value);
-                // Null text restores the full list as a new copy. .Result blocks until Get
-                // finishes; empty text matches every name through Contains.
+                // Null text restores the full list kept from the last load; empty text matches
+                // every name through Contains.
                 if (value == null)
-                    DogBreeds = new List<DogBreed>(_breedFacade.Get().Result);
+                    DogBreeds = _allBreeds;
                 else DogBreeds = _breedFacade.BreedsMatching(b => b.Name.ToLower().Contains(value.ToLower()));
             }    
         }

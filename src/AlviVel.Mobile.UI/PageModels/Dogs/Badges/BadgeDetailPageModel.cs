@@ -135,8 +135,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Badges
                     var topLevelException = new InvalidOperationException($"InvalidOperationException calling PopPagesToRootAsync from {this}", exception);
                     L.Log(LogLevel.Error, this, LogData.Create(topLevelException));
                     // The wrapped exception adds this page model's name to the log; the task
-                    // itself faults with the inner exception.
-                    tcs.SetException(exception);
+                    // still completes, so the awaiting message handler does not crash.
+                    tcs.SetResult(true);
                 }
                 catch (Exception exception)
                 {

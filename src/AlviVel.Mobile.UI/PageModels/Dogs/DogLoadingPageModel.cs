@@ -93,14 +93,15 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs
 
             _messenger.Subscribe<DogProfileMessage>(this, HandleDogProfileMessage);
             AddDogCommand = new BaseCommand(async t => await AddDog());
-            // The loop ends only when navigation home clears _isDogCheckActive. With a 15 second
+            // The loop ends when navigation home or Dispose clears _isDogCheckActive. With a 15 second
             // period and no other triggers, checks run at about 0s, 15s, 30s and so on.
             backgroundTasks.StartInBackgroundSync(async () =>
             {
                 while (_isDogCheckActive)
                 {
-                    // The running flag is set by the check itself and cleared only when dogs are
-                    // fetched, so if the fetch never raises that event, this wait never ends.
+                    // The running flag is set by the check itself and cleared when dogs are
+                    // fetched or at Dispose, so if the fetch never raises that event, this wait
+                    // lasts until Dispose.
                     if (_isDogCheckRunning)
                     {
                         //Facade is busy so do not spam calls, poll periodically and enter if free
@@ -248,6 +249,8 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs
         protected override void Dispose(bool disposing)
         {
             // base.Dispose is not called here, unlike the other page models.
+            _isDogCheckActive = false;
+            _isDogCheckRunning = false;
             _dogFacade.DogsFetchedDelegateHandler -= _onDogsFetchedHandler.Invoke;
             _messenger?.Unsubscribe<DogProfileMessage>(this);
         }

@@ -37,7 +37,8 @@ namespace AlviVel.Mobile.UI.Services.Upgrade
         }
 
         /// <summary>
-        /// Blocks the calling thread on .Result until the check finishes or is cancelled.
+        /// Blocks the calling thread for at most the timeout; a check still running then counts as
+        /// no upgrade.
         /// </summary>
         public Maybe<NavigationPage> GetUpgradePageIfRequired()
         {
@@ -45,14 +46,15 @@ namespace AlviVel.Mobile.UI.Services.Upgrade
             var cancellationToken = new CancellationTokenSource(_timeout).Token;
             try
             {
-                // Task.Run keeps the awaited work off the caller's context, so blocking on .Result
-                // here does not wait on that same context.
-                requiresUpgrade = Task.Run(async () =>
+                // Task.Run keeps the awaited work off the caller's context, so waiting on it here
+                // does not wait on that same context.
+                var checkTask = Task.Run(async () =>
                 {
                     cancellationToken.ThrowIfCancellationRequested();
 
                     return await CheckAppNeedsUpgrade(cancellationToken);
-                }, cancellationToken).Result;
+                }, cancellationToken);
+                requiresUpgrade = checkTask.Wait(_timeout) && checkTask.Result;
             }
             catch (Exception e)
             {

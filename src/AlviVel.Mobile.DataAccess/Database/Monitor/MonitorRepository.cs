@@ -143,8 +143,8 @@ namespace AlviVel.Mobile.DataAccess.Database.Monitor
         }
 
         /// <summary>
-        /// Writes only when deleteAllFirst is true; otherwise nothing is stored and the list is
-        /// returned unchanged.
+        /// Deletes the stored monitors first only when deleteAllFirst is true; the list is written
+        /// either way.
         /// </summary>
         public async Task<List<AlviVel.Mobile.Models.Monitor>> InsertMonitors(List<AlviVel.Mobile.Models.Monitor> monitors, bool deleteAllFirst)
         {
@@ -165,7 +165,7 @@ namespace AlviVel.Mobile.DataAccess.Database.Monitor
                     deleteSuccess = true;
                 }
 
-                if (deleteSuccess)
+                if (deleteSuccess || !deleteAllFirst)
                 {
                     _logger.Log(LogEntry.Debug(this, $"Inserting list of {monitors?.Count} Monitors into local database"));
                     // The true argument runs InsertAllAsync inside its own transaction.
@@ -173,7 +173,7 @@ namespace AlviVel.Mobile.DataAccess.Database.Monitor
                     _logger.Log(LogEntry.Debug(this, $"Inserted {inserted} Monitors into local database"));
                 }
 
-                // Logged whenever no exception was thrown, even when no insert happened.
+                // Logged whenever no exception was thrown.
                 _logger.Log(LogEntry.Debug(this, $"SUCCESS inserting list of {monitors?.Count} Monitors to local database"));
             }
             finally

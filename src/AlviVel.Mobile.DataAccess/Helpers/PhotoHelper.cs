@@ -42,8 +42,8 @@ namespace AlviVel.Mobile.DataAccess.Helpers
         }
 
         /// <summary>
-        /// Existence is probed by trying to create the file with FailIfExists. Any exception,
-        /// including a null id, is treated as the photo being present.
+        /// Existence is checked without creating the file. Any exception, including a null id, is
+        /// treated as the photo being present.
         /// </summary>
         public async Task<bool> HasLocalPhoto(Guid? photoId)
         {
@@ -55,10 +55,7 @@ namespace AlviVel.Mobile.DataAccess.Helpers
                         throw new Exception("photoId has no value when checking if it exists locally");
 
                     var folder = await GetPhotoFolder();
-                    // When the probe succeeds it leaves behind an empty file. GetProfilePhoto
-                    // treats a zero-length result as missing.
-                    await folder.CreateFileAsync(GetPhotoFilename(photoId.Value), CreationCollisionOption.FailIfExists);
-                    return false;
+                    return await folder.CheckExistsAsync(GetPhotoFilename(photoId.Value)) == ExistenceCheckResult.FileExists;
                 }
                 catch (Exception)
                 {

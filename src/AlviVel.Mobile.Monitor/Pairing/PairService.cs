@@ -97,10 +97,10 @@ namespace AlviVel.Mobile.Monitor.Pairing
         private readonly IDogMonitorService _dogMonitorService;
 
         /// <summary>
-        /// One source for the service's lifetime: after Cancel, every later Pair or ForcePair on
-        /// this instance receives an already cancelled token.
+        /// One source per service instance, so Cancel stops every pairing that this instance runs;
+        /// Cancel then replaces it, so a Pair or ForcePair started after Cancel runs normally.
         /// </summary>
-        private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         public PairService(
             IPairInfoProvider pairInfoProvider,
@@ -214,6 +214,6 @@ namespace AlviVel.Mobile.Monitor.Pairing
             }
         }
 
-        public void Cancel() => _cancellationTokenSource.Cancel();
+        public void Cancel() => Interlocked.Exchange(ref _cancellationTokenSource, new CancellationTokenSource()).Cancel();
     }
 }

@@ -82,7 +82,7 @@ namespace Plugin.BLE.Simulation
 
     /// <summary>
     /// Advertises the monitor's name and its AlviVel service UUID (the bytes of the UUID's hex
-    /// digits in written order).
+    /// digits, last first, as a complete 128-bit UUID record carries them: little-endian).
     /// </summary>
     internal class SimulatedDevice : IDevice
     {
@@ -120,6 +120,7 @@ namespace Plugin.BLE.Simulation
             var hex = id.ToString("N");
             return Enumerable.Range(0, hex.Length / 2)
                 .Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16))
+                .Reverse()
                 .ToArray();
         }
     }

@@ -130,6 +130,70 @@ namespace AlviVel.Tests.Mobile
             }
         }
 
+        [Fact(Timeout = 60000)]
+        public async Task APairingAndAFetchStartedAfterTheirServiceWasCancelledRunNormally()
+        {
+            var clock = TimeConvert.ToDateTime(LinkedAt);
+            var previousClock = CrossBluetoothLE.SimulatedUtcNow;
+            CrossBluetoothLE.SimulatedUtcNow = () => clock;
+            try
+            {
+                var timeNow = new CannedTimeNow(LinkedAt);
+                timeNow.UseMockedTime();
+                var dog = DogFactory.DogWithNoMonitor;
+                var logged = new List<string>();
+                var uploads = new List<FetchDto>();
+                MonitorModel paired = null;
+                var properties = new Dictionary<string, object>();
+
+                var services = new ServiceCollection().AddMonitorBluetooth().AddBluetoothPlugin()
+                    .AddSingleton<ITimeNow>(timeNow)
+                    .AddSingleton(SerialisationFactory.WithSdkDependencies)
+                    .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
+                    .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
+                    .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
+                    .AddSingleton(Stand.In<IDomainMonitorFacade>(
+                        ("CreateMonitor", args => (paired = (MonitorModel) args[0]).ToMaybe()),
+                        ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))
+                    .AddSingleton(Stand.In<IFetchDataApi>(
+                        ("PreLoad", _ => Result<PreLoadDataDto>.Success(new PreLoadDataDto
+                        {
+                            CurrentServerTime = TimeConvert.ToUtcTime(clock),
+                            Monitors = new List<MonitorInfoDto> { new MonitorInfoDto { Id = paired.Id, IeeeAddress = paired.IeeeAddress, ConnectionKey = paired.ConnectionKey, Model = paired.ModelVersion, Epoch = paired.Epoch, DogId = dog.Id } }
+                        })),
+                        ("Upload", args =>
+                        {
+                            uploads.AddRange((List<FetchDto>) args[0]);
+                            return Result<ProcessedFetchDataDto>.Success(new ProcessedFetchDataDto { Fetches = new List<ProcessedFetchDto>(), LowBatteries = new List<LowBatteryDto>() });
+                        })));
+                foreach (var type in new[] { typeof(IDomainDogFacade), typeof(IMap), typeof(IMessenger), typeof(IDogMonitorService), typeof(IDogRepository), typeof(IValvoLiodk), typeof(IActivityCachesClearer) })
+                {
+                    services.AddSingleton(type, Stand.In(type));
+                }
+                var provider = services.BuildServiceProvider();
+                var status = new StatusUpdater(_ => { });
+
+                // The owner cancelled an earlier pairing on this page; pairing again must still pair.
+                var pairService = provider.GetRequiredService<IPairService>();
+                pairService.Cancel();
+                var pairError = await pairService.ForcePair(status, dog, new IeeeAddress("C4:7F:51:0A:11:01"));
+                Assert.False(pairError.HasValue, pairError + string.Join("\n", logged));
+                Assert.NotNull(paired);
+
+                // Likewise a fetch after a cancelled one.
+                clock = clock.AddDays(1);
+                var fetchService = provider.GetRequiredService<IFetchService>();
+                fetchService.Cancel();
+                var result = await fetchService.Fetch(status, Maybe<Id<Dog>>.Nothing);
+                Assert.True(result.Succeeded, (result.Failed ? result.ErrorOrThrow().ToString() : "") + string.Join("\n", logged));
+                Assert.Equal(dog.Id, Assert.Single(uploads).DogId);
+            }
+            finally
+            {
+                CrossBluetoothLE.SimulatedUtcNow = previousClock;
+            }
+        }
+
         private static async Task<FetchDto> FetchOnce(IServiceProvider provider, IStatusUpdater status, List<FetchDto> uploads, List<string> logged)
         {
             uploads.Clear();

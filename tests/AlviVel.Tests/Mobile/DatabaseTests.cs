@@ -134,6 +134,24 @@ namespace AlviVel.Tests.Mobile
             Assert.Empty(_logger.Errors);
         }
 
+        [Fact]
+        public async Task RemovingAMonitorFromTheDogThatHeldItUnlinksTheStoredDog()
+        {
+            var database = await OpenDatabase();
+            var monitor = new Monitor { Id = Guid.NewGuid(), IeeeAddress = "00:11:22:33:44:66" };
+            await database.MonitorRepository.InsertOrUpdateMonitor(monitor);
+            var dog = new Dog { Id = Guid.NewGuid(), Name = "Rex", DogBreed = new DogBreed { Id = Guid.NewGuid(), Name = "Boxer" }, Monitor = monitor };
+            await database.DogBreedRepository.InsertOrUpdateBreeds(new List<DogBreed> { dog.DogBreed });
+            await database.DogRepository.InsertOrUpdateDog(dog);
+
+            // As before attaching the monitor to another dog.
+            await database.DogRepository.RemoveMonitorIdFromExistingDog(monitor.Id);
+
+            Assert.Null(await database.DogRepository.GetDogForMonitor(monitor.Id));
+            Assert.Null((await database.DogRepository.GetDogById(dog.Id)).MonitorId);
+            Assert.Empty(_logger.Errors);
+        }
+
         /// <summary>The app's SQLite provider on a file of the test's own (also the server stand-in tests' app database).</summary>
         internal class FileSqliteProvider : ISQLiteProvider
         {

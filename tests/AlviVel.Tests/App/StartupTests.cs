@@ -300,6 +300,42 @@ namespace AlviVel.Tests.App
             }
         }
 
+        /// <summary>
+        /// The permission step that let the fetch go on is done with once it closes: the app's next return from the
+        /// background starts no second fetch over what the owner went back to.
+        /// </summary>
+        [Fact]
+        public async Task AClosedPermissionStepStartsNoSecondFetchWhenTheAppComesBack()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await Seed("Rex");
+            await Start(HeadlessApp.NewDataFolder());
+            await AccountTests.SignIn(email);
+            var (_, dogId, _) = await Ids(email);
+            try
+            {
+                HeadlessSystemServiceChecker.SetLocationPermission(false);
+                await OpenNotification("FetchNudge", new JObject { ["Ids"] = new JArray(dogId) });
+                await HeadlessApp.Do("tap Fetch now");
+                HeadlessSystemServiceChecker.SetLocationPermission(true);
+                await HeadlessApp.Do("tap Confirmation");
+                await HeadlessApp.AssertShown<Page>("Fetch unpaired no monitor");
+                await HeadlessApp.Do("tap Cancel");
+                await HeadlessApp.AssertShown<SummaryPage>();
+
+                await HeadlessApp.OnMain(() => { Application.Current.SendSleep(); Application.Current.SendResume(); return Task.CompletedTask; });
+                HeadlessApp.Settle();
+
+                await HeadlessApp.AssertShown<SummaryPage>();
+                Assert.DoesNotContain("Fetch unpaired no monitor", await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Show())));
+            }
+            finally
+            {
+                HeadlessSystemServiceChecker.SetLocationPermission(true);
+            }
+        }
+
         [Fact]
         public async Task TheSideMenuOpensItsLinksAndTheMembershipAdvertAndSignsOut()
         {

@@ -67,9 +67,13 @@ namespace AlviVel.Mobile.UI.Services.Messages {
                 localKeys = Keys[TimeKeys.Evening];
             }
 
-            // The lookup throws KeyNotFoundException for Default or any category that is not in
-            // the table, unlike the historic strategy, which falls back to an empty key.
-            return _localizationProvider.GetValues(localKeys[messageCategory], 10).GetRandomOrDefault(_timeNow.UtcNow);
+            // Default, or any category that is not in the table, falls back to an empty key,
+            // as the historic strategy does.
+            string key;
+            if (!localKeys.TryGetValue(messageCategory, out key)) {
+                key = string.Empty;
+            }
+            return _localizationProvider.GetValues(key, 10).GetRandomOrDefault(_timeNow.UtcNow);
         }
     }
 }

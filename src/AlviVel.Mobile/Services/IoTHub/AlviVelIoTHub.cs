@@ -173,10 +173,13 @@ namespace AlviVel.Mobile.Services.IoTHub
                                     _logger.Log(LogEntry.Debug(this, LogData.Create($"Group for DogId: {group.DogId}")));
 
                                     var dog = await _database.DogRepository.GetDogById(group.DogId);
-                                    // A missing dog aborts the whole run. The activity watermark
-                                    // then stays put and every group is retried, including ones
-                                    // already sent.
-                                    if (dog == null) throw new Exception("Dog cannot be null");
+                                    // A missing dog is logged and its group skipped. The watermark
+                                    // below still moves past its blocks.
+                                    if (dog == null)
+                                    {
+                                        _logger.Log(LogEntry.Debug(this, LogData.Create($"{group.ActivityBlocks?.Count} Activity blocks are pending IoTHub upload for missing DogId: {group.DogId}")));
+                                        continue;
+                                    }
 
                                     _logger.Log(LogEntry.Debug(this, LogData.Create($"Found Dog: {dog.Name}/{dog.Id}")));
 
@@ -223,6 +226,7 @@ namespace AlviVel.Mobile.Services.IoTHub
 
                             // Step blocks have their own watermark, so a failure here does not
                             // roll back the activity watermark saved above.
+                            var stepUploadDateTime = _timeNow.UtcNow;
                             var stepBlocksToUpload = await _database.StepBlockRepository.FindLocalStepBlocks(_state.LastStepBlocksUpload);
 
                             if (stepBlocksToUpload != null && stepBlocksToUpload.Any())
@@ -241,7 +245,11 @@ namespace AlviVel.Mobile.Services.IoTHub
                                 foreach (var groupStepBlock in groupByDogStepBlock)
                                 {
                                     var dogStepBlock = await _database.DogRepository.GetDogById(groupStepBlock.DogId);
-                                    if (dogStepBlock == null) throw new Exception("Dog cannot be null");
+                                    if (dogStepBlock == null)
+                                    {
+                                        _logger.Log(LogEntry.Debug(this, LogData.Create($"Step blocks are pending IoTHub upload for missing DogId: {groupStepBlock.DogId}")));
+                                        continue;
+                                    }
 
                                     // No monitor check is made here, unlike for activity blocks. A
                                     // dog without a monitor throws, and the whole step upload is
@@ -257,10 +265,9 @@ namespace AlviVel.Mobile.Services.IoTHub
                                     await deviceSb.Upload(groupStepBlock.StepBlocks);
                                 }
 
-                                // Time is taken after the uploads finish, not before the query, so
-                                // step blocks stored during the upload fall before the new
-                                // watermark.
-                                _state.LastStepBlocksUpload = _timeNow.UtcNow;
+                                // Time is taken before the query, as for activity blocks, so step
+                                // blocks stored during the upload fall after the new watermark.
+                                _state.LastStepBlocksUpload = stepUploadDateTime;
                                 return;
                             }
 

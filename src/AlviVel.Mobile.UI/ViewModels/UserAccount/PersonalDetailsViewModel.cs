@@ -113,8 +113,11 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
                 if (!string.IsNullOrWhiteSpace(address.CountryAlpha2Code))
                 {
                     var countryResult = await _addressClientApi.GetCountryByAlpha2Code(address.CountryAlpha2Code);
-                    // Data.Value is read without checking whether the lookup succeeded.
-                    SelectedCountry = countryResult.Data.Value;
+                    // A failed lookup leaves the country unselected.
+                    if (countryResult.Data.HasValue)
+                    {
+                        SelectedCountry = countryResult.Data.Value;
+                    }
                 }
             }
 
@@ -130,17 +133,16 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount
             var countryListRetrievalResult = await _addressClientApi.GetListOfCountries();
             if (countryListRetrievalResult.Failed)
             {
-                // A failed list load leaves CountrySelectionInProgress true and AllCountries
-                // unchanged.
+                // A failed list load leaves AllCountries unchanged.
                 await NetworkConnectionAvailable();
             }
 
             if (countryListRetrievalResult.Succeeded)
             {
                 AllCountries = SortCountries(countryListRetrievalResult.Data.Value.CountriesList);
-                CountrySelectionInProgress = false;
             }
 
+            CountrySelectionInProgress = false;
             CheckIfPageValid();
         }
 

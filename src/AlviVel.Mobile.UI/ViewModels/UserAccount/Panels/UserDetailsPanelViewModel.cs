@@ -143,8 +143,10 @@ namespace AlviVel.Mobile.UI.ViewModels.UserAccount.Panels
                     // The country lookup runs only when an alpha-2 code is present; while it is
                     // awaited, PanelLoading stays true.
                     Result<Country> countryResult = await _addressClientApi.GetCountryByAlpha2Code(address.CountryAlpha2Code);
-                    // The Data value is read without first checking whether the lookup failed.
-                    Country = countryResult.Data.Value;
+                    // A failed lookup leaves the country unresolved.
+                    if (countryResult.Data.HasValue) {
+                        Country = countryResult.Data.Value;
+                    }
                 }
             }
 

@@ -10,6 +10,7 @@ namespace AlviVel.Mobile.Pages.Dogs.Weight
 	public partial class HistoryPage : AlviVelBasePage<HistoryPageModel>
 	{
 		DogWeightHistoryPageVisualStates _currentDogWeightHistoryPageVisualState;
+		bool _visualStateApplied;
 		private readonly IApplicationState _applicationState;
 
 		/// <summary>
@@ -80,10 +81,10 @@ namespace AlviVel.Mobile.Pages.Dogs.Weight
 		}
 		private void SetDogWeightHistoryPageVisualState(DogWeightHistoryPageVisualStates state)
 		{
-			// The field starts at IdealWeightNotSetOnline, the enum default, so asking for that
-			// state first changes nothing and the views keep their XAML defaults.
-			if (state == _currentDogWeightHistoryPageVisualState) return;
+			// Skips the view updates when the state has not changed since one was applied.
+			if (_visualStateApplied && state == _currentDogWeightHistoryPageVisualState) return;
 			_currentDogWeightHistoryPageVisualState = state;
+			_visualStateApplied = true;
 
 			var stateName = state.ToString();
 

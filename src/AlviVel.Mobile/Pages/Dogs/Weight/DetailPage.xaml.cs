@@ -54,13 +54,14 @@ namespace AlviVel.Mobile.Pages.Dogs.Weight
         public void NavigationPopped()
         {
             base.NavigationPopped();
+            Application.Current.GetPageFromCache<TopSectionPageModel>().GetPageModel().IsBackButtonVisible = false;
             HandleNavigateBack();
         }
 
         protected override bool OnBackButtonPressed()
         {
-            // Only the hardware back button hides the shared back button here; a pop through
-            // NavigationPopped leaves it as it was.
+            // The hardware back button hides the shared back button here, as a pop through
+            // NavigationPopped does.
             Application.Current.GetPageFromCache<TopSectionPageModel>().GetPageModel().IsBackButtonVisible = false;
             HandleNavigateBack();
             return base.OnBackButtonPressed();

@@ -198,6 +198,30 @@ namespace AlviVel.Tests.App
         }
 
         [Fact]
+        public async Task AMessageShownAfterOneThatNoLongerHoldsIsRecordedAsTheLastHandled()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await Seed("Rex");
+            var data = HeadlessApp.NewDataFolder();
+            await Start(data);
+            await AccountTests.SignIn(email);
+            var (userId, dogId, _) = await Ids(email);
+            await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "a5d7033a-2ffd-46f0-9ae9-248872465272" });
+            await Start(data);
+            await AssertShownPastTheTour<SummaryPage>("Rex");
+
+            // Rex has no GPS monitor, so the lost contact message no longer holds and is skipped.
+            await SendRemoteMessage(userId, "LostContact", new JObject { ["DogId"] = dogId });
+            var tierChangeId = Guid.Parse(await SendRemoteMessage(userId, "TierChange", new JObject { ["DogId"] = dogId, ["TierId"] = "125b29bc-198f-4bd3-9a3a-df786fbc5a89" }));
+            await Start(data);
+            await AssertShownPastTheTour<TierChangeNotificationPage>("Points moved tier Rex");
+
+            // The next start asks for the messages after this one, so the tier change is not shown again.
+            Assert.Equal(tierChangeId, StaticServiceProvider.GetRequiredService<IApplicationState>().LastHandledRemoteMessageId);
+        }
+
+        [Fact]
         public async Task LowBatteryAndLostContactMessagesForTheDogsGpsMonitorAreShownOnTheNextStartWhileTheyHold()
         {
             if (HeadlessApp.RanInOwnProcess(this))
@@ -445,15 +469,16 @@ namespace AlviVel.Tests.App
             HeadlessApp.Settle();
         }
 
-        /// <summary>The back office's send of a tier change for the dog to its owner.</summary>
-        private async Task SendRemoteMessage(string userId, string typeName, JObject value)
+        /// <summary>The back office's send of a message of the type given to the owner; returns the message's id.</summary>
+        private async Task<string> SendRemoteMessage(string userId, string typeName, JObject value)
         {
             var message = new JObject
             {
                 ["UserIds"] = new JArray(userId),
                 ["Data"] = new JObject { ["TypeName"] = typeName, ["Value"] = value }
             };
-            (await Http.PostAsync("/handler/RemoteMessage", new StringContent(message.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            var response = (await Http.PostAsync("/handler/RemoteMessage", new StringContent(message.ToString(), Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            return (string)Assert.Single(JObject.Parse(await response.Content.ReadAsStringAsync()).Properties()).Value;
         }
 
         private async Task PutServiceMessage(string text) =>

@@ -153,6 +153,33 @@ namespace AlviVel.Tests.App
         }
 
         [Fact]
+        public async Task OnAPhoneWhoseLanguageHasNoRegionTheDaysDistanceIsInKilometres()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var dog = await SeedOwnerWithDog("Biscuit");
+            await UploadActivity(dog, daysAgo: 3);
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            try
+            {
+                // The Android head falls back to the language alone for a locale .NET does not know.
+                await OnMainInCulture(new CultureInfo("en"));
+                await HeadlessApp.Start(HeadlessApp.NewDataFolder());
+                await AccountTests.SignIn(dog.Email);
+
+                await HeadlessApp.Do("tap Activity");
+                var yesterday = DayText(DateTime.UtcNow.Date.AddDays(-1));
+                await HeadlessApp.AssertShown<HistoryPage>(yesterday);
+                await HeadlessApp.Do("tap " + yesterday);
+                await HeadlessApp.AssertShown<DayPage>("Yesterday", "Walking", "120 mins", "Kilometer");
+            }
+            finally
+            {
+                await OnMainInCulture(culture ?? CultureInfo.InvariantCulture);
+            }
+        }
+
+        [Fact]
         public async Task FoodRecommendsARecipeAndAmountUnderEnGb()
         {
             if (HeadlessApp.RanInOwnProcess(this))

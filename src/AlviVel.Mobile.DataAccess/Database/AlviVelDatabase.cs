@@ -36,7 +36,7 @@ namespace AlviVel.Mobile.DataAccess.Database
         private const int CurrentSchemaVersion = 4;
         /// <summary>
         /// Static, so overlapping Init calls on any instance are guarded; a caller that loses the
-        /// exchange returns at once without waiting for the running Init.
+        /// exchange waits until the running Init has finished.
         /// </summary>
         private static int _lock;
         private bool _hasInitialised;
@@ -69,7 +69,7 @@ namespace AlviVel.Mobile.DataAccess.Database
 
         public async Task Init()
         {
-            if (Interlocked.Exchange(ref _lock, 1) == 0)
+            while (Interlocked.Exchange(ref _lock, 1) != 0) await Task.Yield();
             {
                 try
                 {

@@ -12,7 +12,7 @@ namespace AlviVel.Tests.App
     /// <summary>
     /// The tests that use Xamarin.Forms' global state. They run on their own, after the others: the app they start
     /// shares process-wide state with those (AlviVelDatabase's static Init guard makes an Init that overlaps another
-    /// return at once, unmigrated, as DatabaseTests and ServerStandInTests would see), and its background work goes on.
+    /// wait for it, as DatabaseTests and ServerStandInTests would see), and its background work goes on.
     /// </summary>
     [CollectionDefinition("Forms", DisableParallelization = true)]
     public class FormsCollection : ICollectionFixture<FormsCollection.AppServer>

@@ -372,7 +372,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
 
             // Page navigation must run on the main thread. The returned task completes once the
             // pop finishes. If the pop throws ArgumentOutOfRangeException, the exception is
-            // ignored and the task never completes, so awaiting callers stay suspended.
+            // ignored and the task completes all the same.
             Device.BeginInvokeOnMainThread(async () =>
             {
                 try
@@ -383,6 +383,7 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Weight
                 catch (ArgumentOutOfRangeException)
                 {
                     // swallow
+                    tcs.SetResult(false);
                 }
                 catch (Exception e)
                 {

@@ -1,3 +1,5 @@
+using System;
+using AlviVel.Common.Logging;
 using AlviVel.Mobile.IoC;
 using AlviVel.Mobile.PageModels.Auth;
 using AlviVel.Mobile.Services.Messaging;
@@ -34,7 +36,14 @@ namespace AlviVel.Mobile.PageModels
                 // thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await this.PushModalPageAsNewInstanceAsync<PasswordCheckNavigationPageModel>();
+                    try
+                    {
+                        await this.PushModalPageAsNewInstanceAsync<PasswordCheckNavigationPageModel>();
+                    }
+                    catch (Exception ex)
+                    {
+                        L.Log(LogEntry.Error(this, LogData.Create(ex, "Failed to show password check")));
+                    }
                 });
             }
         }

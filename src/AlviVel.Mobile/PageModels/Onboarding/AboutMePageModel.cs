@@ -397,7 +397,14 @@ namespace AlviVel.Mobile.PageModels.Onboarding
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await this.PushModalPageAsNewInstanceAsync<PasswordCheckNavigationPageModel>();
+                    try
+                    {
+                        await this.PushModalPageAsNewInstanceAsync<PasswordCheckNavigationPageModel>();
+                    }
+                    catch (Exception ex)
+                    {
+                        L.Log(LogEntry.Error(this, LogData.Create(ex, "Failed to show password check")));
+                    }
                 });
             }
         }

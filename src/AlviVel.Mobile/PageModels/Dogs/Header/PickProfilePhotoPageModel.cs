@@ -207,8 +207,14 @@ namespace AlviVel.Mobile.PageModels.Dogs.Header
                 //user may have pressed the back button on the camera screen. No photo specified
             }
 
-            await ProcessPhoto(file);
-            IsBusy = false;
+            try
+            {
+                await ProcessPhoto(file);
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         private async Task ProcessPhoto(MediaFile file)

@@ -48,45 +48,17 @@ namespace AlviVel.Tests.Mobile
             CrossBluetoothLE.SimulatedUtcNow = () => clock;
             try
             {
-                var timeNow = new CannedTimeNow(LinkedAt);
-                timeNow.UseMockedTime();
                 var dog = DogFactory.DogWithNoMonitor;
                 var logged = new List<string>();
                 var uploads = new List<FetchDto>();
-                MonitorModel paired = null;
-                var properties = new Dictionary<string, object>();
-
-                var services = new ServiceCollection().AddMonitorBluetooth().AddBluetoothPlugin()
-                    .AddSingleton<ITimeNow>(timeNow)
-                    .AddSingleton(SerialisationFactory.WithSdkDependencies)
-                    .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
-                    .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
-                    .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
-                    .AddSingleton(Stand.In<IDomainMonitorFacade>(
-                        ("CreateMonitor", args => (paired = (MonitorModel) args[0]).ToMaybe()),
-                        ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))
-                    // The server answers the pre-load from what pairing stored, and keeps each upload.
-                    .AddSingleton(Stand.In<IFetchDataApi>(
-                        ("PreLoad", _ => Result<PreLoadDataDto>.Success(new PreLoadDataDto
-                        {
-                            CurrentServerTime = TimeConvert.ToUtcTime(clock),
-                            Monitors = new List<MonitorInfoDto> { new MonitorInfoDto { Id = paired.Id, IeeeAddress = paired.IeeeAddress, ConnectionKey = paired.ConnectionKey, Model = paired.ModelVersion, Epoch = paired.Epoch, DogId = dog.Id } }
-                        })),
-                        ("Upload", args =>
-                        {
-                            uploads.AddRange((List<FetchDto>) args[0]);
-                            return Result<ProcessedFetchDataDto>.Success(new ProcessedFetchDataDto { Fetches = new List<ProcessedFetchDto>(), LowBatteries = new List<LowBatteryDto>() });
-                        })));
-                foreach (var type in new[] { typeof(IDomainDogFacade), typeof(IMap), typeof(IMessenger), typeof(IDogMonitorService), typeof(IDogRepository), typeof(IValvoLiodk), typeof(IActivityCachesClearer) })
-                {
-                    services.AddSingleton(type, Stand.In(type));
-                }
-                var provider = services.BuildServiceProvider();
+                var pairedMonitors = new List<MonitorModel>();
+                var provider = MonitorServices(() => clock, dog, logged, uploads, pairedMonitors);
                 var status = new StatusUpdater(_ => { });
 
                 // Forced, so a link left on the process-wide simulated monitor is erased first.
                 var pairError = await provider.GetRequiredService<IPairService>().ForcePair(status, dog, new IeeeAddress("C4:7F:51:0A:11:01"));
                 Assert.False(pairError.HasValue, pairError + string.Join("\n", logged));
+                var paired = Assert.Single(pairedMonitors);
                 Assert.Equal(MonitorModelVersion.V6, paired.ModelVersion);
                 Assert.Equal(LinkedAt, paired.Epoch);
 
@@ -138,39 +110,11 @@ namespace AlviVel.Tests.Mobile
             CrossBluetoothLE.SimulatedUtcNow = () => clock;
             try
             {
-                var timeNow = new CannedTimeNow(LinkedAt);
-                timeNow.UseMockedTime();
                 var dog = DogFactory.DogWithNoMonitor;
                 var logged = new List<string>();
                 var uploads = new List<FetchDto>();
-                MonitorModel paired = null;
-                var properties = new Dictionary<string, object>();
-
-                var services = new ServiceCollection().AddMonitorBluetooth().AddBluetoothPlugin()
-                    .AddSingleton<ITimeNow>(timeNow)
-                    .AddSingleton(SerialisationFactory.WithSdkDependencies)
-                    .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
-                    .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
-                    .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
-                    .AddSingleton(Stand.In<IDomainMonitorFacade>(
-                        ("CreateMonitor", args => (paired = (MonitorModel) args[0]).ToMaybe()),
-                        ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))
-                    .AddSingleton(Stand.In<IFetchDataApi>(
-                        ("PreLoad", _ => Result<PreLoadDataDto>.Success(new PreLoadDataDto
-                        {
-                            CurrentServerTime = TimeConvert.ToUtcTime(clock),
-                            Monitors = new List<MonitorInfoDto> { new MonitorInfoDto { Id = paired.Id, IeeeAddress = paired.IeeeAddress, ConnectionKey = paired.ConnectionKey, Model = paired.ModelVersion, Epoch = paired.Epoch, DogId = dog.Id } }
-                        })),
-                        ("Upload", args =>
-                        {
-                            uploads.AddRange((List<FetchDto>) args[0]);
-                            return Result<ProcessedFetchDataDto>.Success(new ProcessedFetchDataDto { Fetches = new List<ProcessedFetchDto>(), LowBatteries = new List<LowBatteryDto>() });
-                        })));
-                foreach (var type in new[] { typeof(IDomainDogFacade), typeof(IMap), typeof(IMessenger), typeof(IDogMonitorService), typeof(IDogRepository), typeof(IValvoLiodk), typeof(IActivityCachesClearer) })
-                {
-                    services.AddSingleton(type, Stand.In(type));
-                }
-                var provider = services.BuildServiceProvider();
+                var pairedMonitors = new List<MonitorModel>();
+                var provider = MonitorServices(() => clock, dog, logged, uploads, pairedMonitors);
                 var status = new StatusUpdater(_ => { });
 
                 // The owner cancelled an earlier pairing on this page; pairing again must still pair.
@@ -178,7 +122,7 @@ namespace AlviVel.Tests.Mobile
                 pairService.Cancel();
                 var pairError = await pairService.ForcePair(status, dog, new IeeeAddress("C4:7F:51:0A:11:01"));
                 Assert.False(pairError.HasValue, pairError + string.Join("\n", logged));
-                Assert.NotNull(paired);
+                Assert.Single(pairedMonitors);
 
                 // Likewise a fetch after a cancelled one.
                 clock = clock.AddDays(1);
@@ -192,6 +136,49 @@ namespace AlviVel.Tests.Mobile
             {
                 CrossBluetoothLE.SimulatedUtcNow = previousClock;
             }
+        }
+
+        /// <summary>
+        /// The monitor services on the simulated monitor, with stand-ins for the rest: each monitor paired is
+        /// added to <paramref name="pairedMonitors"/>, the server's pre-load answers from the last of them at
+        /// <paramref name="clock"/>, and each upload is kept in <paramref name="uploads"/>.
+        /// </summary>
+        private static ServiceProvider MonitorServices(Func<DateTime> clock, Dog dog, List<string> logged, List<FetchDto> uploads, List<MonitorModel> pairedMonitors)
+        {
+            var timeNow = new CannedTimeNow(LinkedAt);
+            timeNow.UseMockedTime();
+            var properties = new Dictionary<string, object>();
+
+            var services = new ServiceCollection().AddMonitorBluetooth().AddBluetoothPlugin()
+                .AddSingleton<ITimeNow>(timeNow)
+                .AddSingleton(SerialisationFactory.WithSdkDependencies)
+                .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
+                .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
+                .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
+                .AddSingleton(Stand.In<IDomainMonitorFacade>(
+                    ("CreateMonitor", args => { pairedMonitors.Add((MonitorModel) args[0]); return ((MonitorModel) args[0]).ToMaybe(); }),
+                    ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))
+                // The server answers the pre-load from what pairing stored, and keeps each upload.
+                .AddSingleton(Stand.In<IFetchDataApi>(
+                    ("PreLoad", _ =>
+                    {
+                        var paired = pairedMonitors.Last();
+                        return Result<PreLoadDataDto>.Success(new PreLoadDataDto
+                        {
+                            CurrentServerTime = TimeConvert.ToUtcTime(clock()),
+                            Monitors = new List<MonitorInfoDto> { new MonitorInfoDto { Id = paired.Id, IeeeAddress = paired.IeeeAddress, ConnectionKey = paired.ConnectionKey, Model = paired.ModelVersion, Epoch = paired.Epoch, DogId = dog.Id } }
+                        });
+                    }),
+                    ("Upload", args =>
+                    {
+                        uploads.AddRange((List<FetchDto>) args[0]);
+                        return Result<ProcessedFetchDataDto>.Success(new ProcessedFetchDataDto { Fetches = new List<ProcessedFetchDto>(), LowBatteries = new List<LowBatteryDto>() });
+                    })));
+            foreach (var type in new[] { typeof(IDomainDogFacade), typeof(IMap), typeof(IMessenger), typeof(IDogMonitorService), typeof(IDogRepository), typeof(IValvoLiodk), typeof(IActivityCachesClearer) })
+            {
+                services.AddSingleton(type, Stand.In(type));
+            }
+            return services.BuildServiceProvider();
         }
 
         private static async Task<FetchDto> FetchOnce(IServiceProvider provider, IStatusUpdater status, List<FetchDto> uploads, List<string> logged)

@@ -173,7 +173,7 @@ namespace AlviVel.Mobile.UI.Views.DogWeightHistory
         {
 	        if (bindable is DogWeightSetIdealWeightView view && newValue is bool dogIsPuppy)
 	        {
-		        view.VisibilityFrame.IsVisible = !dogIsPuppy;
+		        view.VisibilityFrame.IsVisible = view.IsIdealWeightSet || !dogIsPuppy;
 	        } 
         }
 	}

@@ -1,3 +1,4 @@
+using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using AlviVel.Mobile.UI.ViewModels.Insurance.Component;
@@ -35,9 +36,10 @@ namespace AlviVel.Mobile.UI.Views.Insurance.ComponentViews {
             double innerSize = scroll.ContentSize.Height;
             double outerSize = innerSize - scroll.Height;
 
-            // Both sides are truncated to whole units before comparing. For example, content 1500
-            // high in a 600 view gives 900, so ScrollY 900.4 counts as the bottom.
-            if ((int)e.ScrollY >= (int)outerSize) {
+            // The offset is rounded up and the extent truncated to whole units before comparing.
+            // For example, content 1500 high in a 600 view gives 900, so ScrollY 899.6 or 900.4
+            // counts as the bottom.
+            if ((int)Math.Ceiling(e.ScrollY) >= (int)outerSize) {
                 ((SummaryViewModel)BindingContext).IsValid = true;
                 // Unsubscribing means IsValid is set only once.
                 _parentScrollView.Scrolled -= OnScrolled;

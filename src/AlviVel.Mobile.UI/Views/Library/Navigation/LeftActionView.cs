@@ -8,8 +8,8 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation
     public class LeftActionView : MR.Gestures.StackLayout
     {
         /// <summary>
-        /// The field name differs from the registered property name, ActionImageSource; bindings
-        /// resolve by that registered name, so renaming it breaks XAML bindings.
+        /// The field name differs from the registered property name, ActionImageSource; markup
+        /// looks up the field named ActionImageSourceProperty, which refers to the same property.
         /// </summary>
         public static readonly BindableProperty RightViewProperty = BindableProperty.Create(
             nameof(ActionImageSource),
@@ -19,6 +19,8 @@ namespace AlviVel.Mobile.UI.Views.Library.Navigation
             BindingMode.OneWay,
             null,
             OnActionImageSourceChanged);
+
+        public static readonly BindableProperty ActionImageSourceProperty = RightViewProperty;
         
         public static readonly BindableProperty ActionTextProperty = BindableProperty.Create(
             nameof(ActionText),

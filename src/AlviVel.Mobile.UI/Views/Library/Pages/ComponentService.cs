@@ -156,6 +156,12 @@ namespace AlviVel.Mobile.UI.Views.Library.Pages
             else
             {
                 RootPage.BackgroundColor = Colours.DarkGrey;
+                var topPage = RootPage.Navigation.NavigationStack.LastOrDefault();
+                foreach (var stepPage in RootPage.Navigation.NavigationStack.OfType<TPage>()
+                    .Where(p => p != topPage && PageModels.Contains(p.BindingContext as TPageModel)).ToList())
+                {
+                    RootPage.Navigation.RemovePage(stepPage);
+                }
                 await RootPage.Navigation.PopAsync();
             }
 

@@ -249,7 +249,20 @@ namespace AlviVel.Mobile.UI.Views.Pack.Leaderboards
             BindablePropertyCreator.Create((LeaderboardLozengeView self) => self.SecondaryTextColour);
 
         public static BindableProperty ImageProperty =
-            BindablePropertyCreator.Create((LeaderboardLozengeView self) => self.Image);
+            BindablePropertyCreator.Create((LeaderboardLozengeView self) => self.Image,
+                propertyChanged: OnImageChanged);
+
+        private static void OnImageChanged(BindableObject bindable, ImageSource oldvalue,
+            ImageSource newvalue)
+        {
+            var self = (LeaderboardLozengeView) bindable;
+
+            // Before the first size change there is no photo yet; the size handler reads Image then.
+            if (self.RoundedFrame?.Content is PackCachedImage image)
+            {
+                image.Source = newvalue;
+            }
+        }
 
         public static BindableProperty PrimaryTextColourProperty =
             BindablePropertyCreator.Create((LeaderboardLozengeView self) => self.PrimaryTextColour);

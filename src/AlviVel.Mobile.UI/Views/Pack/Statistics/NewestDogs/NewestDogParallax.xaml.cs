@@ -87,7 +87,7 @@ namespace AlviVel.Mobile.UI.Views.Pack.Statistics.NewestDogs
 
 			}
 
-			return (xOffset / 2, yOffset);
+			return (xOffset, yOffset);
 		}
 
 		/// <summary>

@@ -365,9 +365,9 @@ namespace AlviVel.Sdk.Parts
                 var repository = _repositorySelector.SelectEncapsulated<WebMembershipBasic, WebMembershipSqLiteEntity>();
 
                 // Membership requests are handled one at a time in order. If a pull comes back
-                // empty, the whole method returns, so any dogs after this one get no membership
-                // update in this pass.
-                if (!membershipFromRequest.HasValue) {return;}
+                // empty, that dog is skipped and the remaining dogs are still handled in this
+                // pass.
+                if (!membershipFromRequest.HasValue) {continue;}
 
                 var membership = membershipFromRequest.Value;
 

@@ -87,12 +87,14 @@ namespace AlviVel.Mobile.Views
 		}
 
 		/// <summary>
-		/// The registered name must match ActionImageSource so bindings find it, whatever this
-		/// field is called.
+		/// The registered name is ActionImageSource; markup looks up the field named
+		/// ActionImageSourceProperty, which refers to the same property.
 		/// </summary>
 		public static readonly BindableProperty RightViewProperty =
 			BindableProperty.Create("ActionImageSource", typeof(ImageSource), typeof(LeftActionView), default(ImageSource),
 				BindingMode.TwoWay, propertyChanged: OnActionImageSourceChanged);
+
+		public static readonly BindableProperty ActionImageSourceProperty = RightViewProperty;
 
 		public static readonly BindableProperty ActionTextProperty =
 			BindableProperty.Create("ActionText", typeof(string), typeof(LeftActionView), string.Empty,

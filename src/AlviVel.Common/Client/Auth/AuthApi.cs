@@ -95,13 +95,14 @@ namespace AlviVel.Common.Client.Auth
         {
             password.ThrowIfEmpty(nameof(password));
 
-            var resource = new Resource(RegisterEndpoint
-                .WithUrlEncodedParameter("username", email.Full)
-                .WithUrlEncodedParameter("password", password)
-            );
+            var resource = new Resource(RegisterEndpoint);
+
+            var body = new UrlEncodedFormBody()
+                .WithField("username", email.Full)
+                .WithField("password", password);
             
             var response = await WrappedCall(() => _httpClient
-                .Post(resource, JsonBody.Empty));
+                .Post(resource, body));
 
             return HandleResponse(response, () => Result<Guid>
                 .Success(Guid.Parse(JObject

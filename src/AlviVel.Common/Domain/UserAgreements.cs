@@ -58,15 +58,9 @@ namespace AlviVel.Common.Domain
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // This hash covers the user id, the flag and the consents as well as the base hash,
-            // while Equals checks the id alone.
+            // Like Equals, the hash rests on the id alone (the base hash).
             var hashCode = 136578499;
             hashCode = hashCode * -1521134295 + base.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<Guid>.Default.GetHashCode(this.UserId);
-            hashCode = hashCode * -1521134295 + this.LegacyTermsAgreed.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<Consent>.Default.GetHashCode(this.TermsOfUseAgreedTo);
-            hashCode = hashCode * -1521134295 + EqualityComparer<Consent>.Default.GetHashCode(this.PrivacyPolicyUnderstood);
-            hashCode = hashCode * -1521134295 + EqualityComparer<Consent>.Default.GetHashCode(this.MarketingConsentedTo);
             return hashCode;
         }
 

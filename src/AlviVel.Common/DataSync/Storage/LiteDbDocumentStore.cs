@@ -96,9 +96,8 @@ namespace AlviVel.Common.DataSync.Storage
 
 		public void Dispose()
 		{
-			// Disposing the shared static semaphore affects every other store instance in the
-			// process.
-			Semaphore.Dispose();
+			// The static semaphore is shared by every other store instance in the process, so it
+			// is left undisposed.
 			_tokenSource.Dispose();
 		}
 	}

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using AlviVel.Common.Collections.Queue;
+using AlviVel.Common.DataSync.Storage;
+using AlviVel.Common.Logging;
+using AlviVel.Common.Shared.Serialisation;
+using AlviVel.Common.Storage.InMemory;
+using AlviVel.Common.Storage.LiteDB;
+using AlviVel.Common.Time;
+using LiteDB;
+using Xunit;
+
+namespace AlviVel.Tests.Common
+{
+    public class StorageTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "alvivel-storage-" + Guid.NewGuid().ToString("N"));
+
+        private class NoLog : ILogAdapter
+        {
+            public void Send(LogEntry logEntry) { }
+            public bool ShouldLog(LogLevel level) => false;
+        }
+
+        public StorageTests() => Directory.CreateDirectory(_folder);
+
+        public void Dispose() => Directory.Delete(_folder, true);
+
+        private static LiteDbPartitionedStore Store(string databaseName) =>
+            new LiteDbPartitionedStore(new Logger(new NoLog()), new LiteDbConnectionKey(databaseName, TimeSpan.FromSeconds(5)), new BsonMapper());
+
+        [Fact]
+        public async Task DisposingOneStoreLeavesTheOthersWorking()
+        {
+            var name = Path.Combine(_folder, "store");
+            var store = Store(name);
+
+            Store(name).Dispose();
+            await store.Put("dog", "weight", "10 kg");
+
+            Assert.Equal(new[] { "10 kg" }, await store.GetPartition<string>("dog"));
+        }
+    }
+}

@@ -41,5 +41,19 @@ namespace AlviVel.Tests.Common
 
             Assert.Equal(new[] { "10 kg" }, await store.GetPartition<string>("dog"));
         }
+
+        [Fact]
+        public void AnItemThatFailsToDeserialiseStaysInTheUploadQueue()
+        {
+            var timeNow = new PlatformTime();
+            var repository = new InMemoryStorageRepository<JsonQueueItem>();
+            // Stored text cut short, as a write interrupted part way leaves it.
+            repository.Add(new JsonQueueItem { Insertion = timeNow.UtcNow, Data = "{\"UserId\":" });
+            var queue = new UploadQueue(repository, new CustomNewtonsoftSerialisation(), timeNow, new Logger(new NoLog()));
+
+            Assert.ThrowsAny<Exception>(() => queue.Dequeue());
+
+            Assert.Equal(1, repository.Count());
+        }
     }
 }

@@ -68,13 +68,13 @@ namespace AlviVel.Common.Collections.Queue
                 throw new InvalidOperationException("Queue was empty");
             }
 
-            // Remove head from queue
             JsonQueueItem queueable = maybe.Value;
-            _repository.Delete(queueable);
-
-            // Deserialised after the delete, so if deserialisation throws, the stored item is
-            // already gone.
+            // Deserialised before the delete, so if deserialisation throws, the stored item stays
+            // in the queue rather than being lost.
             UploadPackage item = DeserialiseItem(queueable);
+
+            // Remove head from queue
+            _repository.Delete(queueable);
 
             OnDequeuedEvent(item);
             return item ?? throw new InvalidOperationException("[NullGuard] Return value of method 'AlviVel.Common.DataTransfer.UploadPackage AlviVel.Common.Collections.Queue.UploadQueue::Dequeue()' is null.");

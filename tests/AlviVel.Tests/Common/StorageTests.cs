@@ -43,6 +43,15 @@ namespace AlviVel.Tests.Common
         }
 
         [Fact]
+        public async Task AFailedDatabaseActionFailsTheCallersTask()
+        {
+            // The database file's folder does not exist, so the put cannot store anything.
+            var store = Store(Path.Combine(_folder, "missing", "store"));
+
+            await Assert.ThrowsAnyAsync<Exception>(() => store.Put("dog", "weight", "10 kg"));
+        }
+
+        [Fact]
         public void AnItemThatFailsToDeserialiseStaysInTheUploadQueue()
         {
             var timeNow = new PlatformTime();

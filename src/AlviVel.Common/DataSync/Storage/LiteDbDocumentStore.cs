@@ -70,16 +70,13 @@ namespace AlviVel.Common.DataSync.Storage
 			catch (LiteException le)
 			{
 				_logger.Log(LogEntry.Warn(this, LogData.Create(le)));
-				// Only these two error codes are rethrown; every other LiteDB error and every
-				// other exception is logged and swallowed, and the caller sees success.
-				if (le.ErrorCode.Equals(110) || le.ErrorCode.Equals(202))
-				{
-					throw;
-				}
+				// Every LiteDB error is logged and rethrown, so the caller sees the failure.
+				throw;
 			}
 			catch (Exception e)
 			{
 				_logger.Log(LogEntry.Error(this, LogData.Create(e)));
+				throw;
 			}
 			finally
 			{

@@ -27,22 +27,24 @@ namespace AlviVel.Common.Client.SQLite
             _connectionFactory = connectionFactory;
             _stateMachine = stateMachine;
             _logger = logger;
+            // The handler is attached for the lifetime of the state machine, which keeps this
+            // instance reachable from it. It is attached before the state is read, so the database
+            // cannot become ready unseen between the read and the attach.
+            _stateMachine.StateChanged += UnlockSemaphore;
             // The semaphore starts at zero when the database is not ready yet, so every locked
             // call waits until a ready event for this database file releases it.
             _semaphoreSlim = _stateMachine.GetState(_connectionFactory) == DatabaseState.Ready
                 ? new System.Threading.SemaphoreSlim(1, 1)
                 : new System.Threading.SemaphoreSlim(0, 1);
-            // The handler is attached for the lifetime of the state machine, which keeps this
-            // instance reachable from it.
-            _stateMachine.StateChanged += UnlockSemaphore;
         }
 
         private void UnlockSemaphore(object sender, StateMachineEventArgs args)
         {
             _logger.Log(LogEntry.Debug(this, LogData.Create("StateChange Event Received", args)));
             // The count check keeps the release from exceeding the maximum of one; releasing a
-            // full SemaphoreSlim throws SemaphoreFullException.
-            if (args.IsReady(_connectionFactory) && _semaphoreSlim.CurrentCount == 0)
+            // full SemaphoreSlim throws SemaphoreFullException. A ready event raised before the
+            // constructor has made the semaphore finds it null and is skipped.
+            if (args.IsReady(_connectionFactory) && _semaphoreSlim?.CurrentCount == 0)
             {
                 SemaphoreRelease(false);
             }

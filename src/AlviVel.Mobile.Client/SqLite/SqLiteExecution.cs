@@ -33,10 +33,12 @@ namespace AlviVel.Mobile.Client.SqLite
             _connectionFactory = connectionFactory;
             _stateMachine = stateMachine;
             _logger = logger;
+            // Attached before the state is read, so the file cannot become Ready unseen between
+            // the read and the attach.
+            _stateMachine.StateChanged += UnlockSemaphore;
             // There is no free slot unless the file is already Ready, so every call that does not
             // bypass the lock waits for the migration to finish.
             _semaphoreSlim = _stateMachine.GetState(_connectionFactory) == DatabaseState.Ready ? new SemaphoreSlim(1, 1) : new SemaphoreSlim(0, 1);
-            _stateMachine.StateChanged += UnlockSemaphore;
         }
 
         private void UnlockSemaphore(object sender, StateMachineEventArgs args)
@@ -47,8 +49,9 @@ namespace AlviVel.Mobile.Client.SqLite
             if (args.IsReady(_connectionFactory))
             {
                 // Release only at count 0, because releasing at the maximum of 1 throws
-                // SemaphoreFullException.
-                if (_semaphoreSlim.CurrentCount == 0)
+                // SemaphoreFullException. An event raised before the constructor has made the
+                // semaphore finds it null and is skipped.
+                if (_semaphoreSlim?.CurrentCount == 0)
                 {
                     SemaphoreRelease(false);
                 }

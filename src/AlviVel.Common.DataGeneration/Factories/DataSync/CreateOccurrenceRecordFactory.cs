@@ -95,8 +95,8 @@ namespace AlviVel.Common.DataGeneration.Factories.DataSync
         }
 
         /// <summary>
-        /// Yields count records lazily; a count of zero or less yields none. The weight argument is
-        /// not used, and every record carries occ.
+        /// Yields count records lazily; a count of zero or less yields none. Each record carries
+        /// weight at its own time, startTime plus its index times interval; occ is not used.
         /// </summary>
         public static IEnumerable<OccurrenceRecord<Weight>> SeriesOfWeightOccurrenceRecords(
             int count, 
@@ -107,7 +107,7 @@ namespace AlviVel.Common.DataGeneration.Factories.DataSync
             ISyncable parent,
             Occurrence<Weight> occ)
         {
-            return GenerateWeightOccurrenceSeries(count, startTime, interval, user, parent, occ);
+            return GenerateWeightOccurrenceSeries(count, startTime, interval, user, parent, weight);
         }
         
         #endregion
@@ -118,11 +118,10 @@ namespace AlviVel.Common.DataGeneration.Factories.DataSync
             TimePeriod interval,
             User user,
             ISyncable parent,
-            Occurrence<Weight> occ)
+            Weight weight)
         {
             // Each pass works out the time startTime plus i intervals by repeated addition, so the
-            // cost grows as count squared. For example, i = 3 adds the interval three times. The
-            // computed time is not put into the record.
+            // cost grows as count squared. For example, i = 3 adds the interval three times.
             for (int i = 0; i < count; i++)
             {
                 UtcTime time = startTime;
@@ -136,7 +135,7 @@ namespace AlviVel.Common.DataGeneration.Factories.DataSync
                     user: user, 
                     parent: parent, 
                     PropertyNameFactory.DogBasicWeight,
-                    occ);
+                    new Occurrence<Weight>(time, weight));
             }
         }
         

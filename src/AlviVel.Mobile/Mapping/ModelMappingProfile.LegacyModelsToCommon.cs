@@ -105,13 +105,13 @@ namespace AlviVel.Mobile.Mapping
                 .ForMember(d => d.TermsOfUseAgreedToAtDateTime, o => o.Ignore())
                 .ForMember(d => d.TermsAgreed, o => o.MapFrom(s => true));
 
-            // The full name is built from the first name alone; the last name is not carried back
-            // to the shared object, and an empty first name throws instead of producing a user.
+            // The full name is built from the first and last names, as the map above reads them
+            // back; a missing first or last name throws instead of producing a user.
             configuration.CreateMap<User, AlviVel.Common.Basic.UserBasic>()
                 .ForMember(d => d.ContactDetails, o => o.MapFrom(s => LegacyModelUserToContactDetails(s)))
                 .ForMember(d => d.Settings, o => o.MapFrom(s => CreateUserSettings(s)))
                 .ForMember(d => d.Agreements, o => o.MapFrom(s => CreateUserAgreements(s)))
-                .ForMember(d => d.FullName, o => o.MapFrom(s => s.FirstName.ToNonEmptyStringOrThrow()));
+                .ForMember(d => d.FullName, o => o.MapFrom(s => new Names(s.FirstName, s.LastName)));
 
             configuration.CreateMap<AlviVel.Common.Basic.DogBasic, Dog>()
                 .ForMember(d => d.DogBreed, o => o.MapFrom(d => d.Breed))

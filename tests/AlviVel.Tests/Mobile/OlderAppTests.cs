@@ -1,4 +1,8 @@
 using System;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Threading.Tasks;
 using AlviVel.Common.Basic;
 using AlviVel.Common.Mapping;
 using AlviVel.Common.Time;
@@ -22,6 +26,42 @@ namespace AlviVel.Tests.Mobile
             Assert.Equal("Ada", basic.FullName.First);
             Assert.Equal("Lovelace", basic.FullName.Last);
             Assert.Equal("Lovelace", mapper.MapTo<User>(basic).LastName);
+        }
+
+        [Fact]
+        public async Task SavingADogWhileTheServerFailsReportsFailure()
+        {
+            var dog = new Dog { Id = Guid.NewGuid(), Name = "Rex" };
+
+            var result = await WithServiceThatThrows<AlviVel.Mobile.Facades.Dogs.DogFacade>().SaveDog(dog);
+
+            Assert.False(result.Success);
+        }
+
+        /// <summary>The facade on stand-ins for each dependency: the API service throws as offline, the rest answer defaults.</summary>
+        private static T WithServiceThatThrows<T>()
+        {
+            var constructor = typeof(T).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            return (T)constructor.Invoke(constructor.GetParameters().Select(p => StandIn.For(p.ParameterType, p.Name == "service")).ToArray());
+        }
+
+        public class StandIn : DispatchProxy
+        {
+            private bool _throws;
+
+            public static object For(Type type, bool throws)
+            {
+                var standIn = Create(type, typeof(StandIn));
+                ((StandIn)standIn)._throws = throws;
+                return standIn;
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (_throws)
+                    throw new HttpRequestException("No network");
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
         }
     }
 }

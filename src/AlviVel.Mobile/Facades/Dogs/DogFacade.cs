@@ -394,12 +394,13 @@ namespace AlviVel.Mobile.Facades.Dogs
                 {
                     saveDogResult = await _service.SaveDog(_state.UserId, dog);
                     // The local write happens only if the server save did not throw. Any failure
-                    // is logged, yet the result still reports success with a null value.
+                    // is logged and reported as a failure.
                     await _database.DogRepository.InsertOrUpdateDog(dog);
                 }
                 catch (Exception ex)
                 {
                     _logger.Log(LogEntry.Error(this, LogData.Create(ex, "Error updating dog with updated monitor.")));
+                    return ResultOrDefault<Dog>.Failure(ResultStatus.CaughtException, ex.Message);
                 }
 
                 return ResultOrDefault<Dog>.Successful(saveDogResult);

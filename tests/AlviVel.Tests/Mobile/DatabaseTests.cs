@@ -7,6 +7,7 @@ using AlviVel.Common.Logging;
 using AlviVel.Common.Shared.Enums;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.DataAccess.Database;
+using AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Models;
 using AlviVel.Mobile.Models;
 using AlviVel.Mobile.Settings;
 using AlviVel.Mobile.State;
@@ -150,6 +151,16 @@ namespace AlviVel.Tests.Mobile
             Assert.Null(await database.DogRepository.GetDogForMonitor(monitor.Id));
             Assert.Null((await database.DogRepository.GetDogById(dog.Id)).MonitorId);
             Assert.Empty(_logger.Errors);
+        }
+
+        [Fact]
+        public void StepBlocksOfOneDogAndTimeFromTwoMonitorsAreOneBlock()
+        {
+            var dogId = Guid.NewGuid();
+            var first = new StepBlockModel { DogId = dogId, MonitorId = Guid.NewGuid(), DataTime = Now };
+            var second = new StepBlockModel { DogId = dogId, MonitorId = Guid.NewGuid(), DataTime = Now };
+
+            Assert.Single(new HashSet<StepBlockModel> { first, second });
         }
 
         /// <summary>The app's SQLite provider on a file of the test's own (also the server stand-in tests' app database).</summary>

@@ -64,8 +64,8 @@ namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Models
         }
 
         /// <summary>
-        /// Equality uses only DataTime and DogId, whereas the hash also mixes in MonitorId. Equal
-        /// blocks with different monitors therefore hash differently.
+        /// Equality and the hash use only DataTime and DogId, so blocks with different monitors
+        /// are equal and hash alike.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -80,7 +80,6 @@ namespace AlviVel.Mobile.DataAccess.EncapsulatedDatabase.Models
             {
                 var hash = 17; // Why 17? Because https://stackoverflow.com/questions/16340/how-do-i-generate-a-hashcode-from-a-byte-array-in-c#answer-16341
                 hash = hash * 23 + DogId.GetHashCode();
-                hash = hash * 23 + MonitorId.GetHashCode();
                 hash = hash * 23 + (DataTime == null ? 0 : DataTime.GetHashCode());
                 return hash;
             }

@@ -99,10 +99,6 @@ namespace AlviVel.Mobile.Database.Models
         {
             var hash = 17;
             hash = hash * 23 + DogId.GetHashCode();
-            // MonitorId is hashed but not compared in Equals, so equal models with different
-            // monitors can hash differently; keep that in mind before using them as set or
-            // dictionary keys.
-            hash = hash * 23 + MonitorId.GetHashCode();
             hash = hash * 23 + (DataTime == null ? 0 : DataTime.GetHashCode());
             return hash;
         }

@@ -94,7 +94,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
             _day = OverrideUserGoalIfActivityIsToday(activityDay, dog);
             // Captured once at construction. The sync prompt below is only ever considered for the
             // day the page was opened with.
-            _needsSync = _day.NeedsSync;
+            _needsSync = _day != null && _day.NeedsSync;
             RefreshCommand = BaseCommand.FromTask(f => RefreshActivityDay(true));
             ActivityDate = DefaultDate();
             ActivityBlocks = new List<ActivityBlock>();
@@ -104,7 +104,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
             IsRefreshEnabled = true;
             // Monitors at V2 or above report steps, so distance shows a "---" placeholder until
             // step data arrives. Older monitors show calories only.
-            if (dog.Monitor?.ModelVersion >= AlviVel.Common.Shared.Enums.MonitorModelVersion.V2)
+            if (dog?.Monitor?.ModelVersion >= AlviVel.Common.Shared.Enums.MonitorModelVersion.V2)
             {
                 CaloriesAndDistance = true;
                 DistanceValue = "---";
@@ -114,7 +114,7 @@ namespace AlviVel.Mobile.PageModels.Dogs.Activity
                 CaloriesOnly = true;
             }
 
-            _dtoDog = GetDtoDogFromDogList(dog);
+            _dtoDog = dog != null ? GetDtoDogFromDogList(dog) : null;
 
             _activityDataFacade.ActivityDataUpdateEvent += OnAggregatedActivityDataUpdated;
             _activityDataFacade.BlockDataUpdated += OnActivityBlockOrStepBlockDataUpdated;

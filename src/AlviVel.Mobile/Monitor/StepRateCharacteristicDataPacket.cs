@@ -53,12 +53,11 @@ namespace AlviVel.Mobile.Monitor
         }
 
         /// <summary>
-        /// This counts from the start stamp, while the stored points start 6 later, so EndStamp is
-        /// 6 below the last stored stamp.
+        /// The stamp of the last stored point; the stored points start 6 after the start stamp.
         /// </summary>
         public ushort EndStamp
         {
-            get { return (ushort)(_startStamp + (_stepData.Count - 1) * StampsPerMeasurement); }
+            get { return (ushort)(_startStamp + _stepData.Count * StampsPerMeasurement); }
         }
 
         public override string ToString()

@@ -8,6 +8,7 @@ using AlviVel.Common.Mapping;
 using AlviVel.Common.Time;
 using AlviVel.Mobile.Mapping;
 using AlviVel.Mobile.Models;
+using AlviVel.Mobile.Monitor;
 using Xunit;
 
 namespace AlviVel.Tests.Mobile
@@ -26,6 +27,16 @@ namespace AlviVel.Tests.Mobile
             Assert.Equal("Ada", basic.FullName.First);
             Assert.Equal("Lovelace", basic.FullName.Last);
             Assert.Equal("Lovelace", mapper.MapTo<User>(basic).LastName);
+        }
+
+        [Fact]
+        public void StepRatePacketEndsAtItsLastStepPoint()
+        {
+            // Start stamp 100, three hourly counts.
+            var packet = new StepRateCharacteristicDataPacket(new byte[] { 100, 0, 1, 2, 3 }, Guid.NewGuid());
+
+            Assert.Equal(3, packet.StepData.Count);
+            Assert.Equal(packet.StepData.Last().Stamp, packet.EndStamp);
         }
 
         [Fact]

@@ -37,7 +37,6 @@ namespace AlviVel.Mobile.Monitor.Connection
             Func<IMonitorConnection, Task<T>> script
         )
         {
-            bool tryDisconnect = true;
             IMonitorConnection? monitorConnection = null;
             try
             {
@@ -69,15 +68,13 @@ namespace AlviVel.Mobile.Monitor.Connection
                 {
                     statusUpdater.UpdateStatus(Monitor.Status.Status.Error);
                     _logger.Log(LogEntry.Error(this, LogData.Create(timeoutException)));
-                    // No disconnect write after a timeout, because the link is assumed to be
-                    // unresponsive.
-                    tryDisconnect = false;
                     return timeout;
                 }
             }
             finally
             {
-                if (tryDisconnect && monitorConnection != null)
+                // After a timeout too: Disconnect bounds its write and always closes the device link.
+                if (monitorConnection != null)
                 {
                     await monitorConnection.Disconnect();
                 }

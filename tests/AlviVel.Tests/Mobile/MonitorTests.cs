@@ -138,12 +138,48 @@ namespace AlviVel.Tests.Mobile
             }
         }
 
+        [Fact(Timeout = 60000)]
+        public async Task AFetchWhoseReadTimesOutStillDisconnectsTheMonitor()
+        {
+            var clock = TimeConvert.ToDateTime(LinkedAt);
+            var previousClock = CrossBluetoothLE.SimulatedUtcNow;
+            CrossBluetoothLE.SimulatedUtcNow = () => clock;
+            try
+            {
+                var dog = DogFactory.DogWithNoMonitor;
+                var logged = new List<string>();
+                var pairedMonitors = new List<MonitorModel>();
+                // Once the monitor is paired, it stops answering reads.
+                var readsHang = false;
+                var provider = MonitorServices(() => clock, dog, logged, new List<FetchDto>(), pairedMonitors,
+                    args => readsHang && ((Delegate) args[0]).Method.ReturnType == typeof(Task<byte[]>)
+                        ? new TaskCompletionSource<byte[]>().Task
+                        : ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask);
+                var status = new StatusUpdater(_ => { });
+                var pairError = await provider.GetRequiredService<IPairService>().ForcePair(status, dog, new IeeeAddress("C4:7F:51:0A:11:01"));
+                Assert.False(pairError.HasValue, pairError + string.Join("\n", logged));
+
+                readsHang = true;
+                clock = clock.AddDays(1);
+                var result = await provider.GetRequiredService<IFetchService>().Fetch(status, Maybe<Id<Dog>>.Nothing);
+                Assert.True(result.Failed);
+                var adapter = CrossBluetoothLE.Current.Adapter;
+                var device = adapter.GetType().GetField("_device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(adapter);
+                Assert.False((bool) device.GetType().GetProperty("Connected").GetValue(device));
+            }
+            finally
+            {
+                CrossBluetoothLE.SimulatedUtcNow = previousClock;
+            }
+        }
+
         /// <summary>
         /// The monitor services on the simulated monitor, with stand-ins for the rest: each monitor paired is
         /// added to <paramref name="pairedMonitors"/>, the server's pre-load answers from the last of them at
-        /// <paramref name="clock"/>, and each upload is kept in <paramref name="uploads"/>.
+        /// <paramref name="clock"/>, and each upload is kept in <paramref name="uploads"/>; <paramref name="onMainThread"/>,
+        /// if given, runs what goes to the main thread.
         /// </summary>
-        private static ServiceProvider MonitorServices(Func<DateTime> clock, Dog dog, List<string> logged, List<FetchDto> uploads, List<MonitorModel> pairedMonitors)
+        private static ServiceProvider MonitorServices(Func<DateTime> clock, Dog dog, List<string> logged, List<FetchDto> uploads, List<MonitorModel> pairedMonitors, Func<object[], object> onMainThread = null)
         {
             var timeNow = new CannedTimeNow(LinkedAt);
             timeNow.UseMockedTime();
@@ -154,7 +190,7 @@ namespace AlviVel.Tests.Mobile
                 .AddSingleton(SerialisationFactory.WithSdkDependencies)
                 .AddSingleton(Stand.In<ILogger>(("Log", args => { logged.Add(string.Join(" ", args)); return null; })))
                 .AddSingleton(Stand.In<ICurrentApplication>(("get_Properties", _ => properties)))
-                .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask)))
+                .AddSingleton(Stand.In<IMainThreadInvoker>(("InvokeOnMainThreadAsync", onMainThread ?? (args => ((Delegate) args[0]).DynamicInvoke() ?? Task.CompletedTask))))
                 .AddSingleton(Stand.In<IDomainMonitorFacade>(
                     ("CreateMonitor", args => { pairedMonitors.Add((MonitorModel) args[0]); return ((MonitorModel) args[0]).ToMaybe(); }),
                     ("AttachMonitor", args => ((Dog) args[0]).ToMaybe())))

@@ -43,10 +43,10 @@ namespace AlviVel.Mobile.Monitor.Dependencies
 				.AddTransient<IMonitorCacheCreator, MonitorCacheCreator>()
 				.AddTransient<IServerTimeNowProvider, ServerTimeNowProvider>()
 				.AddTransient<IFetchPreLoader, FetchPreLoader>()
-				.AddTransient<Func<IDevice, FoundBluetoothDevice>>(FoundBluetoothDevice.ProvideFactory)
+				.AddTransient<Func<IDevice, IFoundBluetoothDevice>>(FoundBluetoothDevice.ProvideFactory)
 				.AddTransient<IBluetoothAdapter, BluetoothAdapter>()
 				.AddTransient<IMonitorTimeouts, MonitorTimeouts>()
-				.AddTransient<Func<IConnectedBluetoothDevice, CancellationToken, MonitorConnection>>(
+				.AddTransient<Func<IConnectedBluetoothDevice, CancellationToken, IMonitorConnection>>(
 					MonitorConnection.ProvideFactory)
 				.AddTransient<IMonitorConnector, MonitorConnector>()
 				.AddTransient<IMonitorConnectionContext, MonitorConnectionContext>()

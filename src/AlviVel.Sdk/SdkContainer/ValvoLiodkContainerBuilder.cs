@@ -475,20 +475,35 @@ namespace AlviVel.Sdk.SdkContainer
         }
         
         /// <summary>
-        /// The provider is fetched each time the delegate runs, and all three strategy selectors
-        /// share that one provider.
+        /// Each time the delegate runs it builds a provider for the culture it is given, and all
+        /// three strategy selectors share that one provider.
         /// </summary>
         private static Func<CultureInfo, BadgeFormatter> BadgeFormatterImplementationFactory(IServiceProvider serviceProvider)
         {
             return c =>
             {
-                var provider = serviceProvider.GetService<ILocalisationProvider>();
+                var provider = new LocalisationProvider(serviceProvider.GetService<ILocalisationResourceManager>(), new GivenCultureAccessor(c));
                 return new BadgeFormatter(
                     new BadgeDescriptionFormatStrategySelector(provider),
                     new BadgeTitleFormatStrategySelector(provider, new Common.Awards.GoalStreakFormatter(provider)),
                     new ProgressMessageFormatStrategySelector(provider)
                 );
             };
+        }
+
+        /// <summary>
+        /// Always gives the culture it was built with.
+        /// </summary>
+        private class GivenCultureAccessor : ICultureAccessor
+        {
+            private readonly CultureInfo _culture;
+
+            public GivenCultureAccessor(CultureInfo culture)
+            {
+                _culture = culture;
+            }
+
+            public CultureInfo GetCurrentCulture() => _culture;
         }
 
         /// <summary>

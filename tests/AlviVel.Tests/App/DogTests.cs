@@ -9,6 +9,7 @@ using AlviVel.Mobile.State;
 using AlviVel.Mobile.UI.Controls;
 using AlviVel.Mobile.UI.Facades.Breeds;
 using AlviVel.Mobile.UI.PageModels.Dogs;
+using AlviVel.Mobile.UI.PageModels.Dogs.Header;
 using AlviVel.Mobile.UI.Pages.Dogs;
 using AlviVel.Mobile.UI.Pages.Dogs.Header;
 using AlviVel.Mobile.UI.Pages.Dogs.Profile;
@@ -283,6 +284,26 @@ namespace AlviVel.Tests.App
             await OpenProfileOfSelectedDog();
             await HeadlessApp.AssertShown<DogProfilePage>("Labrador Retriever");
             Assert.DoesNotContain("Beagle", await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.Screen.Show())));
+        }
+
+        /// <summary>
+        /// An edit that updates the open profile (HomeLocationComponentViewModel's parent Update) without a network
+        /// leaves the profile on its offline view with a retry, not on the loaded panels.
+        /// </summary>
+        [Fact]
+        public async Task AProfileUpdatedWithoutANetworkShowsTheOfflineRetry()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            await StartNewInstall();
+            await SignUpOwnerWithDog(_server, "Rex");
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = false;
+            await OpenProfileOfSelectedDog();
+            var profile = (DogProfilePageModel)(await HeadlessApp.AssertShown<DogProfilePage>("Beagle")).BindingContext;
+
+            await HeadlessApp.OnMain(() => profile.Update(profile.Dog));
+            await HeadlessApp.AssertShown<DogProfilePage>("You are offline", "Retry");
+            AlviVel.Mobile.Headless.Services.HeadlessConnectivity.NetworkEnabled = true;
         }
 
         /// <summary>The dog shared with another owner is shown among its owners, and that owner signing in gets it.</summary>

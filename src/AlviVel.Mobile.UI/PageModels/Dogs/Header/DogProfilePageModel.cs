@@ -162,12 +162,13 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Header
         private async Task TrySetLoadingState()
         {
             CurrentLoadingState = LoadingState.Loading;
-            // The state is set from connectivity before Refresh, which itself sets Complete on
-            // success; a catch below overrides that with Failed.
+            // The state is set from connectivity; only a connected page goes on to Refresh, which
+            // itself sets Complete on success, so an offline page stays Failed. A catch below
+            // overrides Complete with Failed.
             CurrentLoadingState = IsNetworkConnected ? LoadingState.Complete : LoadingState.Failed;
             try
             {
-                await Refresh();
+                if (IsNetworkConnected) await Refresh();
             }
             catch (Exception e)
             {

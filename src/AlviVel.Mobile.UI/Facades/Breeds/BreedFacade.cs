@@ -231,7 +231,8 @@ namespace AlviVel.Mobile.UI.Facades.Breeds
 
 		public void Dispose()
 		{
-			Clear();
+			// The cache is static and its list is the one handed to callers, so disposing one
+			// instance leaves it; Clear empties it on purpose.
 		}
 	}
 }

@@ -43,6 +43,20 @@ namespace AlviVel.Tests.Common
         }
 
         [Fact]
+        public async Task EachUploadQueueRepositoryKeepsToItsOwnFile()
+        {
+            LiteDbRepository Repository(string name) => new LiteDbRepository(new LiteDbConnectionKey(Path.Combine(_folder, name), TimeSpan.FromSeconds(5)),
+                AlviVel.Common.Mapping.Profiles.LiteDbBsonMappingProfile.UploadQueue(), new Logger(new NoLog()), new AlviVel.Common.Storage.FileDeleter());
+            using var first = Repository("first");
+            using var second = Repository("second");
+
+            await first.Add(new JsonQueueItem { Insertion = new PlatformTime().UtcNow, Data = "{}" });
+
+            Assert.Equal(1, await first.Count<JsonQueueItem>());
+            Assert.Equal(0, await second.Count<JsonQueueItem>());
+        }
+
+        [Fact]
         public async Task AFailedDatabaseActionFailsTheCallersTask()
         {
             // The database file's folder does not exist, so the put cannot store anything.

@@ -16,10 +16,9 @@ using LogData = AlviVel.Common.Logging.LogData;
 namespace AlviVel.Common.Storage.LiteDB {
     public class LiteDbRepository : ITeardownableDocumentRepository {
         /// <summary>
-        /// Shared by every instance. Each constructor call replaces it, so all instances then work
-        /// against the database of the most recent connection key.
+        /// Each instance works against the database of its own connection key.
         /// </summary>
-        private static LiteRepository _liteRepository;
+        private LiteRepository _liteRepository;
         private static int _instanceCount;
         private bool _disposed;
         
@@ -50,8 +49,7 @@ namespace AlviVel.Common.Storage.LiteDB {
                 throw new ArgumentNullException(nameof(fileDeleter));
             }
 
-            // Assigned before the other fields and only after all arguments are checked, so a
-            // failed check leaves the previous shared repository in place.
+            // Assigned before the other fields and only after all arguments are checked.
             _liteRepository = new LiteRepository(connectionKey.Value, bsonMapper);
             Interlocked.Increment(ref _instanceCount);
             _connectionKey = connectionKey;
@@ -185,9 +183,8 @@ namespace AlviVel.Common.Storage.LiteDB {
             }
 
             _disposed = true;
-            if (Interlocked.Decrement(ref _instanceCount) == 0) {
-                _liteRepository.Dispose();
-            }
+            Interlocked.Decrement(ref _instanceCount);
+            _liteRepository.Dispose();
         }
     }
 }

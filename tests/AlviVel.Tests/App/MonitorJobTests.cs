@@ -125,6 +125,29 @@ namespace AlviVel.Tests.App
             await HeadlessApp.AssertShown<LowBatteryWarningPage>("Biscuit");
         }
 
+        /// <summary>A disposed activity tab (as an out-of-date app disposes it) no longer pushes the low-battery warning.</summary>
+        [Fact]
+        public async Task ADisposedActivityTabNoLongerWarnsOfALowBattery()
+        {
+            if (HeadlessApp.RanInOwnProcess(this))
+                return;
+            var email = await SeedOwnerWithDog(_server.Server.Http, "Biscuit");
+            await PackLocationTests.SignIn(email);
+            await HeadlessApp.Do("tap Activity");
+            var page = await HeadlessApp.AssertShown<HistoryPage>();
+
+            await HeadlessApp.OnMain(() =>
+            {
+                ((IDisposable)page.BindingContext).Dispose();
+                StaticServiceProvider.GetRequiredService<AlviVel.Mobile.Messaging.IMessenger>().Send(new AlviVel.Mobile.Messaging.LowBatteryMessage(new[] { "Biscuit" }));
+                return Task.CompletedTask;
+            });
+            await Task.Delay(1000);
+            HeadlessApp.Settle();
+
+            Assert.IsType<HistoryPage>(await HeadlessApp.OnMain(() => Task.FromResult(HeadlessApp.CurrentPage())));
+        }
+
         /// <summary>
         /// A second fetch after another day of wear adds the monitor's new day: each ten-minute stamp of the monitor is
         /// one block, so the two days counted span two days and no day holds more blocks than a day has.

@@ -610,6 +610,9 @@ namespace AlviVel.Mobile.UI.PageModels.Dogs.Activity
             _messenger?.Unsubscribe<AppLifecycleMessage>(this);
             _messenger?.Unsubscribe<DogProfileMessage>(this);
             _messenger?.Unsubscribe<DogGoalMessage>(this);
+            _messenger?.Unsubscribe<LowBatteryMessage>(this);
+            _messenger?.Unsubscribe<ActivityMessage>(this);
+            _dogFacade.DogsFetched -= OnDogFetched;
         }
 
         private async Task HandleCurrentDogChanged(Maybe<Id<Dog>> maybeSelectedId)

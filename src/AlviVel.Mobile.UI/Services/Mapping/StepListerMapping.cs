@@ -11,17 +11,17 @@ namespace AlviVel.Mobile.UI.Services.Mapping
     {
         public StepListerMapping()
         {
-            // The key's DogId is copied out flat and DataTime becomes AccumulatedSince.
+            // The key's DogId is copied out flat.
             CreateMap<StepBlock, StepBlockModel>()
             .ForMember(dest => dest.DogId, src => src.MapFrom(source => source.Id.DogId))
-            .ForMember(dest => dest.AccumulatedSince, src => src.MapFrom(source => source.DataTime))
+            .ForMember(dest => dest.DataTime, src => src.MapFrom(source => source.DataTime))
             .ForMember(dest => dest.CreatedAt, src => src.MapFrom(source => source.CreatedAt));
 
             // These rules must match the StepBlockModel map above, so the stored and exchanged
             // forms carry the same values.
             CreateMap<StepBlock, StepBlockDto>()
             .ForMember(dest => dest.DogId, src => src.MapFrom(source => source.Id.DogId))
-            .ForMember(dest => dest.AccumulatedSince, src => src.MapFrom(source => source.DataTime))
+            .ForMember(dest => dest.DataTime, src => src.MapFrom(source => source.DataTime))
             .ForMember(dest => dest.CreatedAt, src => src.MapFrom(source => source.CreatedAt));
         }
     }

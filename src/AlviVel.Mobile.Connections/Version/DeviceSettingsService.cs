@@ -50,22 +50,22 @@ namespace AlviVel.Mobile.Connections.Version
             var osVersion = DeviceInfo.Version;
             // int.Parse throws FormatException unless the build number is digits only, for example
             // "142".
-            var appBuildNumber = int.Parse( _versionTracking.CurrentBuild );
-            var appReadableVersion = _versionTracking.CurrentVersion;
+            var appBuildNumber = int.Parse( _versionTracking.GetCurrentBuild() );
+            var appReadableVersion = _versionTracking.GetCurrentVersion();
             
             // Stays Undefined unless this is the first launch of this version, so the timestamp is
             // sent only once per version.
             var firstInstallTimestampUtc = UtcTime.Undefined;
-            if( _versionTracking.IsFirstLaunchForVersion )
+            if( _versionTracking.IsFirstLaunchForCurrentVersion() )
             {
                 firstInstallTimestampUtc = _timeNow.UtcNow;
             }
 
-            var previousAppReadableVersion = _versionTracking.PreviousVersion;
+            var previousAppReadableVersion = _versionTracking.GetPreviousVersion();
             // PreviousBuild is null when there is no earlier build, for example on the very first
             // install. It then maps to a null build number, not to 0.
-            var previousAppBuildNumber = _versionTracking.PreviousBuild is not null
-                ? int.Parse( _versionTracking.PreviousBuild )
+            var previousAppBuildNumber = _versionTracking.GetPreviousBuild() is not null
+                ? int.Parse( _versionTracking.GetPreviousBuild() )
                 : (int?) null;
 
             // The culture name, for example "en-GB", not its display name.
